@@ -1,0 +1,23 @@
+using System;
+
+namespace Braletro.Blog.Web.PageBase
+{
+    /// <summary>
+    /// 博客管理页面根类
+    /// 所有博客管理相关文件必须继承本类
+    /// </summary>
+    public class BloggerAdmin : Blogger
+    {
+        public BloggerAdmin()
+        {
+            this.IsOwnerPage = true;
+        }
+
+        protected void Page_PreInit(object sender, EventArgs e)
+        {
+ 
+        }
+
+
+    }
+}

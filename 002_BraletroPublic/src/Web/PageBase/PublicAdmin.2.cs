@@ -1,0 +1,10 @@
+namespace Braletro.Public.Web.PageBase
+{
+    public class PublicAdmin:Public
+    {
+        public PublicAdmin()
+        {
+            AdminPage = true;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Braletro.Album.BusinessRules
+{
+	public class BaseClass : Braletro.Common.BusinessRules.BaseClass
+	{
+	}
+}

@@ -1,0 +1,78 @@
+/*
+ * Picks the site-wide skin before the page starts. After the root page's pre-init, it looks for a
+ * skin path under the Blog_SySkinPath key of the per-domain cookie. If that fails, it loads the
+ * path from the SySkin config entry. Derived pages call base.OnPreInit first, so SySkinInfo is
+ * already set when their own pre-init runs.
+ */
+using System;
+using System.Web;
+using Braletro.Blog.Entity;
+using Braletro.Common.Entity;
+using Braletro.Common;
+using Caltenix.Web;
+using Braletro.Blog.BusinessRules;
+using Braletro.Common.Web;
+using Braletro.Public.BusinessRules;
+using System.Web.Security;
+
+namespace Braletro.Blog.Web.PageBase
+{
+    /// <summary>
+    /// 博客母版页面
+    /// </summary>
+    public class Blog : Braletro.Public.Web.PageBase.RootPage
+    {
+        /*
+         * 博客自己的属性
+         * 
+         */
+
+        #region 属性
+
+        /// <summary>
+        /// 站点皮肤信息
+        /// </summary>
+        public Entity.Skin SySkinInfo
+        {
+            get { return _SySkinInfo; }
+        }
+
+        /// <summary>
+        /// 站点皮肤信息
+        /// </summary>
+        Entity.Skin _SySkinInfo = null;
+        
+        #endregion
+
+        #region 方法
+
+        protected override void OnPreInit(EventArgs e)
+        {
+            base.OnPreInit(e);
+            
+            //默认皮肤
+            BusinessRules.Skin SkinBLL = new BusinessRules.Skin();
+            // The flag is set before either load, so the cookie lookup and the config fallback
+            // both run with it.
+            SkinBLL.SySkin = true;
+
+            //从cookie中获取页面信息
+            HttpCookie rmcookie = HttpContext.Current.Request.Cookies["BraletroCookies_" + AppSetting.DomainID];
+
+            if (rmcookie != null)
+            {
+                if (rmcookie["Blog_SySkinPath"] != null)
+                {
+                    _SySkinInfo = SkinBLL.LoadData(rmcookie["Blog_SySkinPath"]);
+                }
+            }
+
+            // Reached when there is no cookie, no Blog_SySkinPath key, or that path loads nothing.
+            if (_SySkinInfo == null)
+                _SySkinInfo = SkinBLL.LoadData(Config["SySkin"].ToString());
+
+            SkinBLL = null;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,11 @@
+using Braletro.Blog.Article.Entity;
+
+namespace Braletro.Blog.Article.BusinessRules
+{
+    public class BaseClass : Common.BusinessRules.BaseClass
+    {
+        public BaseClass()
+        {
+        }
+    }
+}

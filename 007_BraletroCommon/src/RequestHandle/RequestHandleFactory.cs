@@ -1,0 +1,56 @@
+/*
+ * Serves ASP.NET pages after address rewriting. GetHandler asks RewriterUtils.RewriteUrl for a new
+ * virtual path and physical path, keeps each original path when its rewritten value is empty, and
+ * compiles the page at the resulting paths.
+ */
+using System.Web;
+using System.Web.Compilation;
+using System.Web.UI;
+
+namespace Braletro.Common.RequestHandle
+{
+    /// <summary>
+    /// UrlRewritingFactory ?创建处理?的IHttpHandlerFactory实例 程序集创建修订后的URL
+    /// </summary>
+    public class RequestHandleFactory : IHttpHandlerFactory
+    {
+        /// <summary>
+        /// RequestHandleFactory实现BuildManager类进行GetHandler类方法并限制!http处理指示符
+        /// </summary>
+        /// <param name="context">context</param>
+        /// <param name="requestType">requestType</param>
+        /// <param name="url">url</param>
+        /// <param name="pathTranslated">pathTranslated</param>
+        /// <returns>servedHandler</returns>
+        public virtual IHttpHandler GetHandler(HttpContext context, string requestType, string url, string pathTranslated)
+        {
+            //获取Url路径
+            string rawUrl = url;
+            // RewriteUrl overwrites both out arguments, so these starting values are discarded;
+            // the originals survive only in url and pathTranslated.
+            string rawpathTranslated = pathTranslated;
+            //Url转换
+            RewriterUtils.RewriteUrl(context, out rawUrl, out rawpathTranslated);
+            //Url路径不为空,则重新赋值
+            if (!string.IsNullOrEmpty(rawUrl))
+            {
+                url = rawUrl;
+            }
+            if (!string.IsNullOrEmpty(rawpathTranslated))
+            {
+                // The two checks are independent, so one path can be rewritten while the other
+                // keeps its request value.
+                pathTranslated = rawpathTranslated;
+            }
+            //返回编辑后的页面
+            return PageParser.GetCompiledPageInstance(url, pathTranslated, context);
+        }
+        /// <summary>
+        /// ReleaseHandler
+        /// </summary>
+        /// <param name="handler">handler</param>
+        public virtual void ReleaseHandler(IHttpHandler handler)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braletro.WebSite.Blogger.Module
+{
+    public partial class MemberPanel
+    {
+        protected global::System.Web.UI.WebControls.Panel plGuest;
+        protected global::System.Web.UI.WebControls.Panel plMember;
+    }
+}

@@ -1,0 +1,347 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Braletro.Blog.Web.PageBase;
+using Braletro.Album.Entity;
+using Braletro.Album.BusinessRules;
+using Caltenix.DataType;
+using Caltenix.Web;
+using Braletro.Common.Web;
+
+namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
+{
+    public partial class PhotoEdit : BloggerAdmin
+    {
+        #region 声明全局变量
+        protected HtmlForm MainForm;
+        protected ScriptManager ScriptManager1;
+        protected UpdateProgress UpdateProgress1;
+
+        protected UpdatePanel NavUpdatePanel;
+
+        protected UpdatePanel TitleUpdatePanel;
+        protected TextBox tbTitle;
+        protected Button btSaveTitle;
+        
+        protected UpdatePanel ViewStatusUpdatePanel;
+        protected RadioButtonList rblViewStatus;
+        protected TextBox tbPassword;
+        protected Button btUpdateViewStatus;
+
+        protected UpdatePanel DescriptionUpdatePanel;
+        protected TextBox tbDescription;
+        protected Button btUpdateDescription;
+        protected TextBox tbGoPhotoNum;
+        protected Button btnGoPhoto;
+        
+        protected UpdatePanel AlbumIDUpdatePanel;
+        protected DropDownList ddlAlbumID;
+        protected Button btUpdateAlbumID;
+
+        protected UpdatePanel ChannelIDUpdatePanel;
+        protected DropDownList ddlChannelID;
+        protected Button btUpdateChannelID;
+
+        protected UpdatePanel OtherInfoUpdatePanel;
+        protected ImageButton imgDeletePhoto;
+        protected ImageButton imgSetCover;
+
+        protected UpdatePanel TagsUpdatePanel;
+        protected Repeater rpTags;
+        protected TextBox tbTag;
+        protected Button btnAddTag;
+
+        protected int PhotoID;
+        protected Braletro.Album.Entity.Photo PhotoData;
+        protected Braletro.Album.BusinessRules.Photo brPhoto = new Braletro.Album.BusinessRules.Photo();
+        #endregion
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            #region 检查权限部分
+            MyTitle = "查看/编辑相片属性";
+            bool[] UserPower = (new Braletro.Public.BusinessRules.MemberGroup()).PowerCheck(Member.MemberGroupID, new int[] { 27 });
+            if (UserPower[0] == false)
+            {
+                Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Braletro.Common.Exception.PowerCheck(27));
+            }
+            #endregion
+
+            #region 页面主要内容
+
+            PhotoID = Caltenix.Web.Request.ReadParamsString("PhotoID").ToInt32(1, int.MaxValue, 0);
+            PhotoData = brPhoto.LoadData(PhotoID);
+            if (PhotoData == null)
+            {
+                Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Exception("相片不存在!"));
+            }
+
+            if (!IsPostBack)
+            {
+                BuildAlbumSelect(true);
+                BuildChannelSelect(true);
+                BuildViewStatus(true);
+
+                tbTitle.Text = PhotoData.Title;
+                tbDescription.Text = PhotoData.Description;
+                ViewState["PhotoDescriptionDisplay"] = PhotoData.Description;
+                BuildPhotoDescriptionDisplay();
+
+                string[] arrTags = PhotoData.Tags.Split(',');
+                if (!(arrTags.Length <= 1 && (arrTags.Length != 1 || string.IsNullOrEmpty(arrTags[0]))))
+                {
+                    rpTags.DataSource = arrTags;
+                    rpTags.DataBind();
+                }
+            }
+            #endregion
+        }
+        #region 自定义函数
+
+        protected void BuildAlbumSelect(bool ReadAllData)
+        {
+            if (ReadAllData)
+            {
+                ddlAlbumID.DataSource = (new Braletro.Album.BusinessRules.Album()).LoadDataSet(MyBlogData.ID, -1, -1);
+                ddlAlbumID.DataTextField = "Title";
+                ddlAlbumID.DataValueField = "ID";
+                ddlAlbumID.DataBind();
+            }
+            if (ddlAlbumID.Items.FindByValue(PhotoData.AlbumID.ToString()) != null)
+            {
+                ddlAlbumID.SelectedItem.Selected = false;
+                ddlAlbumID.Items.FindByValue(PhotoData.AlbumID.ToString()).Selected = true;
+                ViewState["AlbumID"] = ddlAlbumID.SelectedItem.Value;
+                ViewState["AlbumTitle"] = ddlAlbumID.SelectedItem.Text;
+            }
+        }
+
+        protected void BuildChannelSelect(bool ReadAllData)
+        {
+            if (ReadAllData)
+            {
+                ddlChannelID.DataSource = (new Braletro.Public.BusinessRules.Channel()).LoadDataSet((short)-1, (short)-1, -1, -1);
+                ddlChannelID.DataTextField = "DisplayName";
+                ddlChannelID.DataValueField = "ID";
+                ddlChannelID.DataBind();
+            }
+            if (ddlChannelID.Items.FindByValue(PhotoData.ChannelID.ToString()) != null)
+            {
+                ddlChannelID.SelectedItem.Selected = false;
+                ddlChannelID.Items.FindByValue(PhotoData.ChannelID.ToString()).Selected = true;
+                ViewState["ChannelDisplayName"] = ddlChannelID.SelectedItem.Text;
+            }
+        }
+
+        protected void BuildViewStatus(bool ReadAllData)
+        {
+            switch (PhotoData.ViewStatus)
+            {
+                case 1:
+                    ViewState["ViewStatusDisplay"] = "密码保护";
+                    break;
+                case 2:
+                    ViewState["ViewStatusDisplay"] = "任何人可见";
+                    break;
+                case 3:
+                    ViewState["ViewStatusDisplay"] = "会员可见";
+                    break;
+                case 4:
+                    ViewState["ViewStatusDisplay"] = "好友可见";
+                    break;
+                case 5:
+                    ViewState["ViewStatusDisplay"] = "私人相片";
+                    break;
+                default:
+                    ViewState["ViewStatusDisplay"] = "任何人可见";
+                    break;
+            }
+
+            rblViewStatus.DataSource = Braletro.Album.Common.Dictionary.PhotoViewStatus.Get();
+            rblViewStatus.DataValueField = "Key";
+            rblViewStatus.DataTextField = "Value";
+            rblViewStatus.DataBind();
+
+            if (rblViewStatus.Items.FindByValue(PhotoData.ViewStatus.ToString()) != null)
+            {
+                rblViewStatus.Items.FindByValue(PhotoData.ViewStatus.ToString()).Selected = true;
+            }
+            for (int i = 0; i < rblViewStatus.Items.Count; i++)
+            {
+                rblViewStatus.Items[i].Attributes.Add("onclick", "ShowViewStatus()");
+            }
+            tbPassword.Text = string.Empty;
+        }
+
+        protected void BuildPhotoDescriptionDisplay()
+        {
+            if (!(ViewState["PhotoDescriptionDisplay"] == null ? false : !(ViewState["PhotoDescriptionDisplay"].ToString() == string.Empty)))
+            {
+                ViewState["PhotoDescriptionDisplay"] = "单击可添加说明...";
+            }
+        }
+        #endregion
+
+        #region Ajax事件定义
+
+        protected void btUpdateAlbumID_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                int AlbumID = ddlAlbumID.SelectedValue.ToInt32(1, int.MaxValue, (int)-1);
+                brPhoto.UpdateAlbumID(PhotoID, AlbumID);
+            }
+            catch (Exception ex)
+            {
+                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + ex.Message + "');", true);
+            }
+            BuildAlbumSelect(false);
+        }
+
+        protected void btUpdateChannelID_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                int ChannelID = ddlChannelID.SelectedValue.ToInt32(1, int.MaxValue, (int)-1);
+                brPhoto.UpdateChannelID(PhotoID, ChannelID);
+            }
+            catch (Exception ex)
+            {
+                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + ex.Message + "');", true);
+            }
+            BuildChannelSelect(false);
+        }
+
+        protected void btUpdateTitle_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                brPhoto.UpdateTitle(PhotoID, tbTitle.Text);
+            }
+            catch (Exception ex)
+            {
+                tbTitle.Text = PhotoData.Title;
+                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + ex.Message + "');", true);
+            }
+        }
+
+        protected void btUpdateDescription_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                brPhoto.UpdateDescription(PhotoID, tbDescription.Text);
+                ViewState["PhotoDescriptionDisplay"] = tbDescription.Text;
+                BuildPhotoDescriptionDisplay();
+            }
+            catch (Exception ex)
+            {
+                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + ex.Message + "');", true);
+            }
+        }
+
+        protected void btUpdateViewStatus_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                short ViewStatus = rblViewStatus.SelectedValue.ToInt16((Int16)1, short.MaxValue, (short)-1);
+                brPhoto.UpdateViewStatus(PhotoID, ViewStatus, tbPassword.Text);
+            }
+            catch (Exception ex)
+            {
+                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + ex.Message + "');", true);
+            }
+            BuildViewStatus(false);
+            ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "ResetShowViewStatus", "ShowViewStatus()", true);
+        }
+
+        protected void btnAddTag_Click(object sender, EventArgs e)
+        {
+            string[] arrTags = brPhoto.AddTag(PhotoID, tbTag.Text).Split(',');
+            if (!(arrTags.Length <= 1 && (arrTags.Length != 1 || string.IsNullOrEmpty(arrTags[0]))))
+            {
+                rpTags.DataSource = arrTags;
+            }
+            else
+            {
+                rpTags.DataSource = null;
+            }
+            rpTags.DataBind();
+            tbTag.Text = string.Empty;
+        }
+
+        protected void imgbtnTagDelete_Click(object sender, ImageClickEventArgs e)
+        {
+            ImageButton imgbtnTagDelete = sender as ImageButton;
+            string Tag = imgbtnTagDelete.CommandArgument;
+            string[] arrTags = brPhoto.DelTag(PhotoID, Tag).Split(',');
+            if (!(arrTags.Length <= 1 && (arrTags.Length != 1 || string.IsNullOrEmpty(arrTags[0]))))
+            {
+                rpTags.DataSource = arrTags;
+            }
+            else
+            {
+                rpTags.DataSource = null;
+            }
+            rpTags.DataBind();
+        }
+
+        protected void imgSetCover_Click(object sender, ImageClickEventArgs e)
+        {
+            try
+            {
+                Braletro.Album.BusinessRules.Photo photoData = new Braletro.Album.BusinessRules.Photo();
+                photoData.SetCover(PhotoID);
+                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverComplete", "alert('设置封面成功');", true);
+            }
+            catch (Exception ex)
+            {
+                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + ex.Message + "');", true);
+            }
+        }
+
+        protected void imgDeletePhoto_Click(object sender, ImageClickEventArgs e)
+        {
+            try
+            {
+                int AlbumID = PhotoData.AlbumID;
+                Braletro.Album.BusinessRules.Photo photoData = new Braletro.Album.BusinessRules.Photo();
+                photoData.Delete(PhotoID);
+                string[] LinkTitle = new string[] { 
+					"返回所属相册", 
+					"返回控制面板", 
+					"返回博客首页"
+				};
+                string[] LinkHref = new string[] { 
+					MyBloggerUrl + "/Admin/Album/PhotoManage" + ExtensionName + "?AlbumID=" + AlbumID, 
+					MyBloggerUrl + "/Admin/Default" + ExtensionName, 
+					MyBloggerUrl + "/Default" + ExtensionName
+				};
+                Braletro.Common.Web.Handler.Succeed("删除相片成功", LinkTitle, LinkHref);
+            }
+            catch (Exception ex)
+            {
+                Braletro.Common.Web.Handler.Error("删除相片", CurrentUrl, CurrentUrl, ex);
+            }
+        }
+
+        protected void btnGoPhoto_Click(object sender, EventArgs e)
+        {
+            int PhotoNum = tbGoPhotoNum.Text.ToInt32(1, int.MaxValue, 0);
+            int PreGoPhotoID = brPhoto.GetIDByNum(PhotoData.AlbumID, PhotoNum);
+            if (PreGoPhotoID > 0)
+            {
+                Response.Clear();
+                Response.Redirect(MyBloggerUrl + "/Admin/Album/PhotoEdit" + ExtensionName + "?PhotoID=" + PreGoPhotoID);
+            }
+            else
+            {
+                Response.Write("<script>alert('目标图片不存在!')</script>");
+            }
+        }
+        #endregion
+    }
+}
