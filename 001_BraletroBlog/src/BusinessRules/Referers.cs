@@ -303,11 +303,11 @@ namespace Braletro.Blog.BusinessRules
             bool cancel = false;
             // When SafeFilter sets cancel, it is turned into a ParamsError. ReferingUrl may be 0
             // to 255 characters, so it may be empty.
-            ReferingUrl = TextCheck.SafeFilter(ReferingUrl, string.Empty, 0, 255, "1000000", false, ref cancel);
+            ReferingUrl = TextCheck.SafeFilter(ReferingUrl, string.Empty, 0, 255, "1000000", false, out cancel);
             if (cancel) throw new Braletro.Common.Exception.ParamsError("ReferingUrl", "来源地址", 0, 255, "1000000");
             // LocalUrl must be 1 to 255 characters. The cancel flag is not reset between the two
             // calls, but the throw above guarantees it is false at this point.
-            LocalUrl = TextCheck.SafeFilter(LocalUrl, string.Empty, 1, 255, "1000000", false, ref cancel);
+            LocalUrl = TextCheck.SafeFilter(LocalUrl, string.Empty, 1, 255, "1000000", false, out cancel);
             if (cancel) throw new Braletro.Common.Exception.ParamsError("LocalUrl", "本站地址", 1, 255, "1000000");
 
             //构造Referers数据包

@@ -162,8 +162,8 @@ namespace Braletro.Album.BusinessRules
 			// The filtered strings replace the inputs, but IsDummyFilter is never checked here, so
 			// unlike Add a rejected filter never throws during a count.
 			bool IsDummyFilter = false;
-			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,ref IsDummyFilter);
-			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,ref IsDummyFilter);
+			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,out IsDummyFilter);
+			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,out IsDummyFilter);
 
 			// 检索时指定了相册标题、说明或时间条件时，就忽略索引检索方式
 			bool GotIndexed = false;
@@ -220,8 +220,8 @@ namespace Braletro.Album.BusinessRules
 			bool IsDummyFilter = false;
 			// The same filtering as the count path, with the flag again ignored, so text filters
 			// never raise an error while listing.
-			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,ref IsDummyFilter);
-			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,ref IsDummyFilter);
+			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,out IsDummyFilter);
+			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,out IsDummyFilter);
 			
 			// 检索满足条件的数据集对象
 			IList D;
@@ -528,19 +528,19 @@ namespace Braletro.Album.BusinessRules
             bool IsDummyFilter = false;
             // Each text field is filtered, and a failed filter, reported through IsDummyFilter,
             // aborts the add with ParamsError carrying the allowed length range and rule string.
-            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, ref IsDummyFilter);
+            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, out IsDummyFilter);
             if (IsDummyFilter){
 				throw new ParamsError("Title","相册名称",1,255,"1111110");
 			}
-            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, ref IsDummyFilter);
+            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, out IsDummyFilter);
             if (IsDummyFilter) {
                 throw new ParamsError("Description", "相册说明", 0, 2000, "1111000");
             }
-            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, ref IsDummyFilter);
+            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, out IsDummyFilter);
             if (IsDummyFilter) {
                 throw new ParamsError("BgMusic", "相册背景音乐", 0, 255, "1000000");
             }
-            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, ref IsDummyFilter);
+            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, out IsDummyFilter);
             if (IsDummyFilter) {
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
@@ -632,19 +632,19 @@ namespace Braletro.Album.BusinessRules
                 throw new ParamsError("ChannelID", "所属频道ID", 1, Int32.MaxValue);
             }
             bool IsDummyFilter = false;
-            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, ref IsDummyFilter);
+            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, out IsDummyFilter);
             if (IsDummyFilter){
 				throw new ParamsError("Title","相侧名称",1,255,"1111110");
 			}
-            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, ref IsDummyFilter);
+            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, out IsDummyFilter);
             if (IsDummyFilter) {
                 throw new ParamsError("Description", "相册说明", 0, 2000, "1111000");
             }
-            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, ref IsDummyFilter);
+            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, out IsDummyFilter);
             if (IsDummyFilter) {
                 throw new ParamsError("BgMusic", "相册背景音乐", 0, 255, "1000000");
             }
-            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, ref IsDummyFilter);
+            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, out IsDummyFilter);
             if (IsDummyFilter) {
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
@@ -747,7 +747,7 @@ namespace Braletro.Album.BusinessRules
 			bool IsDummyFilter = false;
             // The title follows the same rules as in Add: 1 to 255 characters after filtering,
             // then bad words are replaced.
-            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110",false, ref IsDummyFilter);
+            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110",false, out IsDummyFilter);
             if (IsDummyFilter){
 				throw new ParamsError("Title","相册名称",1,255,"1111110");
 			}
@@ -792,7 +792,7 @@ namespace Braletro.Album.BusinessRules
             #region 参数处理
 			bool IsDummyFilter = false;
             // An empty description is allowed, because the minimum length is 0.
-            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000",false, ref IsDummyFilter);
+            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000",false, out IsDummyFilter);
             if (IsDummyFilter){
 				throw new ParamsError("Description","相册说明",0,2000,"1111000");
 			}

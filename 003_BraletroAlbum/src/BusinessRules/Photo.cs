@@ -138,9 +138,9 @@ namespace Braletro.Album.BusinessRules
             // Text filters are cleaned with the same limits Add uses (title up to 255, description
             // up to 2000, tag up to 255 characters); the length flag is ignored here, so an
             // overlong filter still yields a count instead of an error.
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", true, false, ref StringLengthError);
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", true, false, ref StringLengthError);
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", true, false, ref StringLengthError);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", true, false, out StringLengthError);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", true, false, out StringLengthError);
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", true, false, out StringLengthError);
 
             // True only when no title, description or tag text is given and both date ranges are
             // left at their default bounds; only such plain queries are answered from the ID-list
@@ -203,9 +203,9 @@ namespace Braletro.Album.BusinessRules
             bool StringLengthError = false;
             // Same text cleaning as RecordCount, so a listing and its count always see identical
             // filter values.
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", true, false, ref StringLengthError);
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", true, false, ref StringLengthError);
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", true, false, ref StringLengthError);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", true, false, out StringLengthError);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", true, false, out StringLengthError);
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", true, false, out StringLengthError);
 
             IList DataList;
             // With CacheLevel above 2 the rows are assembled from an ID list plus the per-photo
@@ -507,24 +507,24 @@ namespace Braletro.Album.BusinessRules
             //所属频道ID
             if (ChannelID < 1 || ChannelID > int.MaxValue) throw new ParamsError("ChannelID", "所属频道ID", 1, int.MaxValue);
             //相片名称
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", false, ref StringLengthError);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", false, out StringLengthError);
             // Each field is cleaned and length-checked in turn, and the first one out of range
             // throws ParamsError naming that field and its limits.
             if (StringLengthError) throw new ParamsError("Title", "相片名称", 1, 255, "1111110");
             //相片说明
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", false, ref StringLengthError);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Description", "相片说明", 0, 2000, "1111000");
             //Tag标签
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, ref StringLengthError);
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Tag", "Tag标签", 0, 255, "1111110");
             //访问密码
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, ref StringLengthError);
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             //文件名
-            FileName = TextCheck.SafeFilter(FileName, string.Empty, 1, 60, "1111110", false, ref StringLengthError);
+            FileName = TextCheck.SafeFilter(FileName, string.Empty, 1, 60, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("FileName", "文件名", 1, 60, "1111110");
             //文件存储路径
-            FilePath = TextCheck.SafeFilter(FilePath, string.Empty, 1, 255, "1111100", false, ref StringLengthError);
+            FilePath = TextCheck.SafeFilter(FilePath, string.Empty, 1, 255, "1111100", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("FilePath", "文件存储路径", 1, 255, "1111100");
             //相片可见状态
             if (ViewStatus < 1 || ViewStatus > 5) throw new ParamsError("ViewStatus", "相片可见状态", 1, 5);
@@ -649,22 +649,22 @@ namespace Braletro.Album.BusinessRules
             //所属频道ID
             if (ChannelID < 1 || ChannelID > int.MaxValue) throw new ParamsError("ChannelID", "所属频道ID", 1, int.MaxValue);
             //相片名称
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", false, ref StringLengthError);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Title", "相片名称", 1, 255, "1111110");
             //相片说明
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", false, ref StringLengthError);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Description", "相片说明", 0, 2000, "1111000");
             //Tag标签
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, ref StringLengthError);
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Tag", "Tag标签", 0, 255, "1111110");
             //访问密码
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, ref StringLengthError);
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             //文件名
-            FileName = TextCheck.SafeFilter(FileName, string.Empty, 1, 60, "1111110", false, ref StringLengthError);
+            FileName = TextCheck.SafeFilter(FileName, string.Empty, 1, 60, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("FileName", "文件名", 1, 60, "1111110");
             //文件存储路径
-            FilePath = TextCheck.SafeFilter(FilePath, string.Empty, 1, 255, "1111100", false, ref StringLengthError);
+            FilePath = TextCheck.SafeFilter(FilePath, string.Empty, 1, 255, "1111100", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("FilePath", "文件存储路径", 1, 255, "1111100");
             //相片可见状态
             if (ViewStatus < 1 || ViewStatus > 5) throw new ParamsError("ViewStatus", "相片可见状态", 1, 5);
@@ -899,7 +899,7 @@ namespace Braletro.Album.BusinessRules
             //检查并处理其他参数 略
             bool StringLengthError = false;
             //相片名称
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", false, ref StringLengthError);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Title", "相片名称", 1, 255, "1111110");
 
             Title = Text.BadWordReplace(Title);
@@ -934,7 +934,7 @@ namespace Braletro.Album.BusinessRules
             //检查并处理其他参数 略
             bool StringLengthError = false;
             //相片说明
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", false, ref StringLengthError);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 2000, "1111000", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Description", "相片说明", 0, 2000, "1111000");
 
             Description = Text.BadWordReplace(Description);
@@ -973,7 +973,7 @@ namespace Braletro.Album.BusinessRules
             //相片可见状态
             if (ViewStatus < 1 || ViewStatus > 5) throw new ParamsError("ViewStatus", "相片可见状态", 1, 5);
             //访问密码
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, ref StringLengthError);
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
 
             // Same hashing rule as the full Update: a value equal to the stored hash is kept, an

@@ -264,15 +264,15 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 
             // SafeFilter's result replaces the input, and the flag is set through ref. Name must
             // be 1 to 60 characters, while SortOrder and Icon may be empty.
-            Name = Caltenix.DataType.TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, ref HasDangerChar);
+            Name = Caltenix.DataType.TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("Name", "分类名称", 1, 60, "1111100");
 
 
-            SortOrder = Caltenix.DataType.TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, ref HasDangerChar);
+            SortOrder = Caltenix.DataType.TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("SortOrder", "排序规则", 0, 60, "1111110");
 
 
-            Icon = Caltenix.DataType.TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, ref HasDangerChar);
+            Icon = Caltenix.DataType.TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("Icon", "分类图标", 0, 60, "1111100");
 
             // ListLimit accepts -1 up to the largest short, so only values below -1 are rejected.
@@ -329,15 +329,15 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             BaseClass TmpEntity = LoadData(LinkCategoryID);
             if (TmpEntity == null) throw new DataIsNull("链接分类");
 
-            Name = Caltenix.DataType.TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, ref HasDangerChar);
+            Name = Caltenix.DataType.TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("Name", "分类名称", 1, 60, "1111100");
 
 
-            SortOrder = Caltenix.DataType.TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, ref HasDangerChar);
+            SortOrder = Caltenix.DataType.TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("SortOrder", "排序规则", 0, 60, "1111110");
 
 
-            Icon = Caltenix.DataType.TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, ref HasDangerChar);
+            Icon = Caltenix.DataType.TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("Icon", "分类图标", 0, 60, "1111100");
 
             if (ListLimit < -1 || ListLimit > 32767) throw new ParamsError("ListLimit", "最大显示数量", -1, 32767);

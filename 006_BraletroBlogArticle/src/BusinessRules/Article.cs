@@ -577,43 +577,43 @@ namespace Braletro.Blog.Article.BusinessRules
                 throw new ParamsError("PingStatus", "是否允许Ping", 1, 2);
             // --Name--约束验证--
             bool HasChange = false;
-            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111100", false, ref HasChange);
+            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Name", "日志名称", 0, 60, "1111100");
             // --Title--约束验证--
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, ref HasChange);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Title", "日志标题", 1, 255, "1111000");
             // --Tag--约束验证--
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111100", false, ref HasChange);
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Tag", "Tag标签", 0, 255, "1111100");
             // --PostType--约束验证--
-            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111100", false, ref HasChange);
+            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("PostType", "文章类型", 1, 20, "1111100");
             // --Password--约束验证--
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111100", false, ref HasChange);
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111100");
             // --PingTarget--约束验证--
-            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111100", false, ref HasChange);
+            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("PingTarget", "Ping目标地址", 0, 2000, "1111100");
             // --SourceName--约束验证--
-            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111100", false, ref HasChange);
+            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("SourceName", "文章来源", 0, 60, "1111100");
             // --SourceUrl--约束验证--
-            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111100", false, ref HasChange);
+            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("SourceUrl", "来源地址", 1, 255, "1111100");
             // --Body--约束验证--
-            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1000000", false, ref HasChange);
+            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1000000", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Body", "日志内容", 0, 60000, "1000000");
             // --Excerpt--约束验证--
-            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, ref HasChange);
+            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             // --PostTime--约束验证--
@@ -621,11 +621,11 @@ namespace Braletro.Blog.Article.BusinessRules
             if (HasChange == true)
                 throw new ParamsError("PostTime", "发表时间", bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue);
             // --MyBlogName--约束验证--
-            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111100", false, false, ref HasChange);
+            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111100", false, false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("MyBlogName", "当前博客名称", 0, 255, "1111100");
             // --MyBloggerUrl--约束验证--
-            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111100", false, false, ref HasChange);
+            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111100", false, false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("MyBloggerUrl", "当前博客地址", 0, 255, "1111100");
             if (LoadData(BlogID, Name) != null)
@@ -792,43 +792,43 @@ namespace Braletro.Blog.Article.BusinessRules
             if (PingStatus < 1 || PingStatus > 2)
                 throw new ParamsError("PingStatus", "是否允许Ping", 1, 2);
             // --Name--约束验证--
-            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111100", false, ref HasChange);
+            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Name", "日志名称", 0, 60, "1111100");
             // --Title--约束验证--
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, ref HasChange);
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Title", "日志标题", 1, 255, "1111000");
             // --Tag--约束验证--
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111100", false, ref HasChange);
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Tag", "Tag标签", 0, 255, "1111100");
             // --PostType--约束验证--
-            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111100", false, ref HasChange);
+            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("PostType", "文章类型", 1, 20, "1111100");
             // --Password--约束验证--
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111100", false, ref HasChange);
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111100");
             // --PingTarget--约束验证--
-            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111100", false, ref HasChange);
+            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("PingTarget", "Ping目标地址", 0, 2000, "1111100");
             // --SourceName--约束验证--
-            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111100", false, ref HasChange);
+            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("SourceName", "文章来源", 0, 60, "1111100");
             // --SourceUrl--约束验证--
-            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111100", false, ref HasChange);
+            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("SourceUrl", "来源地址", 1, 255, "1111100");
             // --Body--约束验证--
-            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1000000", false, ref HasChange);
+            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1000000", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Body", "日志内容", 0, 60000, "1000000");
             // --Excerpt--约束验证--
-            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, ref HasChange);
+            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             // --PostTime--约束验证--
@@ -836,11 +836,11 @@ namespace Braletro.Blog.Article.BusinessRules
             if (HasChange == true)
                 throw new ParamsError("PostTime", "发表时间", bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue);
             // --MyBlogName--约束验证--
-            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111100", false, ref HasChange);
+            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("MyBlogName", "当前博客名称", 0, 255, "1111100");
             // --MyBloggerUrl--约束验证--
-            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111100", false, ref HasChange);
+            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111100", false, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("MyBloggerUrl", "当前博客地址", 0, 255, "1111100");
             #endregion

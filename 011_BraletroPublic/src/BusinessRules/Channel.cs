@@ -393,17 +393,17 @@ namespace Braletro.Public.BusinessRules
 
             // Each field is replaced by the value SafeFilter returns, so the filtered text is what
             // gets stored.
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, ref IsSafeSqlString);
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, out IsSafeSqlString);
             if (IsSafeSqlString)
             {
                 throw new Braletro.Common.Exception.ParamsError("Name", "名称", 1, 20, "1111110");
             }
-            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, ref IsSafeSqlString);
+            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, out IsSafeSqlString);
             if (IsSafeSqlString)
             {
                 throw new Braletro.Common.Exception.ParamsError("DisplayName", "显示名称", 2, 255, "1111000");
             }
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, ref IsSafeSqlString);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, out IsSafeSqlString);
             if (IsSafeSqlString)
             {
                 throw new Braletro.Common.Exception.ParamsError("Description", "频道描述", 0, 4000, "1111000");
@@ -472,17 +472,17 @@ namespace Braletro.Public.BusinessRules
         {
             bool IsSafeSqlString = false;
 
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, ref IsSafeSqlString);
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, out IsSafeSqlString);
             if (IsSafeSqlString)
             {
                 throw new Braletro.Common.Exception.ParamsError("Name", "名称", 1, 20, "1111110");
             }
-            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, ref IsSafeSqlString);
+            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, out IsSafeSqlString);
             if (IsSafeSqlString)
             {
                 throw new Braletro.Common.Exception.ParamsError("DisplayName", "显示名称", 2, 255, "1111000");
             }
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, ref IsSafeSqlString);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, out IsSafeSqlString);
             if (IsSafeSqlString)
             {
                 throw new Braletro.Common.Exception.ParamsError("Description", "频道描述", 0, 4000, "1111000");

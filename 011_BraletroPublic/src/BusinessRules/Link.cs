@@ -274,23 +274,23 @@ namespace Braletro.Public.BusinessRules
 			bool ok = false;
 			if (CategoryID<1 ||  CategoryID>2147483647)	throw new ParamsError("CategoryID","所属分类ID",1,2147483647);
 			if (Rating<-32768 ||  Rating>32767)	throw new ParamsError("Rating","链接评级",-32768,32767);
-			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, ref ok);
+			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Name","链接名称",1,120,"1111100");
-			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, ref ok);
+			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Url","链接地址",1,255,"1111100");
-			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, ref ok);
+			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Icon","链接图标",0,60,"1111100");
-			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, ref ok);
+			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Image","链接图片",0,255,"1111100");
-			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, ref ok);
+			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, out ok);
 			if (!ok) throw new ParamsError("Target","目标窗体",0,20,"1111110");
-			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, ref ok);
+			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, out ok);
 			if (!ok) throw new ParamsError("Description","链接描述",0,255,"1111000");
-			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, ref ok);
+			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, out ok);
 			if (!ok) throw new ParamsError("Rel","XNF社会关系",0,255,"1111110");
-			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, ref ok);
+			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("RssUrl","RSS地址",0,255,"1111100");
-			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, ref ok);
+			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, out ok);
 			if (!ok) throw new ParamsError("Notes","备注信息",0,4000,"1100000");
 			
 			// The new link goes after the highest Order across all links, not only those in its
@@ -340,23 +340,23 @@ namespace Braletro.Public.BusinessRules
 			if (entity==null) throw new Exception("402数据不存在！");
 			if (CategoryID<1 ||  CategoryID>2147483647)	throw new ParamsError("CategoryID","所属分类ID",1,2147483647);
 			if (Rating<-32768 ||  Rating>32767)	throw new ParamsError("Rating","链接评级",-32768,32767);
-			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, ref ok);
+			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Name","链接名称",1,120,"1111100");
-			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, ref ok);
+			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Url","链接地址",1,255,"1111100");
-			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, ref ok);
+			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Icon","链接图标",0,60,"1111100");
-			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, ref ok);
+			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("Image","链接图片",0,255,"1111100");
-			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, ref ok);
+			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, out ok);
 			if (!ok) throw new ParamsError("Target","目标窗体",0,20,"1111110");
-			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, ref ok);
+			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, out ok);
 			if (!ok) throw new ParamsError("Description","链接描述",0,255,"1111000");
-			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, ref ok);
+			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, out ok);
 			if (!ok) throw new ParamsError("Rel","XNF社会关系",0,255,"1111110");
-			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, ref ok);
+			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, out ok);
 			if (!ok) throw new ParamsError("RssUrl","RSS地址",0,255,"1111100");
-			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, ref ok);
+			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, out ok);
 			if (!ok) throw new ParamsError("Notes","备注信息",0,4000,"1100000");
 			
 			// Clearing here, before CategoryID changes, drops the old category's ID list; the

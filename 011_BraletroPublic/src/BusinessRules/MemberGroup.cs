@@ -377,22 +377,22 @@ namespace Braletro.Public.BusinessRules
             // SafeFilter reports through CheckState whether the value passed its length and
             // content rules. Each field is checked right after its call, because the next call
             // overwrites CheckState.
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110",false, ref CheckState);
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110",false, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("Name", "会员组名称", 1, 60, "1111110");
             }
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1000000",false, ref CheckState);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1000000",false, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("Description", "备注信息", 0, 255, "1000000");
             }
-            OnlineIcon = TextCheck.SafeFilter(OnlineIcon, string.Empty, 0, 255, "1111110",false, true, ref CheckState);
+            OnlineIcon = TextCheck.SafeFilter(OnlineIcon, string.Empty, 0, 255, "1111110",false, true, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("OnlineIcon", "在线图标", 0, 255, "1111110");
             }
-            UploadFileType = TextCheck.SafeFilter(UploadFileType, string.Empty, 0, 255, "1111100",false, true, ref CheckState);
+            UploadFileType = TextCheck.SafeFilter(UploadFileType, string.Empty, 0, 255, "1111100",false, true, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("UploadFileType", "上传许可类型", 0, 255, "1111100");
@@ -477,22 +477,22 @@ namespace Braletro.Public.BusinessRules
         public void Update(int GroupID, string Name, string Description, bool OnlineShow, string OnlineIcon, string UploadFileType, int UploadMaxSize, short UploadMaxNumOfDay, short EditTimeOut, short EditShowTimeOut, string PowerList)
         {
             bool CheckState = false;
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110",false, ref CheckState);
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110",false, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("Name", "会员组名称", 1, 60, "1111110");
             }
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1000000",false, ref CheckState);
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1000000",false, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("Description", "备注信息", 0, 255, "1000000");
             }
-            OnlineIcon = TextCheck.SafeFilter(OnlineIcon, string.Empty, 0, 255, "1111110",false, true, ref CheckState);
+            OnlineIcon = TextCheck.SafeFilter(OnlineIcon, string.Empty, 0, 255, "1111110",false, true, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("OnlineIcon", "在线图标", 0, 255, "1111110");
             }
-            UploadFileType = TextCheck.SafeFilter(UploadFileType, string.Empty, 0, 255, "1111100",false, true, ref CheckState);
+            UploadFileType = TextCheck.SafeFilter(UploadFileType, string.Empty, 0, 255, "1111100",false, true, out CheckState);
             if (CheckState == false)
             {
                 throw new ParamsError("UploadFileType", "上传许可类型", 0, 255, "1111100");

@@ -345,7 +345,7 @@ namespace Braletro.Public.BusinessRules
             // 初始化验证类
             bool IsError = false;
             // 验证参数
-            SysType = TextCheck.SafeFilter(SysType, string.Empty, pbMemberGroupPower.SysType_MixLength, pbMemberGroupPower.SysType_MaxLength, pbMemberGroupPower.SysType_SafeLevel, false, true, ref IsError);
+            SysType = TextCheck.SafeFilter(SysType, string.Empty, pbMemberGroupPower.SysType_MixLength, pbMemberGroupPower.SysType_MaxLength, pbMemberGroupPower.SysType_SafeLevel, false, true, out IsError);
             if (IsError)
             {
                 throw new ParamsError("SysType", "系统类型", pbMemberGroupPower.SysType_MixLength, pbMemberGroupPower.SysType_MaxLength, pbMemberGroupPower.SysType_SafeLevel);
@@ -357,7 +357,7 @@ namespace Braletro.Public.BusinessRules
             }
             // PowerList may be empty, since its minimum length is 0; the entity lowercases it
             // again on assignment.
-            PowerList = TextCheck.SafeFilter(PowerList, string.Empty, pbMemberGroupPower.PowerList_MixLength, pbMemberGroupPower.PowerList_MaxLength, pbMemberGroupPower.PowerList_SafeLevel, false, true, ref IsError);
+            PowerList = TextCheck.SafeFilter(PowerList, string.Empty, pbMemberGroupPower.PowerList_MixLength, pbMemberGroupPower.PowerList_MaxLength, pbMemberGroupPower.PowerList_SafeLevel, false, true, out IsError);
             if (IsError)
             {
                 throw new ParamsError("PowerList", "权限列表", pbMemberGroupPower.PowerList_MixLength, pbMemberGroupPower.PowerList_MaxLength, pbMemberGroupPower.PowerList_SafeLevel);
@@ -391,7 +391,7 @@ namespace Braletro.Public.BusinessRules
         {
             // Same validation as Add; LoadData lower-cases SysType for the lookup below.
             bool IsError = false;
-            SysType = TextCheck.SafeFilter(SysType, string.Empty, pbMemberGroupPower.SysType_MixLength, pbMemberGroupPower.SysType_MaxLength, pbMemberGroupPower.SysType_SafeLevel, false, true, ref IsError);
+            SysType = TextCheck.SafeFilter(SysType, string.Empty, pbMemberGroupPower.SysType_MixLength, pbMemberGroupPower.SysType_MaxLength, pbMemberGroupPower.SysType_SafeLevel, false, true, out IsError);
             if (IsError)
             {
                 throw new ParamsError("SysType", "系统类型", pbMemberGroupPower.SysType_MixLength, pbMemberGroupPower.SysType_MaxLength, pbMemberGroupPower.SysType_SafeLevel);
@@ -400,7 +400,7 @@ namespace Braletro.Public.BusinessRules
             {
                 throw new ParamsError("MemberGroupID", "所属会员组ID", pbMemberGroupPower.MemberGroupID_MixValue, pbMemberGroupPower.MemberGroupID_MaxValue);
             }
-            PowerList = TextCheck.SafeFilter(PowerList, string.Empty, pbMemberGroupPower.PowerList_MixLength, pbMemberGroupPower.PowerList_MaxLength, pbMemberGroupPower.PowerList_SafeLevel, false, true, ref IsError);
+            PowerList = TextCheck.SafeFilter(PowerList, string.Empty, pbMemberGroupPower.PowerList_MixLength, pbMemberGroupPower.PowerList_MaxLength, pbMemberGroupPower.PowerList_SafeLevel, false, true, out IsError);
             if (IsError)
             {
                 throw new ParamsError("PowerList", "权限列表", pbMemberGroupPower.PowerList_MixLength, pbMemberGroupPower.PowerList_MaxLength, pbMemberGroupPower.PowerList_SafeLevel);

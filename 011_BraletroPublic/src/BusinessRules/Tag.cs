@@ -436,7 +436,7 @@ namespace Braletro.Public.BusinessRules
 			}
 			// Lowercasing after filtering keeps stored names in the form LoadData(string) searches
 			// for; SafeFilter receives the same 2 to 60 length bounds reported in the error below.
-			Name = TextCheck.SafeFilter(Name, String.Empty, 2, 60, "1111110", false, ref tmpSafeCheck).ToLower();
+			Name = TextCheck.SafeFilter(Name, String.Empty, 2, 60, "1111110", false, out tmpSafeCheck).ToLower();
 			if ( tmpSafeCheck == true )
 			{
 				throw new ParamsError("Name", "标签名称", 2, 60, "1111110");
