@@ -19,6 +19,11 @@ namespace Braletro.Common
     /// </summary>
     public class AppSetting
     {
+        /// <summary>
+        /// System type of the blog, as MemberGroup.PowerCheck and Exception.PowerCheck take it.
+        /// </summary>
+        public const string SysType_Blog = "Blog";
+
         #region 变量
 
         /// <summary>

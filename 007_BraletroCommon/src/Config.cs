@@ -36,6 +36,14 @@ namespace Braletro.Common
 
             return ConfigDictionary[Key];
         }
+        /// <summary>
+        /// 获取指定系统的配置项; all systems' keys are in the one My.config, so Section (the
+        /// system type, e.g. "Blog") does not change the lookup.
+        /// </summary>
+        public static string Get(string Section, string Key)
+        {
+            return Get(Key);
+        }
         #endregion
 
         #region 获取全部
@@ -108,6 +116,13 @@ namespace Braletro.Common
 
             return ConfigNotesDictionary;
         }
+        /// <summary>
+        /// 获取指定系统的配置项备注 (the notes of the one My.config, as Get(Section, Key)).
+        /// </summary>
+        public static Dictionary<string, string> GetNotes(string Section)
+        {
+            return GetNotes();
+        }
         #endregion
 
         #region 加载DataSet
@@ -163,7 +178,7 @@ namespace Braletro.Common
             // 'a''b'.
             if (ds.Tables[0].Select("Key = '" + EscapeFilterValue(Key) + "'").Length != 1)
             {
-                throw new Exception("没有该系统配置项!");
+                throw new System.Exception("没有该系统配置项!");
             }
 
             ds.Tables[0].Select("Key = '" + EscapeFilterValue(Key) + "'")[0]["Value"] = Value;
@@ -187,7 +202,7 @@ namespace Braletro.Common
             {
                 if (ds.Tables[0].Select("Key = '" + EscapeFilterValue(Keys[i]) + "'").Length != 1)
                 {
-                    throw new Exception("没有该系统配置项:" + Keys[i]);
+                    throw new System.Exception("没有该系统配置项:" + Keys[i]);
                 }
 
                 ds.Tables[0].Select("Key = '" + EscapeFilterValue(Keys[i]) + "'")[0]["Value"] = Values[i];

@@ -19,6 +19,27 @@ namespace Braletro.Common
         private int m_Category_PowerBit;
         private int m_Comment_PowerBit;
         private int m_GuestBook_PowerBit;
+
+        public ModuleType()
+        {
+        }
+        /// <summary>
+        /// A module by name: the registered module's data when Get knows the name, otherwise only
+        /// the name (a system type such as "Blog").
+        /// </summary>
+        public ModuleType(string TypeName)
+        {
+            ModuleType Entity = Get(TypeName);
+            m_TypeName = TypeName;
+            if (Entity != null)
+            {
+                m_TypeID = Entity.TypeID;
+                m_DisplayName = Entity.DisplayName;
+                m_Category_PowerBit = Entity.Category_PowerBit;
+                m_Comment_PowerBit = Entity.Comment_PowerBit;
+                m_GuestBook_PowerBit = Entity.GuestBook_PowerBit;
+            }
+        }
        
         public static Dictionary<string, ModuleType> Get()
         {

@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using NHibernate;
 using NHibernate.Cfg;
@@ -128,7 +129,7 @@ namespace Braletro.Common
 
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
-                if (Item.Name==ClassTypeName)
+                if (Item.EntityName==ClassTypeName)
                 {
                     TablelName=Item.Table.Name;
                 }
@@ -144,11 +145,11 @@ namespace Braletro.Common
 
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
-                if (Item.Name==ClassTypeName)
+                if (Item.EntityName==ClassTypeName)
                 {
                     // Each column overwrites the one before it, so a composite key reports only
                     // its final column.
-                    foreach (Column PKColumn in Item.IdentifierProperty.ColumnCollection)
+                    foreach (Column PKColumn in Item.IdentifierProperty.ColumnIterator)
                     {
                         ColumnName=PKColumn.Name;
                     }
@@ -160,7 +161,7 @@ namespace Braletro.Common
 
 
         /// <summary>
-        /// Counts PropertyCollection entries, the same count that GetColumnNameList and
+        /// Counts the mapping's PropertyIterator entries, the same count that GetColumnNameList and
         /// GetPropertyCollection use to size their arrays.
         /// </summary>
         public int GetColumnNameCount(Type ClassType)
@@ -169,9 +170,9 @@ namespace Braletro.Common
             string ClassTypeName=ClassType.FullName;
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
-                if (Item.Name==ClassTypeName)
+                if (Item.EntityName==ClassTypeName)
                 {
-                    FieldCount=Item.PropertyCollection.Count;
+                    FieldCount=Item.PropertyIterator.Count();
                 }
             }
             return FieldCount;
@@ -183,16 +184,16 @@ namespace Braletro.Common
             string[] Columns=null;
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
-                if (Item.Name==ClassTypeName)
+                if (Item.EntityName==ClassTypeName)
                 {
                     int i=0;
                     // There is one slot per mapped property, in mapping order. A property spanning
                     // several columns keeps only its last column name, and one with no column
                     // leaves its slot null. An unmapped type leaves the result null.
-                    Columns=new string[Item.PropertyCollection.Count];
-                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyCollection)
+                    Columns=new string[Item.PropertyIterator.Count()];
+                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyIterator)
                     {
-                        foreach(NHibernate.Mapping.Column Col in Properties.ColumnCollection)
+                        foreach(NHibernate.Mapping.Column Col in Properties.ColumnIterator)
                         {
                             Columns[i]=Col.Name;
                         }
@@ -213,11 +214,11 @@ namespace Braletro.Common
             NHibernate.Mapping.Property[] Columns=null;
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
-                if (Item.Name==ClassTypeName)
+                if (Item.EntityName==ClassTypeName)
                 {
                     int i=0;
-                    Columns=new NHibernate.Mapping.Property[Item.PropertyCollection.Count];
-                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyCollection)
+                    Columns=new NHibernate.Mapping.Property[Item.PropertyIterator.Count()];
+                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyIterator)
                     {
                         Columns[i]=Properties;
                         i+=1;
@@ -234,25 +235,25 @@ namespace Braletro.Common
             string ColumnName=string.Empty;
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
-                if (Item.Name==ClassTypeName)
+                if (Item.EntityName==ClassTypeName)
                 {
                     // The identifier is checked first and ordinary properties after it, so a
                     // property sharing the identifier's name wins. A name matching neither returns
                     // an empty string.
                     if (Item.IdentifierProperty.Name==PropertyName)
                     {
-                        foreach (Column PKColumn in Item.IdentifierProperty.ColumnCollection)
+                        foreach (Column PKColumn in Item.IdentifierProperty.ColumnIterator)
                         {
                             ColumnName=PKColumn.Name;
                         }
                     }
 
-                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyCollection)
+                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyIterator)
                     {
 
                         if (Properties.Name==PropertyName)
                         {
-                            foreach(Column Col in Properties.ColumnCollection)
+                            foreach(Column Col in Properties.ColumnIterator)
                             {
                                 ColumnName=Col.Name;
                             }

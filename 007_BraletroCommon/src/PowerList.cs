@@ -13,6 +13,13 @@ namespace Braletro.Common
 	/// </summary>
 	public class PowerList
 	{
+		// Power bits named by the site pages (see PowerList.config): entering the admin area,
+		// editing a member's blog settings (blogger management), deleting members and moving them
+		// to another group (member management).
+		public const int AllowEnterAdminManage = 7;
+		public const int AllowEdit_BloggerSetting = 84;
+		public const int DeleteAllMember = 80;
+		public const int MoveAllMemberToOtherMemberGroup = 80;
 
 		/// <summary>
 		/// 获取PowerList

@@ -15,12 +15,11 @@ using System.Collections.Generic;
 using System.Text;
 using Caltenix.DataType;
 using Braletro.Common;
-using Braletro.Common.Tib;
 using Braletro.Common.DataAccess;
 using Braletro.Common.Exception;
 using Braletro.Common.Helper;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using System.Data;
 using Braletro.Common.Helper.Caching;
 

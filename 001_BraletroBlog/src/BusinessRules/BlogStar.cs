@@ -11,10 +11,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Braletro.Common.Helper.Caching;
-using Lamar.DbHelper;
 using Caltenix.DataType;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using NHibernate.Tool.hbm2ddl;
 using Braletro.Common;
 using Braletro.Common.DataAccess;
@@ -75,7 +74,7 @@ namespace Braletro.Blog.BusinessRules
 
             DataSession.Open();
             ICriteria Criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgBlogStar));
-            Criteria.Add(new EqExpression("BlogID", BlogID));
+            Criteria.Add(Restrictions.Eq("BlogID", BlogID));
             Criteria.SetMaxResults(1);
             IList EntityList = Criteria.List();
             DataSession.Close();
@@ -172,7 +171,7 @@ namespace Braletro.Blog.BusinessRules
                     Disjunction IDDisjunction = new Disjunction();
                     for (int i = 0; i < NotInCache.Count; i++)
                     {
-                        IDDisjunction.Add(NHibernate.Expression.Expression.Eq("ID", NotInCache[i]));
+                        IDDisjunction.Add(NHibernate.Criterion.Expression.Eq("ID", NotInCache[i]));
                     }
                     Criteria.Add(IDDisjunction);
                     IList List = Criteria.List();

@@ -2,7 +2,6 @@ using Braletro.Public;
 using Braletro.Common;
 using Braletro.Common.Helper;
 
-using Braletro.Common.Security;
 
 namespace Braletro.Blog.BusinessRules
 {

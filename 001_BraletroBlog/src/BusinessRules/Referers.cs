@@ -70,10 +70,10 @@ namespace Braletro.Blog.BusinessRules
             NHibernate.ICriteria where = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgReferers));
             // The three equalities are combined in one Conjunction, so a row matches only when the
             // blog, the referring URL and the local URL all agree.
-            NHibernate.Expression.Conjunction and = new NHibernate.Expression.Conjunction();
-            and.Add(NHibernate.Expression.Expression.Eq("BlogID", BlogID));
-            and.Add(NHibernate.Expression.Expression.Eq("ReferingUrl", ReferingUrl));
-            and.Add(NHibernate.Expression.Expression.Eq("LocalUrl", LocalUrl));
+            NHibernate.Criterion.Conjunction and = new NHibernate.Criterion.Conjunction();
+            and.Add(NHibernate.Criterion.Expression.Eq("BlogID", BlogID));
+            and.Add(NHibernate.Criterion.Expression.Eq("ReferingUrl", ReferingUrl));
+            and.Add(NHibernate.Criterion.Expression.Eq("LocalUrl", LocalUrl));
             where.Add(and);
             //使用分页来处理线程安全的问题
             where.SetMaxResults(1);
@@ -178,10 +178,10 @@ namespace Braletro.Blog.BusinessRules
                     NHibernate.ICriteria where = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgReferers));
                     // One Disjunction of ID equalities loads every uncached entity in a single
                     // query instead of one query per ID.
-                    NHibernate.Expression.Disjunction or = new NHibernate.Expression.Disjunction();
+                    NHibernate.Criterion.Disjunction or = new NHibernate.Criterion.Disjunction();
                     for (int i = 0; i < listNullID.Count; i++)
                     {
-                        or.Add(NHibernate.Expression.Expression.Eq("ID", listNullID[i]));
+                        or.Add(NHibernate.Criterion.Expression.Eq("ID", listNullID[i]));
                     }
                     where.Add(or);
                     System.Collections.IList list = where.List();

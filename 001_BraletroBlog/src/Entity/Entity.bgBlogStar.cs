@@ -1,7 +1,6 @@
 using System;
 
 using Braletro.Common;
-using Braletro.Common.Security;
 using Braletro.Common.Helper;
 using Braletro.Common.Entity;
 

@@ -17,7 +17,7 @@ namespace Braletro.Album.BusinessRules
 	using System.Collections;
 	using System.Collections.Generic;
 	using NHibernate;
-    using NHibernate.Expression;
+    using NHibernate.Criterion;
 	
 	using Caltenix.DataType;	
 	using Braletro.Common;

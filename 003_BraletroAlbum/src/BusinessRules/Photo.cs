@@ -17,7 +17,7 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Caltenix.DataType;
 using Braletro.Common;
 using Braletro.Common.Exception;

@@ -14,7 +14,7 @@ using System.Data;
 using System.Text;
 
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Caltenix.DataType;
 
 using Braletro.Common;

@@ -12,35 +12,35 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Blog.Plugins.RenteVex.Entity;
 using Braletro.Common;
 using Braletro.Common.DataAccess;
 using Braletro.Common.Entity;
 using Braletro.Common.Exception;
-using BaseClass=Braletro.Blog.Plugins.RenteVex.Entity.bgLinkCategory;
+using Helper=Braletro.Common.Helper;
 using BaseCache=Braletro.Blog.Plugins.RenteVex.Cache.bgLinkCategory;
 
 namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 {
-    public class LinkCategory : Braletro.Common.BaseClass
+    public class LinkCategory : BaseClass
     {
         /// <summary>
         /// 按实体主键获取实体
         /// </summary>
         /// <param name="LinkCategoryID">LinkCategoryID</param>
-        public BaseClass LoadData(int LinkCategoryID)
+        public bgLinkCategory LoadData(int LinkCategoryID)
         {
             // IDs below 1 are rejected before the cache or the database is touched.
             if (LinkCategoryID < 1) return null;
             // A cache hit returns without opening a session. A miss is loaded from the database
             // and then inserted into the cache below.
-            BaseClass aEntity = BaseCache.Load(LinkCategoryID);
+            bgLinkCategory aEntity = BaseCache.Load(LinkCategoryID);
             if (aEntity != null) return aEntity;
 
             DataSession.Open();
-            object aObj=DataSession.Load(typeof(BaseClass), LinkCategoryID);
-            aEntity = aObj as BaseClass;
+            object aObj=DataSession.Load(typeof(bgLinkCategory), LinkCategoryID);
+            aEntity = aObj as bgLinkCategory;
             DataSession.Close();
             
             // The loaded entity's ID is compared with the requested one, and only a match is
@@ -106,7 +106,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 {
                     for (int i = FirstResult; i < aIDList.Count && i < FirstResult+MaxResults; i++)
                     {
-                        BaseClass aTmpEntity = BaseCache.Load((int)aIDList[i]);
+                        bgLinkCategory aTmpEntity = BaseCache.Load((int)aIDList[i]);
                         // aArrIDs keeps every ID of the page in list order, while aNeedQueryIDs
                         // collects only the IDs missing from the entity cache.
                         aArrIDs.Add(aIDList[i]);
@@ -117,7 +117,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 {
                     for (int i = FirstResult; i < FirstResult + aIDList.Count && i < FirstResult + MaxResults; i++)
                     {
-                        BaseClass aTmpEntity = BaseCache.Load((int)aIDList[i - FirstResult]);
+                        bgLinkCategory aTmpEntity = BaseCache.Load((int)aIDList[i - FirstResult]);
                         aArrIDs.Add(aIDList[i - FirstResult]);
                         if (aTmpEntity == null) aNeedQueryIDs.Add(aIDList[i - FirstResult]);
                         
@@ -127,7 +127,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 //查询没被缓存的数据
                 if (aNeedQueryIDs.Count > 0)
                 {
-                    ICriteria aCriteria = DataSession.CreateCriteria(typeof(BaseClass));
+                    ICriteria aCriteria = DataSession.CreateCriteria(typeof(bgLinkCategory));
                     // The missing IDs are OR-ed into one criteria query, so all cache misses are
                     // fetched and cached in a single round trip.
                     Disjunction aDisjunction = new Disjunction();
@@ -139,7 +139,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                     IList aResult = aCriteria.List();
                     for (int i = 0; i < aResult.Count; i++)
                     {
-                        BaseClass aEntity = (BaseClass)aResult[i];
+                        bgLinkCategory aEntity = (bgLinkCategory)aResult[i];
                         BaseCache.Insert(aEntity);
                     }
                 }
@@ -151,7 +151,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 // than the criteria result order.
                 for (int i = 0; i < aArrIDs.Count; i++)
                 {
-                    BaseClass aTmpEntity = LoadData((int)aArrIDs[i]);
+                    bgLinkCategory aTmpEntity = LoadData((int)aArrIDs[i]);
                     aList.Add(aTmpEntity);
                 }
                 DataSession.Close();
@@ -167,7 +167,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 
             // Both branches end in the same conversion, so callers always get a DataSet of
             // bgLinkCategory rows.
-            return NhibernateTools.ConvertDataSet(aList, typeof(BaseClass));
+            return NhibernateTools.ConvertDataSet(aList, typeof(bgLinkCategory));
         }
         private System.Collections.IList GetIDList(int BlogID, int FirstResult, int MaxResults)
         {
@@ -262,7 +262,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             // display name.
             if (BlogID < 1 || BlogID > 2147483647) throw new ParamsError("BlogID", "所属博客ID", 1, 2147483647);
 
-            // SafeFilter's result replaces the input, and the flag is set through ref. Name must
+            // SafeFilter's result replaces the input, and the flag is set through out. Name must
             // be 1 to 60 characters, while SortOrder and Icon may be empty.
             Name = Caltenix.DataType.TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out HasDangerChar);
             if (HasDangerChar) throw new ParamsError("Name", "分类名称", 1, 60, "1111100");
@@ -326,7 +326,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 
             // Loading first turns an unknown or invalid ID into DataIsNull before any input is
             // checked.
-            BaseClass TmpEntity = LoadData(LinkCategoryID);
+            bgLinkCategory TmpEntity = LoadData(LinkCategoryID);
             if (TmpEntity == null) throw new DataIsNull("链接分类");
 
             Name = Caltenix.DataType.TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out HasDangerChar);
@@ -342,7 +342,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 
             if (ListLimit < -1 || ListLimit > 32767) throw new ParamsError("ListLimit", "最大显示数量", -1, 32767);
 
-            // The blog's ID lists are cleared before the changes, and Update(BaseClass) clears
+            // The blog's ID lists are cleared before the changes, and Update(bgLinkCategory) clears
             // them again after saving.
             CleanIndexCache(TmpEntity);
             try
@@ -373,7 +373,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
         public void Delete(int LinkCategoryID)
         {
             // An unknown ID raises DataIsNull and never reaches the delete.
-            BaseClass TmpEntity = LoadData(LinkCategoryID);
+            bgLinkCategory TmpEntity = LoadData(LinkCategoryID);
             if (TmpEntity == null) throw new DataIsNull("链接分类");
             Delete(TmpEntity);
 
@@ -386,7 +386,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
         /// session is closed either way. Caches are cleared only after success, because the
         /// exception skips the lines after finally.
         /// </summary>
-        public BaseClass Add(BaseClass LinkCategoryEntity)
+        public bgLinkCategory Add(bgLinkCategory LinkCategoryEntity)
         {
             try
             {
@@ -408,7 +408,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             return LinkCategoryEntity;
         }
 
-        public void Update(BaseClass LinkCategoryEntity)
+        public void Update(bgLinkCategory LinkCategoryEntity)
         {
             try
             {
@@ -432,7 +432,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             Link.CleanIndexCache(new Braletro.Blog.Plugins.RenteVex.Entity.bgLink() { CategoryID = LinkCategoryEntity.ID });
         }
 
-        public void Delete(BaseClass LinkCategoryEntity)
+        public void Delete(bgLinkCategory LinkCategoryEntity)
         {
             try
             {
@@ -462,7 +462,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
         /// Both the all-blogs list and the entity's own blog list are removed, since either may
         /// contain the category's ID.
         /// </summary>
-        private void CleanIndexCache(BaseClass LinkCategoryEntity)
+        private void CleanIndexCache(bgLinkCategory LinkCategoryEntity)
         {
             Helper.Caching.Cache<IList>.Delete(AppSetting.CacheName + "_bgLinkCategory_IDList_BlogID_-1");
             Helper.Caching.Cache<IList>.Delete(AppSetting.CacheName + "_bgLinkCategory_IDList_BlogID_" + LinkCategoryEntity.BlogID);

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Caltenix;
 using Caltenix.DataType;
 using Braletro.Common;

@@ -2,7 +2,7 @@ using Braletro.Blog.Article.Entity;
 
 namespace Braletro.Blog.Article.BusinessRules
 {
-    public class BaseClass : Common.BusinessRules.BaseClass
+    public class BaseClass : Braletro.Common.BusinessRules.BaseClass
     {
         public BaseClass()
         {

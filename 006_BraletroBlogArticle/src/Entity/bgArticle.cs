@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 
 using Braletro.Blog.Entity;
 using Caltenix.DataType;
-using Caltenix.SafeSql;
 using Braletro.Common.Entity;
 
 namespace Braletro.Blog.Article.Entity

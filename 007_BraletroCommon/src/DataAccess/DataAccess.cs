@@ -94,13 +94,13 @@ namespace Braletro.Common.DataAccess
                 //创建新的ISession
                 _nConfig = new Configuration();
                 //替换配置文件动态路径
-                if (_nConfig.Properties["hibernate.connection.connection_string"] != null)
+                if (_nConfig.Properties.ContainsKey("connection.connection_string"))
                 {
-                    Connectionstring = _nConfig.Properties["hibernate.connection.connection_string"].ToString();
+                    Connectionstring = _nConfig.Properties["connection.connection_string"];
                     // $path becomes the site's physical root, so $path\data turns into the root
                     // folder followed by \data.
                     Connectionstring = Connectionstring.Replace("$path", HttpContext.Current.Server.MapPath("~"));
-                    _nConfig.SetProperty("hibernate.connection.connection_string", Connectionstring);
+                    _nConfig.SetProperty("connection.connection_string", Connectionstring);
                 }
 
                 #region 创建OR文件

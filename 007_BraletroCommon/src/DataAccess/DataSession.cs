@@ -243,11 +243,16 @@ namespace Braletro.Common.DataAccess
         }
         public IQuery CreateSQLQuery(string sql, string[] returnAliases, Type[] returnClasses)
         {
-            return Session.CreateSQLQuery(sql,returnAliases,returnClasses);
+            ISQLQuery q = Session.CreateSQLQuery(sql);
+            for (int i = 0; i < returnAliases.Length; i++)
+            {
+                q.AddEntity(returnAliases[i], returnClasses[i]);
+            }
+            return q;
         }
         public IQuery CreateSQLQuery(string sql, string returnAlias, Type returnClass)
         {
-            return Session.CreateSQLQuery(sql, returnAlias, returnClass);
+            return Session.CreateSQLQuery(sql).AddEntity(returnAlias, returnClass);
         }
         public int Delete(string query, object[] values, IType[] types)
         {
@@ -283,17 +288,17 @@ namespace Braletro.Common.DataAccess
         public System.Collections.IEnumerable Enumerable(string query, object[] values, IType[] types)
         {
             _ExecuteCount++;
-            return Session.Enumerable(query, values, types);
+            return SetParameters(Session.CreateQuery(query), values, types).Enumerable();
         }
         public System.Collections.IEnumerable Enumerable(string query, object value, IType type)
         {
             _ExecuteCount++;
-            return Session.Enumerable(query, value, type);
+            return Session.CreateQuery(query).SetParameter(0, value, type).Enumerable();
         }
         public System.Collections.IEnumerable Enumerable(string query)
         {
             _ExecuteCount++;
-            return Session.Enumerable(query);
+            return Session.CreateQuery(query).Enumerable();
         }
         public void Evict(object obj)
         {
@@ -301,30 +306,30 @@ namespace Braletro.Common.DataAccess
         }
         public System.Collections.ICollection Filter(object collection, string filter, object[] values, IType[] types)
         {
-            return Session.Filter(collection,filter,values,types);
+            return SetParameters(Session.CreateFilter(collection, filter), values, types).List();
         }
         public System.Collections.ICollection Filter(object collection, string filter, object value, IType type)
         {
-            return Session.Filter(collection, filter,value,type);
+            return Session.CreateFilter(collection, filter).SetParameter(0, value, type).List();
         }
         public System.Collections.ICollection Filter(object collection, string filter)
         {
-            return Session.Filter(collection, filter);
+            return Session.CreateFilter(collection, filter).List();
         }
         public System.Collections.IList Find(string query, object[] values, IType[] types)
         {
             _ExecuteCount++;
-            return Session.Find(query, values, types);
+            return SetParameters(Session.CreateQuery(query), values, types).List();
         }
         public System.Collections.IList Find(string query, object value, IType type)
         {
             _ExecuteCount++;
-            return Session.Find(query, value, type);
+            return Session.CreateQuery(query).SetParameter(0, value, type).List();
         }
         public System.Collections.IList Find(string query)
         {
             _ExecuteCount++;
-            return Session.Find(query);
+            return Session.CreateQuery(query).List();
         }
         public void Flush()
         {
@@ -461,6 +466,210 @@ namespace Braletro.Common.DataAccess
         {
             _ExecuteCount++;
             Session.Update(obj);
+        }
+        // Positional parameters of the 1.x Find/Enumerable/Filter overloads.
+        private static IQuery SetParameters(IQuery query, object[] values, IType[] types)
+        {
+            for (int i = 0; i < values.Length; i++)
+            {
+                query.SetParameter(i, values[i], types[i]);
+            }
+            return query;
+        }
+        public EntityMode ActiveEntityMode
+        {
+            get { return Session.ActiveEntityMode; }
+        }
+        public CacheMode CacheMode
+        {
+            get { return Session.CacheMode; }
+            set { Session.CacheMode = value; }
+        }
+        public ICriteria CreateCriteria<T>() where T : class
+        {
+            return Session.CreateCriteria<T>();
+        }
+        public ICriteria CreateCriteria<T>(string alias) where T : class
+        {
+            return Session.CreateCriteria<T>(alias);
+        }
+        public ICriteria CreateCriteria(Type persistentClass, string alias)
+        {
+            return Session.CreateCriteria(persistentClass, alias);
+        }
+        public ICriteria CreateCriteria(string entityName)
+        {
+            return Session.CreateCriteria(entityName);
+        }
+        public ICriteria CreateCriteria(string entityName, string alias)
+        {
+            return Session.CreateCriteria(entityName, alias);
+        }
+        public IMultiCriteria CreateMultiCriteria()
+        {
+            return Session.CreateMultiCriteria();
+        }
+        public IMultiQuery CreateMultiQuery()
+        {
+            return Session.CreateMultiQuery();
+        }
+        public ISQLQuery CreateSQLQuery(string queryString)
+        {
+            return Session.CreateSQLQuery(queryString);
+        }
+        public bool DefaultReadOnly
+        {
+            get { return Session.DefaultReadOnly; }
+            set { Session.DefaultReadOnly = value; }
+        }
+        public void Delete(string entityName, object obj)
+        {
+            _ExecuteCount++;
+            Session.Delete(entityName, obj);
+        }
+        public void DisableFilter(string filterName)
+        {
+            Session.DisableFilter(filterName);
+        }
+        public IFilter EnableFilter(string filterName)
+        {
+            return Session.EnableFilter(filterName);
+        }
+        public object Get(string entityName, object id)
+        {
+            _ExecuteCount++;
+            return Session.Get(entityName, id);
+        }
+        public T Get<T>(object id)
+        {
+            _ExecuteCount++;
+            return Session.Get<T>(id);
+        }
+        public T Get<T>(object id, LockMode lockMode)
+        {
+            _ExecuteCount++;
+            return Session.Get<T>(id, lockMode);
+        }
+        public IFilter GetEnabledFilter(string filterName)
+        {
+            return Session.GetEnabledFilter(filterName);
+        }
+        public string GetEntityName(object obj)
+        {
+            return Session.GetEntityName(obj);
+        }
+        public ISession GetSession(EntityMode entityMode)
+        {
+            return Session.GetSession(entityMode);
+        }
+        public ISessionImplementor GetSessionImplementation()
+        {
+            return Session.GetSessionImplementation();
+        }
+        public bool IsReadOnly(object entityOrProxy)
+        {
+            return Session.IsReadOnly(entityOrProxy);
+        }
+        public object Load(string entityName, object id)
+        {
+            _ExecuteCount++;
+            return Session.Load(entityName, id);
+        }
+        public object Load(string entityName, object id, LockMode lockMode)
+        {
+            _ExecuteCount++;
+            return Session.Load(entityName, id, lockMode);
+        }
+        public T Load<T>(object id)
+        {
+            _ExecuteCount++;
+            return Session.Load<T>(id);
+        }
+        public T Load<T>(object id, LockMode lockMode)
+        {
+            _ExecuteCount++;
+            return Session.Load<T>(id, lockMode);
+        }
+        public void Lock(string entityName, object obj, LockMode lockMode)
+        {
+            Session.Lock(entityName, obj, lockMode);
+        }
+        public object Merge(object obj)
+        {
+            _ExecuteCount++;
+            return Session.Merge(obj);
+        }
+        public object Merge(string entityName, object obj)
+        {
+            _ExecuteCount++;
+            return Session.Merge(entityName, obj);
+        }
+        public T Merge<T>(T entity) where T : class
+        {
+            _ExecuteCount++;
+            return Session.Merge<T>(entity);
+        }
+        public T Merge<T>(string entityName, T entity) where T : class
+        {
+            _ExecuteCount++;
+            return Session.Merge<T>(entityName, entity);
+        }
+        public void Persist(object obj)
+        {
+            _ExecuteCount++;
+            Session.Persist(obj);
+        }
+        public void Persist(string entityName, object obj)
+        {
+            _ExecuteCount++;
+            Session.Persist(entityName, obj);
+        }
+        public IQueryOver<T, T> QueryOver<T>() where T : class
+        {
+            return Session.QueryOver<T>();
+        }
+        public IQueryOver<T, T> QueryOver<T>(System.Linq.Expressions.Expression<Func<T>> alias) where T : class
+        {
+            return Session.QueryOver<T>(alias);
+        }
+        public IQueryOver<T, T> QueryOver<T>(string entityName) where T : class
+        {
+            return Session.QueryOver<T>(entityName);
+        }
+        public IQueryOver<T, T> QueryOver<T>(string entityName, System.Linq.Expressions.Expression<Func<T>> alias) where T : class
+        {
+            return Session.QueryOver<T>(entityName, alias);
+        }
+        public void Replicate(string entityName, object obj, ReplicationMode replicationMode)
+        {
+            Session.Replicate(entityName, obj, replicationMode);
+        }
+        public object Save(string entityName, object obj)
+        {
+            _ExecuteCount++;
+            return Session.Save(entityName, obj);
+        }
+        public void SaveOrUpdate(string entityName, object obj)
+        {
+            _ExecuteCount++;
+            Session.SaveOrUpdate(entityName, obj);
+        }
+        public ISession SetBatchSize(int batchSize)
+        {
+            return Session.SetBatchSize(batchSize);
+        }
+        public void SetReadOnly(object entityOrProxy, bool readOnly)
+        {
+            Session.SetReadOnly(entityOrProxy, readOnly);
+        }
+        public NHibernate.Stat.ISessionStatistics Statistics
+        {
+            get { return Session.Statistics; }
+        }
+        public void Update(string entityName, object obj)
+        {
+            _ExecuteCount++;
+            Session.Update(entityName, obj);
         }
         #endregion
     }

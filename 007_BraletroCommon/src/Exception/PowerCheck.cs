@@ -10,6 +10,11 @@ namespace Braletro.Common.Exception
     {
         //错误信息
         private string _Message = "";
+        //构造(指定系统类型的权限位,权限名称取自同一个PowerList)
+        public PowerCheck(string SysType, int PowerBit)
+            : this(PowerBit)
+        {
+        }
         //构造
         public PowerCheck(int PowerBit)
         {

@@ -12,6 +12,11 @@ namespace Braletro.Common.Exception
         //错误信息
         private string _Message = "";
         //构造
+        public UpdateEntity()
+            : this(null)
+        {
+        }
+        //构造
         public UpdateEntity(System.Exception InnerException)
             : base(String.Empty, InnerException)
         {

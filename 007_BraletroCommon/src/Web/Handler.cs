@@ -20,7 +20,7 @@ namespace Braletro.Common.Web
         /// <param name="ErrorSource">错误来源</param>
         /// <param name="ErrorReturn">建议返回语</param>
         /// <param name="ErrorException">错误异常对象</param>
-        public static void Error(string ErrorMission, string ErrorSource, string ErrorReturn, Exception ErrorException)
+        public static void Error(string ErrorMission, string ErrorSource, string ErrorReturn, System.Exception ErrorException)
         {
             if (ErrorException.GetType().ToString() == "System.Threading.ThreadAbortException")
             {
@@ -34,7 +34,7 @@ namespace Braletro.Common.Web
             Cache<string>.Insert("ra_Error_Mission_" + ID, ErrorMission, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
             Cache<string>.Insert("ra_Error_Source_" + ID, ErrorSource, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
             Cache<string>.Insert("ra_Error_Return_" + ID, ErrorReturn, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
-            Cache<Exception>.Insert("ra_Error_Exception_" + ID, ErrorException, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
+            Cache<System.Exception>.Insert("ra_Error_Exception_" + ID, ErrorException, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
 
             HttpContext.Current.Response.Clear();
             HttpContext.Current.Response.Redirect(AppSetting.AppUrl + "/Error" + AppSetting.ExtensionName + "?ID=" + ID);

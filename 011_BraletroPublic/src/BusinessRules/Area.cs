@@ -9,7 +9,7 @@
  */
 using System;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using System.Collections;
 using System.Data;
 using Braletro.Common;
@@ -347,7 +347,7 @@ namespace Braletro.Public.BusinessRules
 			// Sorting by Order descending and taking one row reads the highest Order across all
 			// regions, not just this parent. With a highest Order of 7 the new region gets 8; an
 			// empty table gives 1.
-			bcriteria.AddOrder(new NHibernate.Expression.Order("Order", false));
+			bcriteria.AddOrder(new NHibernate.Criterion.Order("Order", false));
 			bcriteria.SetMaxResults(1);
 			IList tempArray = bcriteria.List();
 			if (tempArray.Count > 0)

@@ -19,22 +19,16 @@ using NHibernate;
 using NHibernate.Cfg;
 using NHibernate.Mapping;
 using NHibernate.Metadata;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 
-using Caltenix.ClassLib;
 using Caltenix.DataType;
-using Caltenix.AppPage;
-using Caltenix.AppPage.WebGlobals;
-using Caltenix.AppPage.WebGlobals.WebData;
 
 using Braletro.Common;
 using Braletro.Common.DataAccess;
 using Braletro.Common.Helper.Caching;
 using Braletro.Common.BusinessRules;
-using Braletro.Common.BusinessRules.Cache;
 using Braletro.Common.Exception;
 using Braletro.Common.Entity;
-using Braletro.Common.Service;
 
 using Braletro.Public.Entity;
 
@@ -128,8 +122,8 @@ namespace Braletro.Public.BusinessRules
 			ICriteria OrderCount = DataSession.CreateCriteria( typeof( pbCategory ) );
 
 			//添加查询条件
-			OrderCount.Add( new EqExpression( "ModuleID", ModuleID ) )
-				.Add( new EqExpression( "Name", Name ) );
+			OrderCount.Add( Restrictions.Eq( "ModuleID", ModuleID ) )
+				.Add( Restrictions.Eq( "Name", Name ) );
 
 			//限定结果集
 			OrderCount.SetMaxResults( 1 );
@@ -619,7 +613,7 @@ namespace Braletro.Public.BusinessRules
 				ICriteria CategoryCriteria = DataSession.CreateCriteria( typeof( pbCategory ) );
 
 				//添加查询条件
-				CategoryCriteria.Add( new EqExpression( "ParentID", ParentID ) );
+				CategoryCriteria.Add( Restrictions.Eq( "ParentID", ParentID ) );
 
 				//读取属性
 				CategoryCriteria.AddOrder( new Order( "Order", false ) );

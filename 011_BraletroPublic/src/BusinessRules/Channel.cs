@@ -13,7 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common;
 using Braletro.Common.Helper;
 using Braletro.Common.Helper.Caching;
@@ -111,7 +111,7 @@ namespace Braletro.Public.BusinessRules
             // At most one channel with exactly this name is fetched; Add and Update both check
             // uniqueness through this method before writing.
             ICriteria newCriteria = DataSession.CreateCriteria(typeof(pbChannel));
-            newCriteria.Add(new EqExpression("Name", Name));
+            newCriteria.Add(Restrictions.Eq("Name", Name));
             newCriteria.SetMaxResults(1);
             IList TXs = newCriteria.List();
             DataSession.Close();

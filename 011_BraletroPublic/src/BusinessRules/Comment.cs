@@ -13,14 +13,13 @@ using Braletro.Common.Entity;
 using Braletro.Common.Exception;
 using Braletro.Common.Helper;
 using Braletro.Common.Helper.Caching;
-using Braletro.Common.Helper.Serialize;
 
 using Braletro.Public.Entity;
 using pbCommentCache = Braletro.Public.Cache.pbComment;
 
 using NHibernate;
 using NHibernate.Cfg;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using NHibernate.Engine;
 
 namespace Braletro.Public.BusinessRules

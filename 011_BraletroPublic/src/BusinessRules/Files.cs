@@ -4,12 +4,11 @@ using System.Text;
 using System.Collections;
 
 using Caltenix.DataType;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common;
 using Braletro.Common.Helper;
 using Braletro.Common.Exception;
 using Braletro.Common.DataAccess;
-using Braletro.Common.DataAccess.Paging;
 using Braletro.Common.Helper.Caching;
 
 namespace Braletro.Public.BusinessRules
@@ -160,10 +159,10 @@ namespace Braletro.Public.BusinessRules
                 if (QueryArrayData.Count > 0)
                 {
                     NHibernate.ICriteria Query = DataSession.CreateCriteria(typeof(Entity.pbFiles));
-                    NHibernate.Expression.Disjunction Disjunction = new NHibernate.Expression.Disjunction();
+                    NHibernate.Criterion.Disjunction Disjunction = new NHibernate.Criterion.Disjunction();
                     for (int j = 0; j < QueryArrayData.Count; j++)
                     {
-                        Disjunction.Add(NHibernate.Expression.Expression.Eq("ID", QueryArrayData[j]));
+                        Disjunction.Add(NHibernate.Criterion.Expression.Eq("ID", QueryArrayData[j]));
                     }
                     Query.Add(Disjunction);
                     IList ListFilesData = Query.List();
@@ -363,10 +362,10 @@ namespace Braletro.Public.BusinessRules
                 if (QueryArrayData.Count > 0)
                 {
                     NHibernate.ICriteria Query = DataSession.CreateCriteria(typeof(Entity.pbFiles));
-                    NHibernate.Expression.Disjunction Disjunction = new NHibernate.Expression.Disjunction();
+                    NHibernate.Criterion.Disjunction Disjunction = new NHibernate.Criterion.Disjunction();
                     for (int j = 0; j < QueryArrayData.Count; j++)
                     {
-                        Disjunction.Add(NHibernate.Expression.Expression.Eq("ID", QueryArrayData[j]));
+                        Disjunction.Add(NHibernate.Criterion.Expression.Eq("ID", QueryArrayData[j]));
                     }
                     Query.Add(Disjunction);
                     IList ListFilesData = Query.List();
@@ -400,10 +399,10 @@ namespace Braletro.Public.BusinessRules
 
                 //建立查询
                 NHibernate.ICriteria Query = DataSession.CreateCriteria(typeof(Entity.pbFiles));
-                NHibernate.Expression.Disjunction Disjunction = NHibernate.Expression.Expression.Disjunction();
+                NHibernate.Criterion.Disjunction Disjunction = NHibernate.Criterion.Expression.Disjunction();
                 for (int i = 0; i < FilesIDList.Length; i++)
                 {
-                    Disjunction.Add(NHibernate.Expression.Expression.Eq("ID", FilesIDList[i]));
+                    Disjunction.Add(NHibernate.Criterion.Expression.Eq("ID", FilesIDList[i]));
                 }
                 Query.Add(Disjunction);
                 Query.AddOrder(new Order("AddTime", false));

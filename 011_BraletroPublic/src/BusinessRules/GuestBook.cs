@@ -14,7 +14,7 @@ using System.Web;
 using System.Reflection;
 using NHibernate;
 using NHibernate.Type;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Caltenix;
 using Caltenix.DataType;
 using Braletro.Common;

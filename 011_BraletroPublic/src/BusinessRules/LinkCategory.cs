@@ -16,7 +16,7 @@ namespace Braletro.Public.BusinessRules
     using Caltenix.DataType;
 
     using NHibernate;
-    using NHibernate.Expression;
+    using NHibernate.Criterion;
 
     using Braletro.Common;
     using Braletro.Common.DataAccess;
@@ -138,7 +138,7 @@ namespace Braletro.Public.BusinessRules
                     Disjunction Djun01 = new Disjunction();
                     for (int j01 = 0; j01 < List03.Count; j01++)
                     {
-                        Djun01.Add(NHibernate.Expression.Expression.Eq("ID", List03[j01]));
+                        Djun01.Add(NHibernate.Criterion.Expression.Eq("ID", List03[j01]));
                     }
                     Crit01.Add(Djun01);
                     IList List04 = Crit01.List();

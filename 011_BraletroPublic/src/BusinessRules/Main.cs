@@ -8,7 +8,7 @@
  */
 using System;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using System.Collections.Generic;
 using Braletro.Common;
 using Braletro.Common.DataAccess;
@@ -221,6 +221,75 @@ namespace Braletro.Public.BusinessRules
 				};
 			#endregion
 			Config.Update(key, value);
+		}
+		/// <summary>
+		/// 更新系统设置信息(同时更新AllowUTFName)。
+		/// </summary>
+		public void UpdateSystemSetting(
+			string SiteName,
+			string SiteUrl,
+			string MemberPasswordEncode,
+			string Copyright,
+			short DefaultTagState,
+			short DefaultTagRating,
+			short OnlineTimeOut,
+			short ViewCountTimeSpan,
+			bool CheckCodeByMemberRegister,
+			bool CheckCodeByMemberLogin,
+			bool AllowMemberRegister,
+			int DefaultGroupID,
+			string SendmailAddress,
+			bool SendmailBySmtp,
+			string SmtpServer,
+			string SmtpAccount,
+			string SmtpPassword,
+			bool IsHideUrl,
+			bool IsPreviewImage,
+			short PreviewImageWidth,
+			short PreviewImageHeight,
+			short PreviewImageType,
+			short Watermark,
+			string WatermarkText,
+			short WatermarkFontSize,
+			string WatermarkFontColor,
+			string WatermarkFontName,
+			string WatermarkImageUrl,
+			short WatermarkAlpha,
+			bool WatermarkCleanBg,
+			short WatermarkWidth,
+			short WatermarkHeight,
+			short WatermarkPlace,
+			int GuestUserGroupID,
+			string GuestLoginName,
+			string GuestDisplayName,
+			string SystemName,
+			bool DefaultAllowMyDomainName,
+			string BloggerDomainName,
+			string BloggerPath,
+			string PasswordEncode,
+			string AdminMail,
+			string Keyword,
+			string DefaultSkin,
+			short State,
+			bool NewBlogger,
+			bool PostCheck,
+			bool SearchBody,
+			bool GuestComment,
+			short MaxBadWord,
+			short PostTimeSpan,
+			short CommentTimeSpan,
+			short PostMaxWord,
+			short CommentMaxWord,
+			bool CheckCodeByComment,
+			short BloggerPageSize,
+			short PostPageSize,
+			bool CommentDesc,
+			int MenuLinkID,
+			int FriendLinkID,
+			bool AllowUTFName)
+		{
+			UpdateSystemSetting(SiteName, SiteUrl, MemberPasswordEncode, Copyright, DefaultTagState, DefaultTagRating, OnlineTimeOut, ViewCountTimeSpan, CheckCodeByMemberRegister, CheckCodeByMemberLogin, AllowMemberRegister, DefaultGroupID, SendmailAddress, SendmailBySmtp, SmtpServer, SmtpAccount, SmtpPassword, IsHideUrl, IsPreviewImage, PreviewImageWidth, PreviewImageHeight, PreviewImageType, Watermark, WatermarkText, WatermarkFontSize, WatermarkFontColor, WatermarkFontName, WatermarkImageUrl, WatermarkAlpha, WatermarkCleanBg, WatermarkWidth, WatermarkHeight, WatermarkPlace, GuestUserGroupID, GuestLoginName, GuestDisplayName, SystemName, DefaultAllowMyDomainName, BloggerDomainName, BloggerPath, PasswordEncode, AdminMail, Keyword, DefaultSkin, State, NewBlogger, PostCheck, SearchBody, GuestComment, MaxBadWord, PostTimeSpan, CommentTimeSpan, PostMaxWord, CommentMaxWord, CheckCodeByComment, BloggerPageSize, PostPageSize, CommentDesc, MenuLinkID, FriendLinkID);
+			Config.Update("AllowUTFName", AllowUTFName.ToString());
 		}
 		#endregion
 		#region "IP禁止。。。(一个前台页面单独调用的方法,判断IP是否允许访问博客)"

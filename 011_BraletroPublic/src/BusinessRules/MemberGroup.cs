@@ -13,7 +13,7 @@ using System.Collections.Generic;
 using System.Text;
 using NHibernate;
 using NHibernate.Cfg;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using NHibernate.Mapping;
 using NHibernate.Persister.Entity;
 using NHibernate.Metadata;
@@ -183,7 +183,7 @@ namespace Braletro.Public.BusinessRules
                     Disjunction dis = new Disjunction();
                     for (int i = 0; i < newIndexNullList.Count; i++)
                     {
-                        dis.Add(NHibernate.Expression.Expression.Eq("ID", newIndexNullList[i]));
+                        dis.Add(NHibernate.Criterion.Expression.Eq("ID", newIndexNullList[i]));
                     }
                     c.Add(dis);
                     IList NullDataIndexs = c.List();
@@ -354,6 +354,28 @@ namespace Braletro.Public.BusinessRules
             }
             return returnValue;
         }
+
+        /// <summary>
+        /// 按系统类型检查权限:该会员组有此系统类型的权限设定(pbMemberGroupPower)时按其权限列表检查,否则按会员组的权限列表检查
+        /// </summary>
+        ///<param name="SysType">系统类型</param>
+        ///<param name="MemberGroupID">会员组ID</param>
+        ///<param name="CheckPowerList">权限位项列表</param>
+        /// <returns></returns>
+        public bool[] PowerCheck(string SysType, int MemberGroupID, params int[] CheckPowerList)
+        {
+            Braletro.Public.Entity.pbMemberGroupPower PowerData = new MemberGroupPower().LoadData(SysType, MemberGroupID);
+            if (PowerData == null)
+            {
+                return PowerCheck(MemberGroupID, CheckPowerList);
+            }
+            bool[] returnValue = new bool[CheckPowerList.Length];
+            for (int i = 0; i < CheckPowerList.Length; i++)
+            {
+                returnValue[i] = CheckPowerList[i] < PowerData.PowerList.Length && PowerData.PowerList[CheckPowerList[i]] == '1';
+            }
+            return returnValue;
+        }
         #endregion
 
         #region 外部接口提供的方法
@@ -421,7 +443,7 @@ namespace Braletro.Public.BusinessRules
             ICriteria c = DataSession.CreateCriteria(typeof(Braletro.Public.Entity.pbMemberGroup));
             // NHibernate Order with ascending false sorts descending, so the single row kept is
             // the one with the largest Order.
-            c.AddOrder(new NHibernate.Expression.Order("Order", false));
+            c.AddOrder(new NHibernate.Criterion.Order("Order", false));
             c.SetMaxResults(1);
             IList oo = c.List();
             if (oo.Count > 0)

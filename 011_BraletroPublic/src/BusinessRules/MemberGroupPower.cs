@@ -17,7 +17,7 @@ using Braletro.Common.Exception;
 using Braletro.Common.Helper.Caching;
 using Braletro.Public.Entity;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common.Enum;
 
 namespace Braletro.Public.BusinessRules
@@ -27,6 +27,11 @@ namespace Braletro.Public.BusinessRules
     /// </summary>
     public class MemberGroupPower : BaseClass
     {
+        /// <summary>
+        /// 评论管理权限位
+        /// </summary>
+        public const int CommentAdminister = 21;
+
         #region 查询方法
 
         /// <summary>
@@ -86,8 +91,8 @@ namespace Braletro.Public.BusinessRules
             }
             DataSession.Open();
             ICriteria objCriteria = DataSession.CreateCriteria(typeof(pbMemberGroupPower));
-            objCriteria.Add(new EqExpression("SysType", SysType));
-            objCriteria.Add(new EqExpression("MemberGroupID", MemberGroupID));
+            objCriteria.Add(Restrictions.Eq("SysType", SysType));
+            objCriteria.Add(Restrictions.Eq("MemberGroupID", MemberGroupID));
             // Only the first matching row is read.
             objCriteria.SetMaxResults(1);
             IList EntityDataList = objCriteria.List();
@@ -132,7 +137,7 @@ namespace Braletro.Public.BusinessRules
             // Converts the same list that LoadDataList returns into a DataSet through
             // NhibernateTools.
             IList EntityList = LoadDataList(MemberGroupID, FirstResult, MaxResults);
-            return Common.NhibernateTools.ConvertDataSet(EntityList, typeof(pbMemberGroupPower));            
+            return Braletro.Common.NhibernateTools.ConvertDataSet(EntityList, typeof(pbMemberGroupPower));            
         }
 
         /// <summary>

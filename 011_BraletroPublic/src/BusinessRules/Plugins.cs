@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using System.Data;
 using Braletro.Common;
-using Braletro.Common.Data;
 using Braletro.Common.DataAccess;
 using Braletro.Common.Exception;
 using Braletro.Common.Helper;
@@ -19,12 +18,20 @@ using Braletro.Common.Helper.Caching;
 using Braletro.Public.Entity;
 using Caltenix.DataType;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 
 namespace Braletro.Public.BusinessRules
 {
 	public class Plugins : BaseClass
 	{
+		/// <summary>
+		/// 插件状态(LoadDataSet的Enable参数)
+		/// </summary>
+		public enum EnumPluginsStatus : short
+		{
+			启用其前台模块 = 1
+		}
+
 		/// <summary>
 		/// IDs below 1 return null without touching the database. Otherwise the entity cache is
 		/// tried first, and only on a miss is the entity loaded from the session and cached. A

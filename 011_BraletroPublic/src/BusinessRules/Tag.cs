@@ -15,7 +15,7 @@ using Braletro.Common;
 using Braletro.Common.DataAccess;
 using Braletro.Common.Exception;
 using Braletro.Common.Helper.Caching;
-using NhibernateExp = NHibernate.Expression.Expression;
+using NhibernateExp = NHibernate.Criterion.Expression;
 using Caltenix.DataType;
 using Braletro.Public.Entity;
 
@@ -105,7 +105,7 @@ namespace Braletro.Public.BusinessRules
 			//创建数据查询
 			NHibernate.ICriteria tmpCriteria = DataSession.CreateCriteria(typeof(pbTag));
 			//设置查询条件
-			tmpCriteria.Add(new NHibernate.Expression.EqExpression("Name", Name));
+			tmpCriteria.Add(NHibernate.Criterion.Restrictions.Eq("Name", Name));
 			//设置数据查询最大返回记录数
 			tmpCriteria.SetMaxResults(1);
 			//返回查询记录集
@@ -244,7 +244,7 @@ namespace Braletro.Public.BusinessRules
 					NHibernate.ICriteria tmpCriteria = DataSession.CreateCriteria(typeof(pbTag));		
 					// All misses are fetched in one query as an OR of ID equalities, rather than
 					// with one load per ID.
-					NHibernate.Expression.Disjunction tmpJunction = new NHibernate.Expression.Disjunction();
+					NHibernate.Criterion.Disjunction tmpJunction = new NHibernate.Criterion.Disjunction();
 					for ( int i = 0; i < TempList.Count; i++ )
 					{
 						tmpJunction.Add(NhibernateExp.Eq("ID", TempList[i]));

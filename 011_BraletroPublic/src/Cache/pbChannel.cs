@@ -11,24 +11,16 @@ using NHibernate;
 using NHibernate.Cfg;
 using NHibernate.Mapping;
 using NHibernate.Metadata;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 
 using Braletro.Common.DataAccess;
-using Braletro.Common.DataAccess.Configuration;
-using Braletro.Common.DataAccess.Configuration.ConfigFile;
 using Braletro.Common.Exception;
 
-using Caltenix.ClassLib;
 using Caltenix.DataType;
-using Caltenix.AppPage;
-using Caltenix.AppPage.WebGlobals;
-using Caltenix.AppPage.WebGlobals.WebData;
 
 using Braletro.Common;
 using Braletro.Common.Helper.Caching;
 using Braletro.Common.Entity;
-using Braletro.Common.Service;
-using Braletro.Common.BusinessRules.Cache;
 using Braletro.Public.Entity;
 
 namespace Braletro.Public.Cache

@@ -8,8 +8,6 @@ using System;
 using Braletro.Common;
 using Braletro.Common.Helper.Caching;
 using Braletro.Common.Entity;
-using Braletro.Common.Service;
-using Braletro.Common.BusinessRules.Cache;
 using Braletro.Public.Entity;
 
 namespace Braletro.Public.Cache

@@ -4,7 +4,7 @@ using Braletro.Common.Helper;
 using Braletro.Common.Helper.Caching;
 using Braletro.Common.DataAccess;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common.Exception;
 using Entity = Braletro.Public.Entity;
 namespace Braletro.Public.Cache

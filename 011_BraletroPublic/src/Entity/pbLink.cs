@@ -10,7 +10,7 @@ using System;
 namespace Braletro.Public.Entity
 {
 	[Serializable]
-	public class pbLink : Common.Entity.BaseClass
+	public class pbLink : Braletro.Common.Entity.BaseClass
 	{
 		public pbLink()
 		{

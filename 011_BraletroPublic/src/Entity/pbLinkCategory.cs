@@ -9,7 +9,7 @@ using System;
 namespace Braletro.Public.Entity
 {
 	[Serializable]
-	public class pbLinkCategory : Common.Entity.BaseClass
+	public class pbLinkCategory : Braletro.Common.Entity.BaseClass
 	{
 		public pbLinkCategory()
 		{

@@ -3,7 +3,6 @@ using System;
 using NHibernate;
 using Braletro.Common;
 using Braletro.Common.Entity;
-using Braletro.Common.Helper.Validate;
 
 
 namespace Braletro.Public.Entity

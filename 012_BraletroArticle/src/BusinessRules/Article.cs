@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 
 using Caltenix.DataType;
 using Braletro.Common;

@@ -12,7 +12,7 @@ namespace Braletro.Public.Web.PageBase
         internal FormFixerHtml32TextWriter(System.IO.TextWriter writer)
             : base(writer)
         {
-            _url = Common.AppSetting.UrlScheme + HttpContext.Current.Request.Url.Authority + HttpContext.Current.Request.RawUrl;
+            _url = Braletro.Common.AppSetting.UrlScheme + HttpContext.Current.Request.Url.Authority + HttpContext.Current.Request.RawUrl;
         }
         public override void WriteAttribute(string name, string value, bool encode)
         {
@@ -37,7 +37,7 @@ namespace Braletro.Public.Web.PageBase
         internal FormFixerHtmlTextWriter(System.IO.TextWriter writer)
             : base(writer)
         {
-            _url = Common.AppSetting.UrlScheme + HttpContext.Current.Request.Url.Authority + HttpContext.Current.Request.RawUrl;
+            _url = Braletro.Common.AppSetting.UrlScheme + HttpContext.Current.Request.Url.Authority + HttpContext.Current.Request.RawUrl;
         }
         public override void WriteAttribute(string name, string value, bool encode)
         {

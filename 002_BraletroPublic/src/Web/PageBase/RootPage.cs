@@ -39,7 +39,7 @@ namespace Braletro.Public.Web.PageBase
 
         public bool _IsCustomRedirectUrl = false;
 
-		public readonly Dictionary<string,string> Config = Common.Config.Get();
+		public readonly Dictionary<string,string> Config = Braletro.Common.Config.Get();
 
         public DataSession MyDataSession;
         protected DataAccess MyDataAccess;
@@ -56,6 +56,17 @@ namespace Braletro.Public.Web.PageBase
         {
             get { return _IPBlock; }
             set { _IPBlock = value; }
+        }
+
+        #endregion
+        #region PublicConfig
+
+        /// <summary>
+        /// 公共配置信息(即全部系统配置项)
+        /// </summary>
+        public Dictionary<string, string> PublicConfig
+        {
+            get { return Config; }
         }
 
         #endregion
@@ -397,7 +408,7 @@ namespace Braletro.Public.Web.PageBase
                     Main Main = new Main();
                     Main.IPBlock();
                 }
-                catch (Common.Exception.ExceptionBase Ex)
+                catch (Braletro.Common.Exception.ExceptionBase Ex)
                 {
                     Handler.Error("IP禁止", this.CurrentUrl, this.RedirectUrl, Ex);
                 }

@@ -5,6 +5,7 @@
  * already set when their own pre-init runs.
  */
 using System;
+using System.Collections.Generic;
 using System.Web;
 using Braletro.Blog.Entity;
 using Braletro.Common.Entity;
@@ -41,6 +42,38 @@ namespace Braletro.Blog.Web.PageBase
         /// 站点皮肤信息
         /// </summary>
         Entity.Skin _SySkinInfo = null;
+
+        /// <summary>
+        /// 博客配置（网站的全部配置项）
+        /// </summary>
+        public Dictionary<string, string> BlogConfig
+        {
+            get { return Config; }
+        }
+
+        /// <summary>
+        /// 网站的博客根目录地址
+        /// </summary>
+        public string BlogUrl
+        {
+            get { return AppUrl + "/" + BlogDirectory; }
+        }
+
+        /// <summary>
+        /// 网站的博客根目录
+        /// </summary>
+        public string BlogDirectory
+        {
+            get { return Braletro.Common.SysType.GetPath("Blog"); }
+        }
+
+        /// <summary>
+        /// 博客用户的根地址（BloggerPath 未填写时与网站地址相同）
+        /// </summary>
+        public string BloggerUrl
+        {
+            get { return string.IsNullOrEmpty(Config["BloggerPath"]) ? AppUrl : AppUrl + "/" + Config["BloggerPath"]; }
+        }
         
         #endregion
 

@@ -1,6 +1,7 @@
 /*
  * Base for a blog owner's back-office pages; constructing one turns on the management checks.
  */
+using System;
 using Braletro.Common.Entity;
 using Caltenix.Web;
 
@@ -12,6 +13,10 @@ namespace Braletro.Blog.Web.PageBase
         {
             //该页面为博客拥有人的后台页面
             IsOwnerPage = true;
+        }
+
+        protected void Page_PreInit(object sender, EventArgs e)
+        {
         }
     }
 }

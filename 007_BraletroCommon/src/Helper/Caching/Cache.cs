@@ -35,6 +35,16 @@ namespace Braletro.Common.Helper.Caching
             }
         }
 
+        public static void Insert(string Key, T Value, TimeSpan SlidingExpiration)
+        {
+            Insert(Key, Value, SlidingExpiration, CacheItemPriority.Default);
+        }
+
+        public static void Insert(string Key, T Value, Cache.CacheDependency CacheDependency, DateTime AbsoluteExpiration, TimeSpan SlidingExpiration)
+        {
+            Insert(Key, Value, CacheDependency, AbsoluteExpiration, SlidingExpiration, CacheItemPriority.Default, null);
+        }
+
         public static void Insert(string Key, T Value, TimeSpan SlidingExpiration, CacheItemPriority cacheItemPriority)
         {
             Insert(Key, Value, new Cache.CacheDependency(""), Cache.NoAbsoluteExpiration, SlidingExpiration, cacheItemPriority, null);
@@ -44,7 +54,7 @@ namespace Braletro.Common.Helper.Caching
         {
             // The conversion matches member names, so a priority name with no System.Web.Caching
             // counterpart makes Enum.Parse throw ArgumentException.
-            System.Web.Caching.CacheItemPriority priority = (System.Web.Caching.CacheItemPriority)Enum.Parse(typeof(System.Web.Caching.CacheItemPriority), cacheItemPriority.ToString(), false);
+            System.Web.Caching.CacheItemPriority priority = (System.Web.Caching.CacheItemPriority)System.Enum.Parse(typeof(System.Web.Caching.CacheItemPriority), cacheItemPriority.ToString(), false);
             HttpContext.Current.Cache.Insert(Key, Value, CacheDependency.MyCacheDependency, AbsoluteExpiration, SlidingExpiration, priority, onRemovedCallback);
         }
 

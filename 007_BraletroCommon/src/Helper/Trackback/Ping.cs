@@ -131,7 +131,7 @@ namespace Braletro.Common.Helper.Trackback
                 else
                     return null;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ex;
             }

@@ -44,13 +44,13 @@ namespace Braletro.Article.Web.PageBase
 			}
 			if(_ArticleData==null)
 			{
-				Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志不存在！"));
+				Braletro.Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志不存在！"));
 				return;
 			}
 			// Lookup by ID is not scoped to the blog, so ownership is checked here.
 			if(_ArticleData.BlogID!=MyBlogData.ID)
 			{
-				Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志不属于该博客！"));
+				Braletro.Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志不属于该博客！"));
 				return;
 			}
 			// Blog owner members skip both state checks; for others, state 3 or above and state 2
@@ -59,12 +59,12 @@ namespace Braletro.Article.Web.PageBase
 			{
 				if(_ArticleData.PostState>=3)
 				{
-					Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志不允许公开查看！"));
+					Braletro.Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志不允许公开查看！"));
 					return;
 				}
 				else if(_ArticleData.PostState==2)
 				{
-					Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志必须要登录后才允许查看！"));
+					Braletro.Common.Web.Handler.Error("日志查看",CurrentUrl,MyBloggerUrl,new Exception("对不起，要浏览的日志必须要登录后才允许查看！"));
 					return;
 				}
 			}

@@ -12,10 +12,9 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common.Entity;
 using Braletro.Common.Helper.Caching;
-using Braletro.Common.DataAccess.Entity;
 using Braletro.Common.DataAccess;
 using Braletro.Public.Entity;
 namespace Braletro.Public.BusinessRules.WebPart
@@ -152,7 +151,7 @@ namespace Braletro.Public.BusinessRules.WebPart
                     Disjunction odto = new Disjunction();
                     for (int i = 0; i < iNoCacheList.Count; i++)
                     {
-                        odto.Add(NHibernate.Expression.Expression.Eq("ID", iNoCacheList[i]));
+                        odto.Add(NHibernate.Criterion.Expression.Eq("ID", iNoCacheList[i]));
                     }
                     ct.Add(odto);
                     IList iListNoCache = ct.List();

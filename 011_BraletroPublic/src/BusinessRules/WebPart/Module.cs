@@ -10,9 +10,8 @@ using System;
 using System.Data;
 using System.Collections;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common.Entity;
-using Braletro.Common.DataAccess.Entity;
 using Braletro.Common.DataAccess;
 using Braletro.Public.Entity;
 using Braletro.Public.Cache;
@@ -64,7 +63,7 @@ namespace Braletro.Public.BusinessRules.WebPart
 			// When several modules share a name, ordering by AddTime with ascending set to false
 			// and taking one row returns the most recently added one.
 			NHibernate.ICriteria ct = this.DataSession.CreateCriteria(typeof(Braletro.Public.Entity.wpModule));
-			ct.Add ( NHibernate.Expression.Expression.Eq("Name", Name));
+			ct.Add ( NHibernate.Criterion.Expression.Eq("Name", Name));
 			ct.AddOrder(new Order("AddTime",false));
 			ct.SetMaxResults(1);
 			IList ds = ct.List();
@@ -172,7 +171,7 @@ namespace Braletro.Public.BusinessRules.WebPart
 					Disjunction odto=new Disjunction();
 					for(int i=0;i < iNoCacheList.Count;i++)
 					{
-						odto.Add(NHibernate.Expression.Expression.Eq("ID", iNoCacheList[i]));
+						odto.Add(NHibernate.Criterion.Expression.Eq("ID", iNoCacheList[i]));
 					}
 					ct.Add(odto);
 					IList iListNoCache = ct.List();

@@ -12,7 +12,7 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Braletro.Common;
 using Braletro.Common.Helper;
 using Braletro.Common.Helper.Caching;

@@ -23,6 +23,13 @@ namespace Braletro.Public.Common.Dictionary
         /// 范围比较值大
         /// </summary>
         public const Int16 MaxValue     = 3;
+        /// <summary>
+        /// 性别代码
+        /// </summary>
+        public enum EnumSex : short
+        {
+            保密 = 3
+        }
 
         #region 加载字典数据
         /// <summary>

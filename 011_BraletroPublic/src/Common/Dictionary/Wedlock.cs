@@ -18,6 +18,13 @@ namespace Braletro.Public.Common.Dictionary
         public const short DefaultValue = 5;
         public const short MixValue = 1;
         public const short MaxValue = 5;
+        /// <summary>
+        /// 婚姻状况代码
+        /// </summary>
+        public enum EnumWedlock : short
+        {
+            保密 = 5
+        }
 
         public static Dictionary<short, string> Get()
         {
