@@ -18,7 +18,6 @@ using Braletro.Common;
 using Braletro.Public.Web.PageBase;
 
 using Caltenix.Web;
-using Caltenix.Url;
 using Braletro.Common.Helper;
 
 namespace Braletro.WebSite

@@ -36,6 +36,11 @@ namespace Braletro.Album.BusinessRules
     /// </summary>
     public class Photo : BaseClass
     {
+        public enum EnumPhotoStatus : short
+        {
+            启用 = Braletro.Album.Common.Dictionary.PhotoViewStatus.DefaultValue
+        }
+
         #region 加载信息
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Braletro.Blog.Article.BusinessRules
 	/// <summary>
 	/// [功能]日志业务规则层
 	/// </summary>
-	public class Article : Braletro.Common.Entity.BaseClass
+	public class Article : BaseClass
 	{
 
         public bool SortAsc;
@@ -617,7 +617,7 @@ namespace Braletro.Blog.Article.BusinessRules
             if (HasChange == true)
                 throw new ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             // --PostTime--约束验证--
-            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, ref HasChange);
+            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("PostTime", "发表时间", bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue);
             // --MyBlogName--约束验证--
@@ -832,7 +832,7 @@ namespace Braletro.Blog.Article.BusinessRules
             if (HasChange == true)
                 throw new ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             // --PostTime--约束验证--
-            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, ref HasChange);
+            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out HasChange);
             if (HasChange == true)
                 throw new ParamsError("PostTime", "发表时间", bgArticle.PostTime_MixValue, bgArticle.PostTime_MaxValue);
             // --MyBlogName--约束验证--

@@ -1,7 +1,6 @@
 using System;
 
 using Caltenix.Web;
-using Caltenix.Data.SqlClient;
 using Caltenix.DataType;
 using Braletro.Common;
 using Braletro.Common.Entity;

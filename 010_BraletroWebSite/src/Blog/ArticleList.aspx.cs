@@ -9,9 +9,7 @@ using Microsoft.Win32;
 
 using Braletro.Blog.Web.PageBase;
 using Braletro.Blog.Web;
-using Braletro.Blog.Web.Navigation;
 
-using Caltenix.String;
 using Caltenix.DataType;
 
 using Braletro.Article.BusinessRules;
@@ -73,7 +71,7 @@ namespace Braletro.WebSite.Blog
         {
             Braletro.Article.BusinessRules.Article Br = new Braletro.Article.BusinessRules.Article();
 
-            this.Pager.RecordCount = Br.RecordCount(-1, -1, -1, string.Empty, (short)PostStateType.Public, false, ConstValue.MixDateTime, ConstValue.MaxDateTime, string.Empty, Keyword);
+            this.Pager.RecordCount = Br.RecordCount(-1, -1, -1, string.Empty, (short)1, false, ConstValue.MixDateTime, ConstValue.MaxDateTime, string.Empty, Keyword);
 
             // 自定义页索引处理，当QS中存在有效参数时候，则以此值为初值
             int PageIndex = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString(this.Pager.UrlPageIndexName, string.Empty), 1, int.MaxValue, 0);
@@ -84,7 +82,7 @@ namespace Braletro.WebSite.Blog
 
             rpArticleList.DataSource =
                 Br.LoadDataSet(
-                    -1, -1, -1, string.Empty, (short)PostStateType.Public, false, 
+                    -1, -1, -1, string.Empty, (short)1, false, 
                     ConstValue.MixDateTime, ConstValue.MaxDateTime, string.Empty, Keyword,
                     (this.Pager.CurrentPageIndex - 1) * this.Pager.PageSize,
                     this.Pager.PageSize

@@ -19,7 +19,7 @@ using Braletro.Blog.Entity;
 
 namespace Braletro.WebSite.Blog
 {
-	public class Blog : System.Web.UI.MasterPage
+	public class BlogMaster : System.Web.UI.MasterPage
 	{
 		protected Braletro.Blog.Web.PageBase.Blog MyPage;
         protected Braletro.Blog.Entity.bgBlog MyBlogData;

@@ -12,7 +12,6 @@ using Wuqi.Webdiyer;
 using Caltenix.DataType;
 using Braletro.Common;
 using Braletro.Common.Entity;
-using Braletro.Public.Web.ServerControl;
 using Braletro.Public.Web.PageBase;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Entity;
@@ -49,7 +48,7 @@ namespace Braletro.WebSite.Blog
     protected void MyDataBind()
     {
       Braletro.Blog.BusinessRules.Blog brBlog = new Braletro.Blog.BusinessRules.Blog();
-      Pager.RecordCount = brBlog.RecordCount(-1, -1, (short)MyEnum.Status.YES, Keyword, false);
+      Pager.RecordCount = brBlog.RecordCount(-1, -1, (short)1, Keyword, false);
 
       int pageindex = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString(Pager.UrlPageIndexName, string.Empty), 1, int.MaxValue, 0);
       if (pageindex > 0 && pageindex != Pager.CurrentPageIndex)
@@ -57,7 +56,7 @@ namespace Braletro.WebSite.Blog
         Pager.CurrentPageIndex = pageindex;
       }
 
-      rpBlogList.DataSource = brBlog.LoadDataSet(-1, -1, (short)MyEnum.Status.YES, Keyword, false, (Pager.CurrentPageIndex - 1) * Pager.PageSize, Pager.PageSize);
+      rpBlogList.DataSource = brBlog.LoadDataSet(-1, -1, (short)1, Keyword, false, (Pager.CurrentPageIndex - 1) * Pager.PageSize, Pager.PageSize);
 
 
       rpBlogList.DataBind();

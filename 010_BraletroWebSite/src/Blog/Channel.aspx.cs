@@ -7,12 +7,8 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Caltenix.Data.SqlClient;
 using Caltenix.DataType;
 using Caltenix.Web;
-using Caltenix.Web.Controls;
-using Caltenix.Web.HtmlControls;
-using Braletro.Common.Support;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Common;
 using Braletro.Public.Entity;
@@ -21,7 +17,6 @@ using Braletro.Blog.BusinessRules;
 using Braletro.Blog.Entity;
 using Braletro.Blog.Web.PageBase;
 using Braletro.Blog.PostType;
-using Braletro.Article.Common.Query;
 #endregion
 
 namespace Braletro.WebSite.Blog

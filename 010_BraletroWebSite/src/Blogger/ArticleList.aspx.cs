@@ -7,12 +7,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Collections.Generic;
-using Caltenix.Data.SqlClient;
 using Caltenix.Web;
-using Caltenix.Web.Controls;
-using Caltenix.Web.HtmlControls;
 using Caltenix.DataType;
-using Braletro.Common.Support;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.BusinessRules.WebPart;
 using Braletro.Public.Entity;
@@ -21,7 +17,6 @@ using Braletro.Article.BusinessRules;
 using Braletro.Blog.BusinessRules;
 using Braletro.Blog.Web.PageBase;
 using Braletro.Blog.PostType;
-using Braletro.Article.Common.Query;
 #endregion
 
 namespace Braletro.WebSite.Blogger

@@ -9,7 +9,7 @@ using BusinessRules = Braletro.Public.BusinessRules;
 
 namespace Braletro.WebSite.Blogger
 {
-	public class Blogger : System.Web.UI.MasterPage
+	public class BloggerMaster : System.Web.UI.MasterPage
 	{
 		protected System.Web.UI.WebControls.ContentPlaceHolder phHead;
 		protected System.Web.UI.WebControls.Repeater rpPlugins;
@@ -18,7 +18,7 @@ namespace Braletro.WebSite.Blogger
 		protected string UseTime = "";
 		protected string PageTitle = "";
 
-        public Blogger()  {}
+        public BloggerMaster()  {}
 
 		protected void Page_Load(object sender, EventArgs e)
 		{

@@ -14,7 +14,6 @@ using Braletro.Blog.Web.PageBase;
 using Braletro.Article.BusinessRules;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Entity;
-using Braletro.Blog.EumnType;
 using Braletro.Common.Entity;
 
 namespace Braletro.WebSite.Blogger
@@ -263,8 +262,8 @@ namespace Braletro.WebSite.Blogger
 
         protected void LayoutLoad()
         {
-            Braletro.Public.BusinessRules.WebPart.Layout brPWLayout = new Public.BusinessRules.WebPart.Layout();
-            Braletro.Public.Common.WebPart WPCommon = new Public.Common.WebPart();
+            Braletro.Public.BusinessRules.WebPart.Layout brPWLayout = new Braletro.Public.BusinessRules.WebPart.Layout();
+            Braletro.Public.Common.WebPart WPCommon = new Braletro.Public.Common.WebPart();
             System.Collections.Generic.List<wpLayout> ColLayout = brPWLayout.LoadDataList(MyBlogData.ID, "Braletro.WebSite.Blogger.Default");
             if (ColLayout.Count<1)
             {

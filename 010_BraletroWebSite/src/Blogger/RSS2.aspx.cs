@@ -13,7 +13,6 @@ using Convert = Caltenix.DataType.Convert;
 using Braletro.Blog.Web.PageBase;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Entity;
-using Braletro.Blog.EumnType;
 using Braletro.Common.Entity;
 using Braletro.Album.BusinessRules;
 using Braletro.Album.Entity;

@@ -22,9 +22,7 @@ namespace Braletro.WebSite.Blogger
 
             Response.Write("<?xml version=\"1.0\" encoding=\"" + AppSetting.ResponseEncoding + "\"?>\n"); //响应Xml报头
 
-            // This is an exact string match, so a content type that also carries a parameter such
-            // as a charset gets the error response too.
-            if (Request.ContentType != "application/x-www-form-urlencoded") //判断MIME类型
+            if (!Request.ContentType.StartsWith("application/x-www-form-urlencoded")) //判断MIME类型
             {
                 Response.Write(
                     "<response>\n<error>1</error>\n<message>Trackback Ping请求的MIME类型错误,请不要直接在浏览器里访问Trackback地址或者使用下载工具进行下载。</message> \n</response>");

@@ -563,31 +563,31 @@ namespace Braletro.Public.BusinessRules
 
 			//检查分类名称
 			Name = TextCheck.SafeFilter( Name, string.Empty, 1, 20, "1111110", false, out TextSafe );
-			// SafeFilter reports through TextSafe whether the value passed its length and
-			// character rules, and the filtered text replaces the input. For example, Name must be
+			// SafeFilter sets TextSafe when the value fails its length or character rules, and
+			// the filtered text replaces the input. For example, Name must be
 			// 1 to 20 characters long.
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "Name", "分类名称", 1, 20, "1111110" );
 			}
 
 			//检查分类显示名称
 			DisplayName = TextCheck.SafeFilter( DisplayName, string.Empty, 2, 255, "1111100", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "DisplayName", "显示名称", 2, 255, "1111100" );
 			}
 
 			//检查分类描述
 			Description = TextCheck.SafeFilter( Description, string.Empty, 0, 2000, "1111100", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "Description", "分类描述", 0, 2000, "1111100" );
 			}
 
 			//检查分类图标
 			Icon = TextCheck.SafeFilter( Icon, string.Empty, 0, 60, "1111110", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "Icon", "分类图标", 0, 60, "1111110" );
 			}
@@ -718,28 +718,28 @@ namespace Braletro.Public.BusinessRules
 
 			//检查分类名称
 			Name = TextCheck.SafeFilter( Name, string.Empty, 1, 20, "1111110", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "Name", "分类名称", 1, 20, "1111110" );
 			}
 
 			//检查分类显示名称
 			DisplayName = TextCheck.SafeFilter( DisplayName, string.Empty, 2, 255, "1111100", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "DisplayName", "显示名称", 2, 255, "1111100" );
 			}
 
 			//检查分类描述
 			Description = TextCheck.SafeFilter( Description, string.Empty, 0, 2000, "1111100", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "Description", "分类描述", 0, 2000, "1111100" );
 			}
 
 			//检查分类图标
 			Icon = TextCheck.SafeFilter( Icon, string.Empty, 0, 60, "1111110", false, out TextSafe );
-			if( !TextSafe )
+			if( TextSafe )
 			{
 				throw new ParamsError( "Icon", "分类图标", 0, 60, "1111110" );
 			}

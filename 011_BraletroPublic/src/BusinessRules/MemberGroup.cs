@@ -396,26 +396,25 @@ namespace Braletro.Public.BusinessRules
         public int Add(string Name, string Description, bool OnlineShow, string OnlineIcon, string UploadFileType, int UploadMaxSize, short UploadMaxNumOfDay, short EditTimeOut, short EditShowTimeOut, string PowerList)
         {
             bool CheckState = false;
-            // SafeFilter reports through CheckState whether the value passed its length and
-            // content rules. Each field is checked right after its call, because the next call
+            // SafeFilter sets CheckState when the value fails its length or content rules. Each field is checked right after its call, because the next call
             // overwrites CheckState.
             Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110",false, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("Name", "会员组名称", 1, 60, "1111110");
             }
             Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1000000",false, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("Description", "备注信息", 0, 255, "1000000");
             }
             OnlineIcon = TextCheck.SafeFilter(OnlineIcon, string.Empty, 0, 255, "1111110",false, true, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("OnlineIcon", "在线图标", 0, 255, "1111110");
             }
             UploadFileType = TextCheck.SafeFilter(UploadFileType, string.Empty, 0, 255, "1111100",false, true, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("UploadFileType", "上传许可类型", 0, 255, "1111100");
             }
@@ -500,22 +499,22 @@ namespace Braletro.Public.BusinessRules
         {
             bool CheckState = false;
             Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110",false, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("Name", "会员组名称", 1, 60, "1111110");
             }
             Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1000000",false, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("Description", "备注信息", 0, 255, "1000000");
             }
             OnlineIcon = TextCheck.SafeFilter(OnlineIcon, string.Empty, 0, 255, "1111110",false, true, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("OnlineIcon", "在线图标", 0, 255, "1111110");
             }
             UploadFileType = TextCheck.SafeFilter(UploadFileType, string.Empty, 0, 255, "1111100",false, true, out CheckState);
-            if (CheckState == false)
+            if (CheckState == true)
             {
                 throw new ParamsError("UploadFileType", "上传许可类型", 0, 255, "1111100");
             }

@@ -317,17 +317,17 @@ namespace Braletro.Public.BusinessRules
 			pbPlugins Data;
 
 			Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110", false, out Success);
-			if (!Success)
+			if (Success)
 			{
 				throw new ParamsError("Name", "插件名称", 1, 60, "1111110");
 			}
 			Path = TextCheck.SafeFilter(Path, string.Empty, 1, 255, "1111110", false, out Success);
-			if (!Success)
+			if (Success)
 			{
 				throw new ParamsError("Path", "插件路径", 1, 255, "1111110");
 			}
 			Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1111000", false, out Success);
-			if (!Success)
+			if (Success)
 			{
 				throw new ParamsError("Description", "描述", 0, 255, "1111000");
 			}

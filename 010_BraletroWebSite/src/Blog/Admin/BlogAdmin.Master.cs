@@ -4,7 +4,7 @@ namespace Braletro.WebSite.Blog.Admin {
     /// <summary>
     /// 博客管理母版页
     /// </summary>
-    public partial class BlogAdmin : System.Web.UI.MasterPage {
+    public partial class BlogAdminMaster : System.Web.UI.MasterPage {
         protected Braletro.Blog.Web.PageBase.BlogAdmin MyPage;
 
         /// <summary>

@@ -41,10 +41,10 @@ namespace Braletro.WebSite.Blog.Admin
         protected void Page_Load(object sender, EventArgs e)
         {
             MyTitle = "删除博客之星";
-            if(!new MemberGroup().PowerCheck(AdminMember.MemberGroupID,new int[] {(int)Power.BlogManageBlogStarDelete})[0])
+            if(!new MemberGroup().PowerCheck(AdminMember.MemberGroupID,new int[] {90})[0])
             {
                 Handler.Error(MyTitle,CurrentUrl,RedirectUrl,
-                    new PowerCheck((int)Power.BlogManageBlogStarDelete));
+                    new PowerCheck(90));
             }
             if(!IsPostBack)
             {

@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
 using Caltenix.DataType;
-using Caltenix.DataFormat;
 
 using Braletro.Common;
 using Braletro.Common.Web;

@@ -22,7 +22,7 @@ using BusinessRules = Braletro.Public.BusinessRules;
 
 namespace Braletro.WebSite.Blogger.Admin
 {
-    public class BloggerAdmin : System.Web.UI.MasterPage
+    public class BloggerAdminMaster : System.Web.UI.MasterPage
     {
         protected ContentPlaceHolder phHead;
         protected Repeater rpPostType;
@@ -53,7 +53,7 @@ namespace Braletro.WebSite.Blogger.Admin
             rpPlugins.DataBind();
 
             //文章类别
-            rpPostType.DataSource = Article.Common.ArticleType.LoadDataSet();
+            rpPostType.DataSource = Braletro.Article.Common.ArticleType.LoadDataSet();
             rpPostType.DataBind();
 
             //显示加载时间

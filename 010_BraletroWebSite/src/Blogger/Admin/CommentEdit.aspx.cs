@@ -9,7 +9,6 @@ using Braletro.Blog.Web.PageBase;
 using Braletro.Common;
 using Caltenix.Web;
 using Braletro.Common.Web;
-using Braletro.Common.Plugin;
 namespace Braletro.WebSite.Blogger.Admin
 {
 	/// <summary>

@@ -21,10 +21,10 @@ namespace Braletro.WebSite.Blogger.Admin
         protected void Page_Load(object sender, EventArgs e)
         {
             MemberGroup mg = new MemberGroup();
-            bool[] CheckResult = mg.PowerCheck(Member.MemberGroupID, (int)enumPowerCheck.HomepageSetting);
+            bool[] CheckResult = mg.PowerCheck(Member.MemberGroupID, 9);
             if (!CheckResult[0])
             {
-                Handler.Error(enumPowerCheck.HomepageSetting.ToString(), this.CurrentUrl, this.RedirectUrl, new Braletro.Common.Exception.PowerCheck((int)enumPowerCheck.HomepageSetting));
+                Handler.Error(MyTitle, this.CurrentUrl, this.RedirectUrl, new Braletro.Common.Exception.PowerCheck(9));
                 return;
             }
 

@@ -12,7 +12,6 @@ using Wuqi.Webdiyer;
 using Caltenix.DataType;
 using Braletro.Common;
 using Braletro.Common.Entity;
-using Braletro.Public.Web.ServerControl;
 using Braletro.Public.Web.ControlBase;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Entity;

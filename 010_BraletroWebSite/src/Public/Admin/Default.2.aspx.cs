@@ -9,7 +9,6 @@ using Braletro.Common;
 using Braletro.Blog;
 using Braletro.Blog.BusinessRules;
 using Braletro.Blog.Entity;
-using Braletro.Common.Data;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Entity;
 using Braletro.Public.Web.PageBase;

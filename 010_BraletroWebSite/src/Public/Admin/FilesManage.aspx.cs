@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Caltenix.Web;
 using Caltenix.IO;
-using Braletro.Public.Web.ServerControl;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Entity;
 using Wuqi.Webdiyer;
@@ -32,11 +31,11 @@ namespace Braletro.WebSite.Public.Admin
     protected void Page_Load(object sender, EventArgs e)
     {
       MyTitle = "上传文件管理";
-      bool[] isPower = new MemberGroup().PowerCheck(AdminMember.MemberGroupID, (int)MyEnum.PowerBit.Files);
+      bool[] isPower = new MemberGroup().PowerCheck(AdminMember.MemberGroupID, 96);
 
       if (!isPower[0])
       {
-        Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Common.Exception.PowerCheck((int)MyEnum.PowerBit.Files));
+        Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Common.Exception.PowerCheck(96));
         return;
       }
 

@@ -2,11 +2,9 @@ using System;
 using System.Web.UI.WebControls;
 using Braletro.Common;
 using Braletro.Common.Web;
-using Braletro.Common.Web.Controls;
 using Braletro.Public.BusinessRules;
 using Caltenix;
 using Braletro.Public.Entity;
-using Braletro.Public.Web.Controls;
 
 namespace Braletro.WebSite.Public.Admin
 {

@@ -12,7 +12,7 @@ using System.Web.UI.WebControls;
 
 namespace Braletro.WebSite.Public.Admin
 {
-    public class GroupEdit : PageBase.PublicAdmin
+    public class GroupEdit : Braletro.Public.Web.PageBase.PublicAdmin
     {
         protected TextBox tbName;
         protected TextBox tbOnlineIcon;

@@ -12,7 +12,6 @@ using Braletro.Public.Entity;
 using Braletro.Common;
 using Braletro.Public.Web.PageBase;
 using Braletro.Common.Web;
-using ASPNET.WebControls;
 using Caltenix.Web;
 using Braletro.Common.Exception;
 

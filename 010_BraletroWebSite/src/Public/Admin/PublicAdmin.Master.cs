@@ -14,7 +14,7 @@ using Braletro.Public.Web.PageBase;
 
 namespace Braletro.WebSite.Public.Admin
 {
-    public class PublicAdmin : System.Web.UI.MasterPage
+    public class PublicAdminMaster : System.Web.UI.MasterPage
     {
         protected ContentPlaceHolder cphHead;
         protected System.Web.UI.HtmlControls.HtmlForm MainForm;

@@ -33,9 +33,9 @@ namespace Braletro.WebSite.Public.Admin
         protected void Page_Load(object sender, EventArgs e)
         {
             MyTitle = "修改注册条款";
-            if(!new MemberGroup().PowerCheck(AdminMember.MemberGroupID,new int[] {(int)Power.OtherManageSetting})[0])
+            if(!new MemberGroup().PowerCheck(AdminMember.MemberGroupID,new int[] {61})[0])
             {
-                Handler.Error(MyTitle,CurrentUrl,RedirectUrl,new PowerCheck((int)Power.OtherManageSetting));
+                Handler.Error(MyTitle,CurrentUrl,RedirectUrl,new PowerCheck(61));
             }	
             // Loading only on the first request keeps the edited text in the editor until
             // btSave_Click reads it, since Page_Load runs first on the postback.

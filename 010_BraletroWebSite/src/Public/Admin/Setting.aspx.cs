@@ -128,14 +128,14 @@ namespace Braletro.WebSite.Public.Admin
         {  
             MyTitle = "系统设置";
             // Only element 0 of the PowerCheck result is read, matching the single power,
-            // OtherManageSetting, passed in the array.
-            if(!new MemberGroup().PowerCheck(AdminMember.MemberGroupID,new int[] {(int)Power.OtherManageSetting})[0])
+            // bit 61 (system settings), passed in the array.
+            if(!new MemberGroup().PowerCheck(AdminMember.MemberGroupID,new int[] {61})[0])
             {
                 // The missing power is wrapped in a PowerCheck and passed as the error;
                 // RedirectUrl is given as the third argument, whereas the save error passes
                 // CurrentUrl in both places.
                 Handler.Error(MyTitle,CurrentUrl,RedirectUrl,
-                    new PowerCheck((int)Power.OtherManageSetting));
+                    new PowerCheck(61));
             }
             // Filling only when IsPostBack is false matters: Page_Load runs before the Save click
             // handler, so refilling on postback would overwrite the administrator's edits with the

@@ -17,12 +17,10 @@ using Caltenix.DataType;
 using Braletro.Common.Exception;
 using Braletro.Public.BusinessRules;
 using System.Data.SqlClient;
-using Braletro.Common.Helper.Data;
 using Braletro.Common.Dictionary;
 using Braletro.Common.Helper;
 
 using Caltenix.Web;
-using Caltenix.Url;
 
 namespace Braletro.WebSite.Public.Admin
 {

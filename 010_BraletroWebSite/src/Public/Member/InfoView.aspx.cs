@@ -18,7 +18,6 @@ using Braletro.Public.Web.PageBase;
 
 using Braletro.Blog.Entity;
 using Braletro.Blog.Web;
-using Braletro.Blog.Web.Skin;
 
 namespace Braletro.WebSite.Public.Member
 {

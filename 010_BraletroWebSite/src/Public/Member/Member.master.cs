@@ -9,11 +9,10 @@ using Braletro.Common.Exception;
 using Braletro.Common.Helper;
 using Braletro.Common.Web;
 using Braletro.Public.Web.PageBase;
-using Braletro.Public.Web.Skin;
 
 namespace Braletro.WebSite.Public.Member
 {
-    public class Member : System.Web.UI.MasterPage
+    public class MemberMaster : System.Web.UI.MasterPage
     {
         protected ContentPlaceHolder cphHead;
         protected Repeater rpSiteNav;

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using Braletro.Common.Web;
-using Braletro.BusinessRules.ExtraAttribute;
 using Braletro.Album.Common.Dictionary;
 using Braletro.Blog.Web.PageBase;
 using Braletro.Common;
@@ -100,7 +99,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             else
             {
                 //频道列表
-                this.ddlChannel.DataSource = brChannel.LoadDataSet((short)ChannelType.BlogItem,
+                this.ddlChannel.DataSource = brChannel.LoadDataSet((short)1,
                     (short)(int)Bool.NotDefined, -1, -1);
                 this.ddlChannel.DataTextField = "DisplayName";
                 this.ddlChannel.DataValueField = "ID";
@@ -119,9 +118,9 @@ namespace Braletro.WebSite.Blogger.Admin.Album
                 this.rblViewStatus.DataBind();
 
                 //默认浏览权限
-                if (rblViewStatus.Items.FindByValue(((int)ViewStatus.Member).ToString()) != null)
+                if (rblViewStatus.Items.FindByValue(2.ToString()) != null)
                 {
-                    rblViewStatus.Items.FindByValue(((int)ViewStatus.Member).ToString()).Selected = true;
+                    rblViewStatus.Items.FindByValue(2.ToString()).Selected = true;
                 }
 
                 //恩,挺笨的,凑合...
@@ -199,7 +198,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             {
                 Braletro.Album.BusinessRules.Album brAlbum = new Braletro.Album.BusinessRules.Album();
                 int ChannelID = Caltenix.DataType.Convert.ToInt32(this.ddlChannel.SelectedValue, 0, int.MaxValue, 0);
-                short vs = Caltenix.DataType.Convert.ToInt16(this.rblViewStatus.SelectedValue, (short)ViewStatus.Public, (short)5, (short)ViewStatus.Member);
+                short vs = Caltenix.DataType.Convert.ToInt16(this.rblViewStatus.SelectedValue, (short)1, (short)5, (short)2);
 
                 int AlbumID = brAlbum.Add(MyBlogData.ID, ChannelID, this.tbTitle.Text, this.tbDescription.Text, string.Empty, this.tbPassword.Text, vs);
 

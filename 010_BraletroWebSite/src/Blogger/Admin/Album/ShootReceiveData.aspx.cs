@@ -3,13 +3,9 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using Caltenix.Web;
-using Caltenix.Data;
 using Caltenix.DataType;
-using Caltenix.Web.Controls;
-using Caltenix.Encrypt;
 using Braletro.Common;
 using Braletro.Common.Entity;
-using Braletro.Common.Utils;
 using Braletro.Common.Web;
 using Braletro.Common.Exception;
 using Braletro.Blog.Common;
@@ -94,7 +90,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             try
             {
                 string filename = path.Replace(Braletro.Common.AppSetting.UploadPath, "").Replace("\\", "/");
-                Photo brPhoto = new Photo();
+                Braletro.Album.BusinessRules.Photo brPhoto = new Braletro.Album.BusinessRules.Photo();
                 brPhoto.Add(Member.ID, AlbumID, MyBlogData.ID, AlbumData.ChannelID, DateTime.Now.ToString(), string.Empty, string.Empty, string.Empty, DateTime.Now.ToString(), filename, PhotoSize, (short)2);
             }
             catch

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using Braletro.Blog.Web.PageBase;
 using Caltenix.Web;
 using Braletro.Common.Web;
-using Braletro.Common.Plugin;
 namespace Braletro.WebSite.Blogger.Admin.Article
 {
 	/// <summary>

@@ -89,7 +89,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                     }
                 }
 
-                ddlPostState.DataSource = Dictionary.PostState.Get();
+                ddlPostState.DataSource = Braletro.Article.Common.Dictionary.PostState.Get();
                 ddlPostState.DataTextField = "value";
                 ddlPostState.DataValueField = "key";
                 ddlPostState.DataBind();

@@ -7,11 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Caltenix.Web;
-using Caltenix.Web.Controls;
-using Caltenix.Web.HtmlControls;
 using Caltenix.DataType;
-using Caltenix.Data.SqlClient;
-using Braletro.Common.Support;
 using Braletro.Common.Web;
 using Braletro.Article.BusinessRules;
 using Braletro.Article.Common;
@@ -19,9 +15,7 @@ using Braletro.Article.Common.Dictionary;
 using Braletro.Blog.Entity;
 using Braletro.Public.BusinessRules;
 using Braletro.Public.Common;
-using Braletro.Public.SysConfig;
 using Braletro.Blog.Web.PageBase;
-using Braletro.Article.Common.Query;
 using Braletro.WebSite.Blogger.Admin.UserControl;
 #endregion
 

@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using Braletro;
 using Braletro.Blog.Web.PageBase;
 using Braletro.Common.Entity;
-using Braletro.Common.Constant;
 using Braletro.Common.Web;
 
 using Braletro.Public.BusinessRules;

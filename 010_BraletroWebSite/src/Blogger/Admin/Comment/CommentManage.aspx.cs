@@ -10,7 +10,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
     /// <summary>
     /// 评论管理 的摘要说明。
     /// </summary>
-    public partial class CommentManage : Blog.Web.PageBase.BloggerAdmin
+    public partial class CommentManage : Braletro.Blog.Web.PageBase.BloggerAdmin
     {
         #region 控件属性
 
@@ -34,7 +34,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
             else
             {
                 MyTitle = "评论管理";
-                bool[] Powers = new Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, MyModuleType.Comment_PowerBit);
+                bool[] Powers = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, MyModuleType.Comment_PowerBit);
                 if (!Powers[0])
                 {
                     Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Common.Exception.PowerCheck(MyModuleType.Comment_PowerBit));
@@ -58,7 +58,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
 
         protected void MyDataBind(bool ReloadRecordCount)
         {
-            Public.BusinessRules.Comment Bll = new Public.BusinessRules.Comment();
+            Braletro.Public.BusinessRules.Comment Bll = new Braletro.Public.BusinessRules.Comment();
             short CommentState = dt.ToInt16(ddlCommentState.SelectedValue, -1, short.MaxValue, -1);
 
             if (ReloadRecordCount)

@@ -9,7 +9,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
     /// <summary>
     /// GuestBookOperation 的摘要说明。
     /// </summary>
-    public partial class GuestBookOperation : Blog.Web.PageBase.BloggerAdmin
+    public partial class GuestBookOperation : Braletro.Blog.Web.PageBase.BloggerAdmin
     {
         #region 控件属性
 
@@ -49,7 +49,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
 
                 MyTitle = ActionText + "留言";
 
-                bool[] Powers = new Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 44);
+                bool[] Powers = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 44);
                 if (!Powers[0])
                 {
                     Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Common.Exception.PowerCheck(44));
@@ -64,7 +64,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                             Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("留言ID错误！"));
                         else
                         {
-                            Public.BusinessRules.GuestBook Bll = new Public.BusinessRules.GuestBook();
+                            Braletro.Public.BusinessRules.GuestBook Bll = new Braletro.Public.BusinessRules.GuestBook();
                             rpGuestBook.DataSource = Bll.LoadDataSet(GetID);
                             rpGuestBook.DataBind();
                         }
@@ -81,7 +81,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 int[] GetID = dt.ToInt32(strID.Split(','), 1, int.MaxValue, 0);
 
                 string Action = cn.ReadParamsString("Action", string.Empty).ToLower();
-                    Public.BusinessRules.GuestBook Bll = new Public.BusinessRules.GuestBook();
+                    Braletro.Public.BusinessRules.GuestBook Bll = new Braletro.Public.BusinessRules.GuestBook();
 
                     switch (Action)
                     {

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using Caltenix;
-using Braletro.Blog.Web.Controls;
-using Braletro.Public.Web.Controls;
 
 namespace VALRETEC.WebSite.Blog.Blogger.Album
 {

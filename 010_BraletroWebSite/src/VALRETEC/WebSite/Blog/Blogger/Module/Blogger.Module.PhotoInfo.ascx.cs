@@ -13,16 +13,13 @@ using Caltenix.DataType;
 using Braletro.Blog.Entity;//公共实体
 using Caltenix;
 using Braletro.Album.Entity;//相册专辑实体
-using Braletro.WebSite.Blogger.Article.Album;
 
 using Caltenix.Web;
-using Caltenix.Url;
 using Braletro.Common.Helper;
 using Braletro.Common.Exception;
 
 using System.Web.Configuration;
 using Braletro.Blog.Web.ControlBase;
-using Caltenix.ExceptionCollect;
 
 namespace VALRETEC.WebSite.Blog.Blogger.Module
 {

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Braletro.Tests
+{
+	/// <summary>A blog as its visitors see it: /Blog/demo/... (seeded posts 1 "Hello Braletro" and 2 "second-post").</summary>
+	[Collection("site")]
+	public class BlogFrontTests
+	{
+		const string Post1 = "/Blog/demo/Article/2024/01/15/1.aspx";
+		const string Post2 = "/Blog/demo/Article/second-post.aspx";
+
+		static Browser SignIn(string name, string password)
+		{
+			var b = new Browser();
+			b.Post("/Member/Login.aspx", new Dictionary<string, string> { { "Action", "Login" }, { "LoginName", name }, { "Password", password }, { "CookieDays", "0" } });
+			return b;
+		}
+
+		/// <summary>The full name of the posted field whose name ends with $id (controls loaded at run time get generated names).</summary>
+		static string Field(string html, string id) { return Regex.Match(html, "name=\"([^\"]*\\$" + id + ")\"").Groups[1].Value; }
+
+		/// <summary>Posts the comment form of a post; returns the page the site answers with.</summary>
+		static string Comment(Browser b, string post, string name, string body)
+		{
+			var html = b.Get(post);
+			var form = Browser.Hidden(html);
+			if (Field(html, "tbAuthorName") != "") form[Field(html, "tbAuthorName")] = name;
+			form[Field(html, "tbAuthorMail")] = "";
+			form[Field(html, "tbAuthorUrl")] = "";
+			form[Field(html, "tbTitle")] = "Re:" + body;
+			form[Field(html, "tbBody")] = body;
+			form[Field(html, "btSave")] = "x";
+			return b.Post(post, form);
+		}
+
+		[Fact]
+		public void HomeShowsPostsAndSideModulesAndCountsTheVisit()
+		{
+			var views = int.Parse(Site.Sql("SELECT ViewCount FROM bgBlog WHERE Name='demo'"));
+			var referer = "http://example.org/" + Guid.NewGuid().ToString("N");
+			var req = new HttpRequestMessage(HttpMethod.Get, Site.Url + "Blog/demo/Default.aspx");
+			req.Headers.Add("X-Forwarded-For", "10.1." + new Random().Next(255) + "." + new Random().Next(1, 255));
+			req.Headers.Referrer = new Uri(referer);
+			var html = new HttpClient().SendAsync(req).Result.Content.ReadAsStringAsync().Result;
+			Assert.Contains(Post1, html);
+			Assert.Contains(Post2, html);
+			foreach (var title in new[] { "博主资料", "会员面板", "搜索", "日志分类", "随笔", "日志类型", "最新评论", "统计", "公告", "支持" })
+				Assert.Contains(title, html);
+			Assert.Equal(views + 1, int.Parse(Site.Sql("SELECT ViewCount FROM bgBlog WHERE Name='demo'")));
+			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgReferers WHERE BlogID=1 AND ReferingUrl='" + referer + "'"));
+		}
+
+		[Fact]
+		public void PostListFiltersByCategoryTagDateAndKeyword()
+		{
+			var b = new Browser();
+			var byCategory = b.Get("/Blog/demo/Category/notes/ArticleList.aspx");
+			Assert.Contains(Post1, byCategory); Assert.DoesNotContain(Post2, byCategory);
+			var byTag = b.Get("/Blog/demo/ArticleList.aspx?Tag=demo");
+			Assert.Contains(Post1, byTag); Assert.DoesNotContain(Post2, byTag);
+			var byMonth = b.Get("/Blog/demo/ArticleList.aspx?Year=2024&Month=2");
+			Assert.Contains(Post2, byMonth); Assert.DoesNotContain(Post1, byMonth);
+			var byKeyword = b.Get("/Blog/demo/Default.aspx?Keyword=Second");
+			Assert.Contains(Post2, byKeyword); Assert.DoesNotContain(Post1, byKeyword);
+		}
+
+		[Fact]
+		public void FeedsAreWellFormed()
+		{
+			var b = new Browser();
+			var rss = XDocument.Parse(b.Get("/Blog/demo/RSS2.aspx"));
+			Assert.Contains(rss.Descendants("item"), i => i.Element("link").Value.EndsWith(Post1));
+			XNamespace atom = "http://www.w3.org/2005/Atom";
+			var feed = XDocument.Parse(b.Get("/Blog/demo/Atom.aspx"));
+			Assert.Contains(feed.Descendants(atom + "entry"), e => e.Element(atom + "id").Value.EndsWith(Post2));
+		}
+
+		[Fact]
+		public void CommentsOfGuestAndMemberShowUpAndAnEmptyOneIsRefused()
+		{
+			var guest = "guest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Assert.Contains("成功", Comment(new Browser(), Post1, guest, "guest says " + guest));
+			Assert.Contains("成功", Comment(SignIn("member", "member123"), Post1, "", "member says " + guest));
+			var count = Site.Sql("SELECT COUNT(*) FROM pbComment");
+			Assert.DoesNotContain("成功", Comment(new Browser(), Post1, guest, ""));
+			Assert.Equal(count, Site.Sql("SELECT COUNT(*) FROM pbComment"));
+			Assert.Equal("会员", Site.Sql("SELECT AuthorName FROM pbComment WHERE Body='member says " + guest + "'"));
+			var page = new Browser().Get(Post1);
+			Assert.Contains("guest says " + guest, page);
+			Assert.Contains("member says " + guest, page);
+		}
+
+		[Fact]
+		public void CommentLinkRedirectsToThePostAnchor()
+		{
+			Comment(new Browser(), Post1, "redirect", "redirect me");
+			var id = Site.Sql("SELECT MAX(ID) FROM pbComment WHERE Body='redirect me'");
+			var res = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }).GetAsync(Site.Url + "Blog/demo/CommentRedirect.aspx?CommentID=" + id).Result;
+			Assert.EndsWith(Post1 + "#Comment_" + id, res.Headers.Location.ToString());
+		}
+
+		[Fact]
+		public void GuestBookIsReadAndWritten()
+		{
+			var text = "hello book " + Guid.NewGuid().ToString("N");
+			var b = new Browser();
+			var fields = new Dictionary<string, string> { { "ctl00$cphMain$tbAuthorName", "visitor" + text.Substring(11, 6) }, { "ctl00$cphMain$tbTitle", "hi" }, { "ctl00$cphMain$tbBody", text }, { "ctl00$cphMain$btSave", "x" } };
+			Assert.Contains("成功", b.PostBack("/Blog/demo/GuestBook/Public.aspx", fields));
+			Assert.Contains(text, b.Get("/Blog/demo/GuestBook/Public.aspx"));
+			fields["ctl00$cphMain$tbBody"] = "";
+			Assert.DoesNotContain("成功", b.PostBack("/Blog/demo/GuestBook/Public.aspx", fields));
+			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM pbGuestBook WHERE Body='" + text + "'"));
+		}
+
+		[Fact]
+		public void PasswordProtectedPostOpensWithItsPassword()
+		{
+			var name = "locked" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Site.Sql("INSERT INTO bgArticle (CategoryID, ChannelID, BlogID, PostState, CommentStatus, AuthorName, Name, Title, PostType, Password, Body, PostTime) VALUES (1, 1, 1, 1, 1, 'x', '" + name + "', 'Locked', 'Article', UPPER(MD5('secret')), '<p>behind the lock</p>', NOW())");
+			var b = new Browser();
+			var ask = b.Get("/Blog/demo/Article/" + name + ".aspx");
+			Assert.Contains("PassWordCheck.aspx", b.LastUrl.AbsolutePath);
+			Assert.DoesNotContain("behind the lock", ask);
+			var path = b.LastUrl.PathAndQuery;
+			Assert.DoesNotContain("behind the lock", b.PostBack(path, new Dictionary<string, string> { { "ctl00$cphMain$tbPassword", "wrong" }, { "ctl00$cphMain$btCheck", "x" } }));
+			Assert.Contains("behind the lock", b.PostBack(path, new Dictionary<string, string> { { "ctl00$cphMain$tbPassword", "secret" }, { "ctl00$cphMain$btCheck", "x" } }));
+		}
+
+		[Fact]
+		public void TrackbackPingIsStoredAsAComment()
+		{
+			var title = "ping " + Guid.NewGuid().ToString("N");
+			var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "url", "http://other.example/post" }, { "title", title }, { "excerpt", "an excerpt" }, { "blog_name", "Other" } });
+			var xml = XDocument.Parse(new HttpClient().PostAsync(Site.Url + "Blog/demo/Trackback.aspx?tbID=2", form).Result.Content.ReadAsStringAsync().Result);
+			Assert.Equal("0", xml.Root.Element("error").Value);
+			Assert.Equal("1", Site.Sql("SELECT IsTrackback FROM pbComment WHERE ParentID=2 AND Title='" + title + "'"));
+			Assert.Contains(title, new Browser().Get(Post2));
+		}
+	}
+}
