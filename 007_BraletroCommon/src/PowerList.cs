@@ -13,10 +13,11 @@ namespace Braletro.Common
 	/// </summary>
 	public class PowerList
 	{
-		// Power bits named by the site pages (see PowerList.config): entering the admin area,
-		// editing a member's blog settings (blogger management), deleting members and moving them
-		// to another group (member management).
-		public const int AllowEnterAdminManage = 7;
+		// Power bits named by the site pages (see PowerList.config): entering the blogger control
+		// panel (its master page; the bit of managing one's own blog), editing a member's blog
+		// settings (blogger management), deleting members and moving them to another group
+		// (member management).
+		public const int AllowEnterAdminManage = 12;
 		public const int AllowEdit_BloggerSetting = 84;
 		public const int DeleteAllMember = 80;
 		public const int MoveAllMemberToOtherMemberGroup = 80;

@@ -32,7 +32,7 @@ namespace Braletro.WebSite.Blog
 
             int ChannelID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("ChannelID", String.Empty), -1, Int32.MaxValue, -1);
             // 读取栏目信息
-            Channel priChannel = new Channel();
+            Braletro.Public.BusinessRules.Channel priChannel = new Braletro.Public.BusinessRules.Channel();
             Braletro.Public.Entity.pbChannel myChannelPara = priChannel.LoadData(ChannelID);
 
             Response.ContentType = "text/xml";

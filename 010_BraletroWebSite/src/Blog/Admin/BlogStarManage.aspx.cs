@@ -74,7 +74,7 @@ namespace Braletro.WebSite.Blog.Admin
 
         protected void MyDataBind(bool ReloadRecordCount)
         {
-            short IsValid = ddlIsValid.SelectedValue.ToInt16((short)1, short.MaxValue, (short)-1);
+            short IsValid = Caltenix.DataType.Convert.ToInt16(ddlIsValid.SelectedValue, (short)1, short.MaxValue, (short)-1);
 
             Braletro.Blog.BusinessRules.BlogStar brBlogStar = new Braletro.Blog.BusinessRules.BlogStar();
             if (ReloadRecordCount == true)

@@ -119,7 +119,7 @@ namespace Braletro.WebSite.Public.Admin
                     case ("delete"):  // 删除操作
 						MyTitle = "删除文件";
 						// 权限验证: 有权限继续,无权限提示出错
-						if (!brMemberGroup.PowerCheck(AdminMember.MemberGroupID, 96)[0])
+						if (!new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(AdminMember.MemberGroupID, 96)[0])
 						{
 							Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Common.Exception.PowerCheck(96));
 							return;

@@ -41,7 +41,7 @@ namespace Braletro.WebSite.Blog.Admin.Article
             #region 页面主要内容
             if (!IsPostBack)
             {
-                int ArticleID = Caltenix.Web.Request.ReadParamsString("ArticleID", string.Empty).ToInt32(1, int.MaxValue, 0);
+                int ArticleID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("ArticleID", string.Empty), 1, int.MaxValue, 0);
 
                 Braletro.Article.BusinessRules.Article brArticle = new Braletro.Article.BusinessRules.Article();
                 ArticleData = brArticle.LoadData(ArticleID);
@@ -77,18 +77,18 @@ namespace Braletro.WebSite.Blog.Admin.Article
         {
             try
             {
-                int ArticleID = Caltenix.Web.Request.ReadParamsString("ArticleID", string.Empty).ToInt32(1, int.MaxValue, 0);
+                int ArticleID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("ArticleID", string.Empty), 1, int.MaxValue, 0);
                 short IsCommend = 1;
                 if (cbxCommend.Checked)
                 {
                     IsCommend = 2;
                 }
-                short CommendOrder = tbCommendOrder.Text.ToInt16((short)0, short.MaxValue, (short)0);
-                short LockTop = tbLockTop.Text.ToInt16((short)0, short.MaxValue, (short)0);
-                short PostState = ddlState.SelectedValue.ToInt16((short)1, (short)5, (short)1);
-                int ViewCount = tbViewCount.Text.ToInt32(0, int.MaxValue, 0);
-                int CommentCount = tbCommentCount.Text.ToInt32(0, int.MaxValue, 0);
-                int TrackbackCount = tbTrackbackCount.Text.ToInt32(0, int.MaxValue, 0);
+                short CommendOrder = Caltenix.DataType.Convert.ToInt16(tbCommendOrder.Text, (short)0, short.MaxValue, (short)0);
+                short LockTop = Caltenix.DataType.Convert.ToInt16(tbLockTop.Text, (short)0, short.MaxValue, (short)0);
+                short PostState = Caltenix.DataType.Convert.ToInt16(ddlState.SelectedValue, (short)1, (short)5, (short)1);
+                int ViewCount = Caltenix.DataType.Convert.ToInt32(tbViewCount.Text, 0, int.MaxValue, 0);
+                int CommentCount = Caltenix.DataType.Convert.ToInt32(tbCommentCount.Text, 0, int.MaxValue, 0);
+                int TrackbackCount = Caltenix.DataType.Convert.ToInt32(tbTrackbackCount.Text, 0, int.MaxValue, 0);
 
                 Braletro.Article.BusinessRules.Article brArticle = new Braletro.Article.BusinessRules.Article();
                 brArticle.Update(ArticleID, IsCommend, CommendOrder, LockTop, PostState, ViewCount, CommentCount, TrackbackCount);

@@ -55,17 +55,17 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
             Braletro.Album.BusinessRules.Album brAlbum = new Braletro.Album.BusinessRules.Album();
             // The level grows with the visitor: public for guests, member level once logged in,
             // and all for the blog owner; the owner check comes last, so it wins.
-            short viewStatus = (short)ViewMode.Public;
+            short viewStatus = (short)2;
 
             //权限检查
             if (IsLogin)
             {
-                viewStatus = (int)ViewMode.Member;
+                viewStatus = 3;
             }
 
             if (IsBlogOwnerMember)
             {
-                viewStatus = (int)ViewMode.All;
+                viewStatus = 5;
             }
 
             // Albums are loaded for this blog at the chosen level; the first row becomes the top
@@ -147,7 +147,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
 
                 // Photos of the top album are bound only when its status differs from the Password
                 // value; otherwise the photo repeater stays empty.
-                if (drAlbumData["ViewStatus"].ToString() == ((short)ViewMode.Password).ToString())
+                if (drAlbumData["ViewStatus"].ToString() == "1")
                 {
                 }
                 else
@@ -171,7 +171,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
             //评论列表
             Braletro.Public.BusinessRules.Comment brComment = new Braletro.Public.BusinessRules.Comment();
             // Comments are read for photos of this blog and limited to public ones.
-            DataSet dsCommentList = brComment.LoadDataSet("Braletro.Album.Photo", MyBlogData.ID, -1, (short)ViewMode.Public, string.Empty, 0, 10);
+            DataSet dsCommentList = brComment.LoadDataSet("Braletro.Album.Photo", MyBlogData.ID, -1, (short)2, string.Empty, 0, 10);
             rpCommentList.DataSource = dsCommentList;
             rpCommentList.DataBind();
 

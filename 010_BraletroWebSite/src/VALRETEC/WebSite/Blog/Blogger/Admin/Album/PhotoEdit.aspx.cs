@@ -73,7 +73,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
             #region 页面主要内容
 
-            PhotoID = Caltenix.Web.Request.ReadParamsString("PhotoID").ToInt32(1, int.MaxValue, 0);
+            PhotoID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PhotoID"), 1, int.MaxValue, 0);
             PhotoData = brPhoto.LoadData(PhotoID);
             if (PhotoData == null)
             {
@@ -192,7 +192,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         {
             try
             {
-                int AlbumID = ddlAlbumID.SelectedValue.ToInt32(1, int.MaxValue, (int)-1);
+                int AlbumID = Caltenix.DataType.Convert.ToInt32(ddlAlbumID.SelectedValue, 1, int.MaxValue, (int)-1);
                 brPhoto.UpdateAlbumID(PhotoID, AlbumID);
             }
             catch (Exception ex)
@@ -206,7 +206,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         {
             try
             {
-                int ChannelID = ddlChannelID.SelectedValue.ToInt32(1, int.MaxValue, (int)-1);
+                int ChannelID = Caltenix.DataType.Convert.ToInt32(ddlChannelID.SelectedValue, 1, int.MaxValue, (int)-1);
                 brPhoto.UpdateChannelID(PhotoID, ChannelID);
             }
             catch (Exception ex)
@@ -247,7 +247,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         {
             try
             {
-                short ViewStatus = rblViewStatus.SelectedValue.ToInt16((Int16)1, short.MaxValue, (short)-1);
+                short ViewStatus = Caltenix.DataType.Convert.ToInt16(rblViewStatus.SelectedValue, (Int16)1, short.MaxValue, (short)-1);
                 brPhoto.UpdateViewStatus(PhotoID, ViewStatus, tbPassword.Text);
             }
             catch (Exception ex)
@@ -330,7 +330,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
         protected void btnGoPhoto_Click(object sender, EventArgs e)
         {
-            int PhotoNum = tbGoPhotoNum.Text.ToInt32(1, int.MaxValue, 0);
+            int PhotoNum = Caltenix.DataType.Convert.ToInt32(tbGoPhotoNum.Text, 1, int.MaxValue, 0);
             int PreGoPhotoID = brPhoto.GetIDByNum(PhotoData.AlbumID, PhotoNum);
             if (PreGoPhotoID > 0)
             {

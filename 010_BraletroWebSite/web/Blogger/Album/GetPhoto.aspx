@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="VALRETEC.WebSite.Blog.Blogger.Album.GetPhoto" %>

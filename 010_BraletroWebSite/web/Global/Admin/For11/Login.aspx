@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Braletro.WebSite.Global.Admin.For11.Login" %>
