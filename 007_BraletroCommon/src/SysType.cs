@@ -13,5 +13,22 @@ namespace Braletro.Common
         {
             return SysTypeName;
         }
+
+        /// <summary>
+        /// The installed system types, one row each: Name (the key GetPath takes) and Path.
+        /// </summary>
+        public static System.Data.DataSet LoadDataSet()
+        {
+            System.Data.DataTable dt = new System.Data.DataTable("SysType");
+            dt.Columns.Add("Name");
+            dt.Columns.Add("Path");
+            foreach (string name in new string[] { "Public", AppSetting.SysType_Blog })
+            {
+                dt.Rows.Add(name, GetPath(name));
+            }
+            System.Data.DataSet ds = new System.Data.DataSet();
+            ds.Tables.Add(dt);
+            return ds;
+        }
     }
 }

@@ -749,79 +749,79 @@ namespace Braletro.Article.BusinessRules
             }
 
             Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Name", "日志名称", 0, 60, "1111110");
             }
 
             Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Title", "日志标题", 1, 255, "1111000");
             }
 
             Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Tag", "Tag标签", 0, 255, "1111110");
             }
 
             PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("PostType", "文章类型", 1, 20, "1111110");
             }
 
             Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
 
             PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("PingTarget", "Ping目标地址", 0, 2000, "1111110");
             }
 
             SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("SourceName", "文章来源", 0, 60, "1111110");
             }
 
             SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("SourceUrl", "来源地址", 1, 255, "1111110");
             }
 
             Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1111000", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Body", "日志内容", 0, 60000, "1111000");
             }
 
             Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             }
 
             PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("PostTime", "发表时间", Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue);
             }
 
             MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111110", false, false, out IsValid); ;
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("MyBlogName", "当前博客名称", 0, 255, "1111110");
             }
 
             MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111110", false, false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("MyBloggerUrl", "当前博客地址", 0, 255, "1111110");
             }
@@ -1022,79 +1022,79 @@ namespace Braletro.Article.BusinessRules
             }
 
             Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Name", "日志名称", 0, 60, "1111110");
             }
 
             Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Title", "日志标题", 1, 255, "1111000");
             }
 
             Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Tag", "Tag标签", 0, 255, "1111110");
             }
 
             PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("PostType", "文章类型", 1, 20, "1111110");
             }
 
             Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
 
             PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("PingTarget", "Ping目标地址", 0, 2000, "1111110");
             }
 
             SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("SourceName", "文章来源", 0, 60, "1111110");
             }
 
             SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("SourceUrl", "来源地址", 1, 255, "1111110");
             }
 
             Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1111000", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Body", "日志内容", 0, 60000, "1111000");
             }
 
             Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             }
 
             PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("PostTime", "发表时间", Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue);
             }
 
             MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("MyBlogName", "当前博客名称", 0, 255, "1111110");
             }
 
             MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (!IsValid)
+            if (IsValid)
             {
                 throw new Exception.ParamsError("MyBloggerUrl", "当前博客地址", 0, 255, "1111110");
             }
