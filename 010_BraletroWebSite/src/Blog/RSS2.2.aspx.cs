@@ -83,7 +83,7 @@ namespace Braletro.WebSite.Blog
 
                 string myExcerpt;
 
-                if (myBlog.RssUseExcerpt || String.IsNullOrEmpty(myDataRow["Password"].ToString()))
+                if (myBlog.RssUseExcerpt || !String.IsNullOrEmpty(myDataRow["Password"].ToString()))
                 {
                     myExcerpt = myDataRow["Excerpt"].ToString();
                 }
