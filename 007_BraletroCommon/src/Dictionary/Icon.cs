@@ -33,9 +33,9 @@ namespace Braletro.Common.Dictionary
                         string FileSuffix = fileArray[i].Substring(fileArray[i].LastIndexOf('.')).ToLower();
                         if (FileSuffix == ".gif" || FileSuffix == ".png" || FileSuffix == ".jpg" )
                         {
-                            if (fileArray[i].LastIndexOf('\\') > -1)
+                            if (fileArray[i].LastIndexOfAny(new char[] { '\\', '/' }) > -1)
                             {
-                                string FileName = fileArray[i].Substring(fileArray[i].LastIndexOf('\\') + 1);
+                                string FileName = fileArray[i].Substring(fileArray[i].LastIndexOfAny(new char[] { '\\', '/' }) + 1);
                                 _Dictionary.Add(FileName, FileName);
                             }
                         }
