@@ -41,4 +41,5 @@ INSERT INTO wpModule (Name, DisplayName, ControlPath) VALUES
 ('Support', '支持', '/Blogger/Module/Support.ascx');
 INSERT INTO wpPlace (DisplayName, Page, Layout) VALUES ('侧边栏', 'Braletro.WebSite.Blogger.Default', 'sidebar');
 INSERT INTO wpLayout (OwnerID, Page, Place, Layout) VALUES (0, 'Braletro.WebSite.Blogger.Default', 'sidebar', '<div><module name="OwnerMemberInfo" Title="博主资料"/><module name="MemberPanel" Title="会员面板"/><module name="Search" Title="搜索"/><module name="CategoryList" Title="日志分类"/><module name="PostTypeList" Title="日志类型"/><module name="RecentComments" Title="最新评论"/><module name="LinkList" Title="链接"/><module name="Statistics" Title="统计"/><module name="News" Title="公告"/><module name="Support" Title="支持"/></div>');
+INSERT INTO wpLayout (OwnerID, Page, Place, Layout) SELECT 0, Pages.Page, 'sidebar', wpLayout.Layout FROM wpLayout, (SELECT 'Braletro.WebSite.Blogger.ArticleList' AS Page UNION SELECT 'Braletro.WebSite.Blogger.ArticleDisplay') AS Pages WHERE wpLayout.Page = 'Braletro.WebSite.Blogger.Default';
 INSERT INTO bgBlogStar (BlogID, Image, Notes, IsValid) VALUES (1, '', '博客之星: Demo Blog', 1);

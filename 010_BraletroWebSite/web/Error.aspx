@@ -4,7 +4,7 @@
 <body>
 <h3>操作出错: <%= HttpUtility.HtmlEncode(ErrorMission) %></h3>
 <p>错误信息: <%= HttpUtility.HtmlEncode(ErrorException.Message) %></p>
-<% if (ErrorSource != string.Empty) { %><p>来源: <%= HttpUtility.HtmlEncode(ErrorSource) %></p><% } %>
-<p><% if (ErrorReturn != string.Empty) { %><a href="<%= HttpUtility.HtmlAttributeEncode(ErrorReturn) %>">返回</a> | <% } %><a href="javascript:history.back()">后退</a> | <a href="<%= Braletro.Common.AppSetting.AppUrl %>/">首页</a></p>
+<% if (ErrorSource != string.Empty) { %><p>来源: <a href="<%= HttpUtility.HtmlAttributeEncode(ErrorSource) %>"><%= HttpUtility.HtmlEncode(ErrorSource) %></a></p><% } %>
+<p><% if (ErrorReturn != string.Empty) { %><a href="<%= HttpUtility.HtmlAttributeEncode(ErrorReturn) %>">返回</a> | <% } %><a href="<%= Braletro.Common.AppSetting.AppUrl %>/">首页</a></p>
 </body>
 </html>

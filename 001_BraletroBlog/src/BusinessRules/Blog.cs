@@ -814,17 +814,8 @@ namespace Braletro.Blog.BusinessRules
             {
                 throw new Other("会员数据无效!");
             }
-			// These repeat the one-blog-per-member and unique-name checks of BlogNameUsedCheck;
-			// HoldDirectory is consulted only there.
-			if(LoadDataByMemberID(MemberID) != null)
-			{
-				throw new Other("对不起,您已经激活过博客了,不允许重复激活!");
-			}
-
-			if(LoadData(Name) != null)
-			{
-				throw new Other("对不起,名称" + Name + "已经被其他会员使用,请更换后再试!");
-			}
+			// One blog per member, a name no other blog uses and no reserved (HoldDirectory) name.
+			BlogNameUsedCheck(MemberID, Name);
 			
 			Braletro.Blog.Entity.bgBlog BlogData;
             #region 赋值

@@ -72,10 +72,10 @@ namespace Braletro.Blog.BusinessRules
                 Entity.AuthorMail = XmlDoc.SelectSingleNode("/SkinInfo/AuthorMail").InnerXml;
                 Entity.AuthorURL = XmlDoc.SelectSingleNode("/SkinInfo/AuthorURL").InnerXml;
                 // Keeps only the last path segment: for "C:\site\Skins\blue", i lands on the final
-                // backslash, i++ steps past it, and the substring is "blue". A path with no
-                // separator at all leaves SkinPath unset.
+                // separator (backslash or slash, whichever comes last), i++ steps past it, and the
+                // substring is "blue". A path with no separator at all leaves SkinPath unset.
                 int i = SkinFullPath.LastIndexOf("\\");
-                if (i < 0)
+                if (i < SkinFullPath.LastIndexOf("/"))
                 {
                     i = SkinFullPath.LastIndexOf("/");
                 }

@@ -63,12 +63,12 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             DataSession.Open();
             // Loads the row by primary key; the as cast leaves LinkEntity null if the object is
             // not a bgLink.
-            object o = DataSession.Load(typeof(Braletro.Blog.Plugins.RenteVex.Entity.bgLink), LinkID);
+            object o = DataSession.Get(typeof(Braletro.Blog.Plugins.RenteVex.Entity.bgLink), LinkID);
             LinkEntity = o as Braletro.Blog.Plugins.RenteVex.Entity.bgLink;
             DataSession.Close();
 
 			// A loaded object whose ID differs from the one asked for is treated as not found.
-			if (LinkEntity.ID != LinkID) { return null; }
+			if (LinkEntity == null || LinkEntity.ID != LinkID) { return null; }
 			#endregion
 
 			#region 将数据写入缓存

@@ -39,13 +39,13 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             if (aEntity != null) return aEntity;
 
             DataSession.Open();
-            object aObj=DataSession.Load(typeof(bgLinkCategory), LinkCategoryID);
+            object aObj=DataSession.Get(typeof(bgLinkCategory), LinkCategoryID);
             aEntity = aObj as bgLinkCategory;
             DataSession.Close();
             
             // The loaded entity's ID is compared with the requested one, and only a match is
             // cached and returned.
-            if (aEntity.ID != LinkCategoryID) return null;
+            if (aEntity == null || aEntity.ID != LinkCategoryID) return null;
             BaseCache.Insert(aEntity);
             return aEntity;
         }

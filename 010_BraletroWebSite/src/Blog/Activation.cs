@@ -35,7 +35,7 @@ namespace Braletro.WebSite.Blog
                     Braletro.Public.BusinessRules.Member MyData = new Braletro.Public.BusinessRules.Member();
 
                     //判断是否已经登陆
-                    if (Member == null)
+                    if (!IsLogin)
                     {
                         Braletro.Common.Web.Handler.Error("激活博客", CurrentUrl, AppUrl + "/Member/Login" + ExtensionName + "", new Exception("请先注册会员并登录！"));
                         return;

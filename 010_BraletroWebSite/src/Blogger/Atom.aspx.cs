@@ -90,7 +90,7 @@ namespace Braletro.WebSite.Blogger
                 }
                 FileName = FileName + "" + ExtensionName;
                 string PostText = string.Empty;
-                if (MyBlogData.RssUseExcerpt || string.IsNullOrEmpty(myrow["Password"].ToString()))
+                if (MyBlogData.RssUseExcerpt || !string.IsNullOrEmpty(myrow["Password"].ToString()))
                 {
                     PostText = myrow["Excerpt"].ToString();
                 }

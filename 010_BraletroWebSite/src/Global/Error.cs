@@ -10,8 +10,6 @@ namespace Braletro.WebSite.Global
     using System.Web.UI.WebControls.WebParts;
     using System.Web.UI.HtmlControls;
     using Braletro.Common;
-    using Braletro.Common.Web.UI;
-    using Braletro.Common.Web.UI.WebControls;
 
     #endregion
 

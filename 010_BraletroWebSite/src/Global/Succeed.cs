@@ -11,8 +11,6 @@ namespace Braletro.WebSite.Global
     using System.Web.UI.HtmlControls;
     using System.Collections.Generic;
     using Braletro.Common;
-    using Braletro.Common.Web.UI;
-    using Braletro.Common.Web.UI.WebControls;
 
     #endregion
 

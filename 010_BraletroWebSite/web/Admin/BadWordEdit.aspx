@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="Braletro.WebSite.Public.Admin.BadWordEdit" MasterPageFile="~/Admin/PublicAdmin.Master" ValidateRequest="false" %>
 <asp:Content ContentPlaceHolderID="cphMain" runat="server">
 <h3>内容过滤字符设置</h3>
-<p>每行一个或用 | 分隔:</p>
+<p>每行一个 (如 word 或 word=替换文字):</p>
 <asp:TextBox ID="MyHtmlEditor" runat="server" TextMode="MultiLine" Rows="15" Columns="80" /><br />
 <asp:Button ID="btSave" runat="server" Text="保存" OnClick="btSave_Click" />
 </asp:Content>

@@ -593,7 +593,7 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			//判断分类名称是否已经存在
-			if( LoadData( ParentID, Name ) != null )
+			if( LoadData( ModuleID, Name ) != null )
 			{
 				//“分类名称已被使用！”
 				throw new Other( "分类名称已被使用,不允许重复使用!" );
@@ -745,12 +745,12 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			//判断分类名称是否已经存在
-			if( LoadData( CategoryData.ParentID, Name ) != null )
+			if( LoadData( CategoryData.ModuleID, Name ) != null )
 			{
 				// A match with the same ID is this category itself, so keeping the current name
-				// passes; only a different category with that name under the same parent is
+				// passes; only a different category of the same module with that name is
 				// rejected.
-				if( LoadData( CategoryData.ParentID, Name ).ID != CategoryData.ID )
+				if( LoadData( CategoryData.ModuleID, Name ).ID != CategoryData.ID )
 				{
 					//分类名称已被使用，不允许重复使用
 					throw new Other( "目录名称与其他分类重复,请更换后再试!" );

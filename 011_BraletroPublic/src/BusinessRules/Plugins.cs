@@ -194,6 +194,14 @@ namespace Braletro.Public.BusinessRules
 		}
 
 		/// <summary>
+		/// 按系统类型读取插件列表。插件表不记系统类型(插件都在博客系统目录下),故系统类型不再筛选。
+		/// </summary>
+		public DataSet LoadDataSet(string SysType, short Enable, short UseMenuLink, short UseAdminLink, int FirstResult, int MaxResults)
+		{
+			return LoadDataSet(Enable, UseMenuLink, UseAdminLink, FirstResult, MaxResults);
+		}
+
+		/// <summary>
 		/// With the index cache on, the full ordered ID list for the Enable, UseMenuLink and
 		/// UseAdminLink combination is cached under a key built from those three values, and paging
 		/// is ignored. With it off, the query applies paging itself. The key layout must match the

@@ -41,7 +41,9 @@ namespace Caltenix.Drawing
         /// <param name="Size">缩略图大小（正方型图片）</param>
         public static void MakeThumbnail(string originalImagePath, string thumbnailPath, int Size)
         {
-            System.Drawing.Image originalImage = System.Drawing.Image.FromFile(originalImagePath);
+            // Files are read and written through managed streams: paths built with '\' resolve
+            // (MONO_IOMAP) only in managed file IO, not in the native image library.
+            System.Drawing.Image originalImage = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(originalImagePath)));
             //判断宽大还是高大
 
             if (originalImage.Width > originalImage.Height)
@@ -52,7 +54,7 @@ namespace Caltenix.Drawing
                 }
                 else
                 {
-                    originalImage.Save(thumbnailPath);
+                    using (System.IO.Stream ThumbnailFile = System.IO.File.Create(thumbnailPath)) originalImage.Save(ThumbnailFile, originalImage.RawFormat);
                     originalImage.Dispose();
                 }
             }
@@ -64,7 +66,7 @@ namespace Caltenix.Drawing
                 }
                 else
                 {
-                    originalImage.Save(thumbnailPath);
+                    using (System.IO.Stream ThumbnailFile = System.IO.File.Create(thumbnailPath)) originalImage.Save(ThumbnailFile, originalImage.RawFormat);
                     originalImage.Dispose();
                 }
             }
@@ -138,7 +140,7 @@ namespace Caltenix.Drawing
             try
             {
                 //以jpg格式保存缩略图
-                bitmap.Save(thumbnailPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                using (System.IO.Stream ThumbnailFile = System.IO.File.Create(thumbnailPath)) bitmap.Save(ThumbnailFile, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
             catch (System.Exception e)
             {

@@ -17,9 +17,9 @@ namespace Caltenix.IO
         /// <summary>
         /// Slashes become backslashes and the path is split, then each growing prefix is checked in
         /// turn: C:/data/logs gives C:, C:\data, then C:\data\logs. Result is overwritten at every
-        /// level, so it reflects only the last one handled. The loop stops at the first empty
-        /// segment, so a trailing separator is ignored, and an empty path or one starting with a
-        /// separator returns true.
+        /// level, so it reflects only the last one handled. Empty segments are skipped, so a
+        /// trailing or doubled separator is ignored; a path starting with a separator (a rooted
+        /// Unix path) starts at the root. An empty path returns true.
         /// </summary>
         static public bool Exists(string DirectoryPath,bool AutoCreate)
         {
@@ -31,11 +31,12 @@ namespace Caltenix.IO
             {
                 if (string.IsNullOrEmpty(PathItem))
                 {
-                    break;
+                    if (HeadPath == string.Empty && NewPath.StartsWith("\\")) HeadPath = @"\";
+                    continue;
                 }
                 if (!string.IsNullOrEmpty(HeadPath))
                 {
-                    HeadPath = HeadPath + @"\" + PathItem;
+                    HeadPath = HeadPath.TrimEnd('\\') + @"\" + PathItem;
                 }
                 else
                 {

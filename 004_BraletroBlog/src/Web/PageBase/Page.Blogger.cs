@@ -248,16 +248,14 @@ namespace Braletro.Blog.Web.PageBase
 
                 Referers RefererBLL = new Referers();
 
-                // Without a Referer header an empty source is recorded. The target is always the
-                // request's host, plus its port when that is not the default, followed by
-                // CurrentUrl.
+                // Without a Referer header an empty source is recorded. The target is CurrentUrl.
                 if (Request.UrlReferrer != null)
                 {
-                    RefererBLL.Deal(MyBlogData.ID, Request.UrlReferrer.AbsoluteUri, HttpContext.Current.Request.Url.Authority + CurrentUrl);
+                    RefererBLL.Deal(MyBlogData.ID, Request.UrlReferrer.AbsoluteUri, CurrentUrl);
                 }
                 else
                 {
-                    RefererBLL.Deal(MyBlogData.ID, string.Empty, HttpContext.Current.Request.Url.Authority + CurrentUrl);
+                    RefererBLL.Deal(MyBlogData.ID, string.Empty, CurrentUrl);
                 }
                 #endregion
             }

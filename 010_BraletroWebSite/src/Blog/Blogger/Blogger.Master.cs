@@ -16,13 +16,12 @@ using Braletro.Common.Web;
 using Caltenix.DataType;
 
 using Braletro.Public.Common;
-using Braletro.Blog.BusinessRules.Validate;
 using Braletro.Blog.Common;
 using Braletro.Public.BusinessRules;
 
 namespace Braletro.WebSite.Blog.Blogger
 {
-    public class Blogger : System.Web.UI.MasterPage
+    public class BloggerMaster : System.Web.UI.MasterPage
     {
         protected Braletro.Blog.Web.PageBase.Blogger MyPage;
         protected System.Web.UI.WebControls.ContentPlaceHolder phHead;
@@ -48,7 +47,7 @@ namespace Braletro.WebSite.Blog.Blogger
 
             if (!IsPostBack)
             {
-                Braletro.Public.BusinessRules.Plugins MyPlugins = new Public.BusinessRules.Plugins();
+                Braletro.Public.BusinessRules.Plugins MyPlugins = new Braletro.Public.BusinessRules.Plugins();
                 rpPlugins.DataSource = MyPlugins.LoadDataSet("Blog", (short)Braletro.Blog.Common.Dictionary.Plugins.State.Show, (short)Braletro.Blog.Common.Dictionary.Plugins.Type.Post, (short)-1, -1, -1);
                 rpPlugins.DataBind();
             }

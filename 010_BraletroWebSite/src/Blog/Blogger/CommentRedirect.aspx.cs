@@ -22,7 +22,7 @@ namespace Braletro.WebSite.Blog.Blogger {
 
             if (commentData.ModuleType == ModuleType.Get("Braletro.Blog.Article").TypeID) {
                 //日志
-                Article brArticle = new Article();
+                Braletro.Blog.Article.BusinessRules.Article brArticle = new Braletro.Blog.Article.BusinessRules.Article();
                 bgArticle articleData = brArticle.LoadData(commentData.ParentID);
                 if (string.IsNullOrEmpty(articleData.Name)) {
                     Response.Redirect(MyBloggerUrl + "/" + articleData.PostType + "/" + articleData.PostTime.ToString("yyyy") + "/" + articleData.PostTime.ToString("MM") + "/" + articleData.PostTime.ToString("dd") + "/" + articleData.ID + ExtensionName + "#Comment_" + commentData.ID);

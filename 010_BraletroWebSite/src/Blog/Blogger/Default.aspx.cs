@@ -280,7 +280,7 @@ namespace Braletro.WebSite.Blog.Blogger
         protected void LayoutLoad()
         {
             Braletro.Public.BusinessRules.WebPart.Layout MyLayout = new Braletro.Public.BusinessRules.WebPart.Layout();
-            Braletro.Public.Common.WebPart MyWebPart = new Public.Common.WebPart();
+            Braletro.Public.Common.WebPart MyWebPart = new Braletro.Public.Common.WebPart();
 
             System.Collections.Generic.List<Braletro.Public.Entity.wpLayout> MyDataList = MyLayout.LoadDataList(MyBlogData.ID, "Braletro.WebSite.Blog.Blogger.Default");
             if (MyDataList.Count < 1)

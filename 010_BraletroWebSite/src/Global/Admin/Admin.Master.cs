@@ -10,7 +10,7 @@ using Braletro.Public.Web.PageBase;
 
 namespace Braletro.WebSite.Global.Admin
 {
-    public class Admin : System.Web.UI.MasterPage
+    public class AdminMaster : System.Web.UI.MasterPage
     {
         protected RootPage MyPage;
         protected string UseTime = "";

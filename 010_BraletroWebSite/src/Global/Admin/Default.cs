@@ -5,7 +5,6 @@ namespace Braletro.WebSite.Global.Admin
     using System;
 
     using Braletro.Common;
-    using Braletro.Common.Utility;
 
     using Braletro.Public.Entity;
     using Braletro.Public.BusinessRules;

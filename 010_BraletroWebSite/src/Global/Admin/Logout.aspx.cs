@@ -10,7 +10,6 @@ using System.Xml.Linq;
 using Braletro.Public.Entity;
 using Braletro.Public.Web.PageBase;
 using Braletro.Common.Web;
-using Braletro.Common.Security;
 
 namespace Braletro.WebSite.Global.Admin
 {

@@ -63,7 +63,7 @@ namespace Braletro.WebSite.Public.Admin
                 CurNode.Value = dt.Rows[i]["PowerBit"].ToString();
                 CurNode.Text = dt.Rows[i]["Name"].ToString();
                 CurNode.ToolTip = dt.Rows[i]["Description"].ToString();
-                if (this.GroupData.PowerList.Length > PowerBit && this.GroupData.PowerList[PowerBit - 1] == '1') { CurNode.Checked = true; }
+                if (this.GroupData.PowerList.Length > PowerBit && this.GroupData.PowerList[PowerBit] == '1') { CurNode.Checked = true; }
                 CurNode.SelectAction = TreeNodeSelectAction.Expand;
 
                 if ((int)dt.Rows[i]["ParentPower"] != 0)

@@ -10,7 +10,7 @@
 </form>
 </asp:Panel>
 <asp:Panel ID="plMember" runat="server">
-<a href="<%= MyPage.AppUrl %>/Member/InfoEdit<%= MyPage.ExtensionName %>">我的资料</a><br />
+<a href="<%= MyPage.AppUrl %>/Member/InfoEdit<%= MyPage.ExtensionName %>?MemberID=<%= MyPage.Member.ID %>">我的资料</a><br />
 <% if (MyPage.IsBlogOwnerMember) { %><a href="<%= MyPage.MyBloggerUrl %>/Admin/Default<%= MyPage.ExtensionName %>">管理博客</a><br /><% } %>
 <a href="<%= MyPage.AppUrl %>/Member/Logout<%= MyPage.ExtensionName %>">退出</a>
 </asp:Panel>

@@ -7,7 +7,7 @@ using Braletro.Blog.Article.Common;
 
 namespace Braletro.WebSite.Blog.Blogger.Admin
 {
-    public partial class BloggerAdmin : System.Web.UI.MasterPage
+    public partial class BloggerAdminMaster : System.Web.UI.MasterPage
     {
         #region 变量
         protected string UseTime = "";

@@ -1,6 +1,6 @@
 namespace Braletro.WebSite.Blog.Blogger.Admin
 {
-    public partial class BloggerAdmin
+    public partial class BloggerAdminMaster
     {
         protected global::System.Web.UI.WebControls.ContentPlaceHolder phHead;
         protected global::System.Web.UI.WebControls.Repeater rpPostType;

@@ -37,7 +37,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin
             phNotIsValid.Visible = false;
             if (!IsPostBack)
             {
-                BlogStar MyBlogStar = new BlogStar();
+                Braletro.Blog.BusinessRules.BlogStar MyBlogStar = new Braletro.Blog.BusinessRules.BlogStar();
                 bgBlogStar myStar = MyBlogStar.LoadDataByBlogID(MyBlogData.ID);
                 if (myStar == null)
                 {
@@ -66,7 +66,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin
         {
             try
             {
-                BlogStar MyBlogStar = new BlogStar();
+                Braletro.Blog.BusinessRules.BlogStar MyBlogStar = new Braletro.Blog.BusinessRules.BlogStar();
                 MyBlogStar.Add(MyBlogData.ID, tbImage.Text.ToString(), tbNote.Text.ToString(), false);
                 string[] MyTitle = new string[3];
                 string[] MyUrl = new string[3];

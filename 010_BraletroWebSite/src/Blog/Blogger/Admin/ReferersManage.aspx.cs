@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Braletro.Common;
 using Braletro.Common.Web;
-using Braletro.Common.Proxool;
 using Caltenix.Web;
 using Caltenix.DataType;
 using RBD = Braletro.Blog.BusinessRules;
@@ -16,6 +15,9 @@ namespace Braletro.WebSite.Blog.Blogger.Admin
 {
     public partial class ReferersManage : Braletro.Blog.Web.PageBase.BloggerAdmin
     {
+        protected Wuqi.Webdiyer.AspNetPager Pager;
+        protected Repeater rpReferers;
+
         protected void Page_Load(object sender, EventArgs e)
         {
             base.MyTitle = "评论管理";

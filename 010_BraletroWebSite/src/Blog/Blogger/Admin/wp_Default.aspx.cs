@@ -41,7 +41,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin
                 #endregion
 
                 #region 模块载入
-                Braletro.Public.BusinessRules.WebPart.Module Module = new Module();
+                Braletro.Public.BusinessRules.WebPart.Module Module = new Braletro.Public.BusinessRules.WebPart.Module();
                 ddlModule.DataSource = Module.LoadDataSet();
                 ddlModule.DataTextField = "DisplayName";
                 ddlModule.DataValueField = "ID";

@@ -36,7 +36,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
                 this.Title = "日志分类";
             }
 
-            Braletro.Public.BusinessRules.Category MyCategory = new Public.BusinessRules.Category();
+            Braletro.Public.BusinessRules.Category MyCategory = new Braletro.Public.BusinessRules.Category();
 
             DataSet MyCategoryDataSet = MyCategory.LoadDataSet("Braletro.Blog.Article", MyPage.MyBlogData.ID, -1, 0, -1);
             this.rpCategory.DataSource = MyCategoryDataSet;

@@ -34,7 +34,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
         public string ParentID
         {
             get { return _ParentID.ToString(); }
-            set { _ParentID = DataType.Convert.ToInt32(value, 1, int.MaxValue, 0); }
+            set { _ParentID = Caltenix.DataType.Convert.ToInt32(value, 1, int.MaxValue, 0); }
         }
 
         public string ContentTitle
@@ -58,7 +58,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
             }
             if (ModuleType.TypeName == "Braletro.Blog.Article")
             {
-                int oprID = DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PostID", string.Empty), 1, int.MaxValue, 0);
+                int oprID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PostID", string.Empty), 1, int.MaxValue, 0);
                 string oprName = Caltenix.Web.Request.ReadParamsString("PostName", string.Empty);
 
                 bgArticle da = null;

@@ -22,7 +22,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article {
         /// <summary>
         /// 局部使用变量
         /// </summary>
-        Category brCategory = new Category();
+        Braletro.Public.BusinessRules.Category brCategory = new Braletro.Public.BusinessRules.Category();
         pbCategory MyCategory;
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article {
                 }
 
                 //填充分类项
-                Category brCategory = new Category();
+                Braletro.Public.BusinessRules.Category brCategory = new Braletro.Public.BusinessRules.Category();
                 this.ddlCategory.DataSource = brCategory.LoadDataSet(
                         "Braletro.Blog.Article", MyBlogData.ID, -1, -1, -1
                     );

@@ -6,7 +6,6 @@ using Braletro.Blog;
 using Braletro.Common;
 using Braletro.Common.Web;
 using Braletro.Common.Dictionary;
-using Braletro.Common.Proxool;
 using PBD = Braletro.Public.BusinessRules;
 using Caltenix.Web;
 using Caltenix.DataType;

@@ -16,7 +16,6 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
     
     using Braletro.Common;
     using Braletro.Common.Exception;
-    using Braletro.Common.Web.UI.WebControls;
     using Braletro.Public.BusinessRules;
     using Braletro.Public.Common;
 

@@ -64,7 +64,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
         /// <param name="ReloadRecordCount"></param>
         protected void MyDataBind(bool ReloadRecordCount)
         {
-            Braletro.Public.BusinessRules.Comment CommentBR = new Public.BusinessRules.Comment();
+            Braletro.Public.BusinessRules.Comment CommentBR = new Braletro.Public.BusinessRules.Comment();
             short MyCommentState = Caltenix.DataType.Convert.ToInt16(ddlCommentState.SelectedValue, -1, 32767, -1);
             if (ReloadRecordCount)
             {

@@ -59,7 +59,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
             if (!IsPostBack)
             {
                 string commentIDs = Caltenix.Web.Request.ReadParamsString("CommentID", string.Empty);
-                int[] intIDs = DataType.Convert.ToInt32(commentIDs.Split(','), 1, int.MaxValue, 0);
+                int[] intIDs = Caltenix.DataType.Convert.ToInt32(commentIDs.Split(','), 1, int.MaxValue, 0);
                 if (intIDs.Length < 1)
                 {
                     Handler.Error("评论" + ActionText, Request.RawUrl, Request.UrlReferrer.ToString(),new Exception("评论ID错误！"));
@@ -77,7 +77,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
             try
             {
                 string commentIDs = Caltenix.Web.Request.ReadParamsString("CommentID", string.Empty);
-                int[] intIDs = DataType.Convert.ToInt32(commentIDs.Split(','), 1, int.MaxValue, 0);
+                int[] intIDs = Caltenix.DataType.Convert.ToInt32(commentIDs.Split(','), 1, int.MaxValue, 0);
                 string action = Caltenix.Web.Request.ReadParamsString("Action", string.Empty).ToLower();
                 Braletro.Public.BusinessRules.Comment oprComment = new Braletro.Public.BusinessRules.Comment();
                 if (action == "delete")

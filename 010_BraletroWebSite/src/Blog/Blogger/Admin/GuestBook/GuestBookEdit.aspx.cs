@@ -32,7 +32,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook {
                     return;
                 }
 
-                Public.BusinessRules.GuestBook gbGuestBook = new Public.BusinessRules.GuestBook();
+                Braletro.Public.BusinessRules.GuestBook gbGuestBook = new Braletro.Public.BusinessRules.GuestBook();
                 pbGuestBook GuestBookData = gbGuestBook.LoadData(guestBookID);
                 if (GuestBookData == null) {
                     //留言数据不存在
@@ -56,7 +56,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook {
                 if (this.cbxPrivate.Checked) { stateValue = 2; }
 
                 //进行更新
-                Public.BusinessRules.GuestBook brGuestBook = new Public.BusinessRules.GuestBook();
+                Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
                 brGuestBook.Update(guestBookID, stateValue, tbTitle.Text, tbBody.Text);
 
                 string[] linkTitle = { "返回留言管理", "返回控制面板", "返回博客首页" };

@@ -57,7 +57,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
 
         protected void MyDataBind(bool ReloadRecordCount)
         {
-            Braletro.Public.BusinessRules.GuestBook MyGuestBook = new Public.BusinessRules.GuestBook();
+            Braletro.Public.BusinessRules.GuestBook MyGuestBook = new Braletro.Public.BusinessRules.GuestBook();
             short State = Caltenix.DataType.Convert.ToInt16(ddlState.SelectedValue, (short)-1, short.MaxValue, (short)-1);
             //分页器设置
             if (ReloadRecordCount)

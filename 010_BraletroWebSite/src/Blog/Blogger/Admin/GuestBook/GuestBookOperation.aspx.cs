@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using Braletro.Blog;
 using Braletro.Common;
 using Braletro.Common.Web;
-using Braletro.Common.Proxool;
 using Braletro.Blog.Web.PageBase;
 using PBD = Braletro.Public.BusinessRules;
 using Caltenix.Web;
@@ -16,6 +15,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
     public partial class GuestBookOperation : Braletro.Blog.Web.PageBase.BloggerAdmin
     {
         new protected ModuleType MyModuleType;
+        protected Repeater rpGuestBook;
         public string ActionText;
 
         protected void Page_Load(object sender, EventArgs e)

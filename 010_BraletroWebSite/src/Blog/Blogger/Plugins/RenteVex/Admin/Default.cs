@@ -16,7 +16,6 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
     using Wuqi.Webdiyer;
 
     using Braletro.Common;
-    using Braletro.Common.Web.UI.WebControls;
     using Braletro.Blog.Plugins.RenteVex.Common;
     using Braletro.Blog.Plugins.RenteVex.Entity;
     using Braletro.Blog.Plugins.RenteVex.BusinessRules;

@@ -10,7 +10,6 @@ using Caltenix.DataType;
 using Braletro.Common;
 using Braletro.Common.Web;
 using Braletro.Common.Dictionary;
-using Braletro.Common.Proxool;
 using RBD = Braletro.Blog.Plugins.RenteVex.BusinessRules;
 using PBD = Braletro.Public.BusinessRules;
 

@@ -61,18 +61,18 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
                 ddlLinkCategory.DataBind();
 
                 ddlIcon.Attributes.Add("onchange", "if(this.value!=''){document.images['LinkIconPreview'].src='" + AppUrl + "/Global/Common/Images/Icon/'+this.value;document.images['LinkIconPreview'].style.display=''}else{document.images['LinkIconPreview'].style.display='none'}");
-                ddlIcon.DataSource = Dictionary.Icon.Get();
+                ddlIcon.DataSource = Braletro.Common.Dictionary.Icon.Get();
                 ddlIcon.DataTextField = "Key";
                 ddlIcon.DataValueField = "Value";
                 ddlIcon.DataBind();
                 ddlIcon.Items.Insert(0, new ListItem("无图标", ""));
 
-                ddlRating.DataSource = Dictionary.Rating.Get();
+                ddlRating.DataSource = Braletro.Common.Dictionary.Rating.Get();
                 ddlRating.DataTextField = "Value";
                 ddlRating.DataValueField = "Key";
                 ddlRating.DataBind();
 
-                ddlTarget.DataSource = Dictionary.LinkTarget.Get();
+                ddlTarget.DataSource = Braletro.Common.Dictionary.LinkTarget.Get();
                 ddlTarget.DataTextField = "Value";
                 ddlTarget.DataValueField = "Key";
                 ddlTarget.DataBind();
