@@ -1,5 +1,6 @@
 <%@ Page Language="C#" Inherits="Braletro.WebSite.Public.Member.InfoManage" MasterPageFile="~/Member/Member.master" %>
 <asp:Content ContentPlaceHolderID="cphMain" runat="server">
+<script type="text/javascript">function ChangeFacePreView(url){document.getElementById('<%= tbFace.ClientID %>').value=url;}</script>
 <form id="InfoEdit_MainForm" runat="server" enctype="multipart/form-data">
 <h3>会员资料编辑</h3>
 <table>

@@ -24,7 +24,7 @@ namespace Braletro.Public.Web.PageBase
 		public bool _IPBlock = true;
         private bool _MemberPage = false;
         private bool _AdminPage = false;
-		private string _MyTitle;
+		private string _MyTitle = string.Empty;
         private string _CurrentLocation = string.Empty;
 		private string _AppUrl;
         public string _RedirectUrl;

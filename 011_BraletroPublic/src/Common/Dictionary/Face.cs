@@ -64,7 +64,7 @@ namespace Braletro.Public.Common.Dictionary
                         FileExtension = Files[i].Substring(p).ToLower();
                         if (FileExtension == ".gif" || FileExtension == ".png" || FileExtension == ".jpg")
                         {
-                            p = Files[i].LastIndexOf('\\');
+                            p = Files[i].LastIndexOfAny(new char[] { '\\', '/' });
                             if (p > -1)
                             {
                                 FileName = Files[i].Substring(p + 1);

@@ -15,7 +15,8 @@
 <asp:Label ID="lbAlbumID" runat="server" Text='<%# Eval("ID") %>' />
 <asp:TextBox ID="tbTitle" runat="server" Text='<%# Eval("Title") %>' /> <asp:Button ID="btUpdateTitle" runat="server" Text="改标题" CommandArgument="UpdateTitle" />
 <%# ViewStatusIcon %> <%# HttpUtility.HtmlEncode(ChannelName) %> (<%# PhotoNum %> 张)<br />
-<asp:TextBox ID="tbDescription" runat="server" TextMode="MultiLine" Rows="2" Columns="40" Text='<%# AlbumDescription %>' /> <asp:Button ID="btUpdateDescription" runat="server" Text="改说明" CommandArgument="UpdateDescription" /><br />
+<%# HttpUtility.HtmlEncode(AlbumDescription) %><br />
+<asp:TextBox ID="tbDescription" runat="server" TextMode="MultiLine" Rows="2" Columns="40" Text='<%# Eval("Description") %>' /> <asp:Button ID="btUpdateDescription" runat="server" Text="改说明" CommandArgument="UpdateDescription" /><br />
 <a href="<%# MyBloggerUrl %>/Admin/Album/PhotoManage<%# ExtensionName %>?AlbumID=<%# Eval("ID") %>">相片管理</a>
 <a href="<%# MyBloggerUrl %>/Admin/Album/PhotoAdd<%# ExtensionName %>?AlbumID=<%# Eval("ID") %>">上传相片</a>
 <a href="<%# MyBloggerUrl %>/Admin/Album/AlbumEdit<%# ExtensionName %>?AlbumID=<%# Eval("ID") %>">设置</a>

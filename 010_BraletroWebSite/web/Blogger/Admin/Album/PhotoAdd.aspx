@@ -20,7 +20,7 @@
 </asp:Panel>
 <asp:Panel ID="plUploadPhoto" runat="server">
 <% if (AlbumData != null) { %><h4>上传到相册: <%= HttpUtility.HtmlEncode(AlbumData.Title) %></h4><% } %>
-<input type="hidden" name="UploadCount" value="5" />
+<div>上传张数 <select name="UploadCount"><option>1</option><option>2</option><option>3</option><option>4</option><option selected="selected">5</option></select></div>
 <div>相片1 <input type="file" name="UploadFile_1" /></div>
 <div>相片2 <input type="file" name="UploadFile_2" /></div>
 <div>相片3 <input type="file" name="UploadFile_3" /></div>

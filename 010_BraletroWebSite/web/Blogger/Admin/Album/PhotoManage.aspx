@@ -15,7 +15,8 @@
 <a href="<%# MyBloggerUrl %>/Admin/Album/PhotoEdit<%# ExtensionName %>?PhotoID=<%# Eval("ID") %>"><img src="<%# PhotoUrl %>" alt="<%# HttpUtility.HtmlAttributeEncode(Eval("Title").ToString()) %>" /></a>
 <asp:Label ID="lbPhotoID" runat="server" Text='<%# Eval("ID") %>' /> <%# ViewStatusIcon %>
 <asp:TextBox ID="tbTitle" runat="server" Text='<%# Eval("Title") %>' /> <asp:Button ID="btUpdateTitle" runat="server" Text="改标题" CommandArgument="UpdateTitle" /><br />
-<asp:TextBox ID="tbDescription" runat="server" TextMode="MultiLine" Rows="2" Columns="40" Text='<%# PhotoDescription %>' /> <asp:Button ID="btUpdateDescription" runat="server" Text="改说明" CommandArgument="UpdateDescription" /><br />
+<%# HttpUtility.HtmlEncode(PhotoDescription) %><br />
+<asp:TextBox ID="tbDescription" runat="server" TextMode="MultiLine" Rows="2" Columns="40" Text='<%# Eval("Description") %>' /> <asp:Button ID="btUpdateDescription" runat="server" Text="改说明" CommandArgument="UpdateDescription" /><br />
 <a href="<%# MyBloggerUrl %>/Admin/Album/PhotoEdit<%# ExtensionName %>?PhotoID=<%# Eval("ID") %>">编辑</a>
 <asp:Button ID="btSetCover" runat="server" Text="设为封面" CommandArgument="SetCover" />
 <asp:Button ID="btDeletePhoto" runat="server" Text="删除" CommandArgument="DeletePhoto" />

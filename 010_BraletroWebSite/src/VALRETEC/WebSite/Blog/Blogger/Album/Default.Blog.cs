@@ -70,7 +70,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
 
             // Albums are loaded for this blog at the chosen level; the first row becomes the top
             // album.
-            DataSet dsAlbum = brAlbum.LoadDataSet(MyBlogData.ID, viewStatus, true, 1, 7);
+            DataSet dsAlbum = brAlbum.LoadDataSet(MyBlogData.ID, viewStatus, true, 0, 7);
 
             // With no album returned, the top album panel is hidden and the album list binds to
             // the empty result.
@@ -152,7 +152,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
                 }
                 else
                 {
-                    rpTopAlbumPhotoList.DataSource = new Braletro.Album.BusinessRules.Photo().LoadDataSet(albumId, -1, -1, 1, 20);
+                    rpTopAlbumPhotoList.DataSource = new Braletro.Album.BusinessRules.Photo().LoadDataSet(albumId, -1, -1, 0, 20);
                     rpTopAlbumPhotoList.DataBind();
                 }
 

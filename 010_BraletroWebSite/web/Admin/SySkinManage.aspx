@@ -8,7 +8,7 @@
 <asp:Repeater ID="rpSkins" runat="server"><ItemTemplate>
 <tr><td><%# HttpUtility.HtmlEncode(Eval("SkinName").ToString()) %></td><td><%# HttpUtility.HtmlEncode(Eval("SkinPath").ToString()) %></td>
 <td><%# HttpUtility.HtmlEncode(Eval("Description").ToString()) %></td><td><%# HttpUtility.HtmlEncode(Eval("AuthorName").ToString()) %></td>
-<td><a href="<%# AppUrl %>/Admin/Blogger/SySkinManage<%# ExtensionName %>?Action=UseSkin&amp;SkinPath=<%# HttpUtility.UrlEncode(Eval("SkinPath").ToString()) %>">使用</a></td></tr>
+<td><a href="<%# AppUrl %>/Admin/SySkinManage<%# ExtensionName %>?Action=UseSkin&amp;SkinPath=<%# HttpUtility.UrlEncode(Eval("SkinPath").ToString()) %>">使用</a></td></tr>
 </ItemTemplate></asp:Repeater>
 </table>
 <webdiyer:AspNetPager ID="Pager" runat="server" PageSize="20" OnPageChanged="Pager_PageChanged" />
