@@ -103,7 +103,7 @@ namespace Braletro.Tests
 		public void PanelIsTheOwnersOnly()
 		{
 			var page = SignIn().Get(Admin + "FilesManage.aspx");
-			Assert.Contains(Admin + "Article/Post_ArticleAdd.aspx", page);
+			Assert.True(page.Contains(Admin + "Article/Post_ArticleAdd.aspx"), System.Text.RegularExpressions.Regex.Replace(page, "<[^>]+>", " "));
 			Assert.Contains("/Blog/demo/Plugins/RenteVex/Admin/Default.aspx", page);
 			var member = SignIn("member", "member123");
 			Assert.DoesNotContain("Post_ArticleAdd", member.Get(Admin + "Default.aspx"));

@@ -18,19 +18,19 @@ namespace Braletro.Tests
 
 		static string Unique() { return "t" + Guid.NewGuid().ToString("N").Substring(0, 9); }
 		static Dictionary<string, string> Form(params string[] kv) { var d = new Dictionary<string, string>(); for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1]; return d; }
-		static string Said(string html) { var m = Regex.Match(html, "错误信息: ([^<]*)|<h3>([^<]*)</h3>"); return WebUtility.HtmlDecode(m.Groups[1].Value + m.Groups[2].Value); }
+		static string Said(string html) { var m = Regex.Match(html, "错误信息: ([^<]*)"); return WebUtility.HtmlDecode(m.Success ? m.Groups[1].Value : Regex.Match(html, "<h3>([^<]*)</h3>").Groups[1].Value); }
 
 		/// <summary>Signs in through /Member/Login.aspx; with the captcha on, asks a one-character code and tries each character it can be.</summary>
-		static string SignIn(Browser b, string name, string password)
+		static string SignIn(Browser b, string name, string password, string path = "/Member/Login.aspx")
 		{
 			var form = Form("Action", "Login", "LoginName", name, "Password", password, "CookieDays", "0");
-			if (!b.Get("/Member/Login.aspx").Contains("name=\"ValidateCode\"")) return b.Post("/Member/Login.aspx", form);
+			if (!b.Get(path).Contains("name=\"ValidateCode\"")) return b.Post(path, form);
 			string page = null;
 			foreach (var c in CodeChars)
 			{
 				b.Bytes("/GetValidateCode.aspx?Bit=1");
 				form["ValidateCode"] = c.ToString();
-				if ((page = b.Post("/Member/Login.aspx", form)).Contains("会员登录成功")) break;
+				if (!(page = b.Post(path, form)).Contains("验证码输入有误")) break;
 			}
 			return page;
 		}
@@ -75,9 +75,9 @@ namespace Braletro.Tests
 		public void ArticleQuoteWritesThePostsAsScript()
 		{
 			var js = new Browser().Get("/ArticleQuote.aspx?BlogID=1&MaxResults=100&CustomStyle=true");
-			Assert.StartsWith("document.write('<div id=\\\"ArticleQuoteItemList\\\"><ul>');", js.Trim());
-			Assert.Contains("/Blog/demo/Article/2024/01/15/1.aspx\\\">Hello Braletro</a>", js);
-			Assert.Contains("/Blog/demo/Article/second-post.aspx\\\">Second post</a>", js);
+			Assert.StartsWith("document.write('<div id=\"ArticleQuoteItemList\"><ul>');", js.Trim());
+			Assert.Contains("/Blog/demo/Article/2024/01/15/1.aspx\">Hello Braletro</a>", js);
+			Assert.Contains("/Blog/demo/Article/second-post.aspx\">Second post</a>", js);
 			Assert.DoesNotContain("Hello Braletro", new Browser().Get("/ArticleQuote.aspx?BlogID=1&Keyword=zzznothing"));
 		}
 
@@ -192,7 +192,7 @@ namespace Braletro.Tests
 		public void SideBarRanksBlogsByPosts()
 		{
 			var html = new Browser().Get("/Default.aspx");
-			var byPosts = Regex.Match(html, "(?s)<h4>日志最多</h4>(.*?)<h4>").Groups[1].Value;
+			var byPosts = Regex.Match(html, "(?s)<h4>日志最多</h4>(.*?)<h4>").Groups[1].Value.Trim();
 			Assert.StartsWith("<a href=\"http://127.0.0.1:8080/Blog/demo/Default.aspx\">Demo Blog</a> (" + Site.Sql("SELECT PostCount FROM bgBlog WHERE ID=1") + ")", byPosts);
 		}
 
@@ -303,10 +303,10 @@ namespace Braletro.Tests
 		{
 			var path = "/Files/UploadInline.aspx" + query;
 			var content = new MultipartFormDataContent();
-			foreach (var f in Browser.Hidden(b.Get(path))) content.Add(new StringContent(f.Value), f.Key);
-			content.Add(new StringContent(description), "Description");
-			content.Add(new StringContent("x"), "btn_upload");
-			content.Add(new ByteArrayContent(bytes), "file1", fileName);
+			foreach (var f in Browser.Hidden(b.Get(path)).Concat(Form("Description", description, "btn_upload", "x")))
+				content.Add(new StringContent(f.Value), "\"" + f.Key + "\"");
+			var file = new ByteArrayContent(bytes); file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+			content.Add(file, "\"file1\"", "\"" + fileName + "\"");
 			using (var client = new HttpClient(new HttpClientHandler { CookieContainer = b.Cookies }) { BaseAddress = new Uri(Site.Url) })
 				return client.PostAsync(path.TrimStart('/'), content).Result.Content.ReadAsStringAsync().Result;
 		}
@@ -355,10 +355,10 @@ namespace Braletro.Tests
 		public void SucceedShowsTheMessageAndReturnLinksOnce()
 		{
 			var b = new Browser();
-			var res = b.Send("/Member/Login.aspx?Redirect=%2FBlogList.aspx", Form("Action", "Login", "LoginName", "member", "Password", "member123", "CookieDays", "0"));
-			var url = res.RequestMessage.RequestUri.PathAndQuery;
+			var page = SignIn(b, "member", "member123", "/Member/Login.aspx?Redirect=%2FBlogList.aspx");
+			var url = b.LastUrl.PathAndQuery;
 			Assert.StartsWith("/Succeed.aspx?ID=", url);
-			Assert.Contains("<a href=\"/BlogList.aspx\">返回 /BlogList.aspx</a>", res.Content.ReadAsStringAsync().Result);
+			Assert.Contains("<a href=\"/BlogList.aspx\">返回 /BlogList.aspx</a>", page);
 			Assert.Contains("未知操作成功！", b.Get(url));
 		}
 

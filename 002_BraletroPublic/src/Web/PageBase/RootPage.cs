@@ -331,6 +331,11 @@ namespace Braletro.Public.Web.PageBase
             {
                 return false;
             }
+            // 站内相对路径 (Mono 会把 "/x" 解析为 file: 绝对地址)
+            if (value.StartsWith("/"))
+            {
+                return true;
+            }
             Uri uri;
             if (!Uri.TryCreate(value, UriKind.Absolute, out uri))
             {

@@ -79,26 +79,29 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             else
             {
-                Braletro.Public.BusinessRules.Channel bllChannel = new Braletro.Public.BusinessRules.Channel();
-                ddlChannel.DataSource = bllChannel.LoadDataSet(1, -1, -1, -1);
-                ddlChannel.DataTextField = "DisplayName";
-                ddlChannel.DataValueField = "ID";
-                ddlChannel.DataBind();
-                if (ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()) != null)
+                if (!IsPostBack)
                 {
-                    ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()).Selected = true;
-                }
-                rblViewStatus.DataSource = Braletro.Album.Common.Dictionary.AlbumViewStatus.Get();
-                rblViewStatus.DataValueField = "Key";
-                rblViewStatus.DataTextField = "Value";
-                rblViewStatus.DataBind();
-                if (rblViewStatus.Items.FindByValue(2.ToString()) != null)
-                {
-                    rblViewStatus.Items.FindByValue(2.ToString()).Selected = true;
-                }
-                for (int i = 0; i < rblViewStatus.Items.Count; i++)
-                {
-                    rblViewStatus.Items[i].Attributes.Add("onclick", "ShowViewStatus()");
+                    Braletro.Public.BusinessRules.Channel bllChannel = new Braletro.Public.BusinessRules.Channel();
+                    ddlChannel.DataSource = bllChannel.LoadDataSet(1, -1, -1, -1);
+                    ddlChannel.DataTextField = "DisplayName";
+                    ddlChannel.DataValueField = "ID";
+                    ddlChannel.DataBind();
+                    if (ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()) != null)
+                    {
+                        ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()).Selected = true;
+                    }
+                    rblViewStatus.DataSource = Braletro.Album.Common.Dictionary.AlbumViewStatus.Get();
+                    rblViewStatus.DataValueField = "Key";
+                    rblViewStatus.DataTextField = "Value";
+                    rblViewStatus.DataBind();
+                    if (rblViewStatus.Items.FindByValue(2.ToString()) != null)
+                    {
+                        rblViewStatus.Items.FindByValue(2.ToString()).Selected = true;
+                    }
+                    for (int i = 0; i < rblViewStatus.Items.Count; i++)
+                    {
+                        rblViewStatus.Items[i].Attributes.Add("onclick", "ShowViewStatus()");
+                    }
                 }
                 Braletro.Album.BusinessRules.Album bll = new Braletro.Album.BusinessRules.Album();
                 rpAlbum.DataSource = bll.LoadDataSet(MyBlogData.ID, -1, -1);

@@ -1,0 +1,427 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Braletro.Tests
+{
+	/// <summary>The links plug-in (/Blog/demo/Plugins/RenteVex/...) and the photo albums (/Blog/demo/Album/..., /Blog/demo/Admin/Album/...).</summary>
+	[Collection("site")]
+	public class LinksAlbumTests
+	{
+		const string Links = "/Blog/demo/Plugins/RenteVex/";
+		const string Admin = "/Blog/demo/Admin/Album/";
+		static readonly byte[] Jpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDAAgGBgcGBQgHBwcJCQgKDBQNDAsLDBkSEw8UHRofHh0aHBwgJC4nICIsIxwcKDcpLDAxNDQ0Hyc5PTgyPC4zNDL/2wBDAQkJCQwLDBgNDRgyIRwhMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjL/wAARCAAwAEADASIAAhEBAxEB/8QAHwAAAQUBAQEBAQEAAAAAAAAAAAECAwQFBgcICQoL/8QAtRAAAgEDAwIEAwUFBAQAAAF9AQIDAAQRBRIhMUEGE1FhByJxFDKBkaEII0KxwRVS0fAkM2JyggkKFhcYGRolJicoKSo0NTY3ODk6Q0RFRkdISUpTVFVWV1hZWmNkZWZnaGlqc3R1dnd4eXqDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJytLT1NXW19jZ2uHi4+Tl5ufo6erx8vP09fb3+Pn6/8QAHwEAAwEBAQEBAQEBAQAAAAAAAAECAwQFBgcICQoL/8QAtREAAgECBAQDBAcFBAQAAQJ3AAECAxEEBSExBhJBUQdhcRMiMoEIFEKRobHBCSMzUvAVYnLRChYkNOEl8RcYGRomJygpKjU2Nzg5OkNERUZHSElKU1RVVldYWVpjZGVmZ2hpanN0dXZ3eHl6goOEhYaHiImKkpOUlZaXmJmaoqOkpaanqKmqsrO0tba3uLm6wsPExcbHyMnK0tPU1dbX2Nna4uPk5ebn6Onq8vP09fb3+Pn6/9oADAMBAAIRAxEAPwDi6KKK+ZP3EKKKKACiiigAooooAKKKKACiiigAooooAKKKKACiiigAooooAKKKKACiiigD/9k=");
+		static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAACgAAAAeCAYAAABe3VzdAAAABGdBTUEAALGPC/xhBQAAAAFzUkdCAK7OHOkAAAAgY0hSTQAAeiYAAICEAAD6AAAAgOgAAHUwAADqYAAAOpgAABdwnLpRPAAAADxJREFUWIXtzjEBgDAQALEH/54fCQw3tEOiIM/M7lzsPR34I1gJVoKVYCVYCVaClWAlWAlWgpVgJVgJVh/adgI6bwAkeAAAAABJRU5ErkJggg==");
+		static readonly Lazy<Browser> blogger = new Lazy<Browser>(() => SignIn());
+		/// <summary>A public album with a JPEG and a PNG, made once for the visitor tests: album ID, photo IDs.</summary>
+		static readonly Lazy<string[]> gallery = new Lazy<string[]>(() =>
+		{
+			var title = "Gallery " + Unique();
+			var album = NewAlbum(blogger.Value, title, "2");
+			Upload(blogger.Value, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png));
+			var photos = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album + " ORDER BY ID").Split('\n');
+			return new[] { album, photos[0], photos[1] };
+		});
+
+		static string Unique() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+		static Browser SignIn()
+		{
+			var b = new Browser();
+			b.Post("/Member/Login.aspx", new Dictionary<string, string> { { "Action", "Login" }, { "LoginName", "blogger" }, { "Password", "blogger123" }, { "CookieDays", "0" } });
+			return b;
+		}
+
+		static string Name(string html, string id) { return Regex.Match(html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"").Groups[1].Value; }
+
+		/// <summary>Posts the page's form as a browser would (every field with the value shown), with the given fields
+		/// (control ID or full name, value) and the clicked button (ID or full name; an image button gets .x/.y).</summary>
+		static string Submit(Browser b, string path, string button, params string[] fields) { return SubmitPage(b, path, b.Get(path), button, fields); }
+
+		static string SubmitPage(Browser b, string path, string html, string button, params string[] fields)
+		{
+			var form = Browser.Hidden(html);
+			foreach (Match m in Regex.Matches(html, "<input type=\"(text|checkbox|radio)\"[^>]*>|<input id=\"[^\"]*\" type=\"(checkbox|radio)\"[^>]*>"))
+				if (!m.Value.Contains("checkbox") && !m.Value.Contains("radio") || m.Value.Contains("checked"))
+					form[Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value] = WebUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Success ? Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value : m.Value.Contains("checkbox") ? "on" : "");
+			foreach (Match m in Regex.Matches(html, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+			{
+				var o = Regex.Match(m.Groups[2].Value, "selected=\"selected\" value=\"([^\"]*)\"");
+				form[m.Groups[1].Value] = (o.Success ? o : Regex.Match(m.Groups[2].Value, "value=\"([^\"]*)\"")).Groups[1].Value;
+			}
+			foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+				form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value).Trim();
+			for (int i = 0; i < fields.Length; i += 2)
+			{
+				var key = fields[i].Contains("$") || Name(html, fields[i]) == "" ? fields[i] : Name(html, fields[i]);
+				if (fields[i + 1] == null) form.Remove(key); else form[key] = fields[i + 1];
+			}
+			var button_ = button.Contains("$") ? button : Name(html, button);
+			if (button.StartsWith("img")) { form[button_ + ".x"] = "1"; form[button_ + ".y"] = "1"; } else form[button_] = "x";
+			return b.Post(path, form);
+		}
+
+		/// <summary>The full name of the control with the given ID in the repeater row that shows the text.</summary>
+		static string RowField(string html, string text, string id)
+		{
+			var at = html.IndexOf(text);
+			return Regex.Match(html.Substring(at), "name=\"([^\"]*\\$" + id + ")\"").Groups[1].Value;
+		}
+
+		static string NewCategory(Browser b, string name, string sortOrder, bool asc)
+		{
+			var page = Submit(b, Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", name, "ddlSortOrder", sortOrder, "cbxSortAsc", asc ? "on" : null, "tbListLimit", "10");
+			Assert.Contains("添加链接分类成功", page);
+			return Site.Sql("SELECT ID FROM bgLinkCategory WHERE Name='" + name + "'");
+		}
+
+		static string NewLink(Browser b, string category, string name, string rating)
+		{
+			var page = Submit(b, Links + "Admin/LinkAdd.aspx?CategoryID=" + category, "btSave", "tbName", name, "tbUrl", "http://" + name + ".example/",
+				"ddlRating", rating, "ddlTarget", "_blank", "link_rel", "friend met", "tbDescription", "about " + name);
+			Assert.Contains("添加链接成功", page);
+			return Site.Sql("SELECT ID FROM bgLink WHERE Name='" + name + "'");
+		}
+
+		static string NewAlbum(Browser b, string title, string viewStatus, string password = "")
+		{
+			var page = Submit(b, Admin + "AlbumAdd.aspx", "btSave", "tbTitle", title, "tbDescription", "about " + title, "rblViewStatus", viewStatus, "tbPassword", password);
+			Assert.Contains("创建相册成功", page);
+			return Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
+		}
+
+		/// <summary>Uploads files into an album through the multipart form of PhotoAdd; returns the page answered.</summary>
+		static string Upload(Browser b, string album, string count, params Tuple<string, byte[]>[] files)
+		{
+			Site.Sql("UPDATE pbMember SET UploadOnToday=0 WHERE LoginName='blogger'"); // the group's daily upload limit, reached by earlier runs
+			var path = Admin + "PhotoAdd.aspx?AlbumID=" + album;
+			var html = b.Get(path);
+			var form = new MultipartFormDataContent();
+			foreach (var f in Browser.Hidden(html)) form.Add(new StringContent(f.Value), f.Key);
+			form.Add(new StringContent(count), "UploadCount");
+			form.Add(new StringContent("x"), Name(html, "btUpload"));
+			for (int i = 0; i < files.Length; i++) form.Add(new ByteArrayContent(files[i].Item2), "UploadFile_" + (i + 1), files[i].Item1);
+			var client = new HttpClient(new HttpClientHandler { CookieContainer = b.Cookies }) { BaseAddress = new Uri(Site.Url) };
+			return client.PostAsync(path.TrimStart('/'), form).Result.Content.ReadAsStringAsync().Result;
+		}
+
+		// ---- links plug-in ----
+
+		[Fact]
+		public void BloggerListsLinksByCategoryAndDeletesTheTickedOnes()
+		{
+			var b = blogger.Value;
+			var cat = NewCategory(b, "Cat" + Unique(), "", false);
+			string one = "one" + Unique(), two = "two" + Unique();
+			NewLink(b, cat, one, "3"); NewLink(b, cat, two, "4");
+			var path = Links + "Admin/Default.aspx?CategoryID=" + cat;
+			var html = b.Get(path);
+			Assert.Contains(one, html); Assert.Contains(two, html);
+			var tick = Regex.Match(html, "<tr><td><input[^>]*name=\"([^\"]*\\$cbxSelect)\"(?:(?!</tr>).)*" + one, RegexOptions.Singleline).Groups[1].Value;
+			Assert.Contains("删除链接成功", SubmitPage(b, path, html, "btDelete", tick, "on"));
+			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgLink WHERE Name='" + one + "'"));
+			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgLink WHERE Name='" + two + "'"));
+		}
+
+		[Fact]
+		public void BloggerAddsALinkAndANamelessOneIsRefused()
+		{
+			var b = blogger.Value;
+			var cat = NewCategory(b, "Cat" + Unique(), "", false);
+			var name = "add" + Unique();
+			NewLink(b, cat, name, "5");
+			Assert.Equal(cat + "\t5\t1\thttp://" + name + ".example/\t_blank\tfriend met\tabout " + name,
+				Site.Sql("SELECT CategoryID, Rating, Visible, Url, Target, Rel, Description FROM bgLink WHERE Name='" + name + "'"));
+			Assert.Contains("链接名称", Submit(b, Links + "Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "", "tbUrl", "http://x.example/"));
+		}
+
+		[Fact]
+		public void BloggerEditsALinkCategory()
+		{
+			var b = blogger.Value;
+			var cat = NewCategory(b, "Cat" + Unique(), "Rating", true);
+			var path = Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + cat;
+			var html = b.Get(path);
+			Assert.Contains("selected=\"selected\" value=\"Rating\"", html);
+			var name = "Renamed" + Unique();
+			Assert.Contains("编辑链接分类成功", SubmitPage(b, path, html, "btSave", "tbName", name, "ddlSortOrder", "AddTime", "cbxSortAsc", null, "tbListLimit", "5"));
+			Assert.Equal(name + "\tAddTime\t0\t5", Site.Sql("SELECT Name, SortOrder, SortAsc, ListLimit FROM bgLinkCategory WHERE ID=" + cat));
+			Assert.Contains("编辑的链接分类不存在", b.Get(Links + "Admin/LinkCategoryEdit.aspx?CategoryID=999999"));
+		}
+
+		[Fact]
+		public void BloggerAddsListsAndDeletesLinkCategories()
+		{
+			var b = blogger.Value;
+			var name = "Cat" + Unique();
+			var cat = NewCategory(b, name, "Rating", true);
+			Assert.Equal("Rating\t1\t10", Site.Sql("SELECT SortOrder, SortAsc, ListLimit FROM bgLinkCategory WHERE ID=" + cat));
+			Assert.Contains("分类名称", Submit(b, Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", ""));
+			Assert.Contains(name, b.Get(Links + "Admin/LinkCategoryManage.aspx"));
+			NewLink(b, cat, "in" + Unique(), "1");
+			Assert.Contains("删除链接分类成功", b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + cat));
+			Assert.Equal("0\t0", Site.Sql("SELECT (SELECT COUNT(*) FROM bgLinkCategory WHERE ID=" + cat + "), (SELECT COUNT(*) FROM bgLink WHERE CategoryID=" + cat + ")"));
+		}
+
+		[Fact]
+		public void BloggerEditsALink()
+		{
+			var b = blogger.Value;
+			string cat = NewCategory(b, "Cat" + Unique(), "", false), other = NewCategory(b, "Cat" + Unique(), "", false);
+			var link = NewLink(b, cat, "edit" + Unique(), "2");
+			var path = Links + "Admin/LinkEdit.aspx?LinkID=" + link;
+			var html = b.Get(path);
+			Assert.Contains("value=\"friend met\"", html);
+			var name = "edited" + Unique();
+			Assert.Contains("编辑链接成功", SubmitPage(b, path, html, "btSave", "tbName", name, "ddlRating", "7", "ddlLinkCategory", other, "link_rel", "friend", "cbxVisible", null));
+			Assert.Equal(name + "\t7\t" + other + "\tfriend\t0", Site.Sql("SELECT Name, Rating, CategoryID, Rel, Visible FROM bgLink WHERE ID=" + link));
+			Assert.Contains("编辑的链接不存在", b.Get(Links + "Admin/LinkEdit.aspx?LinkID=999999"));
+		}
+
+		[Fact]
+		public void VisitorSeesTheLinksOfACategoryInItsSortOrderAndThePlugInInTheMenu()
+		{
+			var b = blogger.Value;
+			var name = "Cat" + Unique();
+			var cat = NewCategory(b, name, "Rating", true);
+			string high = "high" + Unique(), low = "low" + Unique();
+			NewLink(b, cat, high, "8"); NewLink(b, cat, low, "2");
+			var html = new Browser().Get(Links + "Default.aspx?CategoryID=" + cat);
+			Assert.True(html.Contains("链接分类导航 &gt;&gt; " + name), html);
+			Assert.True(html.IndexOf(low) < html.IndexOf(high), "ascending rating: low first");
+			Assert.Contains("/Blog/demo/Plugins/RenteVex/Default.aspx\">RenteVex</a>", html);
+			Submit(b, Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "cbxSortAsc", null);
+			html = new Browser().Get(Links + "Default.aspx?CategoryID=" + cat);
+			Assert.True(html.IndexOf(high) < html.IndexOf(low), "descending rating: high first");
+		}
+
+		[Fact]
+		public void SideModuleListsTheBlogsLinks()
+		{
+			var b = blogger.Value;
+			var cat = NewCategory(b, "Cat" + Unique(), "", false);
+			string top = "top" + Unique(), next = "next" + Unique();
+			NewLink(b, cat, next, "8"); NewLink(b, cat, top, "9");
+			try
+			{
+				var html = new Browser().Get("/Blog/demo/Default.aspx");
+				var module = html.Substring(html.IndexOf("<h4>链接</h4>"));
+				Assert.Contains("href=\"http://" + top + ".example/\" target=\"_blank\" title=\"about " + top + "\"", module);
+				Assert.True(module.IndexOf(top) < module.IndexOf(next), "highest rating first");
+			}
+			finally { b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + cat); }
+		}
+
+		// ---- albums: control panel ----
+
+		[Fact]
+		public void BloggerCreatesAlbumsAndAnUntitledOneIsRefused()
+		{
+			var b = blogger.Value;
+			string open = "Open " + Unique(), locked = "Locked " + Unique();
+			var a1 = NewAlbum(b, open, "2");
+			var a2 = NewAlbum(b, locked, "1", "secret");
+			Assert.Equal("1\t2\t1", Site.Sql("SELECT BlogID, ViewStatus, Password='' FROM Album WHERE ID=" + a1));
+			Assert.Equal("1\t" + Site.Sql("SELECT UPPER(MD5('secret'))"), Site.Sql("SELECT ViewStatus, Password FROM Album WHERE ID=" + a2));
+			Assert.Contains("相册名称", Submit(b, Admin + "AlbumAdd.aspx", "btSave", "tbTitle", ""));
+		}
+
+		[Fact]
+		public void BloggerEditsAnAlbumsSettings()
+		{
+			var b = blogger.Value;
+			var album = NewAlbum(b, "Edit " + Unique(), "2");
+			var path = Admin + "AlbumEdit.aspx?AlbumID=" + album;
+			var title = "Edited " + Unique();
+			Assert.Contains("编辑相册设置成功", Submit(b, path, "btSave", "tbTitle", title, "rblViewStatus", "3", "tbBgMusic", "http://m.example/a.mp3", "cbxLockTop", "on", "ddlChannel", "2"));
+			Assert.Equal(title + "\t3\thttp://m.example/a.mp3\t1\t2", Site.Sql("SELECT Title, ViewStatus, BgMusic, LockTop, ChannelID FROM Album WHERE ID=" + album));
+			Assert.Contains("相册数据不存在", b.Get(Admin + "AlbumEdit.aspx?AlbumID=999999"));
+		}
+
+		[Fact]
+		public void BloggerRenamesAndDeletesAlbumsInTheList()
+		{
+			var b = blogger.Value;
+			string title = "List " + Unique(), gone = "Gone " + Unique();
+			var album = NewAlbum(b, title, "2");
+			var doomed = NewAlbum(b, gone, "2");
+			var path = Admin + "AlbumManage.aspx";
+			var html = b.Get(path);
+			var renamed = "Renamed " + Unique();
+			html = SubmitPage(b, path, html, RowField(html, title, "btUpdateTitle"), RowField(html, title, "tbTitle"), renamed);
+			Assert.Equal(renamed, Site.Sql("SELECT Title FROM Album WHERE ID=" + album));
+			Assert.Contains("相册名称", SubmitPage(b, path, html, RowField(html, renamed, "btUpdateTitle"), RowField(html, renamed, "tbTitle"), ""));
+			html = b.Get(path);
+			html = SubmitPage(b, path, html, RowField(html, gone, "btDeleteAlbum"));
+			Assert.DoesNotContain(gone, html);
+			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Album WHERE ID=" + doomed));
+		}
+
+		[Fact]
+		public void BloggerUploadsAJpegAndAPng()
+		{
+			var b = blogger.Value;
+			var title = "Upload " + Unique();
+			Assert.Contains("上传到相册: " + title, Submit(b, Admin + "PhotoAdd.aspx", "btnAlbumCreate", "tbTitle", title, "rblViewStatus", "3", "ddlChannel", "2"));
+			var album = Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
+			Assert.Equal("3\t2", Site.Sql("SELECT ViewStatus, ChannelID FROM Album WHERE ID=" + album));
+			Assert.Contains("全部相片上传成功", Upload(b, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png)));
+			var rows = Site.Sql("SELECT FileName, FilePath FROM Photo WHERE AlbumID=" + album + " ORDER BY ID").Split('\n');
+			Assert.Equal(2, rows.Length);
+			Assert.StartsWith("red.jpg\t/2/Album/" + album + "/", rows[0]);
+			Assert.StartsWith("blue.png\t/2/Album/" + album + "/", rows[1]);
+			var file = Site.Root + "/010_BraletroWebSite/web/Upload" + rows[1].Split('\t')[1];
+			Assert.Equal(Png, System.IO.File.ReadAllBytes(file));
+			Assert.True(System.IO.File.Exists(file.Replace(".png", "Small.png")));
+			Assert.Contains("本次上传相片全部失败", Upload(b, album, "1", Tuple.Create("notes.txt", new byte[] { 104, 105 })));
+		}
+
+		[Fact]
+		public void BloggerEditsAPhoto()
+		{
+			var b = blogger.Value;
+			string album = NewAlbum(b, "Photo " + Unique(), "2"), other = NewAlbum(b, "Other " + Unique(), "2");
+			Upload(b, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png));
+			var photos = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album + " ORDER BY ID").Split('\n');
+			var path = Admin + "PhotoEdit.aspx?PhotoID=" + photos[0];
+			var html = Submit(b, path, "btSaveTitle", "tbTitle", "Red square");
+			html = SubmitPage(b, path, html, "btnAddTag", "tbTag", "红色系");
+			html = SubmitPage(b, path, html, "btUpdateViewStatus", "rblViewStatus", "1", "tbPassword", "pw123");
+			Assert.Contains("alert('设置封面成功')", SubmitPage(b, path, html, "imgSetCover"));
+			Assert.Contains("相片名称", Submit(b, path, "btSaveTitle", "tbTitle", ""));
+			Submit(b, path, "btUpdateAlbumID", "ddlAlbumID", other);
+			Assert.Equal("Red square\t红色系\t1\t" + Site.Sql("SELECT UPPER(MD5('pw123'))") + "\t" + other,
+				Site.Sql("SELECT Title, Tags, ViewStatus, Password, AlbumID FROM Photo WHERE ID=" + photos[0]));
+			Assert.EndsWith("Small.jpg", Site.Sql("SELECT CoverPhoto FROM Album WHERE ID=" + album));
+			Assert.Contains("删除相片成功", Submit(b, Admin + "PhotoEdit.aspx?PhotoID=" + photos[1], "imgDeletePhoto"));
+			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photos[1]));
+		}
+
+		[Fact]
+		public void BloggerEditsAndDeletesPhotosInTheList()
+		{
+			var b = blogger.Value;
+			var album = NewAlbum(b, "Manage " + Unique(), "2");
+			Upload(b, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png));
+			var photos = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album + " ORDER BY ID").Split('\n');
+			var path = Admin + "PhotoManage.aspx?AlbumID=" + album;
+			var html = b.Get(path);
+			Assert.Contains("alt=\"red.jpg\"", html); Assert.Contains("alt=\"blue.png\"", html);
+			html = SubmitPage(b, path, html, RowField(html, "alt=\"red.jpg\"", "btUpdateDescription"), RowField(html, "alt=\"red.jpg\"", "tbDescription"), "A red one");
+			Assert.Equal("A red one", Site.Sql("SELECT Description FROM Photo WHERE ID=" + photos[0]));
+			html = SubmitPage(b, path, html, RowField(html, "alt=\"blue.png\"", "btDeletePhoto"));
+			Assert.DoesNotContain("alt=\"blue.png\"", html);
+			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photos[1]));
+		}
+
+		// ---- albums: visitors ----
+
+		[Fact]
+		public void VisitorViewsAPhotoCommentsOnItAndJumpsToTheSecond()
+		{
+			var g = gallery.Value;
+			var v = new Browser();
+			var path = "/Blog/demo/Album/" + g[0] + "/" + g[1] + ".aspx";
+			var html = v.Get(path);
+			Assert.Contains("GetPhoto.aspx?PhotoID=" + g[1] + "&amp;GetSmall=false", html);
+			var body = "Nice photo " + Unique();
+			Assert.Contains("添加相片评论成功", SubmitPage(v, path, html, "btSave", "tbAuthorName", "Visitor", "tbTitle", "Re", "tbBody", body));
+			Assert.Equal("1204\t" + g[1], Site.Sql("SELECT ModuleType, ParentID FROM pbComment WHERE Body='" + body + "'"));
+			Assert.Contains(body, v.Get(path));
+			Submit(v, path, "btnGoPhoto", "tbGoPhotoNum", "2");
+			Assert.Matches("^/Blog/demo/Album/" + g[0] + "/(" + g[1] + "|" + g[2] + ")\\.aspx$", v.LastUrl.AbsolutePath);
+			Assert.Contains("目标图片不存在", Submit(v, path, "btnGoPhoto", "tbGoPhotoNum", "3"));
+		}
+
+		[Fact]
+		public void VisitorBrowsesAnAlbumsPhotosAndAPasswordAlbumAsksForItsPassword()
+		{
+			var g = gallery.Value;
+			var html = new Browser().Get("/Blog/demo/Album/" + g[0] + "/Default.aspx");
+			Assert.Contains("/Blog/demo/Album/" + g[0] + "/" + g[1] + ".aspx", html);
+			Assert.Contains("/Blog/demo/Album/" + g[0] + "/" + g[2] + ".aspx", html);
+			var locked = NewAlbum(blogger.Value, "Secret " + Unique(), "1", "secret");
+			var v = new Browser();
+			html = v.Get("/Blog/demo/Album/" + locked + "/Default.aspx");
+			Assert.Contains("/Blog/demo/PassWordCheck.aspx?Type=album&ID=" + locked, v.LastUrl.PathAndQuery);
+			Assert.Contains("about Secret", SubmitPage(v, v.LastUrl.PathAndQuery, html, "btCheck", "tbPassword", "secret"));
+		}
+
+		[Fact]
+		public void VisitorWatchesAnAlbumAsSlideshow()
+		{
+			var g = gallery.Value;
+			var html = new Browser().Get("/Blog/demo/Album/AlbumView_MV.aspx?AlbumID=" + g[0]);
+			foreach (var row in Site.Sql("SELECT FilePath FROM Photo WHERE AlbumID=" + g[0]).Split('\n'))
+				Assert.Contains("<img src=\"" + Site.Url + "Upload" + row + "\"", html);
+		}
+
+		[Fact]
+		public void VisitorSeesTheAlbumHomeWithTheTopAlbumAndRecentPhotoComments()
+		{
+			var b = blogger.Value;
+			var title = "Top " + Unique();
+			var album = NewAlbum(b, title, "2");
+			Upload(b, album, "1", Tuple.Create("red.jpg", Jpeg));
+			Submit(b, Admin + "AlbumEdit.aspx?AlbumID=" + album, "btSave", "cbxLockTop", "on");
+			var photo = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album);
+			var v = new Browser();
+			Submit(v, "/Blog/demo/Album/" + album + "/" + photo + ".aspx", "btSave", "tbAuthorName", "Visitor", "tbTitle", "Hi " + title, "tbBody", "hello");
+			var html = v.Get("/Blog/demo/Album/Default.aspx");
+			var top = Regex.Match(html, "(?s)<div id=\"[^\"]*plTopAlbum\">.*?</div>\\s*<h4>").Value;
+			Assert.Contains(title, top);
+			Assert.Contains("/Blog/demo/Album/" + album + "/" + photo + ".aspx", top);
+			Assert.Contains("Hi " + title.Substring(0, 9), html);
+		}
+
+		[Fact]
+		public void BrowserGetsAPhotoItsThumbnailAndADownload()
+		{
+			var g = gallery.Value;
+			var v = new Browser();
+			Assert.Equal(Jpeg, v.Bytes("/Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[1] + "&GetSmall=false"));
+			Assert.Equal(new byte[] { 0xFF, 0xD8 }, new ArraySegment<byte>(v.Bytes("/Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[1]), 0, 2));
+			var download = v.Send("/Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[2] + "&GetSmall=false&IsDownload=true");
+			Assert.Equal("attachment blue.png", download.Content.Headers.ContentDisposition.DispositionType + " " + download.Content.Headers.ContentDisposition.FileName);
+			Assert.Equal(Png, download.Content.ReadAsByteArrayAsync().Result);
+			Assert.Contains("您要打开的相片不存在", v.Get("/Blog/demo/Album/GetPhoto.aspx?PhotoID=999999"));
+		}
+
+		[Fact]
+		public void VisitorBrowsesTheBlogsAlbums()
+		{
+			var g = gallery.Value;
+			var title = Site.Sql("SELECT Title FROM Album WHERE ID=" + g[0]);
+			var html = new Browser().Get("/Blog/demo/Album/List.aspx");
+			Assert.Matches("/Blog/demo/Album/" + g[0] + "/Default.aspx\">" + title + "</a>.*\\(2 张", html);
+		}
+
+		[Fact]
+		public void AlbumInfoModuleShowsTheAlbum()
+		{
+			var g = gallery.Value;
+			var html = new Browser().Get("/Blog/demo/Album/" + g[0] + "/Default.aspx");
+			var module = html.Substring(html.IndexOf("<h4>相册信息</h4>"));
+			Assert.Contains(Site.Sql("SELECT Title FROM Album WHERE ID=" + g[0]) + "</a>", module);
+			Assert.Contains("相片: 2", module);
+		}
+
+		[Fact]
+		public void PhotoInfoModuleShowsThePhotoAndItsTags()
+		{
+			var b = blogger.Value;
+			var album = NewAlbum(b, "Tags " + Unique(), "2");
+			Upload(b, album, "1", Tuple.Create("red.jpg", Jpeg));
+			var photo = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album);
+			Submit(b, Admin + "PhotoEdit.aspx?PhotoID=" + photo, "btnAddTag", "tbTag", "风景照");
+			var html = new Browser().Get("/Blog/demo/Album/" + album + "/" + photo + ".aspx");
+			var module = html.Substring(html.IndexOf("<h4>相片信息</h4>"));
+			Assert.Contains("文件: red.jpg", module);
+			Assert.Contains("权限: 任何人可见", module);
+			Assert.Contains("标签: 风景照", module);
+		}
+	}
+}
