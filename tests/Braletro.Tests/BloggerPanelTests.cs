@@ -103,7 +103,7 @@ namespace Braletro.Tests
 		public void PanelIsTheOwnersOnly()
 		{
 			var page = SignIn().Get(Admin + "FilesManage.aspx");
-			Assert.True(page.Contains(Admin + "Article/Post_ArticleAdd.aspx"), System.Text.RegularExpressions.Regex.Replace(page, "<[^>]+>", " "));
+			Assert.Contains(Admin + "Article/Post_ArticleAdd.aspx", page);
 			Assert.Contains("/Blog/demo/Plugins/RenteVex/Admin/Default.aspx", page);
 			var member = SignIn("member", "member123");
 			Assert.DoesNotContain("Post_ArticleAdd", member.Get(Admin + "Default.aspx"));
@@ -186,6 +186,7 @@ namespace Braletro.Tests
 			Assert.Contains("已被使用", Submit(b, add, "btAdd", "tbName", name, "tbDisplayName", "again"));
 			Assert.Contains("分类名称", Submit(b, add, "btAdd", "tbName", "", "tbDisplayName", "empty"));
 			Assert.Equal("1\t显示" + name, Site.Sql("SELECT COUNT(*), MAX(DisplayName) FROM pbCategory WHERE ModuleID=1 AND Name='" + name + "'"));
+			Site.Sql("DELETE FROM pbCategory WHERE Name='" + name + "'");
 		}
 
 		[Fact] // 100
@@ -199,6 +200,7 @@ namespace Braletro.Tests
 			Assert.Contains("成功", Submit(b, edit, "btSave", "tbDisplayName", "after", "cbxVisible", null));
 			Assert.Equal("after\t0", Site.Sql("SELECT DisplayName, Visible FROM pbCategory WHERE ID=" + id));
 			Assert.Contains("重复", Submit(b, edit, "btSave", "tbName", "notes"));
+			Site.Sql("DELETE FROM pbCategory WHERE ID=" + id);
 		}
 
 		[Fact] // 101
@@ -212,6 +214,7 @@ namespace Braletro.Tests
 			Assert.Contains(">notes<", list);
 			Assert.Contains(">" + name + "<", list);
 			Assert.Contains("CategoryDelete.aspx?ModuleTypeName=Braletro.Article&amp;CategoryID=" + id, list);
+			Site.Sql("DELETE FROM pbCategory WHERE ID=" + id);
 		}
 
 		[Fact] // 99

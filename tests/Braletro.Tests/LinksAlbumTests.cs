@@ -71,6 +71,14 @@ namespace Braletro.Tests
 			return Regex.Match(html.Substring(at), "name=\"([^\"]*\\$" + id + ")\"").Groups[1].Value;
 		}
 
+		/// <summary>The value of the last option of a drop-down list.</summary>
+		static string LastOption(string html, string id)
+		{
+			var list = Regex.Match(html, "(?s)<select name=\"[^\"]*\\$" + id + "\".*?</select>").Value;
+			var options = Regex.Matches(list, "value=\"([^\"]*)\"");
+			return options[options.Count - 1].Groups[1].Value;
+		}
+
 		static string NewCategory(Browser b, string name, string sortOrder, bool asc)
 		{
 			var page = Submit(b, Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", name, "ddlSortOrder", sortOrder, "cbxSortAsc", asc ? "on" : null, "tbListLimit", "10");
@@ -193,7 +201,7 @@ namespace Braletro.Tests
 			Assert.True(html.Contains("链接分类导航 &gt;&gt; " + name), html);
 			Assert.True(html.IndexOf(low) < html.IndexOf(high), "ascending rating: low first");
 			Assert.Contains("/Blog/demo/Plugins/RenteVex/Default.aspx\">RenteVex</a>", html);
-			Submit(b, Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "cbxSortAsc", null);
+			Assert.Contains("编辑链接分类成功", Submit(b, Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "cbxSortAsc", null));
 			html = new Browser().Get(Links + "Default.aspx?CategoryID=" + cat);
 			Assert.True(html.IndexOf(high) < html.IndexOf(low), "descending rating: high first");
 		}
@@ -236,8 +244,10 @@ namespace Braletro.Tests
 			var album = NewAlbum(b, "Edit " + Unique(), "2");
 			var path = Admin + "AlbumEdit.aspx?AlbumID=" + album;
 			var title = "Edited " + Unique();
-			Assert.Contains("编辑相册设置成功", Submit(b, path, "btSave", "tbTitle", title, "rblViewStatus", "3", "tbBgMusic", "http://m.example/a.mp3", "cbxLockTop", "on", "ddlChannel", "2"));
-			Assert.Equal(title + "\t3\thttp://m.example/a.mp3\t1\t2", Site.Sql("SELECT Title, ViewStatus, BgMusic, LockTop, ChannelID FROM Album WHERE ID=" + album));
+			var html = b.Get(path);
+			var channel = LastOption(html, "ddlChannel");
+			Assert.Contains("编辑相册设置成功", SubmitPage(b, path, html, "btSave", "tbTitle", title, "rblViewStatus", "3", "tbBgMusic", "http://m.example/a.mp3", "cbxLockTop", "on", "ddlChannel", channel));
+			Assert.Equal(title + "\t3\thttp://m.example/a.mp3\t1\t" + channel, Site.Sql("SELECT Title, ViewStatus, BgMusic, LockTop, ChannelID FROM Album WHERE ID=" + album));
 			Assert.Contains("相册数据不存在", b.Get(Admin + "AlbumEdit.aspx?AlbumID=999999"));
 		}
 
@@ -265,9 +275,11 @@ namespace Braletro.Tests
 		{
 			var b = blogger.Value;
 			var title = "Upload " + Unique();
-			Assert.Contains("上传到相册: " + title, Submit(b, Admin + "PhotoAdd.aspx", "btnAlbumCreate", "tbTitle", title, "rblViewStatus", "3", "ddlChannel", "2"));
+			var html = b.Get(Admin + "PhotoAdd.aspx");
+			var channel = LastOption(html, "ddlChannel");
+			Assert.Contains("上传到相册: " + title, SubmitPage(b, Admin + "PhotoAdd.aspx", html, "btnAlbumCreate", "tbTitle", title, "rblViewStatus", "3", "ddlChannel", channel));
 			var album = Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
-			Assert.Equal("3\t2", Site.Sql("SELECT ViewStatus, ChannelID FROM Album WHERE ID=" + album));
+			Assert.Equal("3\t" + channel, Site.Sql("SELECT ViewStatus, ChannelID FROM Album WHERE ID=" + album));
 			Assert.Contains("全部相片上传成功", Upload(b, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png)));
 			var rows = Site.Sql("SELECT FileName, FilePath FROM Photo WHERE AlbumID=" + album + " ORDER BY ID").Split('\n');
 			Assert.Equal(2, rows.Length);
@@ -393,10 +405,13 @@ namespace Braletro.Tests
 		[Fact]
 		public void VisitorBrowsesTheBlogsAlbums()
 		{
-			var g = gallery.Value;
-			var title = Site.Sql("SELECT Title FROM Album WHERE ID=" + g[0]);
+			var b = blogger.Value;
+			var title = "Listed " + Unique();
+			var album = NewAlbum(b, title, "2");
+			Upload(b, album, "1", Tuple.Create("red.jpg", Jpeg));
+			Submit(b, Admin + "AlbumEdit.aspx?AlbumID=" + album, "btSave", "cbxLockTop", "on"); // top albums come first
 			var html = new Browser().Get("/Blog/demo/Album/List.aspx");
-			Assert.Matches("/Blog/demo/Album/" + g[0] + "/Default.aspx\">" + title + "</a>.*\\(2 张", html);
+			Assert.Matches("/Blog/demo/Album/" + album + "/Default.aspx\">" + title + "</a>.*\\(1 张", html);
 		}
 
 		[Fact]
