@@ -382,10 +382,7 @@ namespace Braletro.Public.BusinessRules
 		{
 			LoginName = Filter(LoginName, pbMember.__LoginName, "登录名", pbMember.LoginName_MixLength, pbMember.LoginName_MaxLength, LoginNameSafeLevel);
 			DisplayName = Filter(DisplayName, pbMember.__DisplayName, "显示名称", pbMember.DisplayName_MixLength, pbMember.DisplayName_MaxLength, pbMember.DisplayName_SafeLevel);
-			if (!TextCheck.IsEmail(Email) || Email.Length > pbMember.Email_MaxLength)
-			{
-				throw new ParamsError(pbMember.__Email, "电子邮件", pbMember.Email_MixLength, pbMember.Email_MaxLength, "1111110");
-			}
+			EmailCheck(Email);
 			// RegWord holds one reserved word per line; names containing one are refused.
 			foreach (string Word in (Config.Get("RegWord") ?? string.Empty).Split('\n'))
 			{
@@ -395,14 +392,7 @@ namespace Braletro.Public.BusinessRules
 					throw new Other("登录名或显示名称包含系统保留字符:" + RegWord);
 				}
 			}
-			if (LoadData(LoginName) != null)
-			{
-				throw new Other("登录名 " + LoginName + " 已被使用!");
-			}
-			if (LoadDataByDisplayName(DisplayName) != null)
-			{
-				throw new Other("显示名称 " + DisplayName + " 已被使用!");
-			}
+			NameUsedCheck(0, LoginName, DisplayName);
 		}
 
 		/// <summary>
@@ -505,24 +495,12 @@ namespace Braletro.Public.BusinessRules
 			}
 			LoginName = Filter(LoginName, pbMember.__LoginName, "登录名", pbMember.LoginName_MixLength, pbMember.LoginName_MaxLength, LoginNameSafeLevel);
 			DisplayName = Filter(DisplayName, pbMember.__DisplayName, "显示名称", pbMember.DisplayName_MixLength, pbMember.DisplayName_MaxLength, pbMember.DisplayName_SafeLevel);
-			if (!TextCheck.IsEmail(Email) || Email.Length > pbMember.Email_MaxLength)
-			{
-				throw new ParamsError(pbMember.__Email, "电子邮件", pbMember.Email_MixLength, pbMember.Email_MaxLength, "1111110");
-			}
+			EmailCheck(Email);
 			if (new MemberGroup().LoadData(MemberGroupID) == null)
 			{
 				throw new DataIsNull("会员组");
 			}
-			pbMember OtherMember = LoadData(LoginName);
-			if (OtherMember != null && OtherMember.ID != MemberID)
-			{
-				throw new Other("登录名 " + LoginName + " 已被使用!");
-			}
-			OtherMember = LoadDataByDisplayName(DisplayName);
-			if (OtherMember != null && OtherMember.ID != MemberID)
-			{
-				throw new Other("显示名称 " + DisplayName + " 已被使用!");
-			}
+			NameUsedCheck(MemberID, LoginName, DisplayName);
 			MemberData.LoginName = LoginName;
 			MemberData.DisplayName = DisplayName;
 			MemberData.Email = Email;
@@ -645,6 +623,34 @@ namespace Braletro.Public.BusinessRules
 		private static string LoginNameSafeLevel
 		{
 			get { return Caltenix.DataType.Convert.ToBoolean(Config.Get("AllowUTFName"), false) ? "1111110" : pbMember.LoginName_SafeLevel; }
+		}
+
+		/// <summary>
+		/// 电子邮件格式或长度不符时抛出参数错误。
+		/// </summary>
+		private static void EmailCheck(string Email)
+		{
+			if (!TextCheck.IsEmail(Email) || Email.Length > pbMember.Email_MaxLength)
+			{
+				throw new ParamsError(pbMember.__Email, "电子邮件", pbMember.Email_MixLength, pbMember.Email_MaxLength, "1111110");
+			}
+		}
+
+		/// <summary>
+		/// 登录名或显示名称已被其他会员(ID不等于MemberID)使用时抛出例外。
+		/// </summary>
+		private void NameUsedCheck(int MemberID, string LoginName, string DisplayName)
+		{
+			pbMember OtherMember = LoadData(LoginName);
+			if (OtherMember != null && OtherMember.ID != MemberID)
+			{
+				throw new Other("登录名 " + LoginName + " 已被使用!");
+			}
+			OtherMember = LoadDataByDisplayName(DisplayName);
+			if (OtherMember != null && OtherMember.ID != MemberID)
+			{
+				throw new Other("显示名称 " + DisplayName + " 已被使用!");
+			}
 		}
 
 		/// <summary>
