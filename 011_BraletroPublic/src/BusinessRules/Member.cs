@@ -264,6 +264,7 @@ namespace Braletro.Public.BusinessRules
 		public pbMember Login(string LoginName, string Password, int CookieDays)
 		{
 			pbMember MemberData = Check(LoginName, Password, string.Empty);
+			ComeToday(MemberData);
 			MemberData.LastLoginTime = DateTime.Now;
 			MemberData.LastComeTime = DateTime.Now;
 			MemberData.LastLoginIP = Caltenix.Web.Request.GetClientIP(true);
@@ -329,6 +330,10 @@ namespace Braletro.Public.BusinessRules
 					MemberData = null;
 				}
 			}
+			if (MemberData != null && ComeToday(MemberData))
+			{
+				Update(MemberData);
+			}
 			if (MemberData == null)
 			{
 				MemberData = new pbMember();
@@ -338,6 +343,22 @@ namespace Braletro.Public.BusinessRules
 				MemberData.DisplayName = Config.Get("GuestDisplayName");
 			}
 			return MemberData;
+		}
+
+		/// <summary>
+		/// 会员当天第一次到访时记下到访时间并将当日上传数归零,返回是否有改动。
+		/// The upload pages compare UploadOnToday with the group's daily limit before they upload,
+		/// so the count has to start again when the member comes on a new day, not on his upload.
+		/// </summary>
+		private static bool ComeToday(pbMember MemberData)
+		{
+			if (MemberData.LastComeTime.Date == DateTime.Today)
+			{
+				return false;
+			}
+			MemberData.LastComeTime = DateTime.Now;
+			MemberData.UploadOnToday = 0;
+			return true;
 		}
 
 		private static string SessionKey
@@ -544,11 +565,7 @@ namespace Braletro.Public.BusinessRules
 			}
 			else
 			{
-				// The daily count starts again on the first upload of a new day.
-				if (MemberData.UpdateTime.Date != DateTime.Today)
-				{
-					MemberData.UploadOnToday = 0;
-				}
+				ComeToday(MemberData);
 				MemberData.UploadSize += FileSize;
 				MemberData.UploadOnToday++;
 			}
