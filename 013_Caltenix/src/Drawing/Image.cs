@@ -36,13 +36,24 @@ namespace Caltenix.Drawing
             return aBitmap;
         }
 
+        /// <summary>
+        /// Saves the image to a file through a managed stream: paths built with '\' resolve
+        /// (MONO_IOMAP) only in managed file IO, not in the native image library.
+        /// </summary>
+        public static void SaveFile(System.Drawing.Image Image, string Path, System.Drawing.Imaging.ImageFormat Format)
+        {
+            using (System.IO.Stream File = System.IO.File.Create(Path))
+            {
+                Image.Save(File, Format);
+            }
+        }
+
         /// <param name="originalImagePath">源文件物理地址</param>
         /// <param name="thumbnailPath">缩略图存放地址</param>
         /// <param name="Size">缩略图大小（正方型图片）</param>
         public static void MakeThumbnail(string originalImagePath, string thumbnailPath, int Size)
         {
-            // Files are read and written through managed streams: paths built with '\' resolve
-            // (MONO_IOMAP) only in managed file IO, not in the native image library.
+            // Read through a managed stream, as SaveFile writes.
             System.Drawing.Image originalImage = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(originalImagePath)));
             //判断宽大还是高大
 
@@ -54,7 +65,7 @@ namespace Caltenix.Drawing
                 }
                 else
                 {
-                    using (System.IO.Stream ThumbnailFile = System.IO.File.Create(thumbnailPath)) originalImage.Save(ThumbnailFile, originalImage.RawFormat);
+                    SaveFile(originalImage, thumbnailPath, originalImage.RawFormat);
                     originalImage.Dispose();
                 }
             }
@@ -66,7 +77,7 @@ namespace Caltenix.Drawing
                 }
                 else
                 {
-                    using (System.IO.Stream ThumbnailFile = System.IO.File.Create(thumbnailPath)) originalImage.Save(ThumbnailFile, originalImage.RawFormat);
+                    SaveFile(originalImage, thumbnailPath, originalImage.RawFormat);
                     originalImage.Dispose();
                 }
             }
@@ -140,7 +151,7 @@ namespace Caltenix.Drawing
             try
             {
                 //以jpg格式保存缩略图
-                using (System.IO.Stream ThumbnailFile = System.IO.File.Create(thumbnailPath)) bitmap.Save(ThumbnailFile, System.Drawing.Imaging.ImageFormat.Jpeg);
+                SaveFile(bitmap, thumbnailPath, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
             catch (System.Exception e)
             {

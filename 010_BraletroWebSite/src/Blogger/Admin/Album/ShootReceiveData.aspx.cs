@@ -50,7 +50,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             int PhotoSize = 0;
 
             Caltenix.IO.Directory.Exists(dir, true);
-            using (System.IO.Stream PhotoFile = System.IO.File.Create(path)) bitmap.Save(PhotoFile, System.Drawing.Imaging.ImageFormat.Jpeg);
+            Caltenix.Drawing.Image.SaveFile(bitmap, path, System.Drawing.Imaging.ImageFormat.Jpeg);
             PhotoSize = System.Convert.ToInt32(new System.IO.FileInfo(path).Length / 1024);
 
             MemberGroup mgGroup = new MemberGroup();
