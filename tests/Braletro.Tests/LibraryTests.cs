@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
@@ -27,7 +28,7 @@ namespace Braletro.Tests
 			Process.Start("cp", "-rs \"" + Site.Root + "/010_BraletroWebSite/web\" \"" + dir + "\"").WaitForExit();
 			AppDomain.CurrentDomain.DomainUnload += (s, e) => Directory.Delete(dir, true);
 			var my = Path.Combine(dir, "Common/Config/My.config");
-			var xml = File.ReadAllText(my).Replace("<Key>BadWord</Key><Value></Value>", "<Key>BadWord</Key><Value>darn</Value>");
+			var xml = Regex.Replace(File.ReadAllText(my), "<Key>BadWord</Key>\\s*<Value(\\s*/>|>[^<]*</Value>)", "<Key>BadWord</Key><Value>darn</Value>"); // either layout: the admin pages rewrite the file
 			File.Delete(my);
 			File.WriteAllText(my, xml);
 			AppDomain.CurrentDomain.SetData(".appPath", dir + "/");
