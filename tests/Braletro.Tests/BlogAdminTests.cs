@@ -18,34 +18,13 @@ namespace Braletro.Tests
 		static Browser SignIn(string name, string password)
 		{
 			var b = new Browser();
-			var html = b.Get("/Admin/Login.aspx");
-			b.Bytes("/GetValidateCode.aspx?Bit=1");
-			var form = Browser.Hidden(html);
-			form["tbLoginName"] = name; form["tbPassword"] = password; form["btLogin"] = "x";
-			foreach (var c in "23456789ABCDEFGHJKLMNPQRSTUVWXYZ")
-			{
-				form["ValidateCode"] = c.ToString();
-				b.Send("/Admin/Login.aspx", form);
-				if (b.LastUrl.AbsolutePath.Contains("Succeed")) break;
-			}
-			Member(b, name, password);
+			b.AdminSignIn(name, password);
+			b.SignIn(name, password);
 			return b;
 		}
 
-		static void Member(Browser b, string name, string password)
-		{
-			b.Post("/Member/Login.aspx", new Dictionary<string, string> { { "Action", "Login" }, { "LoginName", name }, { "Password", password }, { "CookieDays", "0" } });
-		}
-
 		/// <summary>GETs a page and posts it back with the given controls (by ID) set; returns the page the site answers with.</summary>
-		static string Save(Browser b, string path, params string[] idValues)
-		{
-			var html = b.Get(path);
-			var form = Browser.Hidden(html);
-			for (int i = 0; i < idValues.Length; i += 2)
-				form[Regex.Match(html, "name=\"([^\"]*\\$" + Regex.Escape(idValues[i]) + ")\"").Groups[1].Value] = idValues[i + 1];
-			return b.Post(path, form);
-		}
+		static string Save(Browser b, string path, params string[] idValues) { return b.Submit(path, null, idValues); }
 
 		static string Editor(string html) { return WebUtility.HtmlDecode(Regex.Match(html, "(?s)<textarea[^>]*>\\r?\\n?(.*?)</textarea>").Groups[1].Value); }
 
@@ -165,7 +144,7 @@ namespace Braletro.Tests
 			{
 				Site.Sql("INSERT INTO pbMember (LoginName, DisplayName, Password, Email, MemberGroupID) VALUES ('ra" + Tag + "', 'ra', UPPER(MD5('pw')), 'a@example.com', 3)");
 				var b = new Browser();
-				Member(b, "ra" + Tag, "pw");
+				b.SignIn("ra" + Tag, "pw");
 				var answer = Save(b, "/Activation.aspx", "tbName2", "rs" + Tag, "tbTitle", "Reserved", "tbEmail", "a@example.com", "btActivation", "x");
 				Assert.Contains("已经被系统禁止使用", answer);
 				Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgBlog WHERE Name='rs" + Tag + "'"));

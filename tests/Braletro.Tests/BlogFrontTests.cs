@@ -14,27 +14,17 @@ namespace Braletro.Tests
 		const string Post1 = "/Blog/demo/Article/2024/01/15/1.aspx";
 		const string Post2 = "/Blog/demo/Article/second-post.aspx";
 
-		static Browser SignIn(string name, string password)
-		{
-			var b = new Browser();
-			b.Post("/Member/Login.aspx", new Dictionary<string, string> { { "Action", "Login" }, { "LoginName", name }, { "Password", password }, { "CookieDays", "0" } });
-			return b;
-		}
-
-		/// <summary>The full name of the posted field whose name ends with $id (controls loaded at run time get generated names).</summary>
-		static string Field(string html, string id) { return Regex.Match(html, "name=\"([^\"]*\\$" + id + ")\"").Groups[1].Value; }
-
 		/// <summary>Posts the comment form of a post; returns the page the site answers with.</summary>
 		static string Comment(Browser b, string post, string name, string body)
 		{
 			var html = b.Get(post);
 			var form = Browser.Hidden(html);
-			if (Field(html, "tbAuthorName") != "") form[Field(html, "tbAuthorName")] = name;
-			form[Field(html, "tbAuthorMail")] = "";
-			form[Field(html, "tbAuthorUrl")] = "";
-			form[Field(html, "tbTitle")] = "Re:" + body;
-			form[Field(html, "tbBody")] = body;
-			form[Field(html, "btSave")] = "x";
+			if (html.Contains("$tbAuthorName\"")) form[Browser.FieldName(html, "tbAuthorName")] = name;
+			form[Browser.FieldName(html, "tbAuthorMail")] = "";
+			form[Browser.FieldName(html, "tbAuthorUrl")] = "";
+			form[Browser.FieldName(html, "tbTitle")] = "Re:" + body;
+			form[Browser.FieldName(html, "tbBody")] = body;
+			form[Browser.FieldName(html, "btSave")] = "x";
 			return b.Post(post, form);
 		}
 
@@ -85,7 +75,7 @@ namespace Braletro.Tests
 			Site.Sql("UPDATE bgBlog SET CommentModeration=0 WHERE Name='demo'");
 			var guest = "guest" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			Assert.Contains("成功", Comment(new Browser(), Post1, guest, "guest says " + guest));
-			Assert.Contains("成功", Comment(SignIn("member", "member123"), Post1, "", "member says " + guest));
+			Assert.Contains("成功", Comment(Browser.Member("member", "member123"), Post1, "", "member says " + guest));
 			var count = Site.Sql("SELECT COUNT(*) FROM pbComment");
 			Assert.DoesNotContain("成功", Comment(new Browser(), Post1, guest, ""));
 			Assert.Equal(count, Site.Sql("SELECT COUNT(*) FROM pbComment"));

@@ -17,50 +17,7 @@ namespace Braletro.Tests
 		const string Admin = "/Blog/demo/Admin/";
 		static string Unique() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
 
-		static Browser SignIn(string name = "blogger", string password = "blogger123")
-		{
-			var b = new Browser();
-			b.Post("/Member/Login.aspx", new Dictionary<string, string> { { "Action", "Login" }, { "LoginName", name }, { "Password", password }, { "CookieDays", "0" } });
-			return b;
-		}
-
-		static string Attr(string tag, string name)
-		{
-			var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-			return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
-		}
-
-		/// <summary>Posts the page's form as a browser would (every field with the value shown), with the given
-		/// fields (by control ID or full name; null leaves one out) and the clicked button; returns the page answered.</summary>
-		static string Submit(Browser b, string path, string button, params string[] fields) { return SubmitPage(b, path, b.Get(path), button, fields); }
-
-		static string SubmitPage(Browser b, string path, string html, string button, params string[] fields)
-		{
-			var form = new Dictionary<string, string>();
-			foreach (Match m in Regex.Matches(html, "<input[^>]*>"))
-			{
-				string name = Attr(m.Value, "name"), type = Attr(m.Value, "type") ?? "text";
-				if (name == null || type == "submit" || type == "file" || ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked"))) continue;
-				form[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
-			}
-			foreach (Match m in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-			{
-				var options = Regex.Matches(m.Groups[2].Value, "<option[^>]*>");
-				foreach (Match o in options)
-					if (o.Value.Contains("selected") || !form.ContainsKey(m.Groups[1].Value)) form[m.Groups[1].Value] = Attr(o.Value, "value");
-			}
-			foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-				form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
-			for (int i = 0; i < fields.Length; i += 2)
-			{
-				var key = fields[i].Contains("$") ? fields[i] : Name(html, fields[i]);
-				if (fields[i + 1] == null) form.Remove(key); else form[key] = fields[i + 1];
-			}
-			form[Name(html, button)] = "x";
-			return b.Post(path, form);
-		}
-
-		static string Name(string html, string id) { return Regex.Match(html, "name=\"([^\"]*\\$" + id + ")\"").Groups[1].Value; }
+		static Browser SignIn(string name = "blogger", string password = "blogger123") { return Browser.Member(name, password); }
 
 		/// <summary>Ticks the list rows that hold one of the texts, then clicks the button.</summary>
 		static string SelectRows(Browser b, string path, string button, params string[] texts)
@@ -69,21 +26,21 @@ namespace Braletro.Tests
 			var ticked = new List<string>();
 			foreach (Match row in Regex.Matches(html, "<tr><td><input[^>]*name=\"([^\"]*\\$cbxSelect)\".*?</tr>", RegexOptions.Singleline))
 				if (Array.Exists(texts, t => row.Value.Contains(t))) { ticked.Add(row.Groups[1].Value); ticked.Add("on"); }
-			return SubmitPage(b, path, html, button, ticked.ToArray());
+			return b.SubmitPage(path, html, button, ticked.ToArray());
 		}
 
 		static string AddPost(Browser b, string title, params string[] fields)
 		{
 			var all = new List<string> { "tbTitle", title, "MyEditor", "<p>body of " + title + "</p>" };
 			all.AddRange(fields);
-			Submit(b, Admin + "Article/Post_ArticleAdd.aspx", "btAdd", all.ToArray());
+			b.Submit(Admin + "Article/Post_ArticleAdd.aspx", "btAdd", all.ToArray());
 			return Site.Sql("SELECT ID FROM bgArticle WHERE Title='" + title + "'");
 		}
 
 		static void Comment(string post, string title)
 		{
 			var fields = new List<string> { "tbAuthorName", "visitor", "tbAuthorMail", "", "tbAuthorUrl", "", "tbTitle", title, "tbBody", "says " + title };
-			Submit(new Browser(), post, "btSave", fields.ToArray());
+			new Browser().Submit(post, "btSave", fields.ToArray());
 		}
 
 		/// <summary>A blog of no member, for what changes a blog as a whole; the admin manages it (power 85, any blog).</summary>
@@ -122,7 +79,7 @@ namespace Braletro.Tests
 			var b = SignIn();
 			string title = "Panel " + Unique(), draft = "Draft " + Unique(), tag = "t" + Unique();
 			var id = AddPost(b, title, "tbTag", tag + ",second", "ddlCategory", "1");
-			Submit(b, Admin + "Article/Post_ArticleAdd.aspx", "btSave", "tbTitle", draft, "MyEditor", "<p>draft</p>");
+			b.Submit(Admin + "Article/Post_ArticleAdd.aspx", "btSave", "tbTitle", draft, "MyEditor", "<p>draft</p>");
 			Assert.Equal("1\t1\t" + tag + ",second", Site.Sql("SELECT PostState, CategoryID, Tag FROM bgArticle WHERE ID=" + id));
 			Assert.Equal("5", Site.Sql("SELECT PostState FROM bgArticle WHERE Title='" + draft + "'"));
 			foreach (var page in new[] { "/Blog/demo/Default.aspx", "/Blog/demo/Category/notes/ArticleList.aspx", "/Blog/demo/ArticleList.aspx?Tag=" + tag, "/Blog/demo/RSS2.aspx", "/Blog/demo/Atom.aspx", "/Default.aspx", "/RSS2.aspx" })
@@ -131,7 +88,7 @@ namespace Braletro.Tests
 				Assert.Contains(title, html);
 				Assert.DoesNotContain(draft, html);
 			}
-			Assert.Contains("日志标题", Submit(b, Admin + "Article/Post_ArticleAdd.aspx", "btAdd", "tbTitle", ""));
+			Assert.Contains("日志标题", b.Submit(Admin + "Article/Post_ArticleAdd.aspx", "btAdd", "tbTitle", ""));
 		}
 
 		[Fact] // 96
@@ -140,9 +97,9 @@ namespace Braletro.Tests
 			var b = SignIn();
 			var id = AddPost(b, "Edit " + Unique(), "tbTag", "kept");
 			var title = "Edited " + Unique();
-			Assert.Contains("编辑文章成功", Submit(b, Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", title, "rblPostState", "5"));
+			Assert.Contains("编辑文章成功", b.Submit(Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", title, "rblPostState", "5"));
 			Assert.Equal(title + "\tkept\t5", Site.Sql("SELECT Title, Tag, PostState FROM bgArticle WHERE ID=" + id));
-			Assert.Contains("日志标题", Submit(b, Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", ""));
+			Assert.Contains("日志标题", b.Submit(Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", ""));
 		}
 
 		[Fact] // 93
@@ -152,11 +109,11 @@ namespace Braletro.Tests
 			var word = "w" + Unique();
 			AddPost(b, "Listed " + word);
 			var draft = "Drafted " + Unique();
-			Submit(b, Admin + "Article/Post_ArticleAdd.aspx", "btSave", "tbTitle", draft, "MyEditor", "<p>" + word + "</p>");
+			b.Submit(Admin + "Article/Post_ArticleAdd.aspx", "btSave", "tbTitle", draft, "MyEditor", "<p>" + word + "</p>");
 			var drafts = b.Get(Admin + "Article/PostManage.aspx?PostState=5");
 			Assert.Contains(draft, drafts);
 			Assert.DoesNotContain("Listed " + word, drafts);
-			var found = Submit(b, Admin + "Article/PostManage.aspx", "btSelectData", "tbKeyword", word);
+			var found = b.Submit(Admin + "Article/PostManage.aspx", "btSelectData", "tbKeyword", word);
 			Assert.Contains("Listed " + word, found);
 			Assert.Contains(draft, found);
 			Assert.DoesNotContain("Hello Braletro", found);
@@ -169,7 +126,7 @@ namespace Braletro.Tests
 			var title = "Doomed " + Unique();
 			var id = AddPost(b, title);
 			var path = Admin + "Article/PostDelete.aspx?PostID=" + id;
-			Assert.Contains("成功", SubmitPage(b, path, b.Get(path), "btDelete"));
+			Assert.Contains("成功", b.SubmitPage(path, b.Get(path), "btDelete"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgArticle WHERE ID=" + id));
 			Assert.DoesNotContain(title, new Browser().Get("/Blog/demo/Default.aspx"));
 			b.Get(Admin + "Article/PostDelete.aspx");
@@ -182,9 +139,9 @@ namespace Braletro.Tests
 			var b = SignIn();
 			var name = "c" + Unique();
 			var add = Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article";
-			Assert.Contains("成功", Submit(b, add, "btAdd", "tbName", name, "tbDisplayName", "显示" + name));
-			Assert.Contains("已被使用", Submit(b, add, "btAdd", "tbName", name, "tbDisplayName", "again"));
-			Assert.Contains("分类名称", Submit(b, add, "btAdd", "tbName", "", "tbDisplayName", "empty"));
+			Assert.Contains("成功", b.Submit(add, "btAdd", "tbName", name, "tbDisplayName", "显示" + name));
+			Assert.Contains("已被使用", b.Submit(add, "btAdd", "tbName", name, "tbDisplayName", "again"));
+			Assert.Contains("分类名称", b.Submit(add, "btAdd", "tbName", "", "tbDisplayName", "empty"));
 			Assert.Equal("1\t显示" + name, Site.Sql("SELECT COUNT(*), MAX(DisplayName) FROM pbCategory WHERE ModuleID=1 AND Name='" + name + "'"));
 			Site.Sql("DELETE FROM pbCategory WHERE Name='" + name + "'");
 		}
@@ -194,12 +151,12 @@ namespace Braletro.Tests
 		{
 			var b = SignIn();
 			var name = "e" + Unique();
-			Submit(b, Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article", "btAdd", "tbName", name, "tbDisplayName", "before");
+			b.Submit(Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article", "btAdd", "tbName", name, "tbDisplayName", "before");
 			var id = Site.Sql("SELECT ID FROM pbCategory WHERE Name='" + name + "'");
 			var edit = Admin + "Category/CategoryEdit.aspx?ModuleTypeName=Braletro.Article&CategoryID=" + id;
-			Assert.Contains("成功", Submit(b, edit, "btSave", "tbDisplayName", "after", "cbxVisible", null));
+			Assert.Contains("成功", b.Submit(edit, "btSave", "tbDisplayName", "after", "cbxVisible", null));
 			Assert.Equal("after\t0", Site.Sql("SELECT DisplayName, Visible FROM pbCategory WHERE ID=" + id));
-			Assert.Contains("重复", Submit(b, edit, "btSave", "tbName", "notes"));
+			Assert.Contains("重复", b.Submit(edit, "btSave", "tbName", "notes"));
 			Site.Sql("DELETE FROM pbCategory WHERE ID=" + id);
 		}
 
@@ -208,7 +165,7 @@ namespace Braletro.Tests
 		{
 			var b = SignIn();
 			var name = "l" + Unique();
-			Submit(b, Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article", "btAdd", "tbName", name, "tbDisplayName", "listed");
+			b.Submit(Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article", "btAdd", "tbName", name, "tbDisplayName", "listed");
 			var id = Site.Sql("SELECT ID FROM pbCategory WHERE Name='" + name + "'");
 			var list = b.Get(Admin + "Category/CategoryManage.aspx?ModuleTypeName=Braletro.Article");
 			Assert.Contains(">notes<", list);
@@ -222,11 +179,11 @@ namespace Braletro.Tests
 		{
 			var b = SignIn();
 			var name = "d" + Unique();
-			Submit(b, Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article", "btAdd", "tbName", name, "tbDisplayName", "doomed");
+			b.Submit(Admin + "Category/CategoryAdd.aspx?ModuleTypeName=Braletro.Article", "btAdd", "tbName", name, "tbDisplayName", "doomed");
 			var id = Site.Sql("SELECT ID FROM pbCategory WHERE Name='" + name + "'");
 			var post = AddPost(b, "Moved " + Unique(), "ddlCategory", id);
 			var path = Admin + "Category/CategoryDelete.aspx?ModuleTypeName=Braletro.Article&CategoryID=" + id;
-			Assert.Contains("成功", SubmitPage(b, path, b.Get(path), "btDelete", "ddlMoveToCategory", "1"));
+			Assert.Contains("成功", b.SubmitPage(path, b.Get(path), "btDelete", "ddlMoveToCategory", "1"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbCategory WHERE ID=" + id));
 			Assert.Equal("1", Site.Sql("SELECT CategoryID FROM bgArticle WHERE ID=" + post));
 		}
@@ -241,7 +198,7 @@ namespace Braletro.Tests
 			var ids = Site.Sql("SELECT ID FROM pbComment WHERE AuthorName='" + who + "' ORDER BY ID").Split('\n');
 			var path = Admin + "Comment/CommentManage.aspx?ModuleTypeName=Braletro.Article&CommentState=1";
 			Assert.Contains("pending 2", b.Get(path));
-			Assert.Equal(3, Regex.Matches(Submit(b, path, "btSelectData", "tbAuthorName", who), "cbxSelect\"").Count);
+			Assert.Equal(3, Regex.Matches(b.Submit(path, "btSelectData", "tbAuthorName", who), "cbxSelect\"").Count);
 			SelectRows(b, path, "btCheckup", "CommentID=" + ids[0] + "\"", "CommentID=" + ids[2] + "\"");
 			Assert.Equal("/Blog/demo/Admin/Comment/CommentOperation.aspx", b.LastUrl.AbsolutePath);
 			var chosen = Regex.Match(b.LastUrl.Query, "CommentID=([0-9,]*)").Groups[1].Value.Split(',');
@@ -257,11 +214,11 @@ namespace Braletro.Tests
 				Site.Sql("INSERT INTO pbComment (ModuleType, ModuleID, ParentID, CommentState, AuthorName, AuthorIP, Title, Body) VALUES (1201, 1, 1, 1, '" + who + "', '127.0.0.1', 'op " + i + "', 'wait')");
 			var ids = Site.Sql("SELECT ID FROM pbComment WHERE AuthorName='" + who + "' ORDER BY ID").Replace('\n', ',');
 			var approve = Admin + "Comment/CommentOperation.aspx?Action=checkup&ModuleTypeName=Braletro.Article&CommentID=" + ids;
-			Assert.Contains("审核成功", Submit(b, approve, "btEnter"));
+			Assert.Contains("审核成功", b.Submit(approve, "btEnter"));
 			Assert.Equal("2\t2", Site.Sql("SELECT MIN(CommentState), MAX(CommentState) FROM pbComment WHERE AuthorName='" + who + "'"));
 			var delete = Admin + "Comment/CommentOperation.aspx?Action=delete&ModuleTypeName=Braletro.Article&CommentID=" + ids;
 			Assert.Contains("op 1", b.Get(delete));
-			Assert.Contains("删除成功", Submit(b, delete, "btEnter"));
+			Assert.Contains("删除成功", b.Submit(delete, "btEnter"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbComment WHERE AuthorName='" + who + "'"));
 		}
 
@@ -290,7 +247,7 @@ namespace Braletro.Tests
 
 		static string GuestBook(string title)
 		{
-			Submit(new Browser(), "/Blog/demo/GuestBook.aspx", "btSave", "tbAuthorName", "gb", "tbTitle", title, "tbBody", "body of " + title);
+			new Browser().Submit("/Blog/demo/GuestBook.aspx", "btSave", "tbAuthorName", "gb", "tbTitle", title, "tbBody", "body of " + title);
 			return Site.Sql("SELECT ID FROM pbGuestBook WHERE Title='" + title + "'");
 		}
 
@@ -315,9 +272,9 @@ namespace Braletro.Tests
 			var b = SignIn();
 			var id = GuestBook("gbE" + Unique());
 			var path = Admin + "GuestBook/GuestBookEdit.aspx?GuestBookID=" + id;
-			Assert.Contains("成功", Submit(b, path, "btSave", "tbBody", "hello\nreply: thanks", "cbxPrivate", "on"));
+			Assert.Contains("成功", b.Submit(path, "btSave", "tbBody", "hello\nreply: thanks", "cbxPrivate", "on"));
 			Assert.Equal("2\thello\\nreply: thanks", Site.Sql("SELECT State, Body FROM pbGuestBook WHERE ID=" + id));
-			Assert.Contains("留言标题", Submit(b, path, "btSave", "tbTitle", ""));
+			Assert.Contains("留言标题", b.Submit(path, "btSave", "tbTitle", ""));
 		}
 
 		[Fact] // 109
@@ -326,7 +283,7 @@ namespace Braletro.Tests
 			var b = SignIn();
 			string ids = GuestBook("gbD" + Unique()) + "," + GuestBook("gbD" + Unique());
 			var path = Admin + "GuestBook/GuestBookOperation.aspx?Action=delete&GuestBookID=" + ids;
-			Assert.Contains("删除成功", Submit(b, path, "btEnter"));
+			Assert.Contains("删除成功", b.Submit(path, "btEnter"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbGuestBook WHERE ID IN (" + ids + ")"));
 		}
 
@@ -337,7 +294,7 @@ namespace Braletro.Tests
 			var news = "<p>notice <b>" + Unique() + "</b></p>";
 			var form = b.Get(Admin + "NewsEdit.aspx");
 			Assert.Contains("/Files/UploadInline.aspx", form);
-			Assert.Contains("成功", SubmitPage(b, Admin + "NewsEdit.aspx", form, "btSave", "MyEditor", news));
+			Assert.Contains("成功", b.SubmitPage(Admin + "NewsEdit.aspx", form, "btSave", "MyEditor", news));
 			Assert.Equal(news, Site.Sql("SELECT News FROM bgBlog WHERE Name='demo'"));
 			Assert.Contains(news, new Browser().Get("/Blog/demo/Default.aspx"));
 		}
@@ -350,7 +307,7 @@ namespace Braletro.Tests
 			{
 				var b = SignIn("admin", "admin123");
 				var path = "/Blog/" + blog + "/Admin/PutinforBlogStar.aspx";
-				Assert.Contains("成功", Submit(b, path, "btEnter", "tbImage", "http://img.example/me.png", "tbNote", "pick me"));
+				Assert.Contains("成功", b.Submit(path, "btEnter", "tbImage", "http://img.example/me.png", "tbNote", "pick me"));
 				Assert.Equal("0\tpick me", Site.Sql("SELECT s.IsValid, s.Notes FROM bgBlogStar s JOIN bgBlog b ON b.ID=s.BlogID WHERE b.Name='" + blog + "'"));
 				Assert.Contains("等待审核", b.Get(path));
 			}
@@ -374,7 +331,7 @@ namespace Braletro.Tests
 				Assert.Contains("成功", SelectRows(b, path, "btDelete", "\"http://one.example\""));
 				var left = "SELECT GROUP_CONCAT(ReferingUrl) FROM bgReferers r JOIN bgBlog b ON b.ID=r.BlogID WHERE b.Name='" + blog + "' AND ReferingUrl LIKE 'http%'";
 				Assert.Equal("http://two.example", Site.Sql(left));
-				Assert.Contains("成功", Submit(b, path, "btClean"));
+				Assert.Contains("成功", b.Submit(path, "btClean"));
 				Assert.Equal("NULL", Site.Sql(left));
 			}
 			finally { DropBlog(blog); }
@@ -388,9 +345,9 @@ namespace Braletro.Tests
 			var before = Site.Sql("SELECT SubTitle, CommentTimeSpan FROM bgBlog WHERE Name='demo'").Split('\t');
 			try
 			{
-				Assert.Contains("成功", Submit(b, Admin + "Setting.aspx", "btSave", "tbSubTitle", sub, "tbCommentTimeSpan", "9", "ddlStartOfWeek", "2"));
+				Assert.Contains("成功", b.Submit(Admin + "Setting.aspx", "btSave", "tbSubTitle", sub, "tbCommentTimeSpan", "9", "ddlStartOfWeek", "2"));
 				Assert.Equal(sub + "\t9\t2\tDemo Blog", Site.Sql("SELECT SubTitle, CommentTimeSpan, StartOfWeek, Title FROM bgBlog WHERE Name='demo'"));
-				Assert.Contains("主标题", Submit(b, Admin + "Setting.aspx", "btSave", "tbTitle", ""));
+				Assert.Contains("主标题", b.Submit(Admin + "Setting.aspx", "btSave", "tbTitle", ""));
 			}
 			finally { Site.Sql("UPDATE bgBlog SET SubTitle='" + before[0] + "', CommentTimeSpan=" + before[1] + ", StartOfWeek=1 WHERE Name='demo'"); }
 		}
@@ -406,7 +363,7 @@ namespace Braletro.Tests
 			{
 				Assert.Contains("成功", b.Get(Admin + "SkinManage.aspx?Action=UseSkin&SkinPath=Simple"));
 				var css = "body{color:#" + Unique().Substring(0, 6) + "}";
-				Assert.Contains("成功", Submit(b, Admin + "SkinManage.aspx", "btSave", "tbSecondaryCss", css));
+				Assert.Contains("成功", b.Submit(Admin + "SkinManage.aspx", "btSave", "tbSecondaryCss", css));
 				Assert.Equal("Simple\t" + css, Site.Sql("SELECT SkinPath, SecondaryCss FROM bgBlog WHERE Name='demo'"));
 			}
 			finally { Site.Sql("UPDATE bgBlog SET SkinPath='Default' WHERE Name='demo'"); }
@@ -426,7 +383,7 @@ namespace Braletro.Tests
 		{
 			var b = SignIn();
 			var title = "cam " + Unique();
-			var page = Submit(b, Admin + "Album/Shoot.aspx", "btnAlbumCreate", "tbTitle", title, "tbDescription", "shots");
+			var page = b.Submit(Admin + "Album/Shoot.aspx", "btnAlbumCreate", "tbTitle", title, "tbDescription", "shots");
 			var id = Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
 			Assert.Equal("AlbumID=" + id, b.LastUrl.Query.TrimStart('?'));
 			Assert.Contains(Admin + "Album/ShootReceiveData.aspx?AlbumID=" + id, page);
@@ -438,7 +395,7 @@ namespace Braletro.Tests
 		{
 			var b = SignIn();
 			var title = "cam " + Unique();
-			Submit(b, Admin + "Album/Shoot.aspx", "btnAlbumCreate", "tbTitle", title);
+			b.Submit(Admin + "Album/Shoot.aspx", "btnAlbumCreate", "tbTitle", title);
 			var album = Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
 			var pixels = string.Join(",", new[] { "ff0000", "00ff00", "0000ff", "ffffff", "000000", "ff00ff" });
 			var xml = new StringContent("<INFO><w>3</w><h>2</h><PX>" + pixels + ",</PX></INFO>", Encoding.UTF8, "text/xml");

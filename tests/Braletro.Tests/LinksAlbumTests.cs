@@ -28,41 +28,7 @@ namespace Braletro.Tests
 
 		static string Unique() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
 
-		static Browser SignIn()
-		{
-			var b = new Browser();
-			b.Post("/Member/Login.aspx", new Dictionary<string, string> { { "Action", "Login" }, { "LoginName", "blogger" }, { "Password", "blogger123" }, { "CookieDays", "0" } });
-			return b;
-		}
-
-		static string Name(string html, string id) { return Regex.Match(html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"").Groups[1].Value; }
-
-		/// <summary>Posts the page's form as a browser would (every field with the value shown), with the given fields
-		/// (control ID or full name, value) and the clicked button (ID or full name; an image button gets .x/.y).</summary>
-		static string Submit(Browser b, string path, string button, params string[] fields) { return SubmitPage(b, path, b.Get(path), button, fields); }
-
-		static string SubmitPage(Browser b, string path, string html, string button, params string[] fields)
-		{
-			var form = Browser.Hidden(html);
-			foreach (Match m in Regex.Matches(html, "<input type=\"(text|checkbox|radio)\"[^>]*>|<input id=\"[^\"]*\" type=\"(checkbox|radio)\"[^>]*>"))
-				if (!m.Value.Contains("checkbox") && !m.Value.Contains("radio") || m.Value.Contains("checked"))
-					form[Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value] = WebUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Success ? Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value : m.Value.Contains("checkbox") ? "on" : "");
-			foreach (Match m in Regex.Matches(html, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-			{
-				var o = Regex.Match(m.Groups[2].Value, "selected=\"selected\" value=\"([^\"]*)\"");
-				form[m.Groups[1].Value] = (o.Success ? o : Regex.Match(m.Groups[2].Value, "value=\"([^\"]*)\"")).Groups[1].Value;
-			}
-			foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-				form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value).Trim();
-			for (int i = 0; i < fields.Length; i += 2)
-			{
-				var key = fields[i].Contains("$") || Name(html, fields[i]) == "" ? fields[i] : Name(html, fields[i]);
-				if (fields[i + 1] == null) form.Remove(key); else form[key] = fields[i + 1];
-			}
-			var button_ = button.Contains("$") ? button : Name(html, button);
-			if (button.StartsWith("img")) { form[button_ + ".x"] = "1"; form[button_ + ".y"] = "1"; } else form[button_] = "x";
-			return b.Post(path, form);
-		}
+		static Browser SignIn() { return Browser.Member("blogger", "blogger123"); }
 
 		/// <summary>The full name of the control with the given ID in the repeater row that shows the text.</summary>
 		static string RowField(string html, string text, string id)
@@ -81,14 +47,14 @@ namespace Braletro.Tests
 
 		static string NewCategory(Browser b, string name, string sortOrder, bool asc)
 		{
-			var page = Submit(b, Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", name, "ddlSortOrder", sortOrder, "cbxSortAsc", asc ? "on" : null, "tbListLimit", "10");
+			var page = b.Submit(Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", name, "ddlSortOrder", sortOrder, "cbxSortAsc", asc ? "on" : null, "tbListLimit", "10");
 			Assert.Contains("添加链接分类成功", page);
 			return Site.Sql("SELECT ID FROM bgLinkCategory WHERE Name='" + name + "'");
 		}
 
 		static string NewLink(Browser b, string category, string name, string rating)
 		{
-			var page = Submit(b, Links + "Admin/LinkAdd.aspx?CategoryID=" + category, "btSave", "tbName", name, "tbUrl", "http://" + name + ".example/",
+			var page = b.Submit(Links + "Admin/LinkAdd.aspx?CategoryID=" + category, "btSave", "tbName", name, "tbUrl", "http://" + name + ".example/",
 				"ddlRating", rating, "ddlTarget", "_blank", "link_rel", "friend met", "tbDescription", "about " + name);
 			Assert.Contains("添加链接成功", page);
 			return Site.Sql("SELECT ID FROM bgLink WHERE Name='" + name + "'");
@@ -96,7 +62,7 @@ namespace Braletro.Tests
 
 		static string NewAlbum(Browser b, string title, string viewStatus, string password = "")
 		{
-			var page = Submit(b, Admin + "AlbumAdd.aspx", "btSave", "tbTitle", title, "tbDescription", "about " + title, "rblViewStatus", viewStatus, "tbPassword", password);
+			var page = b.Submit(Admin + "AlbumAdd.aspx", "btSave", "tbTitle", title, "tbDescription", "about " + title, "rblViewStatus", viewStatus, "tbPassword", password);
 			Assert.Contains("创建相册成功", page);
 			return Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
 		}
@@ -110,7 +76,7 @@ namespace Braletro.Tests
 			var form = new MultipartFormDataContent();
 			foreach (var f in Browser.Hidden(html)) form.Add(new StringContent(f.Value), f.Key);
 			form.Add(new StringContent(count), "UploadCount");
-			form.Add(new StringContent("x"), Name(html, "btUpload"));
+			form.Add(new StringContent("x"), Browser.FieldName(html, "btUpload"));
 			for (int i = 0; i < files.Length; i++) form.Add(new ByteArrayContent(files[i].Item2), "UploadFile_" + (i + 1), files[i].Item1);
 			var client = new HttpClient(new HttpClientHandler { CookieContainer = b.Cookies }) { BaseAddress = new Uri(Site.Url) };
 			return client.PostAsync(path.TrimStart('/'), form).Result.Content.ReadAsStringAsync().Result;
@@ -129,7 +95,7 @@ namespace Braletro.Tests
 			var html = b.Get(path);
 			Assert.Contains(one, html); Assert.Contains(two, html);
 			var tick = Regex.Match(html, "<tr><td><input[^>]*name=\"([^\"]*\\$cbxSelect)\"(?:(?!</tr>).)*" + one, RegexOptions.Singleline).Groups[1].Value;
-			Assert.Contains("删除链接成功", SubmitPage(b, path, html, "btDelete", tick, "on"));
+			Assert.Contains("删除链接成功", b.SubmitPage(path, html, "btDelete", tick, "on"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgLink WHERE Name='" + one + "'"));
 			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgLink WHERE Name='" + two + "'"));
 		}
@@ -143,7 +109,7 @@ namespace Braletro.Tests
 			NewLink(b, cat, name, "5");
 			Assert.Equal(cat + "\t5\t1\thttp://" + name + ".example/\t_blank\tfriend met\tabout " + name,
 				Site.Sql("SELECT CategoryID, Rating, Visible, Url, Target, Rel, Description FROM bgLink WHERE Name='" + name + "'"));
-			Assert.Contains("链接名称", Submit(b, Links + "Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "", "tbUrl", "http://x.example/"));
+			Assert.Contains("链接名称", b.Submit(Links + "Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "", "tbUrl", "http://x.example/"));
 		}
 
 		[Fact]
@@ -155,7 +121,7 @@ namespace Braletro.Tests
 			var html = b.Get(path);
 			Assert.Contains("selected=\"selected\" value=\"Rating\"", html);
 			var name = "Renamed" + Unique();
-			Assert.Contains("编辑链接分类成功", SubmitPage(b, path, html, "btSave", "tbName", name, "ddlSortOrder", "AddTime", "cbxSortAsc", null, "tbListLimit", "5"));
+			Assert.Contains("编辑链接分类成功", b.SubmitPage(path, html, "btSave", "tbName", name, "ddlSortOrder", "AddTime", "cbxSortAsc", null, "tbListLimit", "5"));
 			Assert.Equal(name + "\tAddTime\t0\t5", Site.Sql("SELECT Name, SortOrder, SortAsc, ListLimit FROM bgLinkCategory WHERE ID=" + cat));
 			Assert.Contains("编辑的链接分类不存在", b.Get(Links + "Admin/LinkCategoryEdit.aspx?CategoryID=999999"));
 		}
@@ -167,7 +133,7 @@ namespace Braletro.Tests
 			var name = "Cat" + Unique();
 			var cat = NewCategory(b, name, "Rating", true);
 			Assert.Equal("Rating\t1\t10", Site.Sql("SELECT SortOrder, SortAsc, ListLimit FROM bgLinkCategory WHERE ID=" + cat));
-			Assert.Contains("分类名称", Submit(b, Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", ""));
+			Assert.Contains("分类名称", b.Submit(Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", ""));
 			Assert.Contains(name, b.Get(Links + "Admin/LinkCategoryManage.aspx"));
 			NewLink(b, cat, "in" + Unique(), "1");
 			Assert.Contains("删除链接分类成功", b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + cat));
@@ -184,7 +150,7 @@ namespace Braletro.Tests
 			var html = b.Get(path);
 			Assert.Contains("value=\"friend met\"", html);
 			var name = "edited" + Unique();
-			Assert.Contains("编辑链接成功", SubmitPage(b, path, html, "btSave", "tbName", name, "ddlRating", "7", "ddlLinkCategory", other, "link_rel", "friend", "cbxVisible", null));
+			Assert.Contains("编辑链接成功", b.SubmitPage(path, html, "btSave", "tbName", name, "ddlRating", "7", "ddlLinkCategory", other, "link_rel", "friend", "cbxVisible", null));
 			Assert.Equal(name + "\t7\t" + other + "\tfriend\t0", Site.Sql("SELECT Name, Rating, CategoryID, Rel, Visible FROM bgLink WHERE ID=" + link));
 			Assert.Contains("编辑的链接不存在", b.Get(Links + "Admin/LinkEdit.aspx?LinkID=999999"));
 		}
@@ -201,7 +167,7 @@ namespace Braletro.Tests
 			Assert.True(html.Contains("链接分类导航 &gt;&gt; " + name), html);
 			Assert.True(html.IndexOf(low) < html.IndexOf(high), "ascending rating: low first");
 			Assert.Contains("/Blog/demo/Plugins/RenteVex/Default.aspx\">RenteVex</a>", html);
-			Assert.Contains("编辑链接分类成功", Submit(b, Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "cbxSortAsc", null));
+			Assert.Contains("编辑链接分类成功", b.Submit(Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "cbxSortAsc", null));
 			html = new Browser().Get(Links + "Default.aspx?CategoryID=" + cat);
 			Assert.True(html.IndexOf(high) < html.IndexOf(low), "descending rating: high first");
 		}
@@ -234,7 +200,7 @@ namespace Braletro.Tests
 			var a2 = NewAlbum(b, locked, "1", "secret");
 			Assert.Equal("1\t2\t1", Site.Sql("SELECT BlogID, ViewStatus, Password='' FROM Album WHERE ID=" + a1));
 			Assert.Equal("1\t" + Site.Sql("SELECT UPPER(MD5('secret'))"), Site.Sql("SELECT ViewStatus, Password FROM Album WHERE ID=" + a2));
-			Assert.Contains("相册名称", Submit(b, Admin + "AlbumAdd.aspx", "btSave", "tbTitle", ""));
+			Assert.Contains("相册名称", b.Submit(Admin + "AlbumAdd.aspx", "btSave", "tbTitle", ""));
 		}
 
 		[Fact]
@@ -246,7 +212,7 @@ namespace Braletro.Tests
 			var title = "Edited " + Unique();
 			var html = b.Get(path);
 			var channel = LastOption(html, "ddlChannel");
-			Assert.Contains("编辑相册设置成功", SubmitPage(b, path, html, "btSave", "tbTitle", title, "rblViewStatus", "3", "tbBgMusic", "http://m.example/a.mp3", "cbxLockTop", "on", "ddlChannel", channel));
+			Assert.Contains("编辑相册设置成功", b.SubmitPage(path, html, "btSave", "tbTitle", title, "rblViewStatus", "3", "tbBgMusic", "http://m.example/a.mp3", "cbxLockTop", "on", "ddlChannel", channel));
 			Assert.Equal(title + "\t3\thttp://m.example/a.mp3\t1\t" + channel, Site.Sql("SELECT Title, ViewStatus, BgMusic, LockTop, ChannelID FROM Album WHERE ID=" + album));
 			Assert.Contains("相册数据不存在", b.Get(Admin + "AlbumEdit.aspx?AlbumID=999999"));
 		}
@@ -261,11 +227,11 @@ namespace Braletro.Tests
 			var path = Admin + "AlbumManage.aspx";
 			var html = b.Get(path);
 			var renamed = "Renamed " + Unique();
-			html = SubmitPage(b, path, html, RowField(html, title, "btUpdateTitle"), RowField(html, title, "tbTitle"), renamed);
+			html = b.SubmitPage(path, html, RowField(html, title, "btUpdateTitle"), RowField(html, title, "tbTitle"), renamed);
 			Assert.Equal(renamed, Site.Sql("SELECT Title FROM Album WHERE ID=" + album));
-			Assert.Contains("相册名称", SubmitPage(b, path, html, RowField(html, renamed, "btUpdateTitle"), RowField(html, renamed, "tbTitle"), ""));
+			Assert.Contains("相册名称", b.SubmitPage(path, html, RowField(html, renamed, "btUpdateTitle"), RowField(html, renamed, "tbTitle"), ""));
 			html = b.Get(path);
-			html = SubmitPage(b, path, html, RowField(html, gone, "btDeleteAlbum"));
+			html = b.SubmitPage(path, html, RowField(html, gone, "btDeleteAlbum"));
 			Assert.DoesNotContain(gone, html);
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Album WHERE ID=" + doomed));
 		}
@@ -277,7 +243,7 @@ namespace Braletro.Tests
 			var title = "Upload " + Unique();
 			var html = b.Get(Admin + "PhotoAdd.aspx");
 			var channel = LastOption(html, "ddlChannel");
-			Assert.Contains("上传到相册: " + title, SubmitPage(b, Admin + "PhotoAdd.aspx", html, "btnAlbumCreate", "tbTitle", title, "rblViewStatus", "3", "ddlChannel", channel));
+			Assert.Contains("上传到相册: " + title, b.SubmitPage(Admin + "PhotoAdd.aspx", html, "btnAlbumCreate", "tbTitle", title, "rblViewStatus", "3", "ddlChannel", channel));
 			var album = Site.Sql("SELECT ID FROM Album WHERE Title='" + title + "'");
 			Assert.Equal("3\t" + channel, Site.Sql("SELECT ViewStatus, ChannelID FROM Album WHERE ID=" + album));
 			Assert.Contains("全部相片上传成功", Upload(b, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png)));
@@ -299,16 +265,16 @@ namespace Braletro.Tests
 			Upload(b, album, "2", Tuple.Create("red.jpg", Jpeg), Tuple.Create("blue.png", Png));
 			var photos = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album + " ORDER BY ID").Split('\n');
 			var path = Admin + "PhotoEdit.aspx?PhotoID=" + photos[0];
-			var html = Submit(b, path, "btSaveTitle", "tbTitle", "Red square");
-			html = SubmitPage(b, path, html, "btnAddTag", "tbTag", "红色系");
-			html = SubmitPage(b, path, html, "btUpdateViewStatus", "rblViewStatus", "1", "tbPassword", "pw123");
-			Assert.Contains("alert('设置封面成功')", SubmitPage(b, path, html, "imgSetCover"));
-			Assert.Contains("相片名称", Submit(b, path, "btSaveTitle", "tbTitle", ""));
-			Submit(b, path, "btUpdateAlbumID", "ddlAlbumID", other);
+			var html = b.Submit(path, "btSaveTitle", "tbTitle", "Red square");
+			html = b.SubmitPage(path, html, "btnAddTag", "tbTag", "红色系");
+			html = b.SubmitPage(path, html, "btUpdateViewStatus", "rblViewStatus", "1", "tbPassword", "pw123");
+			Assert.Contains("alert('设置封面成功')", b.SubmitPage(path, html, "imgSetCover"));
+			Assert.Contains("相片名称", b.Submit(path, "btSaveTitle", "tbTitle", ""));
+			b.Submit(path, "btUpdateAlbumID", "ddlAlbumID", other);
 			Assert.Equal("Red square\t红色系\t1\t" + Site.Sql("SELECT UPPER(MD5('pw123'))") + "\t" + other,
 				Site.Sql("SELECT Title, Tags, ViewStatus, Password, AlbumID FROM Photo WHERE ID=" + photos[0]));
 			Assert.EndsWith("Small.jpg", Site.Sql("SELECT CoverPhoto FROM Album WHERE ID=" + album));
-			Assert.Contains("删除相片成功", Submit(b, Admin + "PhotoEdit.aspx?PhotoID=" + photos[1], "imgDeletePhoto"));
+			Assert.Contains("删除相片成功", b.Submit(Admin + "PhotoEdit.aspx?PhotoID=" + photos[1], "imgDeletePhoto"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photos[1]));
 		}
 
@@ -322,9 +288,9 @@ namespace Braletro.Tests
 			var path = Admin + "PhotoManage.aspx?AlbumID=" + album;
 			var html = b.Get(path);
 			Assert.Contains("alt=\"red.jpg\"", html); Assert.Contains("alt=\"blue.png\"", html);
-			html = SubmitPage(b, path, html, RowField(html, "alt=\"red.jpg\"", "btUpdateDescription"), RowField(html, "alt=\"red.jpg\"", "tbDescription"), "A red one");
+			html = b.SubmitPage(path, html, RowField(html, "alt=\"red.jpg\"", "btUpdateDescription"), RowField(html, "alt=\"red.jpg\"", "tbDescription"), "A red one");
 			Assert.Equal("A red one", Site.Sql("SELECT Description FROM Photo WHERE ID=" + photos[0]));
-			html = SubmitPage(b, path, html, RowField(html, "alt=\"blue.png\"", "btDeletePhoto"));
+			html = b.SubmitPage(path, html, RowField(html, "alt=\"blue.png\"", "btDeletePhoto"));
 			Assert.DoesNotContain("alt=\"blue.png\"", html);
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photos[1]));
 		}
@@ -340,12 +306,12 @@ namespace Braletro.Tests
 			var html = v.Get(path);
 			Assert.Contains("GetPhoto.aspx?PhotoID=" + g[1] + "&amp;GetSmall=false", html);
 			var body = "Nice photo " + Unique();
-			Assert.Contains("添加相片评论成功", SubmitPage(v, path, html, "btSave", "tbAuthorName", "Visitor", "tbTitle", "Re", "tbBody", body));
+			Assert.Contains("添加相片评论成功", v.SubmitPage(path, html, "btSave", "tbAuthorName", "Visitor", "tbTitle", "Re", "tbBody", body));
 			Assert.Equal("1204\t" + g[1], Site.Sql("SELECT ModuleType, ParentID FROM pbComment WHERE Body='" + body + "'"));
 			Assert.Contains(body, v.Get(path));
-			Submit(v, path, "btnGoPhoto", "tbGoPhotoNum", "2");
+			v.Submit(path, "btnGoPhoto", "tbGoPhotoNum", "2");
 			Assert.Matches("^/Blog/demo/Album/" + g[0] + "/(" + g[1] + "|" + g[2] + ")\\.aspx$", v.LastUrl.AbsolutePath);
-			Assert.Contains("目标图片不存在", Submit(v, path, "btnGoPhoto", "tbGoPhotoNum", "3"));
+			Assert.Contains("目标图片不存在", v.Submit(path, "btnGoPhoto", "tbGoPhotoNum", "3"));
 		}
 
 		[Fact]
@@ -359,7 +325,7 @@ namespace Braletro.Tests
 			var v = new Browser();
 			html = v.Get("/Blog/demo/Album/" + locked + "/Default.aspx");
 			Assert.Contains("/Blog/demo/PassWordCheck.aspx?Type=album&ID=" + locked, v.LastUrl.PathAndQuery);
-			Assert.Contains("about Secret", SubmitPage(v, v.LastUrl.PathAndQuery, html, "btCheck", "tbPassword", "secret"));
+			Assert.Contains("about Secret", v.SubmitPage(v.LastUrl.PathAndQuery, html, "btCheck", "tbPassword", "secret"));
 		}
 
 		[Fact]
@@ -378,10 +344,10 @@ namespace Braletro.Tests
 			var title = "Top " + Unique();
 			var album = NewAlbum(b, title, "2");
 			Upload(b, album, "1", Tuple.Create("red.jpg", Jpeg));
-			Submit(b, Admin + "AlbumEdit.aspx?AlbumID=" + album, "btSave", "cbxLockTop", "on");
+			b.Submit(Admin + "AlbumEdit.aspx?AlbumID=" + album, "btSave", "cbxLockTop", "on");
 			var photo = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album);
 			var v = new Browser();
-			Submit(v, "/Blog/demo/Album/" + album + "/" + photo + ".aspx", "btSave", "tbAuthorName", "Visitor", "tbTitle", "Hi " + title, "tbBody", "hello");
+			v.Submit("/Blog/demo/Album/" + album + "/" + photo + ".aspx", "btSave", "tbAuthorName", "Visitor", "tbTitle", "Hi " + title, "tbBody", "hello");
 			var html = v.Get("/Blog/demo/Album/Default.aspx");
 			var top = Regex.Match(html, "(?s)<div id=\"[^\"]*plTopAlbum\">.*?</div>\\s*<h4>").Value;
 			Assert.Contains(title, top);
@@ -409,7 +375,7 @@ namespace Braletro.Tests
 			var title = "Listed " + Unique();
 			var album = NewAlbum(b, title, "2");
 			Upload(b, album, "1", Tuple.Create("red.jpg", Jpeg));
-			Submit(b, Admin + "AlbumEdit.aspx?AlbumID=" + album, "btSave", "cbxLockTop", "on"); // top albums come first
+			b.Submit(Admin + "AlbumEdit.aspx?AlbumID=" + album, "btSave", "cbxLockTop", "on"); // top albums come first
 			var html = new Browser().Get("/Blog/demo/Album/List.aspx");
 			Assert.Matches("/Blog/demo/Album/" + album + "/Default.aspx\">" + title + "</a>.*\\(1 张", html);
 		}
@@ -431,7 +397,7 @@ namespace Braletro.Tests
 			var album = NewAlbum(b, "Tags " + Unique(), "2");
 			Upload(b, album, "1", Tuple.Create("red.jpg", Jpeg));
 			var photo = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + album);
-			Submit(b, Admin + "PhotoEdit.aspx?PhotoID=" + photo, "btnAddTag", "tbTag", "风景照");
+			b.Submit(Admin + "PhotoEdit.aspx?PhotoID=" + photo, "btnAddTag", "tbTag", "风景照");
 			var html = new Browser().Get("/Blog/demo/Album/" + album + "/" + photo + ".aspx");
 			var module = html.Substring(html.IndexOf("<h4>相片信息</h4>"));
 			Assert.Contains("文件: red.jpg", module);

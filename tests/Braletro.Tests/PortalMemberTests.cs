@@ -14,28 +14,12 @@ namespace Braletro.Tests
 	public class PortalMemberTests
 	{
 		const string M = "ctl00$cphMain$";
-		const string CodeChars = "23456789ABCDEFGHJKLMNPQRSTUVWXYZ";
 
 		static string Unique() { return "t" + Guid.NewGuid().ToString("N").Substring(0, 9); }
 		static Dictionary<string, string> Form(params string[] kv) { var d = new Dictionary<string, string>(); for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1]; return d; }
 		static string Said(string html) { var m = Regex.Match(html, "错误信息: ([^<]*)"); return WebUtility.HtmlDecode(m.Success ? m.Groups[1].Value : Regex.Match(html, "<h3>([^<]*)</h3>").Groups[1].Value); }
 
-		/// <summary>Signs in through /Member/Login.aspx; with the captcha on, asks a one-character code and tries each character it can be.</summary>
-		static string SignIn(Browser b, string name, string password, string path = "/Member/Login.aspx")
-		{
-			var form = Form("Action", "Login", "LoginName", name, "Password", password, "CookieDays", "0");
-			if (!b.Get(path).Contains("name=\"ValidateCode\"")) return b.Post(path, form);
-			string page = null;
-			foreach (var c in CodeChars)
-			{
-				b.Bytes("/GetValidateCode.aspx?Bit=1");
-				form["ValidateCode"] = c.ToString();
-				if (!(page = b.Post(path, form)).Contains("验证码输入有误")) break;
-			}
-			return page;
-		}
-
-		static Browser Member(string name = "member", string password = "member123") { var b = new Browser(); SignIn(b, name, password); return b; }
+		static Browser Member(string name = "member", string password = "member123") { return Browser.Member(name, password); }
 
 		/// <summary>Registers a member through the terms page and Register.aspx (trying the captcha characters when it is on).</summary>
 		static string Register(Browser b, string login, string password, params string[] more)
@@ -51,7 +35,7 @@ namespace Braletro.Tests
 			if (!html.Contains("tbValidateCode")) return b.Post(path, form);
 			b.Bytes("/GetValidateCode.aspx?Bit=1");
 			string page = null;
-			foreach (var c in CodeChars)
+			foreach (var c in Browser.CodeChars)
 			{
 				form[M + "tbValidateCode"] = c.ToString();
 				if (!(page = b.Post(path, form)).Contains("验证码输入有误")) break;
@@ -87,7 +71,7 @@ namespace Braletro.Tests
 		{
 			Assert.Contains("/Error.aspx", new Browser().Send("/Activation.aspx").RequestMessage.RequestUri.ToString());
 			var login = Unique(); var b = new Browser();
-			Register(b, login, "pw" + login); SignIn(b, login, "pw" + login);
+			Register(b, login, "pw" + login); b.SignIn(login, "pw" + login);
 			Func<string, string> activate = name => Said(b.PostBack("/Activation.aspx", Form(M + "tbName2", name, M + "tbTitle", "Title " + name, M + "tbEmail", login + "@example.com", M + "ddlChannel", "1", M + "btActivation", "x")));
 			Assert.Contains("已经被其他会员使用", activate("demo"));
 			Assert.Contains("已经被系统禁止使用", activate("Admin"));
@@ -210,7 +194,7 @@ namespace Braletro.Tests
 			var step3 = b.Post("/Member/GetPassword.aspx", form);
 			var form3 = Browser.Hidden(step3); form3[M + "tbPassword"] = form3[M + "tbPasswordEnter"] = "new" + login; form3[M + "btChangePassowrd"] = "x";
 			Assert.Equal("会员密码找回成功！", Said(b.Post("/Member/GetPassword.aspx", form3)));
-			Assert.Contains("会员登录成功", SignIn(new Browser(), login, "new" + login));
+			Assert.Contains("会员登录成功", new Browser().SignIn(login, "new" + login));
 		}
 
 		// 13
@@ -218,7 +202,7 @@ namespace Braletro.Tests
 		public void InfoEditSavesTheProfileAfterTheOldPassword()
 		{
 			var login = Unique(); var b = new Browser();
-			Register(b, login, "pw" + login); SignIn(b, login, "pw" + login);
+			Register(b, login, "pw" + login); b.SignIn(login, "pw" + login);
 			var path = "/Member/InfoEdit.aspx?MemberID=" + MemberID(login);
 			Assert.Contains("登录名或密码错误", Said(b.PostBack(path, Form(M + "OldPassword", "wrong", M + "tbWork", "x", M + "btMemberSave", "x"))));
 			Assert.Equal("会员资料编辑成功！", Said(b.PostBack(path, Form(M + "OldPassword", "pw" + login, M + "tbWork", "tester", M + "tbQQ", "12345", M + "rblSex", "1", M + "btMemberSave", "x"))));
@@ -242,9 +226,9 @@ namespace Braletro.Tests
 		public void LoginSignsInWithTheRightPasswordOnly()
 		{
 			var b = new Browser();
-			Assert.Contains("登录名或密码错误", Said(SignIn(b, "member", "wrong")));
+			Assert.Contains("登录名或密码错误", Said(b.SignIn("member", "wrong")));
 			Assert.Contains("/Member/Login.aspx?Redirect=", b.Get("/Default.aspx"));
-			Assert.Contains("会员登录成功", SignIn(b, "member", "member123"));
+			Assert.Contains("会员登录成功", b.SignIn("member", "member123"));
 			Assert.Contains("/Member/InfoEdit.aspx?MemberID=3\">我的资料</a>", b.Get("/Default.aspx"));
 		}
 
@@ -316,7 +300,7 @@ namespace Braletro.Tests
 		public void FilesViewInlineListsTheMembersFiles()
 		{
 			var login = Unique(); var b = new Browser();
-			Register(b, login, "pw" + login); SignIn(b, login, "pw" + login);
+			Register(b, login, "pw" + login); b.SignIn(login, "pw" + login);
 			Upload(b, "?ParentID=7", "a.txt", new byte[] { 65 }, "first");
 			Upload(b, "?ParentID=7", "b.txt", new byte[] { 66 }, "second");
 			var html = b.Get("/Files/FilesViewInline.aspx?ParentID=7");
@@ -355,7 +339,7 @@ namespace Braletro.Tests
 		public void SucceedShowsTheMessageAndReturnLinksOnce()
 		{
 			var b = new Browser();
-			var page = SignIn(b, "member", "member123", "/Member/Login.aspx?Redirect=%2FBlogList.aspx");
+			var page = b.SignIn("member", "member123", "/Member/Login.aspx?Redirect=%2FBlogList.aspx");
 			var url = b.LastUrl.PathAndQuery;
 			Assert.StartsWith("/Succeed.aspx?ID=", url);
 			Assert.Contains("<a href=\"/BlogList.aspx\">返回 /BlogList.aspx</a>", page);

@@ -17,28 +17,12 @@ namespace Braletro.Tests
 		static string U() { return Guid.NewGuid().ToString("N").Substring(0, 6); }
 		static string Id(string sql) { return Site.Sql(sql + "; SELECT LAST_INSERT_ID();"); }
 
-		/// <summary>Posts the admin login, asking for a one-character code and trying the 32 characters it can hold.</summary>
-		static string AdminLogin(Browser b, string name, string password)
-		{
-			b.Bytes("/GetValidateCode.aspx?Bit=1");
-			var form = Browser.Hidden(b.Get("/Admin/Login.aspx"));
-			form["tbLoginName"] = name; form["tbPassword"] = password; form["btLogin"] = "登录";
-			string html = null;
-			foreach (var c in "23456789ABCDEFGHJKLMNPQRSTUVWXYZ")
-			{
-				form["ValidateCode"] = c.ToString();
-				html = b.Post("/Admin/Login.aspx", form);
-				if (!html.Contains("验证码输入有误")) break;
-			}
-			return html;
-		}
-
 		/// <summary>The old client's login: the captcha (asked only while CheckCodeByMemberLogin is on) passed the same way.</summary>
 		static string For11(Browser b, string query)
 		{
 			b.Bytes("/GetValidateCode.aspx?Bit=1");
 			string answer = null;
-			foreach (var c in "23456789ABCDEFGHJKLMNPQRSTUVWXYZ")
+			foreach (var c in Browser.CodeChars)
 				if ((answer = b.Get("/Global/Admin/For11/Login.aspx?" + query + "&ValidateCode=" + c)) != "0,验证码输入有误!") break;
 			return answer;
 		}
@@ -46,62 +30,26 @@ namespace Braletro.Tests
 		static Browser Admin()
 		{
 			var b = new Browser();
-			Assert.Contains("登录成功", AdminLogin(b, "admin", "admin123"));
+			Assert.Contains("登录成功", b.AdminSignIn("admin", "admin123"));
 			return b;
 		}
 
 		static string Dec(string s) { return WebUtility.HtmlDecode(s); }
-		static string Name(string html, string id) { var m = Regex.Match(html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\""); return m.Success ? Dec(m.Groups[1].Value) : id; }
 		/// <summary>The check box of a power-tree node, by its label.</summary>
 		static string TreeBox(string html, string label) { return Regex.Match(html, "name=\"([^\"]*_cs_\\d+)\" type=\"checkbox\"[^>]*/><a[^>]*>" + label + "<").Groups[1].Value; }
-		static string Attr(string tag, string a) { var m = Regex.Match(tag, a + "=\"([^\"]*)\""); return m.Success ? Dec(m.Groups[1].Value) : null; }
-
-		/// <summary>Every field a browser would post for the page as it stands.</summary>
-		static Dictionary<string, string> Form(string html)
-		{
-			var f = Browser.Hidden(html);
-			foreach (Match m in Regex.Matches(html, "<input[^>]*>"))
-			{
-				var name = Attr(m.Value, "name"); var type = (Attr(m.Value, "type") ?? "text").ToLower();
-				if (name == null) continue;
-				if (type == "text" || type == "password") f[name] = Attr(m.Value, "value") ?? "";
-				else if ((type == "checkbox" || type == "radio") && m.Value.Contains("checked")) f[name] = Attr(m.Value, "value") ?? "on";
-			}
-			foreach (Match m in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-			{
-				string v = null;
-				foreach (Match o in Regex.Matches(m.Groups[2].Value, "<option([^>]*)value=\"([^\"]*)\""))
-					if (v == null || o.Groups[1].Value.Contains("selected")) v = Dec(o.Groups[2].Value);
-				if (v != null) f[Dec(m.Groups[1].Value)] = v;
-			}
-			foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-				f[Dec(m.Groups[1].Value)] = Dec(m.Groups[2].Value).TrimStart('\r', '\n');
-			return f;
-		}
-
-		/// <summary>GETs the page, sets the fields (control id, value; null unchecks), clicks the button; returns the answer.</summary>
-		static string Submit(Browser b, string path, string button, params string[] idValues)
-		{
-			var html = b.Get(path);
-			var f = Form(html);
-			for (int i = 0; i < idValues.Length; i += 2)
-				if (idValues[i + 1] == null) f.Remove(Name(html, idValues[i])); else f[Name(html, idValues[i])] = idValues[i + 1];
-			f[Name(html, button)] = "x";
-			return b.Post(path, f);
-		}
 
 		/// <summary>Ticks the rows of a list whose text contains one of the words, sets the fields (control id, value), then clicks the button.</summary>
 		static string Tick(Browser b, string path, string html, string button, string[] words, params string[] idValues)
 		{
-			var f = Form(html);
-			for (int i = 0; i < idValues.Length; i += 2) f[Name(html, idValues[i])] = idValues[i + 1];
+			var f = Browser.Form(html);
+			for (int i = 0; i < idValues.Length; i += 2) f[Browser.FieldName(html, idValues[i])] = idValues[i + 1];
 			foreach (Match row in Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline))
 			{
 				var box = Regex.Match(row.Value, "name=\"([^\"]*cbxSelect)\"");
 				if (!box.Success) continue;
 				if (Array.Exists(words, w => row.Value.Contains(w))) f[Dec(box.Groups[1].Value)] = "on"; else f.Remove(Dec(box.Groups[1].Value));
 			}
-			f[Name(html, button)] = "x";
+			f[Browser.FieldName(html, button)] = "x";
 			return b.Post(path, f);
 		}
 
@@ -127,9 +75,9 @@ namespace Braletro.Tests
 		{
 			var b = new Browser();
 			Assert.Contains("验证码输入有误", b.Post("/Admin/Login.aspx", new Dictionary<string, string>(Browser.Hidden(b.Get("/Admin/Login.aspx"))) { { "tbLoginName", "admin" }, { "tbPassword", "admin123" }, { "btLogin", "x" }, { "ValidateCode", "" } }));
-			Assert.Contains("登录名或密码错误", AdminLogin(b, "admin", "wrong"));
-			Assert.Contains("没有进入后台(7)权限", AdminLogin(new Browser(), "member", "member123"));
-			Assert.Contains("登录成功", AdminLogin(b, "admin", "admin123"));
+			Assert.Contains("登录名或密码错误", b.AdminSignIn("admin", "wrong"));
+			Assert.Contains("没有进入后台(7)权限", new Browser().AdminSignIn("member", "member123"));
+			Assert.Contains("登录成功", b.AdminSignIn("admin", "admin123"));
 			Assert.Contains("公共框架管理首页", b.Get("/Admin/Default.aspx"));
 		}
 
@@ -175,8 +123,8 @@ namespace Braletro.Tests
 			KeepConfig(() =>
 			{
 				var b = Admin();
-				Assert.Contains("内容过滤字符设置成功", Submit(b, "/Admin/BadWordEdit.aspx", "btSave", "MyHtmlEditor", "badone\nbadtwo=**"));
-				Assert.Contains("badone\nbadtwo=**", Form(b.Get("/Admin/BadWordEdit.aspx"))["ctl00$cphMain$MyHtmlEditor"]);
+				Assert.Contains("内容过滤字符设置成功", b.Submit("/Admin/BadWordEdit.aspx", "btSave", "MyHtmlEditor", "badone\nbadtwo=**"));
+				Assert.Contains("badone\nbadtwo=**", Browser.Form(b.Get("/Admin/BadWordEdit.aspx"))["ctl00$cphMain$MyHtmlEditor"]);
 				Assert.Contains("badone", ConfigValue("BadWord"));
 			});
 		}
@@ -185,9 +133,9 @@ namespace Braletro.Tests
 		public void ChannelAddStoresItAndRefusesATakenName()
 		{
 			var b = Admin(); var n = "ch" + U();
-			Assert.Contains("添加博客频道成功", Submit(b, "/Admin/ChannelAdd.aspx", "btSave", "tbName", n, "tbDisplayName", "频道" + n, "tbDescription", "d", "cbxIsAggregated", null));
+			Assert.Contains("添加博客频道成功", b.Submit("/Admin/ChannelAdd.aspx", "btSave", "tbName", n, "tbDisplayName", "频道" + n, "tbDescription", "d", "cbxIsAggregated", null));
 			Assert.Equal("频道" + n + "\t1\t0", Site.Sql("SELECT DisplayName, Visible, IsAggregated FROM pbChannel WHERE Name='" + n + "'"));
-			Assert.Contains("频道名称已被使用", Submit(b, "/Admin/ChannelAdd.aspx", "btSave", "tbName", n, "tbDisplayName", "again"));
+			Assert.Contains("频道名称已被使用", b.Submit("/Admin/ChannelAdd.aspx", "btSave", "tbName", n, "tbDisplayName", "again"));
 			Site.Sql("DELETE FROM pbChannel WHERE Name='" + n + "'");
 		}
 
@@ -197,7 +145,7 @@ namespace Braletro.Tests
 			var b = Admin(); var n = "ch" + U();
 			var ch = Id("INSERT INTO pbChannel (Name, DisplayName, Visible) VALUES ('" + n + "', 'del " + n + "', 1)");
 			var post = Id("INSERT INTO bgArticle (ChannelID, BlogID, PostState, Title, PostType) VALUES (" + ch + ", 1, 6, 'moved', 'Article')");
-			Assert.Contains("删除博客频道成功", Submit(b, "/Admin/ChannelDelete.aspx?ChannelID=" + ch, "btDelete", "ddlMoveToChannel", "1"));
+			Assert.Contains("删除博客频道成功", b.Submit("/Admin/ChannelDelete.aspx?ChannelID=" + ch, "btDelete", "ddlMoveToChannel", "1"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbChannel WHERE ID=" + ch));
 			Assert.Equal("1", Site.Sql("SELECT ChannelID FROM bgArticle WHERE ID=" + post));
 			Site.Sql("DELETE FROM bgArticle WHERE ID=" + post);
@@ -209,7 +157,7 @@ namespace Braletro.Tests
 			var b = Admin(); var n = "ch" + U();
 			var ch = Id("INSERT INTO pbChannel (Name, DisplayName, Visible, `Order`) VALUES ('" + n + "', 'old name', 1, 9)");
 			Assert.Contains("value=\"old name\"", b.Get("/Admin/ChannelEdit.aspx?ChannelID=" + ch));
-			Assert.Contains("修改博客频道设置成功", Submit(b, "/Admin/ChannelEdit.aspx?ChannelID=" + ch, "btSave", "tbDisplayName", "new name", "tbOrder", "7", "cbxVisible", null));
+			Assert.Contains("修改博客频道设置成功", b.Submit("/Admin/ChannelEdit.aspx?ChannelID=" + ch, "btSave", "tbDisplayName", "new name", "tbOrder", "7", "cbxVisible", null));
 			Assert.Equal("new name\t0\t7", Site.Sql("SELECT DisplayName, Visible, `Order` FROM pbChannel WHERE ID=" + ch));
 			Site.Sql("DELETE FROM pbChannel WHERE ID=" + ch);
 		}
@@ -238,7 +186,7 @@ namespace Braletro.Tests
 		{
 			var b = Admin(); var n = U();
 			var id = Id("INSERT INTO pbFiles (ParentID, MemberID, FileName, FilePath, FileSize) VALUES (4242, 2, 'a" + n + ".txt', 'a" + n + ".txt', 3), (4242, 3, 'b" + n + ".txt', 'b" + n + ".txt', 4)");
-			var html = Submit(b, "/Admin/Files/FilesManage.aspx", "btSelectData", "tbParentID", "4242", "tbMemberID", "2");
+			var html = b.Submit("/Admin/Files/FilesManage.aspx", "btSelectData", "tbParentID", "4242", "tbMemberID", "2");
 			Assert.Contains("a" + n + ".txt", html); Assert.DoesNotContain("b" + n + ".txt", html); Assert.Contains("blogger", html);
 			Assert.Contains("a" + n + ".txt", Tick(b, "/Admin/Files/FilesManage.aspx", html, "Button1", new[] { "a" + n }));
 			Assert.EndsWith("/Admin/Files/FilesOperation.aspx?Action=Delete&FilesID=" + id, b.LastUrl.ToString());
@@ -264,12 +212,12 @@ namespace Braletro.Tests
 		{
 			var b = Admin(); var n = "组" + U();
 			var html = b.Get("/Admin/GroupAdd.aspx");
-			var f = Form(html);
-			f[Name(html, "tbName")] = n; f[Name(html, "tbUploadMaxSize")] = "2048"; f[Name(html, "tbUploadFileType")] = ".jpg";
-			f[TreeBox(html, "查看会员资料")] = "on"; f[TreeBox(html, "进入后台")] = "on"; f[Name(html, "btSave")] = "x";
+			var f = Browser.Form(html);
+			f[Browser.FieldName(html, "tbName")] = n; f[Browser.FieldName(html, "tbUploadMaxSize")] = "2048"; f[Browser.FieldName(html, "tbUploadFileType")] = ".jpg";
+			f[TreeBox(html, "查看会员资料")] = "on"; f[TreeBox(html, "进入后台")] = "on"; f[Browser.FieldName(html, "btSave")] = "x";
 			Assert.Contains("添加会员组成功", b.Post("/Admin/GroupAdd.aspx", f));
 			Assert.Equal("2048\t.jpg\t00100001", Site.Sql("SELECT UploadMaxSize, UploadFileType, LEFT(PowerList, 8) FROM pbMemberGroup WHERE Name='" + n + "'"));
-			Assert.Contains("会员组名称[Name]输入有误", Submit(b, "/Admin/GroupAdd.aspx", "btSave", "tbName", ""));
+			Assert.Contains("会员组名称[Name]输入有误", b.Submit("/Admin/GroupAdd.aspx", "btSave", "tbName", ""));
 			Site.Sql("DELETE FROM pbMemberGroup WHERE Name='" + n + "'");
 		}
 
@@ -279,9 +227,9 @@ namespace Braletro.Tests
 			var b = Admin(); var n = U();
 			var g = Id("INSERT INTO pbMemberGroup (Name, PowerList) VALUES ('del" + n + "', '0')");
 			var m = Id("INSERT INTO pbMember (LoginName, DisplayName, Email, MemberGroupID) VALUES ('gd" + n + "', 'gd" + n + "', 'gd" + n + "@example.com', " + g + ")");
-			Assert.Contains("删除会员组成功", Submit(b, "/Admin/GroupDelete.aspx?GroupID=" + g, "btDelete", "ddlMoveToGroupID", "3"));
+			Assert.Contains("删除会员组成功", b.Submit("/Admin/GroupDelete.aspx?GroupID=" + g, "btDelete", "ddlMoveToGroupID", "3"));
 			Assert.Equal("0\t3", Site.Sql("SELECT (SELECT COUNT(*) FROM pbMemberGroup WHERE ID=" + g + "), MemberGroupID FROM pbMember WHERE ID=" + m));
-			Assert.Contains("系统会员组不允许删除", Submit(b, "/Admin/GroupDelete.aspx?GroupID=1", "btDelete", "ddlMoveToGroupID", "3"));
+			Assert.Contains("系统会员组不允许删除", b.Submit("/Admin/GroupDelete.aspx?GroupID=1", "btDelete", "ddlMoveToGroupID", "3"));
 			Site.Sql("DELETE FROM pbMember WHERE ID=" + m);
 		}
 
@@ -293,8 +241,8 @@ namespace Braletro.Tests
 			var html = b.Get("/Admin/GroupEdit.aspx?GroupID=" + g);
 			Assert.Matches("checked=\"checked\" /><a[^>]*>查看会员资料<", html);
 			Assert.Matches("checked=\"checked\" /><a[^>]*>上传文件<", html);
-			var f = Form(html);
-			f.Remove(TreeBox(html, "查看会员资料")); f[Name(html, "tbName")] = "ed2" + n; f[Name(html, "btSave")] = "x";
+			var f = Browser.Form(html);
+			f.Remove(TreeBox(html, "查看会员资料")); f[Browser.FieldName(html, "tbName")] = "ed2" + n; f[Browser.FieldName(html, "btSave")] = "x";
 			Assert.Contains("修改会员组设置成功", b.Post("/Admin/GroupEdit.aspx?GroupID=" + g, f));
 			Assert.Equal("ed2" + n + "\t0000000000000010", Site.Sql("SELECT Name, LEFT(PowerList, 16) FROM pbMemberGroup WHERE ID=" + g));
 			Site.Sql("DELETE FROM pbMemberGroup WHERE ID=" + g);
@@ -314,7 +262,7 @@ namespace Braletro.Tests
 			KeepConfig(() =>
 			{
 				var b = Admin();
-				Assert.Contains("IP访问限制管理成功", Submit(b, "/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "0.0.0.0\n10.9.8.7"));
+				Assert.Contains("IP访问限制管理成功", b.Submit("/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "0.0.0.0\n10.9.8.7"));
 				Assert.Contains("10.9.8.7", ConfigValue("IPBlock"));
 				var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
 				req.Headers.Add("X-Forwarded-For", "10.9.8.7");
@@ -329,10 +277,10 @@ namespace Braletro.Tests
 		{
 			var b = Admin(); var n = U();
 			var cat = Id("INSERT INTO pbLinkCategory (Name) VALUES ('cat" + n + "')");
-			Assert.Contains("成功", Submit(b, "/Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "one" + n, "tbUrl", "http://one.example/", "ddlRating", "3", "ddlTarget", "_blank", "link_rel", "friend"));
-			Assert.Contains("成功", Submit(b, "/Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "two" + n, "tbUrl", "http://two.example/"));
+			Assert.Contains("成功", b.Submit("/Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "one" + n, "tbUrl", "http://one.example/", "ddlRating", "3", "ddlTarget", "_blank", "link_rel", "friend"));
+			Assert.Contains("成功", b.Submit("/Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", "two" + n, "tbUrl", "http://two.example/"));
 			Assert.Equal("http://one.example/\t3\t_blank\tfriend\t1\nhttp://two.example/\t0\t\t\t1", Site.Sql("SELECT Url, Rating, Target, Rel, Visible FROM pbLink WHERE CategoryID=" + cat + " ORDER BY ID"));
-			Assert.Contains("链接名称[Name]输入有误", Submit(b, "/Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", ""));
+			Assert.Contains("链接名称[Name]输入有误", b.Submit("/Admin/LinkAdd.aspx?CategoryID=" + cat, "btSave", "tbName", ""));
 			Site.Sql("DELETE FROM pbLink WHERE CategoryID=" + cat + "; DELETE FROM pbLinkCategory WHERE ID=" + cat);
 		}
 
@@ -342,7 +290,7 @@ namespace Braletro.Tests
 			var b = Admin(); var n = U();
 			var cat = Id("INSERT INTO pbLinkCategory (Name, ListLimit) VALUES ('cat" + n + "', 5)");
 			Assert.Contains("value=\"cat" + n + "\"", b.Get("/Admin/LinkCategoryEdit.aspx?CategoryID=" + cat));
-			Assert.Contains("编辑链接分类成功", Submit(b, "/Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "tbName", "new" + n, "ddlSortOrder", "Rating", "cbxSortAsc", "on", "tbListLimit", "8"));
+			Assert.Contains("编辑链接分类成功", b.Submit("/Admin/LinkCategoryEdit.aspx?CategoryID=" + cat, "btSave", "tbName", "new" + n, "ddlSortOrder", "Rating", "cbxSortAsc", "on", "tbListLimit", "8"));
 			Assert.Equal("new" + n + "\tRating\t1\t8", Site.Sql("SELECT Name, SortOrder, SortAsc, ListLimit FROM pbLinkCategory WHERE ID=" + cat));
 			Site.Sql("DELETE FROM pbLinkCategory WHERE ID=" + cat);
 		}
@@ -351,8 +299,8 @@ namespace Braletro.Tests
 		public void LinkCategoryManageAddsListsAndDeletes()
 		{
 			var b = Admin(); var n = U();
-			Assert.Contains("添加链接分类成功", Submit(b, "/Admin/Link/LinkCategoryManage.aspx", "btSave", "tbName", "one" + n, "tbListLimit", "6"));
-			Assert.Contains("添加链接分类成功", Submit(b, "/Admin/Link/LinkCategoryManage.aspx", "btSave", "tbName", "two" + n));
+			Assert.Contains("添加链接分类成功", b.Submit("/Admin/Link/LinkCategoryManage.aspx", "btSave", "tbName", "one" + n, "tbListLimit", "6"));
+			Assert.Contains("添加链接分类成功", b.Submit("/Admin/Link/LinkCategoryManage.aspx", "btSave", "tbName", "two" + n));
 			var html = b.Get("/Admin/Link/LinkCategoryManage.aspx");
 			Assert.Contains("one" + n, html); Assert.Contains("two" + n, html);
 			var id = Site.Sql("SELECT ID FROM pbLinkCategory WHERE Name='one" + n + "'");
@@ -368,7 +316,7 @@ namespace Braletro.Tests
 			var cat = Id("INSERT INTO pbLinkCategory (Name) VALUES ('cat" + n + "')");
 			var link = Id("INSERT INTO pbLink (CategoryID, Visible, Name, Url, Rel) VALUES (" + cat + ", 1, 'old" + n + "', 'http://old.example/', 'met')");
 			Assert.Contains("name=\"link_rel\" value=\"met\"", b.Get("/Admin/LinkEdit.aspx?LinkID=" + link));
-			Assert.Contains("编辑链接成功", Submit(b, "/Admin/LinkEdit.aspx?LinkID=" + link, "btSave", "tbName", "new" + n, "tbUrl", "http://new.example/", "ddlRating", "5", "link_rel", "friend"));
+			Assert.Contains("编辑链接成功", b.Submit("/Admin/LinkEdit.aspx?LinkID=" + link, "btSave", "tbName", "new" + n, "tbUrl", "http://new.example/", "ddlRating", "5", "link_rel", "friend"));
 			Assert.Equal("new" + n + "\thttp://new.example/\t5\tfriend", Site.Sql("SELECT Name, Url, Rating, Rel FROM pbLink WHERE ID=" + link));
 			Site.Sql("DELETE FROM pbLink WHERE ID=" + link + "; DELETE FROM pbLinkCategory WHERE ID=" + cat);
 		}
@@ -392,9 +340,9 @@ namespace Braletro.Tests
 		{
 			var b = Admin(); var n = U();
 			var m = Id("INSERT INTO pbMember (LoginName, DisplayName, Email, MemberGroupID) VALUES ('me" + n + "', 'me" + n + "', 'me" + n + "@example.com', 3)");
-			Assert.Contains("修改会员设置成功", Submit(b, "/Admin/MemberEdit.aspx?MemberID=" + m, "btSave", "tbDisplayName", "new" + n, "tbEmail", "new" + n + "@example.com", "ddlMemberGroupID", "2"));
+			Assert.Contains("修改会员设置成功", b.Submit("/Admin/MemberEdit.aspx?MemberID=" + m, "btSave", "tbDisplayName", "new" + n, "tbEmail", "new" + n + "@example.com", "ddlMemberGroupID", "2"));
 			Assert.Equal("new" + n + "\tnew" + n + "@example.com\t2", Site.Sql("SELECT DisplayName, Email, MemberGroupID FROM pbMember WHERE ID=" + m));
-			Assert.Contains("登录名 admin 已被使用", Submit(b, "/Admin/MemberEdit.aspx?MemberID=" + m, "btSave", "tbLoginName", "admin"));
+			Assert.Contains("登录名 admin 已被使用", b.Submit("/Admin/MemberEdit.aspx?MemberID=" + m, "btSave", "tbLoginName", "admin"));
 			Site.Sql("DELETE FROM pbMember WHERE ID=" + m);
 		}
 
@@ -403,7 +351,7 @@ namespace Braletro.Tests
 		{
 			var b = Admin(); var n = U();
 			var m = Id("INSERT INTO pbMember (LoginName, DisplayName, Email, MemberGroupID) VALUES ('ma" + n + "', 'ma" + n + "', 'a@example.com', 3), ('mb" + n + "', 'mb" + n + "', 'b@example.com', 3)");
-			var html = Submit(b, "/Admin/Member/MemberManage.aspx", "btSelectData", "tbLoginName", n);
+			var html = b.Submit("/Admin/Member/MemberManage.aspx", "btSelectData", "tbLoginName", n);
 			Assert.Contains("ma" + n, html); Assert.Contains("mb" + n, html); Assert.DoesNotContain(">admin<", html);
 			Assert.Contains("移动至会员组：游客", Tick(b, "/Admin/Member/MemberManage.aspx", html, "btEnter", new[] { "ma" + n, "mb" + n }, "ddlMoveToMemberGroupID", "4"));
 			Assert.Contains("Action=MemberGroupMove&MemberID=" + m + "," + (int.Parse(m) + 1) + "&MoveToMemberGroupID=4", b.LastUrl.ToString());
@@ -440,8 +388,8 @@ namespace Braletro.Tests
 			KeepConfig(() =>
 			{
 				var b = Admin();
-				Assert.Contains("注册过滤字符设置成功", Submit(b, "/Admin/RegWordEdit.aspx", "btSave", "MyHtmlEditor", "webmaster\nroot"));
-				Assert.Contains("webmaster\nroot", Form(b.Get("/Admin/RegWordEdit.aspx"))["ctl00$cphMain$MyHtmlEditor"]);
+				Assert.Contains("注册过滤字符设置成功", b.Submit("/Admin/RegWordEdit.aspx", "btSave", "MyHtmlEditor", "webmaster\nroot"));
+				Assert.Contains("webmaster\nroot", Browser.Form(b.Get("/Admin/RegWordEdit.aspx"))["ctl00$cphMain$MyHtmlEditor"]);
 				Assert.Contains("webmaster", ConfigValue("RegWord"));
 			});
 		}
@@ -452,7 +400,7 @@ namespace Braletro.Tests
 			KeepConfig(() =>
 			{
 				var b = Admin();
-				Assert.Contains("修改注册条款成功", Submit(b, "/Admin/Member/RegisterContractEdit.aspx", "btSave", "MyEditor", "<p>请遵守<b>本站条款</b></p>"));
+				Assert.Contains("修改注册条款成功", b.Submit("/Admin/Member/RegisterContractEdit.aspx", "btSave", "MyEditor", "<p>请遵守<b>本站条款</b></p>"));
 				Assert.Contains("请遵守<b>本站条款</b>", new Browser().Get("/Member/RegisterReadme.aspx"));
 			});
 		}
@@ -464,7 +412,7 @@ namespace Braletro.Tests
 			{
 				var b = Admin();
 				Assert.Contains("value=\"" + ConfigValue("SiteName") + "\"", b.Get("/Admin/Setting.aspx"));
-				Assert.Contains("修改系统设置成功", Submit(b, "/Admin/Setting.aspx", "btSave", "tbSiteName", "测试站点", "tbPostPageSize", "12"));
+				Assert.Contains("修改系统设置成功", b.Submit("/Admin/Setting.aspx", "btSave", "tbSiteName", "测试站点", "tbPostPageSize", "12"));
 				Assert.Equal("测试站点", ConfigValue("SiteName"));
 				Assert.Equal("12", ConfigValue("PostPageSize"));
 				Assert.Contains("value=\"测试站点\"", b.Get("/Admin/Setting.aspx"));
