@@ -48,7 +48,7 @@ fi
 # Preemptive thread suspension: under Mono 6.8's default, the thread abort that Response.Redirect
 # raises was at times delivered late, so the page ran on after the redirect and a later request
 # of the same session failed ("Unable to reset abort because no abort was requested").
-MONO_THREADS_SUSPEND=preemptive MONO_IOMAP=all fastcgi-mono-server4 --applications="/:$WEB" --socket=tcp:127.0.0.1:9000 \
+MONO_IOMAP=all fastcgi-mono-server4 --applications="/:$WEB" --socket=tcp:127.0.0.1:9000 \
 	--logfile="$RUN/log/fastcgi.log" --loglevels=Standard >>"$RUN/log/fastcgi.out" 2>&1 &
 PIDS+=($!)
 NGX=(nginx -p "$ROOT" -c etc/nginx.conf -e .run/log/nginx-error.log)
