@@ -6,22 +6,13 @@ using Xunit;
 
 namespace Braletro.Tests
 {
-	/// <summary>The blog section administration, /Admin/Blogger/..., signed in as admin (captcha) and as a member.</summary>
+	/// <summary>The blog section administration, /Admin/Blogger/..., signed in at the admin centre only (captcha).</summary>
 	[Collection("site")]
 	public class BlogAdminTests
 	{
-		static readonly Lazy<Browser> admin = new Lazy<Browser>(() => SignIn("admin", "admin123"));
+		static readonly Lazy<Browser> admin = new Lazy<Browser>(() => { var b = new Browser(); b.AdminSignIn("admin", "admin123"); return b; });
 		static Browser Admin { get { return admin.Value; } }
 		static readonly string Tag = DateTime.Now.Ticks.ToString("x").Substring(4);
-
-		/// <summary>Admin sign-in: a one-character code, tried with the 32 characters it can hold; then the member sign-in.</summary>
-		static Browser SignIn(string name, string password)
-		{
-			var b = new Browser();
-			b.AdminSignIn(name, password);
-			b.SignIn(name, password);
-			return b;
-		}
 
 		/// <summary>GETs a page and posts it back with the given controls (by ID) set; returns the page the site answers with.</summary>
 		static string Save(Browser b, string path, params string[] idValues) { return b.Submit(path, null, idValues); }
@@ -127,11 +118,20 @@ namespace Braletro.Tests
 		}
 
 		[Fact]
-		public void BloggerDeleteRemovesTheBlog()
+		public void BloggerDeleteRemovesTheBlogAndItsData()
 		{
 			var blog = NewBlog("bd" + Tag);
+			var album = Id("INSERT INTO bgArticle (ChannelID, BlogID, PostState, Title, PostType) VALUES (1, " + blog + ", 1, 'bdpost', 'Article');"
+				+ "INSERT INTO bgBlogStar (BlogID, IsValid) VALUES (" + blog + ", 1); INSERT INTO bgLink (BlogID, Name) VALUES (" + blog + ", 'bdlink');"
+				+ "INSERT INTO Album (BlogID, ChannelID, Title) VALUES (" + blog + ", 1, 'bdalbum')");
+			Site.Sql("INSERT INTO Photo (AlbumID, BlogID, ChannelID, Title) VALUES (" + album + ", " + blog + ", 1, 'bdphoto')");
 			Assert.Contains("删除会员博客成功", Save(Admin, "/Admin/Blogger/BloggerDelete.aspx?BloggerID=" + blog, "btDelete", "x"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgBlog WHERE ID=" + blog));
+			Assert.Equal("0", Site.Sql("SELECT (SELECT COUNT(*) FROM bgArticle WHERE BlogID=" + blog + ") + (SELECT COUNT(*) FROM bgBlogStar WHERE BlogID=" + blog
+				+ ") + (SELECT COUNT(*) FROM bgLink WHERE BlogID=" + blog + ") + (SELECT COUNT(*) FROM Album WHERE BlogID=" + blog + ") + (SELECT COUNT(*) FROM Photo WHERE BlogID=" + blog + ")"));
+			foreach (var page in new[] { "/Default.aspx", "/ArticleList.aspx", "/Channel.aspx?ChannelID=1" })
+				Assert.Equal(HttpStatusCode.OK, new Browser().Send(page).StatusCode);
+			Assert.Equal(HttpStatusCode.OK, Admin.Send("/Admin/Blogger/Article/ArticleManage.aspx").StatusCode);
 			Assert.Contains("博客不存在", Admin.Get("/Admin/Blogger/BloggerDelete.aspx?BloggerID=" + blog));
 		}
 
@@ -169,6 +169,7 @@ namespace Braletro.Tests
 			var before = Editor(Admin.Get("/Admin/Blogger/BloggerNotifyEdit.aspx"));
 			Assert.Contains("修改后台通知成功", Save(Admin, "/Admin/Blogger/BloggerNotifyEdit.aspx", "MyEditor", "<b>n" + Tag + "</b>", "btSave", "x"));
 			Assert.Equal("<b>n" + Tag + "</b>", Editor(Admin.Get("/Admin/Blogger/BloggerNotifyEdit.aspx")));
+			Assert.Contains("<b>n" + Tag + "</b>", Browser.Member("blogger", "blogger123").Get("/Blog/demo/Admin/Default.aspx"));
 			Save(Admin, "/Admin/Blogger/BloggerNotifyEdit.aspx", "MyEditor", before, "btSave", "x");
 		}
 
@@ -189,6 +190,7 @@ namespace Braletro.Tests
 		{
 			Assert.Contains("<p>管理员: admin</p>", Admin.Get("/Admin/Blogger/Default.aspx"));
 			Assert.Contains("必须以管理员身份登录", new Browser().Get("/Admin/Blogger/Default.aspx"));
+			Assert.Contains("必须以管理员身份登录", Browser.Member("member", "member123").Get("/Admin/Blogger/Default.aspx"));
 		}
 
 		[Fact]
@@ -197,6 +199,7 @@ namespace Braletro.Tests
 			var before = Editor(Admin.Get("/Admin/SitePlacardEdit.aspx"));
 			Assert.Contains("修改系统公告成功", Save(Admin, "/Admin/SitePlacardEdit.aspx", "MyEditor", "p" + Tag, "btSave", "x"));
 			Assert.Equal("p" + Tag, Editor(Admin.Get("/Admin/SitePlacardEdit.aspx")));
+			Assert.Contains("<div>p" + Tag + "</div>", new Browser().Get("/Default.aspx"));
 			Save(Admin, "/Admin/SitePlacardEdit.aspx", "MyEditor", before, "btSave", "x");
 		}
 
@@ -208,6 +211,7 @@ namespace Braletro.Tests
 			Assert.Contains("SkinPath=Simple\"", list);
 			Assert.Contains("修改系统皮肤成功", Admin.Get("/Admin/SySkinManage.aspx?Action=UseSkin&SkinPath=Simple"));
 			Assert.Contains("当前系统皮肤: Simple", Admin.Get("/Admin/SySkinManage.aspx"));
+			Assert.Contains("href=\"http://127.0.0.1:8080/SySkins/Simple/Style.css\"", new Browser().Get("/Default.aspx"));
 			Admin.Get("/Admin/SySkinManage.aspx?Action=UseSkin&SkinPath=Default");
 		}
 	}

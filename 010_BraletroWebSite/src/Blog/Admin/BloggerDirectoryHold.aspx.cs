@@ -30,7 +30,7 @@ namespace Braletro.WebSite.Blog.Admin
 
             Braletro.Public.BusinessRules.MemberGroup MyMemberGroup = new MemberGroup();
 
-            int MemberGroupID = Member.MemberGroupID;		//获取当前会员所属组
+            int MemberGroupID = AdminMember.MemberGroupID;		//获取当前会员所属组
 
             bool[] PowerCheck = MyMemberGroup.PowerCheck(MemberGroupID, 61);
             if (!PowerCheck[0])

@@ -24,7 +24,7 @@ namespace Braletro.WebSite.Blog.Admin
             MyTitle = "修改后台通知";
 
             MemberGroup memgrpBr = new MemberGroup();
-            bool[] PowerChecks = memgrpBr.PowerCheck(Member.MemberGroupID, 61);
+            bool[] PowerChecks = memgrpBr.PowerCheck(AdminMember.MemberGroupID, 61);
             if (!PowerChecks[0])
             {
                 Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck(61));

@@ -15,7 +15,7 @@ namespace Braletro.WebSite.Blog.Admin {
             MyTitle = "首页";
 
             //安全检测
-            bool[] powers = new MemberGroup().PowerCheck("Blog", Member.MemberGroupID, new int[] { 10 });
+            bool[] powers = new MemberGroup().PowerCheck("Blog", AdminMember.MemberGroupID, new int[] { 10 });
             if (!powers[0]) {
                 Handler.Error(MyTitle, Request.RawUrl, RedirectUrl, new PowerCheck("Blog", 10));
             }
