@@ -4,7 +4,7 @@
 <form id="MainForm" runat="server">
 <h3>博客之星</h3>
 <asp:Repeater ID="rpBlogStar" runat="server" OnItemCreated="rpBlogStar_ItemCreated"><ItemTemplate>
-<div><%# BlogStar_Data == null ? "" : "<a href=\"" + BloggerUrl + "/" + BlogStar_Data.Name + "/Default" + ExtensionName + "\">" + BlogStar_Data.Title + "</a>" %> <%# Eval("Image") %> <%# Eval("Notes") %></div>
+<div><%# BlogStar_Data == null ? "" : "<a href=\"" + BloggerUrl + "/" + BlogStar_Data.Name + "/Default" + ExtensionName + "\">" + BlogStar_Data.Title + "</a>" %> <%# Eval("Image").ToString() == "" ? "" : "<img src=\"" + Eval("Image") + "\" alt=\"\" />" %> <%# Eval("Notes") %></div>
 </ItemTemplate></asp:Repeater>
 <webdiyer:AspNetPager ID="Pager" runat="server" PageSize="20" UrlPageIndexName="page" />
 </form>

@@ -1,8 +1,9 @@
 <%@ Page Language="C#" Inherits="Braletro.WebSite.Blog.Blog_Default" MasterPageFile="~/Blog/Blog.master" %>
 <asp:Content ContentPlaceHolderID="cphMain" runat="server">
+<div><%= Config["SitePlacard"] %></div>
 <h3>博客之星</h3>
 <% if (BlogStar_Url != string.Empty) { string[] starUrl = BlogStar_Url.Split('|'), starText = BlogStar_Text.Split('|'), starImage = BlogStar_Image.Split('|'); for (int i = 0; i < starUrl.Length; i++) { %>
-<a href="<%= starUrl[i] %>"><%= starText[i] %></a> <%= starImage[i] %><br />
+<a href="<%= starUrl[i] %>"><%= starText[i] %></a> <% if (starImage[i] != "") { %><img src="<%= starImage[i] %>" alt="" /><% } %><br />
 <% } } %>
 <h3>推荐日志</h3>
 <asp:Repeater ID="rpCommendArticle" runat="server" OnItemCreated="rpCommendArticle_ItemCreated"><ItemTemplate>

@@ -365,6 +365,9 @@ namespace Braletro.Tests
 				var css = "body{color:#" + Unique().Substring(0, 6) + "}";
 				Assert.Contains("成功", b.Submit(Admin + "SkinManage.aspx", "btSave", "tbSecondaryCss", css));
 				Assert.Equal("Simple\t" + css, Site.Sql("SELECT SkinPath, SecondaryCss FROM bgBlog WHERE Name='demo'"));
+				var page = new Browser().Get("/Blog/demo/Default.aspx");
+				Assert.Contains("href=\"http://127.0.0.1:8080/Skins/Simple/Style.css\"", page);
+				Assert.Contains("<style type=\"text/css\">" + css + "</style>", page);
 			}
 			finally { Site.Sql("UPDATE bgBlog SET SkinPath='Default' WHERE Name='demo'"); }
 		}
