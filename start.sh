@@ -45,9 +45,6 @@ if [ "$SUM" != "$(cat "$RUN/db.sum" 2>/dev/null)" ]; then
 	echo "$SUM" >"$RUN/db.sum"
 fi
 
-# Preemptive thread suspension: under Mono 6.8's default, the thread abort that Response.Redirect
-# raises was at times delivered late, so the page ran on after the redirect and a later request
-# of the same session failed ("Unable to reset abort because no abort was requested").
 MONO_IOMAP=all fastcgi-mono-server4 --applications="/:$WEB" --socket=tcp:127.0.0.1:9000 \
 	--logfile="$RUN/log/fastcgi.log" --loglevels=Standard >>"$RUN/log/fastcgi.out" 2>&1 &
 PIDS+=($!)

@@ -47,7 +47,7 @@ namespace Braletro.Tests
 
 		static string NewCategory(Browser b, string name, string sortOrder, bool asc)
 		{
-			var page = b.Submit(Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", name, "ddlSortOrder", sortOrder, "cbxSortAsc", asc ? "on" : null, "tbListLimit", "10");
+			var page = b.Submit(Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", name, "ddlIcon", "link.gif", "ddlSortOrder", sortOrder, "cbxSortAsc", asc ? "on" : null, "tbListLimit", "10");
 			Assert.Contains("添加链接分类成功", page);
 			return Site.Sql("SELECT ID FROM bgLinkCategory WHERE Name='" + name + "'");
 		}
@@ -132,7 +132,7 @@ namespace Braletro.Tests
 			var b = blogger.Value;
 			var name = "Cat" + Unique();
 			var cat = NewCategory(b, name, "Rating", true);
-			Assert.Equal("Rating\t1\t10", Site.Sql("SELECT SortOrder, SortAsc, ListLimit FROM bgLinkCategory WHERE ID=" + cat));
+			Assert.Equal("Rating\t1\t10\tlink.gif", Site.Sql("SELECT SortOrder, SortAsc, ListLimit, Icon FROM bgLinkCategory WHERE ID=" + cat));
 			Assert.Contains("分类名称", b.Submit(Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", ""));
 			Assert.Contains(name, b.Get(Links + "Admin/LinkCategoryManage.aspx"));
 			NewLink(b, cat, "in" + Unique(), "1");
@@ -326,6 +326,22 @@ namespace Braletro.Tests
 			html = v.Get("/Blog/demo/Album/" + locked + "/Default.aspx");
 			Assert.Contains("/Blog/demo/PassWordCheck.aspx?Type=album&ID=" + locked, v.LastUrl.PathAndQuery);
 			Assert.Contains("about Secret", v.SubmitPage(v.LastUrl.PathAndQuery, html, "btCheck", "tbPassword", "secret"));
+		}
+
+		[Fact]
+		public void AWrongAlbumOrPhotoPasswordAnswersOnlyTheAlert()
+		{
+			var locked = NewAlbum(blogger.Value, "Wrong " + Unique(), "1", "secret");
+			var open = NewAlbum(blogger.Value, "Holds " + Unique(), "2");
+			var photo = Site.Sql("INSERT INTO Photo (AlbumID, BlogID, ChannelID, ViewStatus, Title, Password) VALUES (" + open + ", 1, 1, 1, 'Hidden photo', UPPER(MD5('secret'))); SELECT LAST_INSERT_ID()");
+			foreach (var path in new[] { "/Blog/demo/Album/" + locked + "/Default.aspx", "/Blog/demo/Album/" + open + "/" + photo + ".aspx" })
+			{
+				var v = new Browser();
+				var html = v.Get(path);
+				var answer = v.SubmitPage(v.LastUrl.PathAndQuery, html, "btCheck", "tbPassword", "wrong");
+				Assert.StartsWith("<script>alert('密码输入错误！');", answer);
+				Assert.DoesNotContain("</html>", answer);
+			}
 		}
 
 		[Fact]

@@ -78,6 +78,13 @@ namespace Braletro.Tests
 			Assert.Equal("激活博客成功！", activate("b" + login));
 			Assert.Equal("b" + login + "\tTitle b" + login + "\t1", Site.Sql("SELECT Name, Title, ChannelID FROM bgBlog WHERE MemberID=" + MemberID(login)));
 			Assert.Contains("Title b" + login, new Browser().Get("/Blog/b" + login + "/Default.aspx"));
+			var panel = "/Blog/b" + login + "/Admin/";
+			Assert.Contains(panel + "Article/Post_ArticleAdd.aspx", b.Get(panel + "Default.aspx"));
+			Assert.Contains("成功", b.Submit(panel + "Article/Post_ArticleAdd.aspx", "btAdd", "tbTitle", "Own " + login, "MyEditor", "<p>mine</p>"));
+			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgArticle a JOIN bgBlog g ON g.ID=a.BlogID WHERE a.Title='Own " + login + "' AND g.Name='b" + login + "'"));
+			b.Get("/Blog/demo/Admin/Default.aspx");
+			Assert.Equal("/Error.aspx", b.LastUrl.AbsolutePath);
+			Site.Sql("DELETE FROM bgBlog WHERE Name='b" + login + "'"); // its post goes with it (the side bar ranks blogs by posts)
 		}
 
 		// 3
@@ -130,9 +137,15 @@ namespace Braletro.Tests
 		[Fact]
 		public void BlogStarListsTheFeaturedBloggers()
 		{
-			var html = new Browser().Get("/BlogStar.aspx");
-			Assert.Contains("<div><a href=\"http://127.0.0.1:8080/Blog/demo/Default.aspx\">Demo Blog</a>", html);
-			Assert.Contains("博客之星: Demo Blog", html);
+			var star = Site.Sql("INSERT INTO bgBlogStar (BlogID, Image, Notes, IsValid) VALUES (1, '/Common/Images/Icon/link.gif', 'pictured', 1); SELECT LAST_INSERT_ID()");
+			try
+			{
+				var html = new Browser().Get("/BlogStar.aspx");
+				Assert.Contains("<div><a href=\"http://127.0.0.1:8080/Blog/demo/Default.aspx\">Demo Blog</a>", html);
+				Assert.Contains("博客之星: Demo Blog", html);
+				Assert.Contains("<img src=\"/Common/Images/Icon/link.gif\" alt=\"\" /> pictured", html);
+			}
+			finally { Site.Sql("DELETE FROM bgBlogStar WHERE ID=" + star); }
 		}
 
 		// 8

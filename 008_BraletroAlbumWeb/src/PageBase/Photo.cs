@@ -73,6 +73,7 @@ namespace Braletro.Album.Web.PageBase
 					{
 						//密码输入错误，返回输入密码界面
 						this.Response.Write("<script>alert('密码输入错误！');location='" + base.MyBloggerUrl + "/PassWordCheck" + base.ExtensionName + "?Type=photo&ID=" + this.PhotoData.ID + "&Url=" + this.Server.UrlEncode(base.CurrentUrl) + "'</script>");
+						this.Response.End();
 						return ;
 					}
 				}

@@ -37,16 +37,19 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
             if (Action == "delete") Delete();
 
             ddlIcon.Attributes.Add("onchange", "if(this.value!=''){document.images['LinkIconPreview'].src='" + AppUrl + "/Common/Images/Icon/'+this.value;document.images['LinkIconPreview'].style.display=''}else{document.images['LinkIconPreview'].style.display='none'}");
-            ddlIcon.DataSource = Icon.Get();
-            ddlIcon.DataTextField = "Key";
-            ddlIcon.DataValueField = "Value";
-            ddlIcon.DataBind();
-            ddlIcon.Items.Insert(0, new ListItem("无图标", ""));
+            if (!IsPostBack)
+            {
+                ddlIcon.DataSource = Icon.Get();
+                ddlIcon.DataTextField = "Key";
+                ddlIcon.DataValueField = "Value";
+                ddlIcon.DataBind();
+                ddlIcon.Items.Insert(0, new ListItem("无图标", ""));
 
-            ddlSortOrder.DataSource = Braletro.Blog.Plugins.RenteVex.Common.Dictionary.SortOrder.Get();
-            ddlSortOrder.DataTextField = "Value";
-            ddlSortOrder.DataValueField = "Key";
-            ddlSortOrder.DataBind();
+                ddlSortOrder.DataSource = Braletro.Blog.Plugins.RenteVex.Common.Dictionary.SortOrder.Get();
+                ddlSortOrder.DataTextField = "Value";
+                ddlSortOrder.DataValueField = "Key";
+                ddlSortOrder.DataBind();
+            }
 
             MyDataBind(true);
         }
