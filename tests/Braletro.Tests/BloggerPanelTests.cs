@@ -53,7 +53,7 @@ namespace Braletro.Tests
 
 		static void DropBlog(string name)
 		{
-			Site.Sql("DELETE s, r FROM bgBlog b LEFT JOIN bgBlogStar s ON s.BlogID=b.ID LEFT JOIN bgReferers r ON r.BlogID=b.ID WHERE b.Name='" + name + "'; DELETE FROM bgBlog WHERE Name='" + name + "'");
+			Site.Sql("DELETE FROM bgBlog WHERE Name='" + name + "'"); // its star entries and referers go with it (schema)
 		}
 
 		[Fact] // 97
