@@ -58,8 +58,11 @@ namespace Braletro.Blog.BusinessRules
                 object obj = DataSession.Load(typeof(bgBlog),BlogID);
                 value = obj as bgBlog;
             }
-            catch { ;}
-            DataSession.Close();
+            catch (ObjectNotFoundException) { ;}
+            finally
+            {
+                DataSession.Close();
+            }
 
             if (value == null || value.ID != BlogID)
             {
@@ -85,12 +88,19 @@ namespace Braletro.Blog.BusinessRules
 
             DataSession.Open();
 
-            ICriteria criteria = DataSession.CreateCriteria(typeof(bgBlog));
-            criteria.Add(new EqExpression("Name", Name));
-            criteria.SetMaxResults(1);
+            System.Collections.IList list;
+            try
+            {
+                ICriteria criteria = DataSession.CreateCriteria(typeof(bgBlog));
+                criteria.Add(new EqExpression("Name", Name));
+                criteria.SetMaxResults(1);
 
-            System.Collections.IList list = criteria.List();
-            DataSession.Close();
+                list = criteria.List();
+            }
+            finally
+            {
+                DataSession.Close();
+            }
 
             if (list.Count > 0)
             {
@@ -116,12 +126,19 @@ namespace Braletro.Blog.BusinessRules
             
             DataSession.Open();
 
-            ICriteria criteria = DataSession.CreateCriteria(typeof(bgBlog));
-            criteria.Add(new EqExpression("MemberID", MemberID));
-            criteria.SetMaxResults(1);
+            System.Collections.IList list;
+            try
+            {
+                ICriteria criteria = DataSession.CreateCriteria(typeof(bgBlog));
+                criteria.Add(new EqExpression("MemberID", MemberID));
+                criteria.SetMaxResults(1);
 
-            System.Collections.IList list = criteria.List();
-            DataSession.Close();
+                list = criteria.List();
+            }
+            finally
+            {
+                DataSession.Close();
+            }
 
             if (list.Count > 0)
             {
@@ -197,13 +214,18 @@ namespace Braletro.Blog.BusinessRules
 
             DataSession.Open();
 
-            IQuery query = QueryBuild("SELECT COUNT(*)", false, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName,-1,-1);
-            System.Collections.IEnumerator enumerator = query.Enumerable().GetEnumerator();
-            enumerator.MoveNext();
-            int total = (int)enumerator.Current;
-
-
-            DataSession.Close();
+            int total;
+            try
+            {
+                IQuery query = QueryBuild("SELECT COUNT(*)", false, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName,-1,-1);
+                System.Collections.IEnumerator enumerator = query.Enumerable().GetEnumerator();
+                enumerator.MoveNext();
+                total = (int)enumerator.Current;
+            }
+            finally
+            {
+                DataSession.Close();
+            }
             return total;
         }
 
@@ -222,6 +244,8 @@ namespace Braletro.Blog.BusinessRules
             if (AppSetting.CacheLevel > 1)
             {
                 DataSession.Open();
+                try
+                {
 
                 System.Collections.IList IDList = GetIDList(ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName,FirstResult, MaxResults);
 
@@ -288,7 +312,11 @@ namespace Braletro.Blog.BusinessRules
                     value.Add(data);
                 }
 
-                DataSession.Close();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
 
             }
             #endregion
@@ -298,10 +326,16 @@ namespace Braletro.Blog.BusinessRules
             {
                 DataSession.Open();
 
-                IQuery query = QueryBuild(String.Empty, true, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName, FirstResult, MaxResults);
+                try
+                {
+                    IQuery query = QueryBuild(String.Empty, true, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName, FirstResult, MaxResults);
 
-                value = query.List();
-                DataSession.Close();
+                    value = query.List();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
 
             }
             #endregion
@@ -352,10 +386,15 @@ namespace Braletro.Blog.BusinessRules
                 {
                     DataSession.Open();
 
-                    IQuery query = QueryBuild("SELECT bgBlog.ID", true, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName, -1, -1);
-                    value = query.List();
-
-                    DataSession.Close();
+                    try
+                    {
+                        IQuery query = QueryBuild("SELECT bgBlog.ID", true, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName, -1, -1);
+                        value = query.List();
+                    }
+                    finally
+                    {
+                        DataSession.Close();
+                    }
                          Cache<System.Collections.IList>.Insert(CacheKey, value, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.NotRemovable);
                 }
             }
@@ -365,10 +404,15 @@ namespace Braletro.Blog.BusinessRules
             else
             {
                 DataSession.Open();
-                IQuery query = QueryBuild("SELECT bgBlog.ID", true, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName, FirstResult, MaxResults);
-                value = query.List();
-
-                DataSession.Close();
+                try
+                {
+                    IQuery query = QueryBuild("SELECT bgBlog.ID", true, ChannelID, AreaID, BlogState, Name, IsFullName, Title, IsFullTitle, AddTimeMix, AddTimeMax, MemberLoginName, IsFullMemberLoginName, MemberNickName, IsFullMemberNickName, FirstResult, MaxResults);
+                    value = query.List();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
                 //不缓存结果
             }
             #endregion
@@ -844,6 +888,9 @@ namespace Braletro.Blog.BusinessRules
             if (PostCount < 0 || PostCount > int.MaxValue) throw new ParamsError("PostCount", "日志数量", 0, int.MaxValue);
             if (CommentCount < 0 || CommentCount > int.MaxValue) throw new ParamsError("CommentCount", "评论数量", 0, int.MaxValue);
             if (TrackbackCount < 0 || TrackbackCount > int.MaxValue) throw new ParamsError("TrackbackCount", "Trackback数量", 0, int.MaxValue);
+
+            bgBlog sameName = LoadData(Name);
+            if (sameName != null && sameName.ID != BlogID) throw new Other("对不起,名称" + Name + "已经被其他会员使用,请更换后再试!");
             #endregion
 
 
