@@ -72,15 +72,17 @@ namespace Braletro.Blog.BusinessRules
 					DataSession.Open();
 					try
 					{
-						// Any exception from Load is swallowed by the empty catch, which leaves
-						// EntityData null, so this overload returns null rather than throwing.
+						// A missing row from Load is caught below, which leaves EntityData null, so
+						// this overload returns null; any other exception reaches the caller.
 						object ob = DataSession.Load(typeof(Braletro.Blog.Entity.bgBlog),BlogID);
 						EntityData = ob as Braletro.Blog.Entity.bgBlog;
 					}
-					catch{}
-					// The session is closed on both outcomes, because the catch above lets
-					// execution always reach this line.
-					DataSession.Close();
+					catch(NHibernate.ObjectNotFoundException){}
+					finally
+					{
+						// The session is closed on every outcome.
+						DataSession.Close();
+					}
 					// Only an entity that was found and whose ID equals the requested one is
 					// returned; both other cases return null and cache nothing.
 					if(EntityData==null)
@@ -130,11 +132,18 @@ namespace Braletro.Blog.BusinessRules
 
 					// Criteria query for an exact Name match, limited to one row because names are
 					// kept unique by BlogNameUsedCheck and Activation.
-					ICriteria Criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgBlog));
-					Criteria.Add(Expression.Eq("Name",Name));
-					Criteria.SetMaxResults(1);
-					IList EntityList = Criteria.List();
-					DataSession.Close();
+					IList EntityList;
+					try
+					{
+						ICriteria Criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgBlog));
+						Criteria.Add(Expression.Eq("Name",Name));
+						Criteria.SetMaxResults(1);
+						EntityList = Criteria.List();
+					}
+					finally
+					{
+						DataSession.Close();
+					}
 					// On a miss EntityData is still the null from the cache lookup, so null is
 					// returned; a hit is inserted into the entity cache before it is returned.
 					if(EntityList.Count > 0)
@@ -171,11 +180,18 @@ namespace Braletro.Blog.BusinessRules
 				{
 					DataSession.Open();
 
-					ICriteria Criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgBlog));
-					Criteria.Add(Expression.Eq("MemberID",MemberID));
-					Criteria.SetMaxResults(1);
-					IList EntityList = Criteria.List();
-					DataSession.Close();
+					IList EntityList;
+					try
+					{
+						ICriteria Criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Entity.bgBlog));
+						Criteria.Add(Expression.Eq("MemberID",MemberID));
+						Criteria.SetMaxResults(1);
+						EntityList = Criteria.List();
+					}
+					finally
+					{
+						DataSession.Close();
+					}
 					// At most one row is read, so the rule of one blog per member, which
 					// Activation enforces, is what makes this lookup unambiguous.
 					if(EntityList.Count > 0)
@@ -389,10 +405,10 @@ namespace Braletro.Blog.BusinessRules
 				{
 					MaxResults = int.MaxValue;
 				}
-				// A list longer than the page size can only be the unpaged cached list, so
+				// A list from the index cache (GetIDList's own rule) is the unpaged list, so
 				// positions FirstResult to FirstResult+MaxResults-1 are taken. For example, 95
 				// cached IDs with FirstResult 20 and MaxResults 10 take indexes 20 to 29.
-				if(IDList.Count > MaxResults)
+				if(AppSetting.IndexCacheLevel > 1 && IsFullName && IsFullTitle && AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime)
 				{		
 					for(int i=FirstResult;(i<IDList.Count) && i < FirstResult + MaxResults ;i++)
 					{
@@ -1286,6 +1302,11 @@ namespace Braletro.Blog.BusinessRules
             {
 				throw new ParamsError("TrackbackCount","Trackback数量",0,int.MaxValue);
             }
+			Braletro.Blog.Entity.bgBlog SameNameData = this.LoadData(Name);
+			if(SameNameData != null && SameNameData.ID != BlogID)
+			{
+				throw new Other("对不起,名称" + Name + "已经被其他会员使用,请更换后再试!");
+			}
 
 			Braletro.Blog.Entity.bgBlog BlogData = this.LoadData(BlogID);
 			#region 赋值
