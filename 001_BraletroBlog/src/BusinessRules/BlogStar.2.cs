@@ -33,12 +33,15 @@ namespace Braletro.Blog.BusinessRules
             }
 
             DataSession.Open();
-
-            object pData = DataSession.Load(typeof(Braletro.Blog.Entity.bgBlogStar), BlogStarID);
-            pEntity = pData as Braletro.Blog.Entity.bgBlogStar;
-
-
-            DataSession.Close();
+            try
+            {
+                object pData = DataSession.Load(typeof(Braletro.Blog.Entity.bgBlogStar), BlogStarID);
+                pEntity = pData as Braletro.Blog.Entity.bgBlogStar;
+            }
+            finally
+            {
+                DataSession.Close();
+            }
             if (pEntity.ID != BlogStarID)
             {
                 return null;
@@ -128,9 +131,9 @@ namespace Braletro.Blog.BusinessRules
                     MaxResults = int.MaxValue;
                 }
                 //循环出最终结果。
-                if (LAllID.Count > MaxResults) //如果实际结果小于在取结果数，查从 FirstResult 查到 FirstResult + MaxResults
+                if (AppSetting.IndexCacheLevel > 1) //如果取得的是全部ID，查从 FirstResult 查到 FirstResult + MaxResults
                 {
-                    for (int i = FirstResult; i < LAllID.Count && i < FirstResult + MaxResults; i++)
+                    for (int i = FirstResult; i < LAllID.Count && i - FirstResult < MaxResults; i++)
                     {
                         pEntity = Braletro.Blog.Cache.bgBlogStar.Load((int)LAllID[i]);
                         LResult.Add(LAllID[i]);
@@ -141,9 +144,9 @@ namespace Braletro.Blog.BusinessRules
 
                     }
                 }
-                else //如果实际结果大于在取结果数，查从 FirstResult 查到 FirstResult + LRetID 的结果数
+                else //如果取得的ID已分页，查从 FirstResult 查到 FirstResult + LRetID 的结果数
                 {
-                    for (int i = FirstResult; i < FirstResult + LAllID.Count && i < FirstResult + MaxResults; i++)
+                    for (int i = FirstResult; i - FirstResult < LAllID.Count && i - FirstResult < MaxResults; i++)
                     {
                         pEntity = Braletro.Blog.Cache.bgBlogStar.Load((int)LAllID[i - FirstResult]);
                         LResult.Add(LAllID[i - FirstResult]);
