@@ -45,9 +45,15 @@ namespace Braletro.Blog.BusinessRules
             // loaded object whose ID differs from the requested one, and only a matching entity is
             // cached.
             DataSession.Open();
-            Object EntityObject = DataSession.Load(typeof(Braletro.Blog.Entity.bgBlogStar), BlogStarID);
-            Entity = EntityObject as Braletro.Blog.Entity.bgBlogStar;
-            DataSession.Close();
+            try
+            {
+                Object EntityObject = DataSession.Load(typeof(Braletro.Blog.Entity.bgBlogStar), BlogStarID);
+                Entity = EntityObject as Braletro.Blog.Entity.bgBlogStar;
+            }
+            finally
+            {
+                DataSession.Close();
+            }
             if (Entity.ID != BlogStarID)
             {
                 return null;
@@ -140,7 +146,7 @@ namespace Braletro.Blog.BusinessRules
                 // Example: with a full list of 50 IDs, FirstResult 20 and MaxResults 10, the first
                 // loop takes positions 20 to 29. When the list already is the page, say 10 IDs for
                 // FirstResult 20, the second loop runs i from 20 to 29 and reads positions 0 to 9.
-                if (IDList.Count > MaxResults)
+                if (Braletro.Common.AppSetting.IndexCacheLevel > 1)
                 {
                     for (int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
                     {
