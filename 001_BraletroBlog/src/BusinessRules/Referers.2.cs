@@ -133,7 +133,7 @@ namespace Braletro.Blog.BusinessRules
                 }
                 
                 //检查页面索引中那些数据不在Cache中 抽关联为空的数据
-                if (Indexs.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 1 || Indexs.Count > MaxResults)
                 {
                     for (int i = FirstResult; i < Indexs.Count && i < (FirstResult + MaxResults) ; i++)
                     {
