@@ -148,10 +148,10 @@ namespace Braletro.Blog.BusinessRules
                 if (FirstResult < 0) FirstResult = 0;
                 if (MaxResults < 0) MaxResults = int.MaxValue;
                 //Check index list
-                if (IDList.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 1 || IDList.Count > MaxResults)
                 {
-                    // A list longer than one page is treated as the full cached list, so the page
-                    // is sliced starting at FirstResult. For example, FirstResult 20, MaxResults
+                    // A list from the index cache, or one longer than one page, is treated as the
+                    // full list, so the page is sliced starting at FirstResult. For example, FirstResult 20, MaxResults
                     // 10 and 45 IDs read indexes 20 to 29.
                     for (int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
                     {
