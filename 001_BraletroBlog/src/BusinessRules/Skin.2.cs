@@ -99,7 +99,7 @@ namespace Braletro.Blog.BusinessRules
             Braletro.Blog.Entity.Skin pEntity;
             System.Collections.IList LResult = new System.Collections.ArrayList();
             //载入路径列表
-            IList<string> LPath = LoadSkinDirectory();
+            IList<string> LPath = new List<string>(LoadSkinDirectory());
             if (FirstResult < 0)
             {
                 FirstResult = 0;
@@ -120,6 +120,7 @@ namespace Braletro.Blog.BusinessRules
                     else
                     {
                         LPath.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -135,6 +136,7 @@ namespace Braletro.Blog.BusinessRules
                     else
                     {
                         LPath.RemoveAt(i - FirstResult);
+                        i--;
                     }
                 }
             }
