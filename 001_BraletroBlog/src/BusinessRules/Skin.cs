@@ -106,7 +106,7 @@ namespace Braletro.Blog.BusinessRules
         {
             Braletro.Blog.Entity.Skin Entity;
             IList PageList = new ArrayList();
-            IList<string> DirectoryList = LoadSkinDirectory();
+            IList<string> DirectoryList = new List<string>(LoadSkinDirectory());
             if (FirstResult < 0)
             {
                 FirstResult = 0;
@@ -132,6 +132,7 @@ namespace Braletro.Blog.BusinessRules
                     else
                     {
                         DirectoryList.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -147,6 +148,7 @@ namespace Braletro.Blog.BusinessRules
                     else
                     {
                         DirectoryList.RemoveAt(i - FirstResult);
+                        i--;
                     }
                 }
             }
