@@ -2,7 +2,7 @@
  * Caches referrer entities under two keys each: by ID, and by the combination of BlogID, referring
  * URL and local URL, both prefixed with AppSetting.CacheName. Entries are stored or updated only
  * at CacheLevel 4 or higher, a stricter threshold than the blog cache uses. Update and Delete
- * touch only the ID key.
+ * touch both the ID key and the composite key.
  */
 using System;
 using Braletro.Blog.Entity;
@@ -40,13 +40,20 @@ namespace Braletro.Blog.Cache
         {
             if (Braletro.Common.AppSetting.CacheLevel > 3)
             {
+                Braletro.Blog.Entity.bgReferers Old = Load(Entity.ID);
+                if (Old != null && (Old.BlogID != Entity.BlogID || Old.ReferingUrl != Entity.ReferingUrl || Old.LocalUrl != Entity.LocalUrl))
+                    Cache<Braletro.Blog.Entity.bgReferers>.Delete(Braletro.Common.AppSetting.CacheName + "_bgReferers_Entity_BlogID_" + Old.BlogID + "_rUrl_" + Old.ReferingUrl + "_lUrl_" + Old.LocalUrl);
                 Cache<Braletro.Blog.Entity.bgReferers>.Update(Braletro.Common.AppSetting.CacheName + "_bgReferers_Entity_ID_" + Entity.ID, Entity);
+                Cache<Braletro.Blog.Entity.bgReferers>.Update(Braletro.Common.AppSetting.CacheName + "_bgReferers_Entity_BlogID_" + Entity.BlogID + "_rUrl_" + Entity.ReferingUrl + "_lUrl_" + Entity.LocalUrl, Entity);
             }
         }
 
 
         public static void Delete(int ReferersID)
         {
+            Braletro.Blog.Entity.bgReferers Entity = Load(ReferersID);
+            if (Entity != null)
+                Cache<Braletro.Blog.Entity.bgReferers>.Delete(Braletro.Common.AppSetting.CacheName + "_bgReferers_Entity_BlogID_" + Entity.BlogID + "_rUrl_" + Entity.ReferingUrl + "_lUrl_" + Entity.LocalUrl);
             Cache<Braletro.Blog.Entity.bgReferers>.Delete(Braletro.Common.AppSetting.CacheName + "_bgReferers_Entity_ID_" + ReferersID);
         }
     }
