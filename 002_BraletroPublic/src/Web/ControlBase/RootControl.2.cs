@@ -31,6 +31,7 @@ namespace Braletro.Public.Web.ControlBase
                     );
                 //页面与控件，控件中需要访问RootPage中方法或属性时，页面需要继承自RootPage
             }
+            base.OnInit(e);
         }
     }
 }
