@@ -230,7 +230,7 @@ namespace Braletro.Public.Web.PageBase
             }
             catch (Exception e)
             {
-                Handler.Error("身份验证", CurrentUrl, AppUrl + "/Member/Login.aspx?Redirect=" + CurrentUrl, new Exception("身份验证失败，请重新登录！", e));
+                Handler.Error("身份验证", CurrentUrl, AppUrl + "/Member/Login.aspx?Redirect=" + HttpUtility.UrlEncode(CurrentUrl), new Exception("身份验证失败，请重新登录！", e));
                 return;
             }
             if (Member.ID > 0)
@@ -349,7 +349,7 @@ namespace Braletro.Public.Web.PageBase
             if (MemberPage && !IsLogin)
             {
                 //会员页面，并且会员没有登录
-                Handler.Error("会员操作", CurrentUrl, AppUrl + "/Member/Login.aspx?Redirect=" + CurrentUrl, new Exception("此页面只必须以会员身份登录后才可进行！"));
+                Handler.Error("会员操作", CurrentUrl, AppUrl + "/Member/Login.aspx?Redirect=" + HttpUtility.UrlEncode(CurrentUrl), new Exception("此页面只必须以会员身份登录后才可进行！"));
                 return;
             }
 
@@ -357,13 +357,13 @@ namespace Braletro.Public.Web.PageBase
             if (AdminPage && !IsAdminLogin)
             {
                 //管理员页面，并且管理员没有登录
-                Handler.Error("管理员操作", CurrentUrl, AppUrl + "/Admin/Login.aspx?Redirect=" + CurrentUrl,new Exception("此页面必须以管理员身份登录后才可访问！"));
+                Handler.Error("管理员操作", CurrentUrl, AppUrl + "/Admin/Login.aspx?Redirect=" + HttpUtility.UrlEncode(CurrentUrl),new Exception("此页面必须以管理员身份登录后才可访问！"));
             }
         }
 
         protected override void OnUnload(EventArgs e)
         {
-            if ((ConfigurationManager.AppSettings["UsePageDataConnetShared"] ?? string.Empty).ToLower() != "false" &&
+            if (ConfigurationManager.AppSettings["UsePageDataConnetShared"] != "false" &&
                 HttpContext.Current.Items["Braletro_DataSession"] != null)
             {
                 MyDataSession = (DataSession)HttpContext.Current.Items["Braletro_DataSession"];
@@ -401,7 +401,7 @@ namespace Braletro.Public.Web.PageBase
                 }
                 base.Render(writer);
             }
-            catch { }
+            catch { throw; }
         }
 
         #endregion
