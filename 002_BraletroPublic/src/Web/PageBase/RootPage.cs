@@ -295,7 +295,7 @@ namespace Braletro.Public.Web.PageBase
             catch (Exception ex)
             {
                 //会员验证
-                Handler.Error("身份验证", this.CurrentUrl, this.AppUrl + "/Member/Login.aspx?Redirect=" + this.CurrentUrl, new Exception("身份验证失败，请重新登录！", ex));
+                Handler.Error("身份验证", this.CurrentUrl, this.AppUrl + "/Member/Login.aspx?Redirect=" + HttpUtility.UrlEncode(this.CurrentUrl), new Exception("身份验证失败，请重新登录！", ex));
                 return;
             }
             if (Member.ID > 0)
@@ -378,7 +378,7 @@ namespace Braletro.Public.Web.PageBase
                 _CurrentUrl = AppSetting.UrlScheme + this.Request.Url.Authority + this.Request.RawUrl;
             }
 
-            if (ConfigurationManager.AppSettings["UsePageDataConnetShared"] != "false")
+            if ((ConfigurationManager.AppSettings["UsePageDataConnetShared"] ?? string.Empty).ToLower() != "false")
             {
                 MyDataAccess = new DataAccess();
                 MyDataSession = MyDataAccess.DataSession;
@@ -400,7 +400,7 @@ namespace Braletro.Public.Web.PageBase
             {
                 _IsCustomRedirectUrl = true;
             }
-            if (this.Request.UrlReferrer != null && !_IsCustomRedirectUrl)
+            if (this.Request.UrlReferrer != null && !_IsCustomRedirectUrl && IsLocalUrl(Request.UrlReferrer.ToString()))
             {
                 _RedirectUrl = Request.UrlReferrer.ToString();
             }
@@ -422,11 +422,11 @@ namespace Braletro.Public.Web.PageBase
             //如果必须以会员身份登录
             if (MemberPage && !IsLogin)
             {
-                Handler.Error("会员操作", this.CurrentUrl, this.AppUrl + "/Member/Login.aspx?Redirect=" + this.CurrentUrl, new Exception("此页面只必须以会员身份登录后才可进行！"));
+                Handler.Error("会员操作", this.CurrentUrl, this.AppUrl + "/Member/Login.aspx?Redirect=" + HttpUtility.UrlEncode(this.CurrentUrl), new Exception("此页面只必须以会员身份登录后才可进行！"));
             }
             else if (AdminPage && !IsAdminLogin)
             {
-                Handler.Error("管理员操作", this.CurrentUrl, this.AppUrl + "/Admin/Login.aspx?Redirect=" + this.CurrentUrl, new Exception("此页面必须以管理员身份登录后才可访问！"));
+                Handler.Error("管理员操作", this.CurrentUrl, this.AppUrl + "/Admin/Login.aspx?Redirect=" + HttpUtility.UrlEncode(this.CurrentUrl), new Exception("此页面必须以管理员身份登录后才可访问！"));
             }
         }
 
@@ -475,6 +475,7 @@ namespace Braletro.Public.Web.PageBase
             }
             catch
             {
+                throw;
             }		
 		}
 	}
