@@ -58,6 +58,7 @@ namespace Braletro.Album.BusinessRules
             }
             catch
             {
+                DataSession.Close();
                 return null;
             }
             DataSession.Close();
@@ -210,7 +211,7 @@ namespace Braletro.Album.BusinessRules
                     MaxResults = Int32.MaxValue;
                 }
 
-                if (idList.Count > MaxResults)
+                if (idList.Count > MaxResults || (AppSetting.IndexCacheLevel > 1 && string.IsNullOrEmpty(Title) && string.IsNullOrEmpty(Description) && AddTimeMix == ConstValue.MixDateTime && AddTimeMax == ConstValue.MaxDateTime && UpdateTimeMix == ConstValue.MixDateTime && UpdateTimeMax == ConstValue.MaxDateTime))
                 {
                     for (int r = FirstResult; r < idList.Count && r < (FirstResult + MaxResults); r++)
                     {
@@ -301,7 +302,7 @@ namespace Braletro.Album.BusinessRules
             IList list;
             if (AppSetting.IndexCacheLevel > 1 && blnIndexCache == true)
             {
-                string IDListKey = AppSetting.CacheName + "_Album_IDList_BlogID_" + BlogID + "_ChannelID_" + ChannelID + "_ViewStatus_" + ViewStatus + "_ViewStatusIn_" + ViewStatusIn;
+                string IDListKey = AppSetting.CacheName + "_Album_IDList_BlogID_" + BlogID + "_ChannelID_" + ChannelID + "_ViewStatus_" + ViewStatus + "_ViewStatusIn_" + ViewStatusIn + "_Commend_" + Commend;
                 if (Braletro.Common.Helper.Caching.Cache<IList>.Get(IDListKey) != null)
                 {
                     list = Braletro.Common.Helper.Caching.Cache<IList>.Get(IDListKey);
@@ -1014,6 +1015,7 @@ namespace Braletro.Album.BusinessRules
             }
 
             string[] ViewStatusInMode = { true.ToString(), false.ToString() };
+            string[] CommendMode = { "-1", AlbumData.Commend.ToString() };
 
             string IDListKey;
             for (int mi = 0; mi < BlogIDMode.Length; mi++)
@@ -1024,8 +1026,11 @@ namespace Braletro.Album.BusinessRules
                     {
                         for (int ml = 0; ml < ViewStatusInMode.Length; ml++)
                         {
-                            IDListKey = AppSetting.CacheName + "_Album_IDList_BlogID_" + BlogIDMode[mi] + "_ChannelID_" + ChannelIDMode[mj] + "_ViewStatus_" + ViewStatusMode[mk] + "_ViewStatusIn_" + ViewStatusInMode[ml];
-                            Braletro.Common.Helper.Caching.Cache<IList>.Delete(IDListKey);
+                            for (int mc = 0; mc < CommendMode.Length; mc++)
+                            {
+                                IDListKey = AppSetting.CacheName + "_Album_IDList_BlogID_" + BlogIDMode[mi] + "_ChannelID_" + ChannelIDMode[mj] + "_ViewStatus_" + ViewStatusMode[mk] + "_ViewStatusIn_" + ViewStatusInMode[ml] + "_Commend_" + CommendMode[mc];
+                                Braletro.Common.Helper.Caching.Cache<IList>.Delete(IDListKey);
+                            }
                         }
                     }
                 }
