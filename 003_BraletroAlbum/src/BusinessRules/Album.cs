@@ -70,6 +70,7 @@ namespace Braletro.Album.BusinessRules
                 object DataRow = DataSession.Load (typeof (Braletro.Album.Entity.Album), AlbumID);
                 AlbumData = DataRow as Braletro.Album.Entity.Album;
             } catch {
+                DataSession.Close ();
                 return null;
             }
             DataSession.Close ();
@@ -240,10 +241,10 @@ namespace Braletro.Album.BusinessRules
 				// Int32.MaxValue entries.
 				if(FirstResult<0) {FirstResult=0;}
 				if(MaxResults<0) {MaxResults=Int32.MaxValue;}
-				// A list no longer than MaxResults is treated as an already-paged result, so
+				// When GetIDList did not use the index cache, the list is an already-paged result, so
 				// position i maps to index i - FirstResult. With FirstResult 20, MaxResults 10 and
 				// a 10-item list, indexes 0 to 9 are read.
-				if(ResultID.Count<=MaxResults){
+				if(!(AppSetting.IndexCacheLevel>1 && Commend<0 && String.IsNullOrEmpty(SortOrder) && String.IsNullOrEmpty(Title) && String.IsNullOrEmpty(Description) && AddTimeMix==ConstValue.MixDateTime && AddTimeMax==ConstValue.MaxDateTime && UpdateTimeMix==ConstValue.MixDateTime && UpdateTimeMax==ConstValue.MaxDateTime)){
 					for(int i=FirstResult;(i<FirstResult+ResultID.Count)&&(i<FirstResult+MaxResults);++i){
 						Braletro.Album.Entity.Album TmpNews = AlbumDataCache.Load((int)ResultID[i-FirstResult]);
 						NeedID.Add(ResultID[i-FirstResult]);
@@ -252,7 +253,7 @@ namespace Braletro.Album.BusinessRules
 						}
 					}
 				}else{
-					// A longer list is the full cached index, so the page is cut from it directly.
+					// Otherwise the list is the full cached index, so the page is cut from it directly.
 					// With FirstResult 20, MaxResults 10 and 57 IDs, indexes 20 to 29 are read.
 					for(int i=FirstResult;(i<ResultID.Count)&&(i<FirstResult+MaxResults);++i){
 						Braletro.Album.Entity.Album TmpNews = AlbumDataCache.Load((int)ResultID[i]);
@@ -320,9 +321,9 @@ namespace Braletro.Album.BusinessRules
 
 			// 只有当未指定相册标题、说明和时间条件时，才调用索引缓存处理
 			bool GotIndexed = false;
-			// This gate must match the one in RecordCount so counts and lists take the same path
-			// for the same filters.
-			if (String.IsNullOrEmpty(Title) && String.IsNullOrEmpty(Description) && AddTimeMix==ConstValue.MixDateTime && AddTimeMax==ConstValue.MaxDateTime && UpdateTimeMix==ConstValue.MixDateTime && UpdateTimeMax==ConstValue.MaxDateTime){
+			// This gate extends the one in RecordCount with Commend and sort order, which the key
+			// does not hold, so those filters skip the index cache.
+			if (Commend<0 && String.IsNullOrEmpty(SortOrder) && String.IsNullOrEmpty(Title) && String.IsNullOrEmpty(Description) && AddTimeMix==ConstValue.MixDateTime && AddTimeMax==ConstValue.MaxDateTime && UpdateTimeMix==ConstValue.MixDateTime && UpdateTimeMax==ConstValue.MaxDateTime){
 				GotIndexed = true;
 			}
 			
