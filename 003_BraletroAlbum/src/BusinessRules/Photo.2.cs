@@ -54,6 +54,7 @@ namespace Braletro.Album.BusinessRules
             }
             catch
             {
+                DataSession.Close();
                 return null;
             }
             DataSession.Close();
@@ -156,7 +157,7 @@ namespace Braletro.Album.BusinessRules
 
                 if (FirstResult < 0) { FirstResult = 0; }
                 if (MaxResults < 0) { MaxResults = Int32.MaxValue; }
-                if (AlIndex.Count > MaxResults)
+                if (AlIndex.Count > MaxResults || (AppSetting.IndexCacheLevel > 1 && string.IsNullOrEmpty(Title) && string.IsNullOrEmpty(Description) && string.IsNullOrEmpty(Tag) && AddTimeMix == ConstValue.MixDateTime && AddTimeMax == ConstValue.MaxDateTime && UpdateTimeMix == ConstValue.MixDateTime && UpdateTimeMax == ConstValue.MaxDateTime))
                 {
                     for (int i = FirstResult; i < AlIndex.Count && i < FirstResult + MaxResults; i++)
                     {
