@@ -68,7 +68,7 @@ namespace Braletro.Album.BusinessRules
                 object ObjPhotoData = DataSession.Load(typeof(Braletro.Album.Entity.Photo), PhotoID);
                 PhotoData = ObjPhotoData as Braletro.Album.Entity.Photo;
             }
-            catch { return null; }
+            catch { DataSession.Close(); return null; }
             DataSession.Close();
 
             // The loaded entity's ID must match the requested one before it is cached; only a
@@ -225,12 +225,15 @@ namespace Braletro.Album.BusinessRules
                 // negative MaxResults means no limit.
                 if (FirstResult < 0) FirstResult = 0;
                 if (MaxResults < 0) MaxResults = int.MaxValue;
-                // A list longer than one page is treated as the full unpaged list from the ID-list
-                // cache, so paging is applied here; for example 50 cached IDs with FirstResult 20
+                // A list from the ID-list cache, or one longer than one page, is the full unpaged
+                // list, so paging is applied here; for example 50 cached IDs with FirstResult 20
                 // and MaxResults 10 read positions 20 to 29.
-                if (Indexs.Count > MaxResults)
+                if (Indexs.Count > MaxResults
+                    || (AppSetting.IndexCacheLevel > 1 && string.IsNullOrEmpty(Title) && string.IsNullOrEmpty(Description) && string.IsNullOrEmpty(Tag)
+                        && AddTimeMix == ConstValue.MixDateTime && AddTimeMax == ConstValue.MaxDateTime
+                        && UpdateTimeMix == ConstValue.MixDateTime && UpdateTimeMax == ConstValue.MaxDateTime))
                 {
-                    for (int I = FirstResult; I < Indexs.Count && I < FirstResult + MaxResults; I++)
+                    for (int I = FirstResult; I < Indexs.Count && I - FirstResult < MaxResults; I++)
                     {
                         Braletro.Album.Entity.Photo PhotoData = (Braletro.Album.Entity.Photo)Braletro.Album.Cache.Photo.Load((int)Indexs[I]);
                         IDList.Add(Indexs[I]);
@@ -239,7 +242,7 @@ namespace Braletro.Album.BusinessRules
                 }
                 else
                 {
-                    for (int I = FirstResult; I < FirstResult + Indexs.Count && I < FirstResult + MaxResults; I++)
+                    for (int I = FirstResult; I < FirstResult + Indexs.Count && I - FirstResult < MaxResults; I++)
                     {
                         Braletro.Album.Entity.Photo PhotoData = (Braletro.Album.Entity.Photo)Braletro.Album.Cache.Photo.Load((int)Indexs[I - FirstResult]);
                         IDList.Add(Indexs[I - FirstResult]);
@@ -414,6 +417,7 @@ namespace Braletro.Album.BusinessRules
             // status arguments; each clause is joined with AND.
             if (BlogID > -1) { HQL.WhereExpressionSet("BlogID = :BlogID", "AND"); }
             if (ChannelID > -1) { HQL.WhereExpressionSet("ChannelID = :ChannelID", "AND"); }
+            if (Commend > -1) { HQL.WhereExpressionSet("Commend = :Commend", "AND"); }
             // ViewStatusIn true selects every status up to the given one, false selects exactly
             // that status; for example ViewStatus 3 with ViewStatusIn true matches 1, 2 and 3.
             if (ViewStatus > -1)
@@ -449,6 +453,7 @@ namespace Braletro.Album.BusinessRules
             if (BlogID > -1) SQLQuery.SetInt32("BlogID", BlogID);
             if (ChannelID > -1) SQLQuery.SetInt32("ChannelID", ChannelID);
             if (ViewStatus > -1) SQLQuery.SetInt16("ViewStatus", ViewStatus);
+            if (Commend > -1) SQLQuery.SetInt16("Commend", Commend);
             if ((AddTimeMix > ConstValue.MixDateTime) || (AddTimeMax < ConstValue.MaxDateTime))
             {
                 // Bounds beyond the default constants are clamped back to them before binding, so
