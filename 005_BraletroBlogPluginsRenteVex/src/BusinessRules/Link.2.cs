@@ -35,9 +35,15 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 			//(3)读取数据
 			Braletro.Blog.Plugins.RenteVex.Entity.bgLink rtnResult;
 			DataSession.Open();
-			object rtnResultTmp = DataSession.Load(typeof(Braletro.Blog.Plugins.RenteVex.Entity.bgLink),LinkID);
-			rtnResult = rtnResultTmp as Braletro.Blog.Plugins.RenteVex.Entity.bgLink;
-			DataSession.Close();
+			try
+			{
+				object rtnResultTmp = DataSession.Load(typeof(Braletro.Blog.Plugins.RenteVex.Entity.bgLink),LinkID);
+				rtnResult = rtnResultTmp as Braletro.Blog.Plugins.RenteVex.Entity.bgLink;
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			//(4)验证数据
 			if (rtnResult.ID != LinkID) return null;
 			//(5)设置缓存
@@ -88,9 +94,9 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 				if (FirstResult< 0) FirstResult = 0;
 				if (MaxResults < 0) MaxResults = int.MaxValue;
 				//(1.2)取得缓存集
-				if(IDList.Count > MaxResults)
+				if(IDList.Count > MaxResults || AppSetting.IndexCacheLevel > 0)
 				{
-					for (int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i ++)
+					for (int i = FirstResult; i < IDList.Count && i - FirstResult < MaxResults; i ++)
 					{
 						tempResult = Braletro.Blog.Plugins.RenteVex.Cache.bgLink.Load((int)IDList[i]);
 						tempIDList.Add(IDList[i]);
@@ -99,7 +105,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 				}
 				else
 				{
-					for (int i = FirstResult; i < FirstResult + IDList.Count && i < FirstResult + MaxResults; i ++)
+					for (int i = FirstResult; i < FirstResult + IDList.Count && i - FirstResult < MaxResults; i ++)
 					{
 						tempResult = Braletro.Blog.Plugins.RenteVex.Cache.bgLink.Load((int)IDList[i - FirstResult]);
 						tempIDList.Add(IDList[i - FirstResult]);
@@ -254,10 +260,18 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
 			//(2)计算最大排序值
 			int iOrder = 0;
 			DataSession.Open();
-			ICriteria criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Plugins.RenteVex.Entity.bgLink));
-			criteria.AddOrder(new Order("Order",false));
-			criteria.SetMaxResults(1);
-			IList result = criteria.List();
+			IList result;
+			try
+			{
+				ICriteria criteria = DataSession.CreateCriteria(typeof(Braletro.Blog.Plugins.RenteVex.Entity.bgLink));
+				criteria.AddOrder(new Order("Order",false));
+				criteria.SetMaxResults(1);
+				result = criteria.List();
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			if(result.Count > 0)
 			{
 				iOrder = ((Braletro.Blog.Plugins.RenteVex.Entity.bgLink)result[0]).Order;
