@@ -155,12 +155,12 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 // use them directly.
                 if (FirstResult < 0) { FirstResult = 0; }
                 if (MaxResults < 0) { MaxResults = int.MaxValue; }
-                // A list no longer than the page size is taken as the page itself and indexed from
-                // 0 through i - FirstResult; a longer one is the full list and indexed at i.
+                // Without the index cache the list is the page itself and indexed from 0 through
+                // i - FirstResult; with it the list is the full list and indexed at i.
                 // Example: with FirstResult 20 and MaxResults 10, a full list of 35 IDs goes to
                 // the else branch and reads IList[20] to IList[29]. A paged list of 10 IDs goes to
                 // the first branch, where i runs from 20 to 29 and reads IList[0] to IList[9].
-                if (IList.Count <= MaxResults)
+                if (AppSetting.IndexCacheLevel <= 0)
                 {
                     for (int i = FirstResult; i < FirstResult + IList.Count && i < FirstResult + MaxResults; i++)
                     {
@@ -532,11 +532,19 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             // empty table gives 1.
             int maxOrder = 0;
             DataSession.Open();
-            ICriteria q = DataSession.CreateCriteria(typeof(bgLink));
+            IList IList;
+            try
+            {
+                ICriteria q = DataSession.CreateCriteria(typeof(bgLink));
 
-            q.AddOrder(new Order("Order", false));
-            q.SetMaxResults(1);
-            IList IList = q.List();
+                q.AddOrder(new Order("Order", false));
+                q.SetMaxResults(1);
+                IList = q.List();
+            }
+            finally
+            {
+                DataSession.Close();
+            }
             if (IList.Count > 0)
             {
                 maxOrder = ((bgLink)IList[0]).Order;
