@@ -98,6 +98,8 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             if (AppSetting.CacheLevel > 1)
             {
                 DataSession.Open();
+                try
+                {
                 IList IDList = GetIDList(BlogID, FirstResult, MaxResults);
                 bgLinkCategory LinkCategoryEntity;
                 //处理数据源
@@ -105,9 +107,9 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 ArrayList unbuildCacheIDArrayList = new ArrayList();
                 if (FirstResult < 0) FirstResult = 0;
                 if (MaxResults < 0) MaxResults = int.MaxValue;
-                if (IDList.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 0)
                 {
-                    for (int i = FirstResult; i < IDList.Count && i < (FirstResult + MaxResults); i++)
+                    for (int i = FirstResult; i < IDList.Count && (i - FirstResult) < MaxResults; i++)
                     {
                         LinkCategoryEntity = Braletro.Blog.Plugins.RenteVex.Cache.bgLinkCategory.Load((int)IDList[i]);
                         idArrayList.Add(IDList[i]);
@@ -119,7 +121,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 }
                 else
                 {
-                    for (int i = FirstResult; i < (FirstResult + IDList.Count) && i < (FirstResult + MaxResults); i++)
+                    for (int i = FirstResult; (i - FirstResult) < IDList.Count && (i - FirstResult) < MaxResults; i++)
                     {
                         LinkCategoryEntity = Braletro.Blog.Plugins.RenteVex.Cache.bgLinkCategory.Load((int)IDList[i - FirstResult]);
                         idArrayList.Add(IDList[i - FirstResult]);
@@ -152,7 +154,11 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                     LinkCategoryEntity = LoadData((int)idArrayList[i]);
                     LinkCategoryEntityList.Add(LinkCategoryEntity);
                 }
+                }
+                finally
+                {
                 DataSession.Close();
+                }
             }
             //无缓存
             else
