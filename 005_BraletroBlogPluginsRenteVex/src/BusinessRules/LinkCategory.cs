@@ -102,7 +102,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 if (MaxResults < 0) MaxResults = int.MaxValue;
 
                 //从缓存中循环获取数据
-                if (aIDList.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 0)
                 {
                     for (int i = FirstResult; i < aIDList.Count && i < FirstResult+MaxResults; i++)
                     {
