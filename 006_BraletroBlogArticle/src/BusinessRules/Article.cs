@@ -218,12 +218,19 @@ namespace Braletro.Blog.Article.BusinessRules
                 IList IDList = GetIDList(ChannelID, BlogID, CategoryID, Commend, PostType, PostState, PostStateIn, PostDateMix, PostDateMax, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, Tag, Keyword, -1, -1);
                 return IDList.Count;
             }
+            int ResultCount;
             DataSession.Open();
-            IQuery HQL = this.QueryBuild("SELECT COUNT(*)", false, ChannelID, BlogID, CategoryID, Commend, PostType, PostState, PostStateIn, PostDateMix, PostDateMax, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, Tag, Keyword, -1, -1);
-            IEnumerator IE = HQL.Enumerable().GetEnumerator();
-            IE.MoveNext();
-            int ResultCount = (int)IE.Current;
-            DataSession.Close();
+            try
+            {
+                IQuery HQL = this.QueryBuild("SELECT COUNT(*)", false, ChannelID, BlogID, CategoryID, Commend, PostType, PostState, PostStateIn, PostDateMix, PostDateMax, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, Tag, Keyword, -1, -1);
+                IEnumerator IE = HQL.Enumerable().GetEnumerator();
+                IE.MoveNext();
+                ResultCount = (int)IE.Current;
+            }
+            finally
+            {
+                DataSession.Close();
+            }
             return ResultCount;
         }
 
@@ -262,7 +269,8 @@ namespace Braletro.Blog.Article.BusinessRules
                 {
                     MaxResults = Int32.MaxValue;
                 }
-                if (IDList.Count > MaxResults)
+                bool FullIDList = AppSetting.IndexCacheLevel > 1 && string.IsNullOrEmpty(Tag) && string.IsNullOrEmpty(Keyword) && PostDateMix <= ConstValue.MixDateTime && PostDateMax >= ConstValue.MaxDateTime && AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime && UpdateTimeMix <= ConstValue.MixDateTime && UpdateTimeMax >= ConstValue.MaxDateTime;
+                if (FullIDList || IDList.Count > MaxResults)
                 {
                     for (int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
                     {
@@ -1012,6 +1020,7 @@ namespace Braletro.Blog.Article.BusinessRules
                 ArticleData.PostState = PostState;
                 ArticleData.ViewCount = ViewCount;
                 ArticleData.CommentCount = CommentCount;
+                ArticleData.TrackbackCount = TrackbackCount;
                 ArticleData.UpdateTime = System.DateTime.Now;
             }
             catch (Exception MsgError)
