@@ -28,11 +28,18 @@ namespace Braletro.Blog.Article.Cache
 		
 		public static void Update(bgArticle Entity) {
 			if (AppSetting.CacheLevel > 2) {
+				bgArticle Old = Load(Entity.ID);
+				if (Old != null)
+					Cache<bgArticle>.Delete(AppSetting.CacheName + "_Article_Entity_Name_" + Old.BlogID + "_" + Old.Name);
 				Cache<bgArticle>.Update(AppSetting.CacheName + "_Article_Entity_ID_" + Entity.ID, Entity);
+				Cache<bgArticle>.Insert(AppSetting.CacheName + "_Article_Entity_Name_" + Entity.BlogID + "_" + Entity.Name, Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut));
 			}
 		}
 		
 		public static void Delete(int PostID) {
+			bgArticle Old = Load(PostID);
+			if (Old != null)
+				Cache<bgArticle>.Delete(AppSetting.CacheName + "_Article_Entity_Name_" + Old.BlogID + "_" + Old.Name);
 			Cache<bgArticle>.Delete(AppSetting.CacheName + "_Article_Entity_ID_" + PostID);
 		}
 	}
