@@ -73,6 +73,7 @@ namespace Braletro.Blog.Article.Web.PageBase
                 if (Session["Article_Password_" + ArticleData.ID].ToString() != ArticleData.Password)
                 {
                     this.Response.Write("<script>alert('密码输入错误！');location='" + MyBloggerUrl + "/PassWordCheck" + ExtensionName + "?Type=Post&ID=" + ArticleData.ID + "&Url=" + this.Server.UrlEncode(this.Request.RawUrl) + "'</script>");
+                    this.Response.End();
                     return;
                 }
             }
