@@ -350,11 +350,14 @@ namespace Braletro.Common
                 _UploadPath = _UploadPath.TrimEnd('/');
                 _UploadPath = _UploadPath.TrimEnd('\\');
 
-                // When UploadPath is set, UploadUrl must be set too, or Replace is called on null
-                // and initialization fails. Backslashes become slashes and a trailing slash is
+                // When UploadUrl is not set, _UploadUrl stays null so the UploadUrl property
+                // derives it. Backslashes become slashes and a trailing slash is
                 // dropped.
-                _UploadUrl = ConfigurationManager.AppSettings["UploadUrl"].Replace("\\", "/");
-                _UploadUrl = _UploadUrl.TrimEnd('/');
+                if (ConfigurationManager.AppSettings["UploadUrl"] != null)
+                {
+                    _UploadUrl = ConfigurationManager.AppSettings["UploadUrl"].Replace("\\", "/");
+                    _UploadUrl = _UploadUrl.TrimEnd('/');
+                }
             }
             else
             {
