@@ -160,7 +160,7 @@ namespace Braletro.Common
         /// </summary>
         public static void Update(string Key, string Value)
         {
-            DataSet ConfigDataSet = LoadDataSet();
+            DataSet ConfigDataSet = LoadDataSet().Copy();
 
             // The key must match exactly one row; no match or several matches both throw before
             // anything changes. Single quotes are doubled, so the key it's becomes the filter
@@ -181,10 +181,10 @@ namespace Braletro.Common
         /// </summary>
         public static void Update(string[] Keys, string[] Values)
         {
-            DataSet ConfigDataSet = LoadDataSet();
+            DataSet ConfigDataSet = LoadDataSet().Copy();
 
-            // Values must have at least as many entries as Keys. When a key fails the check, rows
-            // already changed for earlier keys stay changed in the loaded set, but the file is not
+            // Values must have at least as many entries as Keys. Rows are changed in a copy of the
+            // loaded set. When a key fails the check, the copy is discarded and the file is not
             // written.
             for (int i = 0; i < Keys.Length; i++)
             {
