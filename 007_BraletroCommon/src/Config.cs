@@ -171,7 +171,7 @@ namespace Braletro.Common
         /// <param name="Value">要更新的值</param>
         public static void Update(string Key, string Value)
         {
-            DataSet ds = LoadDataSet();
+            DataSet ds = LoadDataSet().Copy();
 
             // The key must match exactly one row, and no match or several matches throw.
             // EscapeFilterValue doubles single quotes, so a key a'b becomes the filter Key =
@@ -193,11 +193,11 @@ namespace Braletro.Common
         /// <param name="Values">要更新的值</param>
         public static void Update(string[] Keys, string[] Values)
         {
-            DataSet ds = LoadDataSet();
+            DataSet ds = LoadDataSet().Copy();
 
             // Values must be at least as long as Keys. If a key is missing, the exception comes
-            // after earlier keys were already changed in the loaded table but before anything is
-            // written to the file.
+            // after earlier keys were already changed in a copy of the loaded table, which is
+            // dropped, before anything is written to the file.
             for (int i = 0; i < Keys.Length; i++)
             {
                 if (ds.Tables[0].Select("Key = '" + EscapeFilterValue(Keys[i]) + "'").Length != 1)
