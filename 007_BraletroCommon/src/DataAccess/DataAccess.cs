@@ -29,6 +29,7 @@ namespace Braletro.Common.DataAccess
         #region 数据库配置与校验ISession
         private Configuration _nConfig = null;//数据库配置.
         private ISessionFactory _nSessionFactory = null;//确实创建的数据配置.
+        private static readonly object _nSessionFactoryLock = new object();
         /// <summary>
         /// A public field set by the constructor and disposed by Dispose(true).
         /// </summary>
@@ -129,8 +130,15 @@ namespace Braletro.Common.DataAccess
             {
                 // The factory is built from the stored configuration, so mapping files added later
                 // take effect only after application state is cleared.
-                _nSessionFactory = _nConfig.BuildSessionFactory();
-                HttpContext.Current.Application["Braletro_nSessionFactory"] = _nSessionFactory;
+                lock (_nSessionFactoryLock)
+                {
+                    _nSessionFactory = HttpContext.Current.Application["Braletro_nSessionFactory"] as ISessionFactory;
+                    if (_nSessionFactory == null)
+                    {
+                        _nSessionFactory = _nConfig.BuildSessionFactory();
+                        HttpContext.Current.Application["Braletro_nSessionFactory"] = _nSessionFactory;
+                    }
+                }
             }
             #endregion
 
