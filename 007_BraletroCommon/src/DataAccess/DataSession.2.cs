@@ -113,7 +113,7 @@ namespace Braletro.Common.DataAccess
 
         public void Close(bool CloseSession)
         {
-            if (_OpenCount >= 0)
+            if (_OpenCount > 0)
             {
                 _OpenCount -= 1;
             }
@@ -121,6 +121,7 @@ namespace Braletro.Common.DataAccess
 
             if ((CloseSession || this.OpenCount == 0))
             {
+                _OpenCount = 0;
                 if (_Session != null)
                 {
                     if (_Session.IsConnected)
@@ -140,7 +141,7 @@ namespace Braletro.Common.DataAccess
         #region DataConnection析构
         public void Dispose()
         {
-            this.Dispose(false);
+            this.Dispose(true);
         }
 
         public void Dispose(bool Disposing)
@@ -361,7 +362,7 @@ namespace Braletro.Common.DataAccess
 
         public bool IsConnected
         {
-            get { return Session.IsConnected; }
+            get { return _Session != null && _Session.IsConnected; }
         }
 
         public bool IsDirty()
@@ -371,7 +372,7 @@ namespace Braletro.Common.DataAccess
 
         public bool IsOpen
         {
-            get { return Session.IsOpen; }
+            get { return _Session != null && _Session.IsOpen; }
         }
 
         public void Load(object obj, object id)
@@ -399,12 +400,12 @@ namespace Braletro.Common.DataAccess
 
         public void Reconnect(IDbConnection connection)
         {
-            Session.Reconnect(connection);
+            _Session.Reconnect(connection);
         }
 
         public void Reconnect()
         {
-            Session.Reconnect();
+            _Session.Reconnect();
         }
 
         public void Refresh(object obj, LockMode lockMode)
