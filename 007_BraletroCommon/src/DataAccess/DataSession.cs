@@ -107,10 +107,11 @@ namespace Braletro.Common.DataAccess
         }
         public void Open()
         {
-            // Example: Open, Open, Close, Close moves the count through 1, 2, 1 and 0; only the
-            // first Open may create a session and only the last Close ends it.
+            // Example: Open, Open, Close, Close moves the count through 1, 2, 1 and 0; the first
+            // Open, or any Open after a forced close or Dispose, creates a session and only the
+            // last Close ends it.
             _OpenCount++;
-            if (_OpenCount == 1)
+            if (_OpenCount == 1 || _Session == null || _Session.IsOpen == false)
             {
                 // A fresh session is needed when none exists yet or the previous one was closed by
                 // Close or Dispose.
@@ -129,8 +130,7 @@ namespace Braletro.Common.DataAccess
             }
             else
             {
-                // Nested opens never create a session; they only restore a dropped connection on
-                // the existing one.
+                // Nested opens on a live session only restore a dropped connection on it.
                 if (_Session.IsOpen && _Session.IsConnected == false)
                 {
                     _Session.Reconnect();
@@ -166,7 +166,7 @@ namespace Braletro.Common.DataAccess
         }
         public void Dispose()
         {
-            Dispose(false);
+            Dispose(true);
         }
         public void Dispose(bool Disposing)
         {
