@@ -62,7 +62,7 @@ namespace Braletro.Common.Helper.Caching
         {
             T obj = Cache<T>.Get(Key);
             if (obj == null) return false;
-            obj = Value;
+            HttpContext.Current.Cache[Key] = Value;
             return true;
         }
         //删除缓存
