@@ -21,6 +21,8 @@ namespace Braletro.Common.Helper
         public static void MakeThumbnail(string originalImagePath, string thumbnailPath, int width, int height, string mode)
         {
             System.Drawing.Image originalImage = System.Drawing.Image.FromFile(originalImagePath);
+            try
+            {
 
             int towidth = width;
             int toheight = height;
@@ -94,6 +96,11 @@ namespace Braletro.Common.Helper
                 originalImage.Dispose();
                 bitmap.Dispose();
                 g.Dispose();
+            }
+            }
+            finally
+            {
+                originalImage.Dispose();
             }
         }
         #endregion
