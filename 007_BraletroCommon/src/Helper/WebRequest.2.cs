@@ -42,7 +42,11 @@ namespace Braletro.Common.Helper
             string Result;
             using (Stream stream = Response.GetResponseStream())
             {
-                string Encode = Response.ContentEncoding.Trim();
+                string Encode = string.Empty;
+                string ContentType = Response.ContentType ?? string.Empty;
+                int CharsetIndex = ContentType.IndexOf("charset=", StringComparison.OrdinalIgnoreCase);
+                if (CharsetIndex >= 0)
+                    Encode = ContentType.Substring(CharsetIndex + 8).Split(';')[0].Trim().Trim('"').Trim();
                 if (string.IsNullOrEmpty(Encode))
                     Encode = AppSetting.RequestEncoding;
                 Encoding ResponseEncoding = System.Text.Encoding.GetEncoding(Encode);
