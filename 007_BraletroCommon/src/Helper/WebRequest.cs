@@ -79,10 +79,16 @@ namespace Braletro.Common.Helper
             string Content;
             using (System.IO.Stream ResponseStream = Response.GetResponseStream())
             {
-                // A blank ContentEncoding falls back to AppSetting.RequestEncoding; the chosen
+                // A Content-Type without a charset falls back to AppSetting.RequestEncoding; the chosen
                 // name goes to Encoding.GetEncoding, which throws ArgumentException for names it
                 // does not know.
-                string ContentEncoding = Response.ContentEncoding.Trim();
+                string ContentEncoding = string.Empty;
+                string ContentType = Response.ContentType ?? string.Empty;
+                int CharsetIndex = ContentType.IndexOf("charset=", StringComparison.OrdinalIgnoreCase);
+                if (CharsetIndex >= 0)
+                {
+                    ContentEncoding = ContentType.Substring(CharsetIndex + 8).Split(';')[0].Trim().Trim('"').Trim();
+                }
                 if (string.IsNullOrEmpty(ContentEncoding))
                 {
                     ContentEncoding = AppSetting.RequestEncoding;
