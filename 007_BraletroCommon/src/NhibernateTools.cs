@@ -39,7 +39,7 @@ namespace Braletro.Common
             PropertyInfo[] Properties= DataType.GetProperties();
             foreach(PropertyInfo Property in Properties)
             {
-                myDataTable.Columns.Add(Property.Name, Property.PropertyType);
+                myDataTable.Columns.Add(Property.Name, Nullable.GetUnderlyingType(Property.PropertyType) ?? Property.PropertyType);
             }
             foreach(object Item in DataList )
             {
@@ -51,7 +51,7 @@ namespace Braletro.Common
                     DataRow NewRow=myDataTable.NewRow();
                     foreach(PropertyInfo Property in Properties)
                     {
-                        NewRow[Property.Name]= Property.GetValue(Item, null);
+                        NewRow[Property.Name]= Property.GetValue(Item, null) ?? DBNull.Value;
                     }
                     myDataTable.Rows.Add(NewRow);
                 }
