@@ -58,7 +58,8 @@ namespace Braletro.Common.RequestHandle.Config
             CacheName = CacheName + "_" + BloggerDomainName + "_" + BloggerUrl;
 
             // Unlike Config, this cache is used whatever the CacheLevel is.
-            if (Cache<RequestHandleRulesCollection>.Get(CacheName) == null)
+            RuleRulesCollection = (RequestHandleRulesCollection)Cache<RequestHandleRulesCollection>.Get(CacheName);
+            if (RuleRulesCollection == null)
             {
                 RuleRulesCollection = new RequestHandleRulesCollection();
 
@@ -110,10 +111,6 @@ namespace Braletro.Common.RequestHandle.Config
                 }
                 // NotRemovable with no expiration keeps the rules until the file changes.
                 Cache<RequestHandleRulesCollection>.Insert(CacheName, RuleRulesCollection, new Braletro.Common.Helper.Caching.Cache.CacheDependency(filename), Helper.Caching.Cache.NoAbsoluteExpiration, Helper.Caching.Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable, null);
-            }
-            else
-            {
-                RuleRulesCollection = (RequestHandleRulesCollection)Cache<RequestHandleRulesCollection>.Get(CacheName);
             }
             return RuleRulesCollection;
         }
