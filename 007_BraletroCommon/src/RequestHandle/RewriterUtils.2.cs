@@ -38,7 +38,7 @@ namespace Braletro.Common.RequestHandle
             for (int i1 = 0; i1 < phpDirectory.Length; i1++)
             {
                 phpDirectory[i1] = phpDirectory[i1].Trim();
-                string ApppptDirectory = RequestPath.Substring(BloggerPathLocation + 1);
+                string ApppptDirectory = RequestPath.Length > BloggerPathLocation ? RequestPath.Substring(BloggerPathLocation + 1) : string.Empty;
                 int ii = ApppptDirectory.IndexOf("/");
                 if (ii < phpDirectory[i1].Length)
                 {
