@@ -53,7 +53,7 @@ namespace Braletro.Common.RequestHandle
             for (int i = 0; i < PassivityUrlCollection.Length; i++)
             {
                 PassivityUrlCollection[i] = PassivityUrlCollection[i].Trim();
-                string TempUrl = url.Substring(offset + 1);
+                string TempUrl = offset < url.Length ? url.Substring(offset + 1) : string.Empty;
 
                 int BlogNameEndIndex = TempUrl.IndexOf("/");
                 // With reserved name admin, TempUrl admin/x.aspx gives 5 and matches. adminx has
@@ -115,10 +115,10 @@ namespace Braletro.Common.RequestHandle
                 if (!AllowMyDomainName)
                 {
                     Context.Trace.Write("RequestHandle.路径分析处理", "错误:该博客没有开通子域名功能.");
-                    Context.Response.Write("<script>alert('该博客没有开通子域名功能,即将跳转到博客首页!')</script>");
-                    // Redirect with one argument ends the response, so the return below is
+                    Context.Response.Write("<script>alert('该博客没有开通子域名功能,即将跳转到博客首页!');location.href='" + AppSetting.AppUrl + "';</script>");
+                    // End stops the response after the script is sent, so the return below is
                     // normally not reached.
-                    Context.Response.Redirect(AppSetting.AppUrl);
+                    Context.Response.End();
                     return;
                 }
             }
