@@ -49,6 +49,7 @@ namespace Braletro.Album.Web.PageBase
                     else if (Session["photo_Password_" + PhotoData.ID].ToString() != PhotoData.Password)
                     {
                         Response.Write("<script>alert('密码输入错误！');location='" + MyBloggerUrl + "/PassWordCheck" + ExtensionName + "?Type=photo&ID=" + PhotoData.ID + "&Url=" + Server.UrlEncode(CurrentUrl) + "'</script>");
+                        Response.End();
                         return;
                     }
                 }
