@@ -84,6 +84,7 @@ namespace Braletro.Article.Web.PageBase
                 else if (Session["article_Password_" + ArticleData.ID].ToString() != ArticleData.Password)
                 {
                     Response.Write("<script>alert('密码输入错误！');location='" + MyBloggerUrl + "/PassWordCheck" + ExtensionName + "?Type=article&ID=" + ArticleData.ID + "&Url=" + Server.UrlEncode(CurrentUrl) + "'</script>");
+                    Response.End();
                     return;
                 }
             }
