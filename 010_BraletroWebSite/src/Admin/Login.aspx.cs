@@ -55,6 +55,7 @@ namespace Braletro.WebSite.Admin
 
                 return;
             }
+            Session.Remove("ValidateCode_" + AppSetting.DomainID);
             try
             {
                 //登录验证会员
