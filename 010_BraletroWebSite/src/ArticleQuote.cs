@@ -106,8 +106,8 @@ namespace Braletro.WebSite
                     strStyle_4 = strStyle_3;
                 }
                 Response.Write("document.write('<li id=\"" + ItemStyleName + "_" + i + "\" class=\"" + ItemStyleName + "_" + strStyle_1 + "\"><span class=\"" + ItemStyleName + "_Title\">" +
-                    "<a target=\"" + Target + "\" title=\"" + strStyle_3.Replace("'", "\u2019") + "\" href=\"" + strUrl + "/" + strStyle_2 + "\">" + strStyle_4.Replace("'", "\u2019") + "</a></span><span class=\"" + ItemStyleName +
-                    "_AuthorName\">" + dt.Rows[i]["AuthorName"] + "</span><span class=\"" + ItemStyleName + "_AddTime\">" + dtPostTime.ToString("yyyy-MM-dd") + "</span></li>');\n");
+                    "<a target=\"" + Target + "\" title=\"" + ToScriptHtml(strStyle_3.Replace("'", "\u2019")) + "\" href=\"" + strUrl + "/" + strStyle_2 + "\">" + ToScriptHtml(strStyle_4.Replace("'", "\u2019")) + "</a></span><span class=\"" + ItemStyleName +
+                    "_AuthorName\">" + ToScriptHtml(dt.Rows[i]["AuthorName"].ToString()) + "</span><span class=\"" + ItemStyleName + "_AddTime\">" + dtPostTime.ToString("yyyy-MM-dd") + "</span></li>');\n");
             }
             Response.Write("document.write('</ul></div>');");
         }
