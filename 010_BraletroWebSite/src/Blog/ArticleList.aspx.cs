@@ -121,7 +121,7 @@ namespace Braletro.WebSite.Blog
                     }
                     else if (PostType == "Music")
                     {
-                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
                     }
                 }
 
@@ -131,7 +131,7 @@ namespace Braletro.WebSite.Blog
                 {
                     PostBody = drArticleData["Body"].ToString();
                 }
-                else
+                else if (!(PostType == "Music" && string.IsNullOrEmpty(drArticleData["Excerpt"].ToString()) && string.IsNullOrEmpty(drArticleData["Password"].ToString())))
                 {
                     PostBody = drArticleData["Excerpt"].ToString();
                 }
@@ -143,7 +143,7 @@ namespace Braletro.WebSite.Blog
                     string[] TagList = drArticleData["Tag"].ToString().Split(new char[] { ',' });
                     for (int i = 0; i < TagList.Length; i++)
                     {
-                        TagHtml += "<a href=\"" + this.AppUrl + "/Default" + this.ExtensionName + "?Tag=" + TagList[i] + "\">" + TagList[i] + "</a>, ";
+                        TagHtml += "<a href=\"" + this.AppUrl + "/Default" + this.ExtensionName + "?Tag=" + HttpUtility.UrlEncode(TagList[i]) + "\">" + HttpUtility.HtmlEncode(TagList[i]) + "</a>, ";
                     }
 
                     TagHtml = TagHtml.TrimEnd(new char[] { ',', ' ' });
