@@ -97,15 +97,15 @@ namespace Braletro.WebSite.Blog
                     }
                     else if (PostType == "Music")
                     {
-                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
                     }
                 }
 
-                if (PostType != "Article" || !string.IsNullOrEmpty(drArticleData["Excerpt"].ToString()) || !string.IsNullOrEmpty(drArticleData["Password"].ToString()))
+                if ((PostType != "Article" && PostType != "Music") || !string.IsNullOrEmpty(drArticleData["Excerpt"].ToString()) || !string.IsNullOrEmpty(drArticleData["Password"].ToString()))
                 {
                     PostBody = drArticleData["Excerpt"].ToString();
                 }
-                else
+                else if (PostType == "Article")
                 {
                     PostBody = drArticleData["Body"].ToString();
                 }
@@ -116,7 +116,7 @@ namespace Braletro.WebSite.Blog
                     string[] tagList = drArticleData["Tag"].ToString().Split(',');
                     for (int i = 0; i < tagList.Length; i++)
                     {
-                        TagHtml += "<a href=\"/Default" + ExtensionName + "?Tag=" + tagList[i] + "\">" + tagList[i] + "</a>, ";
+                        TagHtml += "<a href=\"/Default" + ExtensionName + "?Tag=" + HttpUtility.UrlEncode(tagList[i]) + "\">" + HttpUtility.HtmlEncode(tagList[i]) + "</a>, ";
                     }
                     TagHtml = TagHtml.TrimEnd(new char[] { ',', ' ' });
                     TagHtml = "<br /><img src=\"/Skins/" + SySkinInfo.SkinPath + "/icon_tag.gif\" /><strong>Tags:</strong> " + TagHtml;
