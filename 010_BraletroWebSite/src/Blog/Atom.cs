@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -65,7 +66,7 @@ namespace Braletro.WebSite.Blog
                 && dsArticle.Tables[0].Rows.Count > 0
                 && dsArticle.Tables[0].Rows[0] != null)
             {
-                Response.Write("    <updated>" + ((DateTime)dsArticle.Tables[0].Rows[0]["PostTime"]).ToString("r") + "</updated>\n");
+                Response.Write("    <updated>" + ((DateTime)dsArticle.Tables[0].Rows[0]["PostTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture) + "</updated>\n");
             }
             Braletro.Blog.BusinessRules.Blog rBlog = new Braletro.Blog.BusinessRules.Blog();
             Braletro.Public.BusinessRules.Category rCategory = new Braletro.Public.BusinessRules.Category();
@@ -100,8 +101,8 @@ namespace Braletro.WebSite.Blog
                 Response.Write("            <email></email>\n");
                 Response.Write("        </author>\n");
                 Response.Write("        <category term=\"\" scheme=\"" + myBloggerUrl + "/Default" + ExtensionName + "?CategoryID=" + drArticle["CategoryID"] + "\" label=\"" + categoryName + "\" />\n");
-                Response.Write("        <updated>" + ((DateTime)drArticle["UpdateTime"]).ToString("r") + "</updated>\n");
-                Response.Write("        <published>" + dtPostTime.ToString("r") + "</published>\n");
+                Response.Write("        <updated>" + ((DateTime)drArticle["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture) + "</updated>\n");
+                Response.Write("        <published>" + dtPostTime.ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture) + "</published>\n");
                 Response.Write("        <summary type=\"html\"><![CDATA[" + body + "]]></summary>\n");
                 Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + myBloggerUrl + "/" + titleUrl + "\" />\n");
                 Response.Write("        <id>" + myBloggerUrl + "/" + titleUrl + "</id>\n");
