@@ -130,7 +130,11 @@ namespace Braletro.WebSite.Blog
                 for (int i = 0; i < dtBlogStarData.Rows.Count; i++)
                 {
                     var Blogger = brBlog.LoadData((int)dtBlogStarData.Rows[i]["BlogID"]);
-                    // Each pass appends one entry plus a '|' to each of the three strings, so they
+                    if (Blogger == null)
+                    {
+                        continue;
+                    }
+                    // Each pass whose blog loads appends one entry plus a '|' to each of the three strings, so they
                     // stay aligned by position. For two rows with images a.jpg and b.jpg,
                     // BlogStar_Image becomes "a.jpg|b.jpg|", and the trim below gives
                     // "a.jpg|b.jpg".
