@@ -53,6 +53,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
 
                 PostPath = MyBloggerUrl + "/" + ArticleData.PostType;
                 if (ArticleData.Name == String.Empty) PostPath += "/" + ArticleData.PostTime.ToString("yyyy") + "/" + ArticleData.PostTime.ToString("MM") + "/" + ArticleData.PostTime.ToString("dd") + "/" + ArticleData.ID;
+                else PostPath += "/" + ArticleData.Name;
                 PostPath += ExtensionName;
             }
         }
