@@ -132,7 +132,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                 this.ddlPostMonth.Items.FindByValue(CurrentDateTime.Month.ToString()).Selected = true;
 
                 //日期
-                for (int i = 1; i <= DateTime.DaysInMonth(CurrentDateTime.Year, CurrentDateTime.Month); i++)
+                for (int i = 1; i <= 31; i++)
                 {
                     this.ddlPostDay.Items.Add(i.ToString());
                 }
@@ -195,10 +195,13 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                     PingState = (short)Dictionary.PostState.InPingState.Disable;
                 }
 
+                int PostYear = int.Parse(ddlPostYear.SelectedValue);
+                int PostMonth = int.Parse(ddlPostMonth.SelectedValue);
+                int PostDay = Math.Min(int.Parse(ddlPostDay.SelectedValue), DateTime.DaysInMonth(PostYear, PostMonth));
                 DateTime PostDateTime = DateTime.Parse(
                     ddlPostYear.SelectedValue + "-" +
                     ddlPostMonth.SelectedValue + "-" +
-                    ddlPostDay.SelectedValue + " " +
+                    PostDay.ToString() + " " +
                     ddlPostHours.SelectedValue + ":" +
                     ddlPostMinutes.SelectedValue + ":" +
                     ddlPostSeconds.SelectedValue);
