@@ -78,7 +78,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                 int PostID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PostID", string.Empty), 1, int.MaxValue, 0);
                 if (PostID == 0)
                 {
-                    Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("编辑的文章ID有误"));
+                    Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("编辑的文章ID有误"));
                     return;
                 }
 
@@ -88,7 +88,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                 Braletro.Blog.Article.Entity.bgArticle myPost = Post.LoadData(PostID);
                 if (myPost == null)
                 {
-                    Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("编辑的文章数据不存在"));
+                    Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("编辑的文章数据不存在"));
                     return;
                 }
 
@@ -202,7 +202,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                 }
 
                 //显示日期范围
-                for (int i = 1; i <= DateTime.DaysInMonth(PostDate.Year, PostDate.Month); i++)
+                for (int i = 1; i <= DateTime.DaysInMonth(myPost.PostTime.Year, myPost.PostTime.Month); i++)
                 {
                     ddlPostDay.Items.Add(i.ToString());
                 }
