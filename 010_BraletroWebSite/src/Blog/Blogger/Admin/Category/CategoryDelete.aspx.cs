@@ -48,14 +48,14 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 if (CategoryID == 0)
                 {
-                    Braletro.Common.Web.Handler.Error("删除分类", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("删除的分类ID有误"));
+                    Braletro.Common.Web.Handler.Error("删除分类", Request.RawUrl, this.RedirectUrl, new Exception("删除的分类ID有误"));
                     return;
                 }
                 Braletro.Public.BusinessRules.Category arCategory = new Braletro.Public.BusinessRules.Category();
                 CategoryData = arCategory.LoadData(CategoryID);
                 if (CategoryData == null)
                 {
-                    Braletro.Common.Web.Handler.Error("删除分类", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("删除的分类数据不存在"));
+                    Braletro.Common.Web.Handler.Error("删除分类", Request.RawUrl, this.RedirectUrl, new Exception("删除的分类数据不存在"));
                     return;
                 }
 
@@ -80,6 +80,11 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
                 int NewCategoryID = Caltenix.DataType.Convert.ToInt32(ddlMoveToCategory.SelectedValue, -1, int.MaxValue, 0);
 
                 Braletro.Public.BusinessRules.Category arCategory = new Braletro.Public.BusinessRules.Category();
+                System.Data.DataSet dsCategory = arCategory.LoadDataSet(MyModuleType.TypeName, MyBlogData.ID, -1, -1, -1);
+                if (dsCategory == null || dsCategory.Tables.Count == 0 || dsCategory.Tables[0].Select("ID=" + CategoryID).Length == 0)
+                {
+                    throw new Exception("删除的分类数据不存在");
+                }
                 arCategory.Delete(CategoryID,NewCategoryID);
 
                 string[] ReturnUrlsText = new string[3];
