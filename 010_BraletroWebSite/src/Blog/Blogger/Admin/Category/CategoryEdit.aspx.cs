@@ -47,14 +47,14 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 if (CategoryID == 0)
                 {
-                    Braletro.Common.Web.Handler.Error("编辑日志分类", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("日志分类ID有误"));
+                    Braletro.Common.Web.Handler.Error("编辑日志分类", Request.RawUrl, this.RedirectUrl, new Exception("日志分类ID有误"));
                     return;
                 }
                 Braletro.Public.BusinessRules.Category arCategory = new Braletro.Public.BusinessRules.Category();
                 pbCategory CategoryData = arCategory.LoadData(CategoryID);
                 if (CategoryData == null)
                 {
-                    Braletro.Common.Web.Handler.Error("编辑日志分类", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("日志分类数据不存在"));
+                    Braletro.Common.Web.Handler.Error("编辑日志分类", Request.RawUrl, this.RedirectUrl, new Exception("日志分类数据不存在"));
                     return;
                 }
 
