@@ -42,7 +42,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
             }
             else
             {
-                Handler.Error("评论处理", Request.RawUrl, Request.UrlReferrer.ToString(),new Exception("未知的操作请求！"));
+                Handler.Error("评论处理", Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                 return;
             }
             MyTitle = ActionText + "评论";
@@ -62,7 +62,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
                 int[] intIDs = Caltenix.DataType.Convert.ToInt32(commentIDs.Split(','), 1, int.MaxValue, 0);
                 if (intIDs.Length < 1)
                 {
-                    Handler.Error("评论" + ActionText, Request.RawUrl, Request.UrlReferrer.ToString(),new Exception("评论ID错误！"));
+                    Handler.Error("评论" + ActionText, Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("评论ID错误！"));
                     return;
                 }
 
@@ -90,7 +90,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
                 }
                 else
                 {
-                    Handler.Error("评论" + ActionText, Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Handler.Error("评论" + ActionText, Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                     return;
                 }
 
