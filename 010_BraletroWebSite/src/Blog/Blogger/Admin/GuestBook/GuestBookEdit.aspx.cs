@@ -28,7 +28,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook {
                 //载入编辑的内容
                 int guestBookID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("GuestBookID", string.Empty), 1, int.MaxValue, 0);
                 if (guestBookID == 0) {
-                    Handler.Error("编辑留言", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("编辑的留言ID有误"));
+                    Handler.Error("编辑留言", Request.RawUrl, Request.UrlReferrer == null ? RedirectUrl : Request.UrlReferrer.ToString(), new Exception("编辑的留言ID有误"));
                     return;
                 }
 
@@ -36,7 +36,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook {
                 pbGuestBook GuestBookData = gbGuestBook.LoadData(guestBookID);
                 if (GuestBookData == null) {
                     //留言数据不存在
-                    Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("编辑的留言数据不存在"));
+                    Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("编辑的留言数据不存在"));
                     return;
                 }
 
