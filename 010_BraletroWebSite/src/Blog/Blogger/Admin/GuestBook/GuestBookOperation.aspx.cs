@@ -34,7 +34,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
                     this.ActionText = "删除";
                     break;
                 default:
-                    Handler.Error("留言处理", Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Handler.Error("留言处理", Request.RawUrl, Request.UrlReferrer == null ? base.RedirectUrl : Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
                     return;
             }
 
@@ -46,7 +46,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
                 int[] GuestBookID = Caltenix.DataType.Convert.ToInt32(sGuestBookID.Split(','), 1, int.MaxValue, 0);
                 if (GuestBookID.Length < 1)
                 {
-                    Handler.Error("留言" + this.ActionText, Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("留言ID错误！"));
+                    Handler.Error("留言" + this.ActionText, Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("留言ID错误！"));
                     return;
                 }
 
@@ -71,7 +71,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
                         GuestBook.Delete(GuestBookID);
                         break;
                     default:
-                        Handler.Error("留言" + this.ActionText, Request.RawUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                        Handler.Error("留言" + this.ActionText, Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                         return;
                 }
 
