@@ -99,25 +99,25 @@ namespace Braletro.WebSite.Blog.Blogger
             string PostType = Caltenix.Web.Request.ReadParamsString("PostType", string.Empty);
             if (!string.IsNullOrEmpty(PostType))
             {
-                ParamsHtml += " 类型：" + PostType;
+                ParamsHtml += " 类型：" + System.Web.HttpUtility.HtmlEncode(PostType);
 
-                FeedParams += "&PostType=" + PostType;
+                FeedParams += "&PostType=" + System.Web.HttpUtility.UrlEncode(PostType);
             }
 
             string Tag = Caltenix.Web.Request.ReadParamsString("Tag", string.Empty);
             if (!string.IsNullOrEmpty(Tag))
             {
-                ParamsHtml += " 标签：" + Tag;
+                ParamsHtml += " 标签：" + System.Web.HttpUtility.HtmlEncode(Tag);
 
-                FeedParams += "&Tag=" + Tag;
+                FeedParams += "&Tag=" + System.Web.HttpUtility.UrlEncode(Tag);
             }
 
             string Keyword = Caltenix.Web.Request.ReadParamsString("Keyword", string.Empty);
             if (!string.IsNullOrEmpty(Keyword))
             {
-                ParamsHtml += " 关键字：" + Keyword;
+                ParamsHtml += " 关键字：" + System.Web.HttpUtility.HtmlEncode(Keyword);
 
-                FeedParams += "&Keyword=" + Keyword;
+                FeedParams += "&Keyword=" + System.Web.HttpUtility.UrlEncode(Keyword);
             }
 
             DateTime MinPostTime = DateTime.MinValue;
@@ -145,7 +145,7 @@ namespace Braletro.WebSite.Blog.Blogger
 
                     FeedParams += "&Month=" + Month;
 
-                    if (Day > 0)
+                    if (Day > 0 && Day <= DateTime.DaysInMonth(Year, Month))
                     {
                         CurrentMinDate += Day;
                         CurrentMaxDate += Day;
@@ -266,8 +266,8 @@ namespace Braletro.WebSite.Blog.Blogger
                     {
                         TagHtml += "<a href=\"" + MyBloggerUrl
                             + "/Default" + ExtensionName
-                            + "?Tag=" + arrTag[i] + "\">"
-                            + arrTag[i] + "</a>" + ", ";
+                            + "?Tag=" + System.Web.HttpUtility.UrlEncode(arrTag[i]) + "\">"
+                            + System.Web.HttpUtility.HtmlEncode(arrTag[i]) + "</a>" + ", ";
                     }
                     TagHtml = TagHtml.TrimEnd(',', ' ');
                     TagHtml = "<br /><img src=\"" + BlogUrl + "/Skins/" + SkinInfo.SkinPath
