@@ -62,7 +62,7 @@ namespace Braletro.WebSite.Blog.Blogger
 
             if (MyDataSet != null && MyDataSet.Tables[0] != null && MyDataSet.Tables[0].Rows.Count > 0 && MyDataSet.Tables[0].Rows[0] != null)
             {
-                base.Response.Write("    <updated>" + ((DateTime)MyDataSet.Tables[0].Rows[0]["PostTime"]).ToString("r") + "</updated>\n");
+                base.Response.Write("    <updated>" + ((DateTime)MyDataSet.Tables[0].Rows[0]["PostTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
             }
 
             foreach (DataRow dr in MyDataSet.Tables[0].Rows)
@@ -125,8 +125,8 @@ namespace Braletro.WebSite.Blog.Blogger
                 base.Response.Write("            <email></email>\n");
                 base.Response.Write("        </author>\n");
                 base.Response.Write("        <category term=\"\" scheme=\"" + base.MyBloggerUrl + "?CategoryID=" + dr["CategoryID"] + "\" label=\"" + chameleon + "\" />\n");
-                base.Response.Write("        <updated>" + ((DateTime)dr["UpdateTime"]).ToString("r") + "</updated>\n");
-                base.Response.Write("        <published>" + dt.ToString("r") + "</published>\n");
+                base.Response.Write("        <updated>" + ((DateTime)dr["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
+                base.Response.Write("        <published>" + dt.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</published>\n");
                 base.Response.Write("        <summary type=\"html\"><![CDATA[" + summary + "]]></summary>\n");
                 base.Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + xlink + "/" + name + "\" />\n");
                 base.Response.Write("        <id>" + xlink + "/" + name + "</id>\n");
