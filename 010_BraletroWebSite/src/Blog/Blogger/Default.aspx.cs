@@ -131,6 +131,10 @@ namespace Braletro.WebSite.Blog.Blogger
                     MyStopValue += MyMonth + "-";
                     ParamsHtml += MyMonth + "月";
                     FeedParams += "&Month=" + MyMonth;
+                    if (MyDay > DateTime.DaysInMonth(MyYear, MyMonth))
+                    {
+                        MyDay = DateTime.DaysInMonth(MyYear, MyMonth);
+                    }
                     if (MyDay > 0)
                     {
                         MyParamsValue += MyDay;
@@ -244,7 +248,7 @@ namespace Braletro.WebSite.Blog.Blogger
                     String[] MyTagArr = drArticleData["Tag"].ToString().Split(',');
                     for (int i = 0; i < MyTagArr.Length; i++)
                     {
-                        TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + MyTagArr[i] + "\">" + MyTagArr[i] + "</a>, ";
+                        TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + System.Web.HttpUtility.UrlEncode(MyTagArr[i]) + "\">" + System.Web.HttpUtility.HtmlEncode(MyTagArr[i]) + "</a>, ";
                     }
                     TagHtml = TagHtml.TrimEnd(',', ' ');
                     TagHtml = "<br /><img src=\"" + BlogUrl + "/Skins/" + SkinInfo.SkinPath + "/icon_tag.gif\" /><strong>Tags:</strong> " + TagHtml;
