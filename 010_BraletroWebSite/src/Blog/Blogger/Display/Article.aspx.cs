@@ -47,9 +47,9 @@ namespace Braletro.WebSite.Blog.Blogger.Display {
                 Source = string.Empty;
                 if (!string.IsNullOrEmpty(ArticleData.SourceName)) {
                     if (!string.IsNullOrEmpty(ArticleData.SourceUrl)) {
-                        Source += "<a href=\"" + ArticleData.SourceUrl + "\">" + ArticleData.SourceName + "</a>";
+                        Source += "<a href=\"" + System.Web.HttpUtility.HtmlAttributeEncode(ArticleData.SourceUrl) + "\">" + System.Web.HttpUtility.HtmlEncode(ArticleData.SourceName) + "</a>";
                     } else {
-                        Source += ArticleData.SourceName;
+                        Source += System.Web.HttpUtility.HtmlEncode(ArticleData.SourceName);
                     }
                 } else {
                     Source += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "\">";
@@ -69,7 +69,7 @@ namespace Braletro.WebSite.Blog.Blogger.Display {
 
                     TagHtml = string.Empty;
                     for (int i = 0; i < arrTag.Length; i++) {
-                        TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + arrTag[i] + "\">" + arrTag[i] + "</a>, ";
+                        TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + System.Web.HttpUtility.UrlEncode(arrTag[i]) + "\">" + System.Web.HttpUtility.HtmlEncode(arrTag[i]) + "</a>, ";
                     }
                     TagHtml = TagHtml.TrimEnd(',', ' ');
 
