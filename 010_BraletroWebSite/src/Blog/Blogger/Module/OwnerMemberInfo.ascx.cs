@@ -40,7 +40,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
             if (OwnerMemberData.Birthday > Caltenix.DataType.ConstValue.MixDateTime)
             {
                 DateTime nowDateTime = System.DateTime.Now;
-                if ((nowDateTime.Month - OwnerMemberData.Birthday.Month) < 0)
+                if ((nowDateTime.Month - OwnerMemberData.Birthday.Month) < 0 || (nowDateTime.Month == OwnerMemberData.Birthday.Month && nowDateTime.Day < OwnerMemberData.Birthday.Day))
                 {
                     AgeHtml = "年龄：" + (System.DateTime.Now.Year - (OwnerMemberData.Birthday.Year + 1)).ToString();
                 }
@@ -52,7 +52,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
             //职业
             if (!string.IsNullOrEmpty(OwnerMemberData.Work))
             {
-                WorkHtml = "职业：" + OwnerMemberData.Work;
+                WorkHtml = "职业：" + HttpUtility.HtmlEncode(OwnerMemberData.Work);
             }
 
             //头像
@@ -62,7 +62,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
                 if (OwnerMemberData.FaceWidth > 0) TargetFaceWidth = " width=\"" + OwnerMemberData.FaceWidth + "\"";
                 string TargetFaceHeight = "";
                 if (OwnerMemberData.FaceHeight > 0) TargetFaceHeight = " height=\"" + OwnerMemberData.FaceHeight + "\"";
-                FaceHtml = "<img src=\"" + OwnerMemberData.Face + "\" alt=\"\"" + TargetFaceWidth + TargetFaceHeight + " />";
+                FaceHtml = "<img src=\"" + HttpUtility.HtmlEncode(OwnerMemberData.Face) + "\" alt=\"\"" + TargetFaceWidth + TargetFaceHeight + " />";
             }
             else
             {
@@ -85,11 +85,11 @@ namespace Braletro.WebSite.Blog.Blogger.Module
             {
                 if (OwnerMemberData.MyLike.Length > 8)
                 {
-                    LikeHtml = "爱好：" + OwnerMemberData.MyLike.Substring(0, 8) + "..";
+                    LikeHtml = "爱好：" + HttpUtility.HtmlEncode(OwnerMemberData.MyLike.Substring(0, 8)) + "..";
                 }
                 else
                 {
-                    LikeHtml = "爱好：" + OwnerMemberData.MyLike;
+                    LikeHtml = "爱好：" + HttpUtility.HtmlEncode(OwnerMemberData.MyLike);
                 }
             }
 
@@ -99,11 +99,11 @@ namespace Braletro.WebSite.Blog.Blogger.Module
                 IntroHtml = string.Empty;
                 if (OwnerMemberData.Intro.Length > 80)
                 {
-                    IntroHtml = IntroHtml + OwnerMemberData.Intro.Substring(0, 80) + "..";
+                    IntroHtml = IntroHtml + HttpUtility.HtmlEncode(OwnerMemberData.Intro.Substring(0, 80)) + "..";
                 }
                 else
                 {
-                    IntroHtml = IntroHtml + OwnerMemberData.Intro;
+                    IntroHtml = IntroHtml + HttpUtility.HtmlEncode(OwnerMemberData.Intro);
                 }
             }
         }
