@@ -36,7 +36,10 @@ namespace Braletro.WebSite.Blog.Blogger
                 {
                     case "post":
                         Session["Article_Password_" + ViewState["ID"]] = Security.HashEncrypt(tbPassword.Text, "md5");
-                        Response.Redirect(Server.UrlDecode(ViewState["Url"].ToString()));
+                        string url = Server.UrlDecode(ViewState["Url"].ToString());
+                        Uri target;
+                        if (Uri.TryCreate(Request.Url, url, out target) && target.Host == Request.Url.Host)
+                            Response.Redirect(url);
                         break;
                 }
             }
