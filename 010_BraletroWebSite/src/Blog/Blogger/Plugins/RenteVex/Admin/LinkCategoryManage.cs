@@ -71,16 +71,19 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
 
             #region 初始化用户控件
             ddlIcon.Attributes.Add("onchange", "if(this.value!=''){document.images['LinkIconPreview'].src='" + AppUrl + "/Global/Common/Images/Icon/'+this.value;document.images['LinkIconPreview'].style.display=''}else{document.images['LinkIconPreview'].style.display='none'}");
-            ddlIcon.DataSource = Braletro.Common.Dictionary.Icon.Get();
-            ddlIcon.DataTextField = "Key";
-            ddlIcon.DataValueField = "Value";
-            ddlIcon.DataBind();
-            ddlIcon.Items.Insert(0, new ListItem("无图标", ""));
+            if (!IsPostBack)
+            {
+                ddlIcon.DataSource = Braletro.Common.Dictionary.Icon.Get();
+                ddlIcon.DataTextField = "Key";
+                ddlIcon.DataValueField = "Value";
+                ddlIcon.DataBind();
+                ddlIcon.Items.Insert(0, new ListItem("无图标", ""));
 
-            ddlSortOrder.DataSource = Braletro.Blog.Plugins.RenteVex.Common.Dictionary.SortOrder.Get();
-            ddlSortOrder.DataTextField = "Value";
-            ddlSortOrder.DataValueField = "Key";
-            ddlSortOrder.DataBind();
+                ddlSortOrder.DataSource = Braletro.Blog.Plugins.RenteVex.Common.Dictionary.SortOrder.Get();
+                ddlSortOrder.DataTextField = "Value";
+                ddlSortOrder.DataValueField = "Key";
+                ddlSortOrder.DataBind();
+            }
             #endregion
 
             MyDataBind(true);
