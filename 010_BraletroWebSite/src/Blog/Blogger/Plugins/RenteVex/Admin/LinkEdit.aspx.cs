@@ -135,6 +135,11 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
 
                 //获取提交数据
                 int linkID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("LinkID", string.Empty), 1, int.MaxValue, 0);
+                LinkEntity = linkParser.LoadData(linkID);
+                if (LinkEntity == null || ddlLinkCategory.Items.FindByValue(LinkEntity.CategoryID.ToString()) == null)
+                {
+                    throw new Exception("编辑的链接不存在");
+                }
                 int categoryID = Caltenix.DataType.Convert.ToInt32(ddlLinkCategory.SelectedValue, 1, int.MaxValue, 0);
                 short rating = Caltenix.DataType.Convert.ToInt16(ddlRating.SelectedValue, (short)1, (short)32767, (short)0);
                 string rel = Caltenix.Web.Request.ReadParamsString("link_rel", string.Empty);
