@@ -67,9 +67,12 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Module
             {
                 MyLinkCategory = new Braletro.Blog.Plugins.RenteVex.BusinessRules.LinkCategory();
                 MyItemData = MyLinkCategory.LoadData(LinkCategoryID);
-                Title = MyItemData.Name;
-                ShowImage = MyItemData.ShowImages;
-                ListLimit = MyItemData.ListLimit;
+                if (MyItemData != null)
+                {
+                    Title = MyItemData.Name;
+                    ShowImage = MyItemData.ShowImages;
+                    ListLimit = MyItemData.ListLimit;
+                }
             }
 
             Braletro.Blog.Plugins.RenteVex.BusinessRules.Link MyLink = new Braletro.Blog.Plugins.RenteVex.BusinessRules.Link();
