@@ -47,7 +47,7 @@ namespace Braletro.WebSite.Blog.Blogger
             Response.Write("<?xml version=\"1.0\" encoding=\"" + AppSetting.ResponseEncoding + "\"?>\n");
             Response.Write("<rss version=\"2.0\">\n");
             Response.Write("    <channel>\n");
-            Response.Write("        <title>" + MyBlogData.Title + "</title>\n");
+            Response.Write("        <title>" + HttpUtility.HtmlEncode(MyBlogData.Title) + "</title>\n");
             Response.Write("        <link>" + MyBloggerUrl + "/Default" + ExtensionName + "</link>\n");
             Response.Write("        <description><![CDATA[" + MyBlogData.SubTitle + "]]></description>\n");
             Response.Write("        <language>" + MyBlogData.Lang + "</language>\n");
@@ -56,10 +56,10 @@ namespace Braletro.WebSite.Blog.Blogger
             Response.Write("        <managingEditor><![CDATA[" + memberEntity.Email + "]]></managingEditor>\n");
             Response.Write("        <generator>Braletro.Blog 1.0</generator>\n");
             Response.Write("        <image>\n");
-            Response.Write("\t        <title>" + MyBlogData.Title + "</title>\n");
+            Response.Write("\t        <title>" + HttpUtility.HtmlEncode(MyBlogData.Title) + "</title>\n");
             Response.Write("\t        <url>logos</url>\n");
             Response.Write("            <link>" + MyBloggerUrl + "/Default" + ExtensionName + "</link>\n");
-            Response.Write("\t        <description>" + MyBlogData.Title + "</description>\n");
+            Response.Write("\t        <description>" + HttpUtility.HtmlEncode(MyBlogData.Title) + "</description>\n");
             Response.Write("        </image>\n");
 
             //输出RSS正文
@@ -110,11 +110,11 @@ namespace Braletro.WebSite.Blog.Blogger
                 {
                     if (!string.IsNullOrEmpty(post["SourceUrl"].ToString()))
                     {
-                        TargetSource = "<source url=\"" + post["SourceUrl"].ToString() + "\">" + post["SourceName"] + "</source>";
+                        TargetSource = "<source url=\"" + HttpUtility.HtmlEncode(post["SourceUrl"].ToString()) + "\">" + HttpUtility.HtmlEncode(post["SourceName"].ToString()) + "</source>";
                     }
                     else
                     {
-                        TargetSource = "<source url=\"" + MyBloggerUrl + "\">" + post["SourceName"] + "</source>";
+                        TargetSource = "<source url=\"" + MyBloggerUrl + "\">" + HttpUtility.HtmlEncode(post["SourceName"].ToString()) + "</source>";
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace Braletro.WebSite.Blog.Blogger
                 Response.Write("        <item>\n");
                 Response.Write("            <link>" + TargetPostUrl + "/" + TargetPostName + "</link>\n");
                 Response.Write("            <title><![CDATA[" + post["Title"] + "]]></title>\n");
-                Response.Write("            <author>" + post["AuthorName"] + "</author>\n");
+                Response.Write("            <author>" + HttpUtility.HtmlEncode(post["AuthorName"].ToString()) + "</author>\n");
                 Response.Write("            <category><![CDATA[" + TargetCategory + "]]></category>\n");
                 Response.Write("            <pubDate>" + postTime.ToString("r") + "</pubDate>\n");
                 if (!string.IsNullOrEmpty(TargetSource))
