@@ -17,7 +17,7 @@ namespace Braletro.WebSite.Blog.Blogger
             Response.ContentType = "text/xml";
             Response.Write("<?xml version=\"1.0\" encoding=\"" + AppSetting.ResponseEncoding + "\"?>\n");
 
-            if (Request.ContentType != "application/x-www-form-urlencoded")
+            if (Request.ContentType.Split(';')[0].Trim() != "application/x-www-form-urlencoded")
             {
                 Response.Write("<response>\n<error>1</error>\n<message>Trackback Ping请求的MIME类型错误,请不要直接在浏览器里访问Trackback地址或者使用下载工具进行下载。</message> \n</response>");
                 return;
