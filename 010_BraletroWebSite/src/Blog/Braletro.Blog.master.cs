@@ -55,7 +55,7 @@ namespace Braletro.WebSite.Blog
             }
             else
             {
-                Handler.Error("页面访问", MyPage.CurrentUrl, string.Empty, new Other("页面必须继承至Ruiao.Blog.Web.PageBase.Blog才允许使用该母版页!"));
+                Handler.Error("页面访问", Request.Url.ToString(), string.Empty, new Other("页面必须继承至Ruiao.Blog.Web.PageBase.Blog才允许使用该母版页!"));
                 return;
             }
             
