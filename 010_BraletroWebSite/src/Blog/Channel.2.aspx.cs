@@ -111,7 +111,7 @@ namespace Braletro.WebSite.Blog
                     }
                     else if (PostType == "Music")
                     {
-                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
                     }
                 }
 
@@ -123,7 +123,7 @@ namespace Braletro.WebSite.Blog
                     for (int i = 0; i < TagList.Length; i++)
                     {
                         TagHtml += 
-                            "<a href=\"" + AppUrl + "/Default"+ExtensionName+"?Tag=" + TagList[i] + "\">" + TagList[i] + 
+                            "<a href=\"" + AppUrl + "/Default"+ExtensionName+"?Tag=" + System.Web.HttpUtility.UrlEncode(TagList[i]) + "\">" + System.Web.HttpUtility.HtmlEncode(TagList[i]) + 
                             "</a>, ";
                     }
                     TagHtml = TagHtml.TrimEnd(',', ' ');
