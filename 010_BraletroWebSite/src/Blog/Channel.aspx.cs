@@ -108,7 +108,7 @@ namespace Braletro.WebSite.Blog
      }
      else if (PostType == "Music")
      {
-      PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+      PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
      }
     }
     // 标签
@@ -118,7 +118,7 @@ namespace Braletro.WebSite.Blog
      String[] strArrTags = drArticleData["Tag"].ToString().Split(',');
      for (Int32 n = 0; n < strArrTags.Length; n++)
      {
-      TagHtml += "<a href=\"/Default" + ExtensionName + "?Tag=" + strArrTags[n] + "\">" + strArrTags[n] + "</a>, ";
+      TagHtml += "<a href=\"/Default" + ExtensionName + "?Tag=" + HttpUtility.HtmlEncode(HttpUtility.UrlEncode(strArrTags[n])) + "\">" + HttpUtility.HtmlEncode(strArrTags[n]) + "</a>, ";
      }
      TagHtml = TagHtml.TrimEnd(new Char[] { ',', ' ' });
      TagHtml = "<br /><img src=\"Skins/" + SySkinInfo.SkinPath + "/icon_tag.gif\" /><strong>Tags:</strong> " + TagHtml;
