@@ -114,6 +114,10 @@ namespace Braletro.WebSite.Blog
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     eBlog = brBlog.LoadData((int)dt.Rows[i]["BlogID"]);
+                    if (eBlog == null)
+                    {
+                        continue;
+                    }
                     BlogStar_Image = BlogStar_Image + dt.Rows[i]["Image"].ToString() + "|";
                     BlogStar_Url = BlogStar_Url + AppUrl + "/" + this.Config["BloggerPath"] + "/" + eBlog.Name + "/Default" + ExtensionName + "|";
                     BlogStar_Text = BlogStar_Text + eBlog.Title + "|";
