@@ -107,11 +107,11 @@ namespace Braletro.WebSite.Blog
                 {
                     if (!string.IsNullOrEmpty(dr["SourceUrl"].ToString()))
                     {
-                        Source = "<source url=\"" + dr["SourceUrl"].ToString() + "\">" + dr["SourceName"] + "</source>";
+                        Source = "<source url=\"" + System.Security.SecurityElement.Escape(dr["SourceUrl"].ToString()) + "\">" + System.Security.SecurityElement.Escape(dr["SourceName"].ToString()) + "</source>";
                     }
                     else
                     {
-                        Source = "<source url=\"" + FileUrl + "\">" + dr["SourceName"] + "</source>";
+                        Source = "<source url=\"" + FileUrl + "\">" + System.Security.SecurityElement.Escape(dr["SourceName"].ToString()) + "</source>";
                     }
                 }
                 string CategoryDisplayName;
@@ -129,7 +129,7 @@ namespace Braletro.WebSite.Blog
                 Response.Write("            <link>" + FileUrl + "/" + FileName + "</link>\n");
                 Response.Write("            <title><![CDATA["
                     + Caltenix.DataType.TextCheck.HtmlClean(dr["Title"].ToString()) + "]]></title>\n");
-                Response.Write("            <author>" + dr["AuthorName"] + "</author>\n");
+                Response.Write("            <author>" + System.Security.SecurityElement.Escape(dr["AuthorName"].ToString()) + "</author>\n");
                 Response.Write("            <category><![CDATA[" + CategoryDisplayName + "]]></category>\n");
                 Response.Write("            <pubDate>" + PostTime.ToString("r") + "</pubDate>\n");
                 if (!string.IsNullOrEmpty(Source))
