@@ -40,7 +40,7 @@ namespace Braletro.WebSite.Blog.UserControl
             }
             else
             {
-                Braletro.Common.Web.Handler.Error("页面访问", MyPage.CurrentUrl, string.Empty, new Other("页面必须继承至Ruiao.Blog.Web.PageBase.Blog才允许使用该控件(SideBar.ascx)!"));
+                Braletro.Common.Web.Handler.Error("页面访问", Request.Url.ToString(), string.Empty, new Other("页面必须继承至Ruiao.Blog.Web.PageBase.Blog才允许使用该控件(SideBar.ascx)!"));
                 return;
             }
 
