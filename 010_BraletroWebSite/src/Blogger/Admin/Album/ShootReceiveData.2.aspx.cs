@@ -62,6 +62,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
 
             Caltenix.IO.Directory.Exists(SaveFolder, true);
             Image.Save(FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+            Image.Dispose();
 
             FileSize = System.Convert.ToInt32((new FileInfo(FileName).Length) / 1024);
 
@@ -85,7 +86,6 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             }
 
             //保存缩略图
-            Image.Dispose();
             string ThumbName = "";
             try
             {
@@ -95,6 +95,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             catch
             {
                 File.Delete(FileName);
+                throw;
             }
 
             try
@@ -107,6 +108,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             catch
             {
                 File.Delete(FileName);
+                throw;
             }           
             
 
