@@ -80,6 +80,10 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                 {
                     PostPath += "/" + this.ArticleData.PostTime.ToString("yyyy") + "/" + this.ArticleData.PostTime.ToString("MM") + "/" + this.ArticleData.PostTime.ToString("dd") + "/" + this.ArticleData.ID.ToString();
                 }
+                else
+                {
+                    PostPath += "/" + this.ArticleData.Name;
+                }
                 PostPath += this.ExtensionName;
             }
         }
