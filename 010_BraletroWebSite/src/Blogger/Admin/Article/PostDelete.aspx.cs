@@ -61,6 +61,10 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 									+ ArticleData.PostTime.ToString("MM") + "/" + ArticleData.PostTime.ToString("dd")
 									+ "/" + ArticleData.ID.ToString();
 							}
+							else
+							{
+								PostPath = PostPath + "/" + ArticleData.Name;
+							}
 							PostPath = PostPath + ExtensionName;
 						}
 					}
