@@ -121,7 +121,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
       ddlPostMonth.Items.Add(i.ToString());
      }
      ddlPostMonth.Items.FindByValue(now.Month.ToString()).Selected = true;
-     for (Int32 i = 1; i <= DateTime.DaysInMonth(now.Year, now.Month); i++)
+     for (Int32 i = 1; i <= 31; i++)
      {
       ddlPostDay.Items.Add(i.ToString());
      }
@@ -186,8 +186,11 @@ namespace Braletro.WebSite.Blogger.Admin.Article
     {
      int_PostPingEnabled = 2;
     }
+    Int32 PostYear = Int32.Parse(ddlPostYear.SelectedValue);
+    Int32 PostMonth = Int32.Parse(ddlPostMonth.SelectedValue);
+    Int32 PostDay = Math.Min(Int32.Parse(ddlPostDay.SelectedValue), DateTime.DaysInMonth(PostYear, PostMonth));
     DateTime PostTime = DateTime.Parse(
-     ddlPostYear.SelectedValue + "-" + ddlPostMonth.SelectedValue + "-" + ddlPostDay.SelectedValue
+     ddlPostYear.SelectedValue + "-" + ddlPostMonth.SelectedValue + "-" + PostDay.ToString()
      + " " + ddlPostHours.SelectedValue + ":" + ddlPostMinutes.SelectedValue + ":" + ddlPostSeconds.SelectedValue
      );
     string strPostType = "Article";
