@@ -185,7 +185,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                     ddlPostMonth.Items.FindByValue(myPost.PostTime.Month.ToString()).Selected = true;
                 }
                 //天数
-                for (int i = 1; i <= System.DateTime.DaysInMonth(dtNow.Year, dtNow.Month); i++)
+                for (int i = 1; i <= 31; i++)
                 {
                     ddlPostDay.Items.Add(i.ToString());
                 }
@@ -256,9 +256,12 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                 }
 
                 #region 日志发布时间
-                DateTime dtPostTime = DateTime.Parse(this.ddlPostYear.SelectedValue + "-" +
-                    this.ddlPostMonth.SelectedValue + "-" +
-                    this.ddlPostDay.SelectedValue + " " +
+                int iPostYear = int.Parse(this.ddlPostYear.SelectedValue);
+                int iPostMonth = int.Parse(this.ddlPostMonth.SelectedValue);
+                int iPostDay = System.Math.Min(int.Parse(this.ddlPostDay.SelectedValue), System.DateTime.DaysInMonth(iPostYear, iPostMonth));
+                DateTime dtPostTime = DateTime.Parse(iPostYear + "-" +
+                    iPostMonth + "-" +
+                    iPostDay + " " +
                     this.ddlPostHours.SelectedValue + ":" +
                     this.ddlPostMinutes.SelectedValue + ":" +
                     this.ddlPostSeconds.SelectedValue);
