@@ -73,7 +73,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 
 				if (PostID == 0)
 				{
-					Handler.Error("编辑文章", this.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("编辑的文章ID有误"));
+					Handler.Error("编辑文章", this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("编辑的文章ID有误"));
 					return ;
 				}
 
@@ -82,7 +82,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 				bgArticle MyPostData = MyArticle.LoadData(PostID);
 				if (MyPostData == null)
                 {
-					Handler.Error("编辑文章", this.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("编辑的文章数据不存在"));
+					Handler.Error("编辑文章", this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("编辑的文章数据不存在"));
 					return ;
                 }
 
@@ -162,7 +162,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 				if (this.ddlPostMonth.Items.FindByValue(MyPostData.PostTime.Month.ToString()) != null)
 					this.ddlPostMonth.Items.FindByValue(MyPostData.PostTime.Month.ToString()).Selected = true;
 
-				for (int i = 1; i <= DateTime.DaysInMonth(PostTime.Year, PostTime.Month); ++i)
+				for (int i = 1; i <= 31; ++i)
 				{
 					this.ddlPostDay.Items.Add(i.ToString());
 				}
@@ -219,7 +219,8 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                 if (!this.cbxPingStatus.Checked)
                     PingStatus = 2;
 
-				DateTime PostTime = DateTime.Parse(this.ddlPostYear.SelectedValue + "-" + this.ddlPostMonth.SelectedValue + "-" + this.ddlPostDay.SelectedValue + " " + this.ddlPostHours.SelectedValue + ":" + this.ddlPostMinutes.SelectedValue + ":" + this.ddlPostSeconds.SelectedValue);
+				int PostYear = int.Parse(this.ddlPostYear.SelectedValue), PostMonth = int.Parse(this.ddlPostMonth.SelectedValue);
+				DateTime PostTime = DateTime.Parse(PostYear + "-" + PostMonth + "-" + Math.Min(int.Parse(this.ddlPostDay.SelectedValue), DateTime.DaysInMonth(PostYear, PostMonth)) + " " + this.ddlPostHours.SelectedValue + ":" + this.ddlPostMinutes.SelectedValue + ":" + this.ddlPostSeconds.SelectedValue);
 
                 string Metaweblog = "Article";
 
