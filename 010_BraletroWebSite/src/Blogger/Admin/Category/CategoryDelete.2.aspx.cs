@@ -42,14 +42,14 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 int _CategoryID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID"), 1, int.MaxValue, 0);
                 if (_CategoryID == 0)
                 {
-                    Handler.Error("删除分类", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("删除的分类ID有误"));
+                    Handler.Error("删除分类", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("删除的分类ID有误"));
                     return;
                 }
                 Braletro.Public.BusinessRules.Category mybus = new Braletro.Public.BusinessRules.Category();
                 CategoryData = mybus.LoadData(_CategoryID);
                 if (CategoryData == null)
                 {
-                    Handler.Error("删除分类", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("删除的分类数据不存在"));
+                    Handler.Error("删除分类", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("删除的分类数据不存在"));
                     return;
                 }
                 ddlMoveToCategory.DataSource = mybus.LoadDataSet(MyModuleType.TypeName, MyBlogData.ID, -1, -1, -1);
