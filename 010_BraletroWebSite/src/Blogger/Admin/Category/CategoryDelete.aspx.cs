@@ -77,7 +77,7 @@ namespace Braletro.WebSite.Blogger.Admin.Category
 
                 if (CategoryID == 0)
                 {
-                    Common.Web.Handler.Error("删除分类", base.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("删除的分类ID有误"));
+                    Common.Web.Handler.Error("删除分类", base.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("删除的分类ID有误"));
                     return;
                 }
 
@@ -85,7 +85,7 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 CategoryData = bol.LoadData(CategoryID);
                 if (CategoryData == null)
                 {
-                    Common.Web.Handler.Error("删除分类", base.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("删除的分类数据不存在"));
+                    Common.Web.Handler.Error("删除分类", base.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("删除的分类数据不存在"));
                     return;
                 }
 
