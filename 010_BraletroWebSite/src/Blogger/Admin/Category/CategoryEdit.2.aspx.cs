@@ -40,7 +40,7 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 if (CategoryID == 0)
                 {
-                    Handler.Error("编辑日志分类", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("日志分类ID有误"));
+                    Handler.Error("编辑日志分类", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("日志分类ID有误"));
                     return;
                 }
 
@@ -50,7 +50,7 @@ namespace Braletro.WebSite.Blogger.Admin.Category
 
                 if (CategoryData == null)
                 {
-                    Handler.Error("编辑日志分类", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("日志分类数据不存在"));
+                    Handler.Error("编辑日志分类", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("日志分类数据不存在"));
                     return;
                 }
 
