@@ -49,7 +49,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment {
       } else if (Action == "checkup") {
         ActionText = "审核";
       } else {
-        Braletro.Common.Web.Handler.Error("评论处理", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+        Braletro.Common.Web.Handler.Error("评论处理", CurrentUrl, RedirectUrl, new Exception("未知的操作请求！"));
         return;
       }
       MyTitle = ActionText + "评论";
@@ -65,7 +65,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment {
         int[] ID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CommentID", string.Empty).Split(new Char[] { ',' }), 1, int.MaxValue, 0);
 
         if (ID.Length < 1) {
-          Braletro.Common.Web.Handler.Error("评论" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("评论ID错误！"));
+          Braletro.Common.Web.Handler.Error("评论" + ActionText, CurrentUrl, RedirectUrl, new Exception("评论ID错误！"));
           return;
         }
 
@@ -88,7 +88,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment {
         } else if (Action == "checkup") {
           brComment.Checkup(ID);
         } else {
-          Braletro.Common.Web.Handler.Error("评论" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+          Braletro.Common.Web.Handler.Error("评论" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
           return;
         }
 
