@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
 			}
 			else
 			{
-				Handler.Error("评论处理", this.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+				Handler.Error("评论处理", this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("未知的操作请求！"));
 				return ;
 			}
 
@@ -73,7 +73,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
 
 				if (CommentIDs.Length < 1)
 				{
-					Handler.Error("评论" + ActionText, this.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("评论ID错误！"));
+					Handler.Error("评论" + ActionText, this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("评论ID错误！"));
 					return ;
 				}
 
@@ -108,7 +108,7 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
 				}
 				else
 				{
-					Handler.Error("评论" + this.ActionText, this.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+					Handler.Error("评论" + this.ActionText, this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("未知的操作请求！"));
 					return ;
 				}
 				
