@@ -40,7 +40,7 @@ namespace Braletro.WebSite.Blogger.Admin
             int CommentID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CommentID", string.Empty), 1, int.MaxValue, 0);
             if (CommentID == 0)
             {
-                Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("评论ID有误"));
+                Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("评论ID有误"));
                 return;
             }
 
@@ -49,7 +49,7 @@ namespace Braletro.WebSite.Blogger.Admin
 
             if (CommentData == null)
             {
-                Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("评论数据不存在"));
+                Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("评论数据不存在"));
             }
         }
     }
