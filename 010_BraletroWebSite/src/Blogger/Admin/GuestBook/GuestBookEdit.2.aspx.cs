@@ -53,7 +53,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 int GuestBookID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("GuestBookID", string.Empty), 1, int.MaxValue, 0);
                 if (GuestBookID == 0)
                 {
-                    Handler.Error("编辑留言", this.CurrentUrl, this.Request.UrlReferrer.ToString(), new Exception("编辑的留言ID有误"));
+                    Handler.Error("编辑留言", this.CurrentUrl, this.Request.UrlReferrer != null ? this.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("编辑的留言ID有误"));
                     return;
                 }
 
@@ -61,7 +61,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 pbGuestBook gbGuestBook = brGuestBook.LoadData(GuestBookID);
                 if (gbGuestBook == null)
                 {
-                    Handler.Error("编辑文章", this.CurrentUrl, this.Request.UrlReferrer.ToString(), new Exception("编辑的留言数据不存在"));
+                    Handler.Error("编辑文章", this.CurrentUrl, this.Request.UrlReferrer != null ? this.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("编辑的留言数据不存在"));
                     return;
                 }
                 this.tbTitle.Text = gbGuestBook.Title;
