@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 int GuestBookID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("GuestBookID", string.Empty), 1, int.MaxValue, 0);
                 if (GuestBookID == 0)
                 {
-                    Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("编辑的留言ID有误"));
+                    Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Exception("编辑的留言ID有误"));
                     return;
                 }
 
@@ -58,7 +58,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
 
                 if (GuestBookData == null)
                 {
-                    Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("编辑的留言数据，不存在"));
+                    Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Exception("编辑的留言数据，不存在"));
                     return;
                 }
 
