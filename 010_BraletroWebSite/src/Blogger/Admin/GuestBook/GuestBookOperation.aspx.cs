@@ -43,7 +43,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                         break;
 
                     default:
-                        Handler.Error("留言处理", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                        Handler.Error("留言处理", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                         return;
                 }
 
@@ -61,7 +61,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                         string strID = cn.ReadParamsString("GuestBookID", string.Empty);
                         int[] GetID = dt.ToInt32(strID.Split(','), 1, int.MaxValue, 0);
                         if (GetID.Length < 1)
-                            Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("留言ID错误！"));
+                            Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("留言ID错误！"));
                         else
                         {
                             Braletro.Public.BusinessRules.GuestBook Bll = new Braletro.Public.BusinessRules.GuestBook();
@@ -90,7 +90,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                             break;
 
                         default:
-                            Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                            Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                             return;
                     }
 
