@@ -140,7 +140,7 @@ namespace Braletro.WebSite.Blogger
                     ParamsHtml += Month + "月";
                     FeedParams += "&Month=" + Month;
 
-                    if (Day > 0)
+                    if (Day > 0 && Day <= DateTime.DaysInMonth(Year, Month))
                     {
                         StartTimeFormatString += Day + "";
                         EndTimeFormatString += Day + "";
@@ -225,7 +225,7 @@ namespace Braletro.WebSite.Blogger
                     }
                     else if (PostType == "Music")
                     {
-                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
                     }
                 }
 
@@ -247,7 +247,7 @@ namespace Braletro.WebSite.Blogger
                     string[] TagList = drArticleData["Tag"].ToString().Split(new char[] { ',' });
                     for (int i = 0; i < TagList.Length; i++)
                     {
-                        TagHtml += "<a href=\"" + this.MyBloggerUrl + "/Default" + this.ExtensionName + "?Tag=" + TagList[i] + "\">" + TagList[i] + "</a>, ";
+                        TagHtml += "<a href=\"" + this.MyBloggerUrl + "/Default" + this.ExtensionName + "?Tag=" + HttpUtility.UrlEncode(TagList[i]) + "\">" + HttpUtility.HtmlEncode(TagList[i]) + "</a>, ";
                     }
 
                     TagHtml = TagHtml.TrimEnd(new char[] { ',', ' ' });
