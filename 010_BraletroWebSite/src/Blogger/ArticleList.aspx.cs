@@ -140,7 +140,7 @@ namespace Braletro.WebSite.Blogger
      strEndPostTime += dtMonth + "-";
      ParamsHtml += dtMonth + "月";
      FeedParams += "&Month=" + dtMonth;
-     if (dtDay > 0)
+     if (dtDay > 0 && dtDay <= DateTime.DaysInMonth(dtYear, dtMonth))
      {
       strBeginPostTime += dtDay;
       strEndPostTime += dtDay;
@@ -212,7 +212,7 @@ namespace Braletro.WebSite.Blogger
      }
      else if (PostType == "Music")
      {
-      PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+      PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
      }
     }
     // 分类
@@ -232,7 +232,7 @@ namespace Braletro.WebSite.Blogger
      String[] strArrTags = drArticleData["Tag"].ToString().Split(',');
      for (Int32 n = 0; n < strArrTags.Length; n++)
      {
-      TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + strArrTags[n] + "\">" + strArrTags[n] + "</a>, ";
+      TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + System.Web.HttpUtility.UrlEncode(strArrTags[n]) + "\">" + System.Web.HttpUtility.HtmlEncode(strArrTags[n]) + "</a>, ";
      }
      TagHtml = TagHtml.TrimEnd(new Char[] { ',', ' ' });
      TagHtml = "<br /><img src=\"/Skins/" + SkinInfo.SkinPath + "/icon_tag.gif\" /><strong>Tags:</strong> " + TagHtml;
