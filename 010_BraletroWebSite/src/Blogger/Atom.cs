@@ -56,7 +56,7 @@ namespace Braletro.WebSite.Blogger
             DataSet ds = brArticle.LoadDataSet(-1, MyBlogData.ID, CategoryID, PostType, (short)enumPostStatus.Normal, true, DateTime.MinValue, DateTime.MaxValue, string.Empty, string.Empty, 0, iLimit);
             if (ds != null && ds.Tables[0]!=null && ds.Tables[0].Rows.Count > 0 && ds.Tables[0].Rows[0]!=null)
             {
-                Response.Write("    <updated>" + ((DateTime)ds.Tables[0].Rows[0]["PostTime"]).ToString("r") + "</updated>\n");
+                Response.Write("    <updated>" + ((DateTime)ds.Tables[0].Rows[0]["PostTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
             }
             string url, subject, poststr, abstracts, authorstr;
             DateTime postdate;
@@ -72,7 +72,7 @@ namespace Braletro.WebSite.Blogger
                     url += "/" + postdate.ToString("yyyy") + "/" + postdate.ToString("MM") + "/" + postdate.ToString("dd");
                 }
                     subject = subject + "" + ExtensionName;
-                if (!MyBlogData.RssUseExcerpt && !string.IsNullOrEmpty(dr["Password"].ToString()))
+                if (!MyBlogData.RssUseExcerpt && string.IsNullOrEmpty(dr["Password"].ToString()))
                 {
                     abstracts = dr["Body"].ToString();
                 }
@@ -112,8 +112,8 @@ namespace Braletro.WebSite.Blogger
                     poststr = "未分类";
                 }
                 Response.Write("        <category term=\"\" scheme=\"" + MyBloggerUrl + "?CategoryID=" + dr["CategoryID"] + "\" label=\"" + poststr + "\" />\n");
-                Response.Write("        <updated>" + ((DateTime)dr["UpdateTime"]).ToString("r") + "</updated>\n");
-                Response.Write("        <published>" + postdate.ToString("r") + "</published>\n");
+                Response.Write("        <updated>" + ((DateTime)dr["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
+                Response.Write("        <published>" + postdate.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</published>\n");
                 Response.Write("        <summary type=\"html\"><![CDATA[" + abstracts + "]]></summary>\n");
                 Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + url + "/" + subject + "\" />\n");
                 Response.Write("        <id>" + url + "/" + subject + "</id>\n");
