@@ -126,7 +126,7 @@ namespace Braletro.WebSite.Blogger
                     ParamsHtml = ParamsHtml + Month + "月";
                     FeedParams = FeedParams + "&Month=" + Month;
 
-                    if (Day > 0)
+                    if (Day > 0 && Day <= DateTime.DaysInMonth(Year, Month))
                     {
                         strStartDate = strStartDate + Day;
                         strEndDate = strEndDate + Day;
@@ -210,7 +210,7 @@ namespace Braletro.WebSite.Blogger
                     }
                     else if (PostType == "Music")
                     {
-                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+                        PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
                     }
                 }
 
@@ -230,7 +230,7 @@ namespace Braletro.WebSite.Blogger
                     string[] Tags = drArticleData["Tag"].ToString().Split(',');
                     for (int i = 0; i < Tags.Length; i = i + 1)
                     {
-                        TagHtml = TagHtml + "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + Tags[i] + "\">" + Tags[i] + "</a>, ";
+                        TagHtml = TagHtml + "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + System.Web.HttpUtility.UrlEncode(Tags[i]) + "\">" + System.Web.HttpUtility.HtmlEncode(Tags[i]) + "</a>, ";
                     }
                     TagHtml = TagHtml.TrimEnd(',', ' ');
                     TagHtml = "<br /><img src=\"" + AppUrl + "/Skins/" + SkinInfo.SkinPath + "/icon_tag.gif\" /><strong>Tags:</strong> " + TagHtml;
