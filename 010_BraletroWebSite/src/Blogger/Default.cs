@@ -135,6 +135,10 @@ namespace Braletro.WebSite.Blogger
 					ParamsHtml += month + "月";
 					FeedParams += "&Month=" + month;
 
+					if (day > DateTime.DaysInMonth(year, month))
+					{
+						day = 0;
+					}
 					if (day > 0)
 					{
 						sbStartDate += day;
@@ -220,7 +224,7 @@ namespace Braletro.WebSite.Blogger
 					}
 					else if (PostType == "Music")
 					{
-						PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(PostBody));
+						PostBody = Braletro.Blog.PostType.Music.GetHtml(Braletro.Blog.PostType.Music.GetEntity(drArticleData["Body"].ToString()));
 					}
 				}
 
@@ -240,7 +244,7 @@ namespace Braletro.WebSite.Blogger
 					string[] tagList = drArticleData["Tag"].ToString().Split(',');
 					for (int i = 0; i < tagList.Length; i++)
 					{
-						TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + tagList[i] + "\">" + tagList[i] + "</a>, ";
+						TagHtml += "<a href=\"" + MyBloggerUrl + "/Default" + ExtensionName + "?Tag=" + HttpUtility.UrlEncode(tagList[i]) + "\">" + HttpUtility.HtmlEncode(tagList[i]) + "</a>, ";
 					}
 					TagHtml = TagHtml.TrimEnd(new char[] { ',', ' ' });
 					TagHtml = "<br /><img src=\"" + AppUrl + "/Skins/" + SkinInfo.SkinPath + "/icon_tag.gif\" /><strong>Tags:</strong> " + TagHtml;
