@@ -76,12 +76,12 @@ namespace Braletro.WebSite.Blogger.Display
                 CategoryHtml = string.Empty;
                 if (MyCategory != null)
                 {
-                    CategoryHtml = CategoryHtml + "<a href=\"" + MyBloggerUrl + "/Category/" + MyCategory.Name + "/default" + ExtensionName + "\" title=\"" + MyCategory.Description + "\">";
+                    CategoryHtml = CategoryHtml + "<a href=\"" + MyBloggerUrl + "/Category/" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlPathEncode(MyCategory.Name)) + "/default" + ExtensionName + "\" title=\"" + HttpUtility.HtmlAttributeEncode(MyCategory.Description) + "\">";
                     if (!string.IsNullOrEmpty(MyCategory.Icon))
                     {
-                        CategoryHtml = CategoryHtml + "<img src=\"" + AppUrl + "/Common/Images/Icon/" + MyCategory.Icon + "\" alt=\"\" class=\"Sidebar_Icon\" /> ";
+                        CategoryHtml = CategoryHtml + "<img src=\"" + AppUrl + "/Common/Images/Icon/" + HttpUtility.HtmlAttributeEncode(MyCategory.Icon) + "\" alt=\"\" class=\"Sidebar_Icon\" /> ";
                     }
-                    CategoryHtml = CategoryHtml + MyCategory.DisplayName + "</a>";
+                    CategoryHtml = CategoryHtml + HttpUtility.HtmlEncode(MyCategory.DisplayName) + "</a>";
                 }
                 else
                 {
