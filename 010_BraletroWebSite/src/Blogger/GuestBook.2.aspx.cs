@@ -80,7 +80,8 @@ namespace Braletro.WebSite.Blogger
                 {
                     AuthorHtml = "匿名";
                 }
-                else if (!string.IsNullOrEmpty(NowGuestBookData["AuthorUrl"].ToString()))
+                else if (NowGuestBookData["AuthorUrl"].ToString().StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                    || NowGuestBookData["AuthorUrl"].ToString().StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
                     AuthorHtml = "<a href=\"" + HttpUtility.HtmlAttributeEncode(NowGuestBookData["AuthorUrl"].ToString()) + "\">" + authorNameHtml + "</a>";
                 }
@@ -119,7 +120,7 @@ namespace Braletro.WebSite.Blogger
 
             Braletro.Public.BusinessRules.GuestBook priGuestBook = new Braletro.Public.BusinessRules.GuestBook();
 
-            Pager.RecordCount = priGuestBook.RecordCount("Braletro.Blog", MyBlogData.ID, 0, -1, string.Empty);
+            Pager.RecordCount = priGuestBook.RecordCount("Braletro.Blog", MyBlogData.ID, 0, ViewMode, string.Empty);
 
             int CurPageIndex = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString(Pager.UrlPageIndexName, string.Empty), 1, Int32.MaxValue, 0);
             if (CurPageIndex > 0 && CurPageIndex != Pager.CurrentPageIndex)
