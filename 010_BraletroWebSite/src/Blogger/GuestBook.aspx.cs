@@ -103,7 +103,7 @@ namespace Braletro.WebSite.Blogger
             }
 
             Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
-            Pager.RecordCount = brGuestBook.RecordCount("Braletro.Blog", MyBlogData.ID, 0, -1, string.Empty);
+            Pager.RecordCount = brGuestBook.RecordCount("Braletro.Blog", MyBlogData.ID, 0, viewMode, string.Empty);
 
             //获得URL参数中的页码
             int queryPageIndex = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString(Pager.UrlPageIndexName, string.Empty), 1, Int32.MaxValue, 0);
