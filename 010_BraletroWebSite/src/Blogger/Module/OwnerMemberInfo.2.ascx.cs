@@ -40,7 +40,7 @@ namespace Braletro.WebSite.Blogger.Module
 			{
 				DateTime dt = DateTime.Now;
 				 
-				if (dt.Month - OwnerMemberData.Birthday.Month < 0)
+				if (dt.Month < OwnerMemberData.Birthday.Month || (dt.Month == OwnerMemberData.Birthday.Month && dt.Day < OwnerMemberData.Birthday.Day))
 					AgeHtml = "年龄：" + (DateTime.Now.Year - (OwnerMemberData.Birthday.Year + 1)).ToString();
 				else
 					AgeHtml = "年龄：" + (DateTime.Now.Year - OwnerMemberData.Birthday.Year).ToString();
@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Blogger.Module
 			
 			if (!string.IsNullOrEmpty(OwnerMemberData.Work))
 			{
-				WorkHtml = "职业：" + OwnerMemberData.Work;
+				WorkHtml = "职业：" + HttpUtility.HtmlEncode(OwnerMemberData.Work);
 			}
 			
             if (!string.IsNullOrEmpty(OwnerMemberData.Face.Trim()))
@@ -88,7 +88,7 @@ namespace Braletro.WebSite.Blogger.Module
 				{
 					myLike = OwnerMemberData.MyLike;
 				}
-				LikeHtml = "爱好：<a href=\"#\">" + myLike + "</a>";
+				LikeHtml = "爱好：<a href=\"#\">" + HttpUtility.HtmlEncode(myLike) + "</a>";
 			}
 			
 			if (!string.IsNullOrEmpty(OwnerMemberData.Intro))
@@ -96,11 +96,11 @@ namespace Braletro.WebSite.Blogger.Module
 				IntroHtml = string.Empty;
 				if (OwnerMemberData.Intro.Length > 80)
 				{
-					IntroHtml += OwnerMemberData.Intro.Substring(0, 80) + "..";
+					IntroHtml += HttpUtility.HtmlEncode(OwnerMemberData.Intro.Substring(0, 80)) + "..";
 				}
 				else
 				{
-					IntroHtml += OwnerMemberData.Intro;
+					IntroHtml += HttpUtility.HtmlEncode(OwnerMemberData.Intro);
 				}
 			}
 		}
