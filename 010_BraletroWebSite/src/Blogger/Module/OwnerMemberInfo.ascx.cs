@@ -37,7 +37,7 @@ namespace Braletro.WebSite.Blogger.Module
 			#region 赋值
 			if(this.OwnerMemberData.Birthday>Caltenix.DataType.ConstValue.MixDateTime)
 			{
-				if(System.DateTime.Now.Month-this.OwnerMemberData.Birthday.Month<0)
+				if(System.DateTime.Now.Month<this.OwnerMemberData.Birthday.Month||(System.DateTime.Now.Month==this.OwnerMemberData.Birthday.Month&&System.DateTime.Now.Day<this.OwnerMemberData.Birthday.Day))
 				{
 					this.AgeHtml="年龄："+(System.DateTime.Now.Year-(this.OwnerMemberData.Birthday.Year+1)).ToString();
 					}
@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Blogger.Module
             }
 			if(this.OwnerMemberData.Work!=string.Empty)
 			{
-				this.WorkHtml="职业："+this.OwnerMemberData.Work;
+				this.WorkHtml="职业："+System.Web.HttpUtility.HtmlEncode(this.OwnerMemberData.Work);
 			}
 			if(this.OwnerMemberData.Face.Trim()!=string.Empty)
 			{
@@ -61,7 +61,7 @@ namespace Braletro.WebSite.Blogger.Module
 				{
 					Height=" height=\""+this.OwnerMemberData.FaceHeight+"\"";
 				}
-				this.FaceHtml="<img src=\""+this.OwnerMemberData.Face+"\" alt=\"\""+Width+Height+" />";
+				this.FaceHtml="<img src=\""+System.Web.HttpUtility.HtmlAttributeEncode(this.OwnerMemberData.Face)+"\" alt=\"\""+Width+Height+" />";
 				}
 			else
 			{
@@ -82,11 +82,11 @@ namespace Braletro.WebSite.Blogger.Module
 			{
 				if(this.OwnerMemberData.MyLike.Length>8)
 				{
-					this.LikeHtml="爱好："+this.OwnerMemberData.MyLike.Substring(0,8)+"..";
+					this.LikeHtml="爱好："+System.Web.HttpUtility.HtmlEncode(this.OwnerMemberData.MyLike.Substring(0,8))+"..";
 					}
 				else
 				{
-					this.LikeHtml="爱好："+this.OwnerMemberData.MyLike;
+					this.LikeHtml="爱好："+System.Web.HttpUtility.HtmlEncode(this.OwnerMemberData.MyLike);
                 }
             }
 			if(this.OwnerMemberData.Intro!=string.Empty)
@@ -94,11 +94,11 @@ namespace Braletro.WebSite.Blogger.Module
 				this.IntroHtml=string.Empty;
 				if(this.OwnerMemberData.Intro.Length>80)
 				{
-					this.IntroHtml+=this.OwnerMemberData.Intro.Substring(0,80)+"..";
+					this.IntroHtml+=System.Web.HttpUtility.HtmlEncode(this.OwnerMemberData.Intro.Substring(0,80))+"..";
 					}
 				else
 				{
-					this.IntroHtml+=this.OwnerMemberData.Intro;
+					this.IntroHtml+=System.Web.HttpUtility.HtmlEncode(this.OwnerMemberData.Intro);
                 }
             }
 			#endregion
