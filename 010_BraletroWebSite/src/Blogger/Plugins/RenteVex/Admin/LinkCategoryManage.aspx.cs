@@ -51,6 +51,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin {
       }
 
       ddlIcon.Attributes.Add("onchange", "if(this.value!=''){document.images['LinkIconPreview'].src='" + AppUrl + "/Common/Images/Icon/'+this.value;document.images['LinkIconPreview'].style.display=''}else{document.images['LinkIconPreview'].style.display='none'}");
+      if (!IsPostBack) {
       ddlIcon.DataSource = Braletro.Common.Dictionary.Icon.Get();
       ddlIcon.DataTextField = "Key";
       ddlIcon.DataValueField = "Value";
@@ -60,6 +61,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin {
       ddlSortOrder.DataTextField = "Value";
       ddlSortOrder.DataValueField = "Key";
       ddlSortOrder.DataBind();
+      }
 
       MyDataBind(true);
     }
