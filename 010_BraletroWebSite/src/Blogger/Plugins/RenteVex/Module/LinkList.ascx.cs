@@ -79,9 +79,12 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Module
             {
                 LinkCategory bolLinkCategory = new LinkCategory();
                 bgLinkCategory LinkCategoryData = bolLinkCategory.LoadData(LinkCategoryID);
-                base.Title = LinkCategoryData.Name;
-                ShowImage = LinkCategoryData.ShowImages;
-                ListLimit = LinkCategoryData.ListLimit;
+                if (LinkCategoryData != null)
+                {
+                    base.Title = LinkCategoryData.Name;
+                    ShowImage = LinkCategoryData.ShowImages;
+                    ListLimit = LinkCategoryData.ListLimit;
+                }
             }
 
             Link bol = new Link();
