@@ -49,7 +49,7 @@ namespace Braletro.WebSite.Blogger
             Response.Write("<?xml version=\"1.0\" encoding=\"" + Common.AppSetting.ResponseEncoding + "\"?>\n");
             Response.Write("<rss version=\"2.0\">\n");
             Response.Write("    <channel>\n");
-            Response.Write("        <title>" + MyBlogData.Title + "</title>\n");
+            Response.Write("        <title>" + HttpUtility.HtmlEncode(MyBlogData.Title) + "</title>\n");
             Response.Write("        <link>" + MyBloggerUrl + "/Default" + ExtensionName + "</link>\n");
             Response.Write("        <description><![CDATA[" + MyBlogData.SubTitle + "]]></description>\n");
             Response.Write("        <language>" + MyBlogData.Lang + "</language>\n");
@@ -58,10 +58,10 @@ namespace Braletro.WebSite.Blogger
             Response.Write("        <managingEditor><![CDATA[" + MemberData.Email + "]]></managingEditor>\n");
             Response.Write("        <generator>Braletro.Blog 1.02 Build070325</generator>\n");
             Response.Write("        <image>\n");
-            Response.Write("\t        <title>" + MyBlogData.Title + "</title>\n");
+            Response.Write("\t        <title>" + HttpUtility.HtmlEncode(MyBlogData.Title) + "</title>\n");
             Response.Write("\t        <url>logos</url>\n");
             Response.Write("            <link>" + MyBloggerUrl + "/Default" + ExtensionName + "</link>\n");
-            Response.Write("\t        <description>" + MyBlogData.Title + "</description>\n");
+            Response.Write("\t        <description>" + HttpUtility.HtmlEncode(MyBlogData.Title) + "</description>\n");
             Response.Write("        </image>\n");
 
             //变量准备
@@ -119,11 +119,11 @@ namespace Braletro.WebSite.Blogger
                 {
                     if (!string.IsNullOrEmpty(drArticle["SourceUrl"].ToString()))
                     {
-                        Source = "<source url=\"" + drArticle["SourceUrl"].ToString() + "\">" + drArticle["SourceName"] + "</source>";
+                        Source = "<source url=\"" + HttpUtility.HtmlEncode(drArticle["SourceUrl"].ToString()) + "\">" + HttpUtility.HtmlEncode(drArticle["SourceName"].ToString()) + "</source>";
                     }
                     else
                     {
-                        Source = "<source url=\"" + MyBloggerUrl + "\">" + drArticle["SourceName"] + "</source>";
+                        Source = "<source url=\"" + MyBloggerUrl + "\">" + HttpUtility.HtmlEncode(drArticle["SourceName"].ToString()) + "</source>";
                     }
                 }
 
@@ -140,7 +140,7 @@ namespace Braletro.WebSite.Blogger
                 Response.Write("        <item>\n");
                 Response.Write("            <link>" + link + "/" + FileName + "</link>\n");
                 Response.Write("            <title><![CDATA[" + drArticle["Title"] + "]]></title>\n");
-                Response.Write("            <author>" + drArticle["AuthorName"] + "</author>\n");
+                Response.Write("            <author>" + HttpUtility.HtmlEncode(drArticle["AuthorName"].ToString()) + "</author>\n");
                 Response.Write("            <category><![CDATA[" + CategoryHtml + "]]></category>\n");
                 Response.Write("            <pubDate>" + PostTime.ToString("r") + "</pubDate>\n");
                 if (!string.IsNullOrEmpty(Source))
