@@ -43,7 +43,7 @@ namespace Braletro.WebSite.Blogger
 			Response.Write("<?xml version=\"1.0\" encoding=\"" + AppSetting.ResponseEncoding + "\"?>\n");
 			Response.Write("<rss version=\"2.0\">\n");
 			Response.Write("    <channel>\n");
-			Response.Write("        <title>" + MyBlogData.Title + "</title>\n");
+			Response.Write("        <title>" + System.Security.SecurityElement.Escape(MyBlogData.Title) + "</title>\n");
 			Response.Write("        <link>" + MyBloggerUrl + "/Default" + ExtensionName + "</link>\n");
 			Response.Write("        <description><![CDATA[" + MyBlogData.SubTitle + "]]></description>\n");
 			Response.Write("        <language>" + MyBlogData.Lang + "</language>\n");
@@ -52,10 +52,10 @@ namespace Braletro.WebSite.Blogger
 			Response.Write("        <managingEditor><![CDATA[" + Member.Email + "]]></managingEditor>\n");
 			Response.Write("        <generator>Braletro.Blog 1.02 Build070308</generator>\n");
 			Response.Write("        <image>\n");
-			Response.Write("\t        <title>" + MyBlogData.Title + "</title>\n");
+			Response.Write("\t        <title>" + System.Security.SecurityElement.Escape(MyBlogData.Title) + "</title>\n");
 			Response.Write("\t        <url>logos</url>\n");
 			Response.Write("            <link>" + MyBloggerUrl + "/Default" + ExtensionName + "</link>\n");
-			Response.Write("\t        <description>" + MyBlogData.Title + "</description>\n");
+			Response.Write("\t        <description>" + System.Security.SecurityElement.Escape(MyBlogData.Title) + "</description>\n");
 			Response.Write("        </image>\n");
 
 			int TopNum = 0;
@@ -97,11 +97,11 @@ namespace Braletro.WebSite.Blogger
 				{
 					if (!string.IsNullOrEmpty(dr["SourceUrl"].ToString()))
 					{
-						SourceHtml = "<source url=\"" + dr["SourceUrl"].ToString() + "\">" + dr["SourceName"] + "</source>";
+						SourceHtml = "<source url=\"" + System.Security.SecurityElement.Escape(dr["SourceUrl"].ToString()) + "\">" + System.Security.SecurityElement.Escape(dr["SourceName"].ToString()) + "</source>";
 					}
 					else
 					{
-						SourceHtml = "<source url=\"" + MyBloggerUrl + "\">" + dr["SourceName"] + "</source>";
+						SourceHtml = "<source url=\"" + MyBloggerUrl + "\">" + System.Security.SecurityElement.Escape(dr["SourceName"].ToString()) + "</source>";
 					}
 				}
 
@@ -119,7 +119,7 @@ namespace Braletro.WebSite.Blogger
 				Response.Write("        <item>\n");
 				Response.Write("            <link>" + PostUrl + "/" + PostFile + "</link>\n");
 				Response.Write("            <title><![CDATA[" + dr["Title"] + "]]></title>\n");
-				Response.Write("            <author>" + dr["AuthorName"] + "</author>\n");
+				Response.Write("            <author>" + System.Security.SecurityElement.Escape(dr["AuthorName"].ToString()) + "</author>\n");
 				Response.Write("            <category><![CDATA[" + tmpCategoryName + "]]></category>\n");
 				Response.Write("            <pubDate>" + PostTime.ToString("r") + "</pubDate>\n");
 				if (!string.IsNullOrEmpty(SourceHtml))
