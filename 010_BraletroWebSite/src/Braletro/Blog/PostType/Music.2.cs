@@ -333,6 +333,7 @@ namespace Braletro.Blog.PostType
             {
                 MimeTypeInit();
                 GenreInit();
+                FeelInit();
                 EncodeInit();
                 KbitInit();
                 HzInit();
@@ -409,6 +410,12 @@ namespace Braletro.Blog.PostType
 		}
 
 
+        private static string HtmlEncode(string Value)
+        {
+            if (Value == null) return "";
+            return Value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&#39;");
+        }
+
         /// <summary>
         /// 生成音乐HTML
         /// </summary>
@@ -433,7 +440,7 @@ namespace Braletro.Blog.PostType
             #region MediaPlayer
 
             string _string = "<object id=\"mplayer\" width=\"245\" height=\"45\" classid=\"CLSID:22d6f312-b0f6-11d0-94ab-0080c74c7e95\" align=\"baseline\" border=\"0\" standby=\"Loading Microsoft Windows Media Player components...\" type=\"application/x-oleobject\">"
-                + "<param name=\"FileName\" value=\"" + MusicData.Url + "\">"
+                + "<param name=\"FileName\" value=\"" + HtmlEncode(MusicData.Url) + "\">"
                 + "<param name=\"ShowControls\" value=\"1\">"
                 + "<param name=\"ShowPositionControls\" value=\"0\">"
                 + "<param name=\"ShowAudioControls\" value=\"1\">"
@@ -460,25 +467,25 @@ namespace Braletro.Blog.PostType
             System.Text.StringBuilder _StringBuilder = new System.Text.StringBuilder();
             _StringBuilder.Append("<div style=\"width:580px;float:left;clear:left;overflow:hidden\">");
             _StringBuilder.Append("<div style=\"width:245;float:left;clear:left;overflow:hidden\">");
-            _StringBuilder.Append("<img src=\"" + MusicData.Pictorial + "\" alt=\"\" width=\"245\" height=\"350\" /><br />" + _string + "");
+            _StringBuilder.Append("<img src=\"" + HtmlEncode(MusicData.Pictorial) + "\" alt=\"\" width=\"245\" height=\"350\" /><br />" + _string + "");
             _StringBuilder.Append("</div>");
             _StringBuilder.Append("<div style=\"width:320px;float:right;clear:right;overflow:hidden\">");
-            _StringBuilder.Append("歌曲名称："+MusicData.Name+"<br />");
-            _StringBuilder.Append("播放时长："+MusicData.PlayTime+"<br />");
-            _StringBuilder.Append("艺术家：" + MusicData.Artist + "<br />");
-            _StringBuilder.Append("作曲：" + MusicData.Composer + "<br />");
-            _StringBuilder.Append("作词：" + MusicData.WriteWord + "<br />");
+            _StringBuilder.Append("歌曲名称："+HtmlEncode(MusicData.Name)+"<br />");
+            _StringBuilder.Append("播放时长："+HtmlEncode(MusicData.PlayTime)+"<br />");
+            _StringBuilder.Append("艺术家：" + HtmlEncode(MusicData.Artist) + "<br />");
+            _StringBuilder.Append("作曲：" + HtmlEncode(MusicData.Composer) + "<br />");
+            _StringBuilder.Append("作词：" + HtmlEncode(MusicData.WriteWord) + "<br />");
             _StringBuilder.Append("评级：<img src=\"" + AppSetting.AppUrl + "/Common/Images/level" + MusicData.Rating + ".gif\" alt=\"" + MusicData.Rating + "星级\" /><br />");
-            _StringBuilder.Append("专缉：" + MusicData.Album + "<br />");
-            _StringBuilder.Append("发行年代："+MusicData.IssueYear+"<br />");
-            _StringBuilder.Append("流派：" + MusicData.Genre + "<br />");
-            _StringBuilder.Append("适合收听的心情：" + MusicData.Feel + "<br />");
-            _StringBuilder.Append("编码器：" + MusicData.Encoded + "<br />");
-            _StringBuilder.Append("编码格式：" + MusicData.Encode + "<br />");
-            _StringBuilder.Append("比特率：" + MusicData.Kbit + " Kbit<br />");
-            _StringBuilder.Append("采样率：" + MusicData.Hz + " Hz<br />");
-            _StringBuilder.Append("声道："+MusicData.Sound+"<br />");
-            _StringBuilder.Append("歌词：<br /><textarea id=\"TextArea1\" style=\"width: 280px; height: 80px\">"+MusicData.USLT+"</textarea><br />");
+            _StringBuilder.Append("专缉：" + HtmlEncode(MusicData.Album) + "<br />");
+            _StringBuilder.Append("发行年代："+HtmlEncode(MusicData.IssueYear)+"<br />");
+            _StringBuilder.Append("流派：" + HtmlEncode(MusicData.Genre) + "<br />");
+            _StringBuilder.Append("适合收听的心情：" + HtmlEncode(MusicData.Feel) + "<br />");
+            _StringBuilder.Append("编码器：" + HtmlEncode(MusicData.Encoded) + "<br />");
+            _StringBuilder.Append("编码格式：" + HtmlEncode(MusicData.Encode) + "<br />");
+            _StringBuilder.Append("比特率：" + HtmlEncode(MusicData.Kbit) + " Kbit<br />");
+            _StringBuilder.Append("采样率：" + HtmlEncode(MusicData.Hz) + " Hz<br />");
+            _StringBuilder.Append("声道："+HtmlEncode(MusicData.Sound)+"<br />");
+            _StringBuilder.Append("歌词：<br /><textarea id=\"TextArea1\" style=\"width: 280px; height: 80px\">"+HtmlEncode(MusicData.USLT)+"</textarea><br />");
             _StringBuilder.Append("</div>");
             _StringBuilder.Append("</div>");
             #endregion
