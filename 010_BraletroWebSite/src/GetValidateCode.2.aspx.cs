@@ -16,8 +16,8 @@ namespace Braletro.WebSite
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            int height = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Height"), 0, 500, 22);
-            int width = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 0, 2000, -1);
+            int height = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Height"), 1, 500, 22);
+            int width = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 1, 2000, -1);
             int bit = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Bit"), 1, 50, 5);
             bool onlyShow = Convert.ToBoolean(Caltenix.Web.Request.ReadParamsString("OnlyShow"), false);
             System.Random random = new Random();
@@ -41,6 +41,7 @@ namespace Braletro.WebSite
                     rndNum = (int)(BitConverter.ToUInt32(rndBytes, 0) % (uint)Chars.Length);
                     rndStr += Chars[rndNum];
                 }
+                rng.Dispose();
                 this.Session.Add("ValidateCode_" + AppSetting.DomainID, rndStr);
             }
             else if (this.Session["ValidateCode_" + AppSetting.DomainID] != null)
@@ -64,12 +65,13 @@ namespace Braletro.WebSite
                     int x2 = random.Next(image.Width);
                     int y1 = random.Next(image.Height);
                     int y2 = random.Next(image.Height);
-                    graphics.DrawLine(new Pen(Color.Silver), x1, y1, x2, y2);
+                    using (Pen pen = new Pen(Color.Silver))
+                        graphics.DrawLine(pen, x1, y1, x2, y2);
                 }
 
-                Font font = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic));
-                LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, image.Width, image.Height), Color.Blue, Color.DarkRed, 1.2f, true);
-                graphics.DrawString(rndStr, font, brush, 0, random.Next(0, 5));
+                using (Font font = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic)))
+                using (LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, image.Width, image.Height), Color.Blue, Color.DarkRed, 1.2f, true))
+                    graphics.DrawString(rndStr, font, brush, 0, random.Next(0, 5));
 
                 for (int i = 0; i < 100; i++)
                 {
@@ -78,7 +80,8 @@ namespace Braletro.WebSite
                     image.SetPixel(x, y, Color.FromArgb(random.Next()));
                 }
 
-                graphics.DrawRectangle(new Pen(Color.Silver), 0, 0, image.Width - 1, image.Height - 1);
+                using (Pen borderPen = new Pen(Color.Silver))
+                    graphics.DrawRectangle(borderPen, 0, 0, image.Width - 1, image.Height - 1);
 
                 MemoryStream ms = new MemoryStream();
                 image.Save(ms, ImageFormat.Gif);
