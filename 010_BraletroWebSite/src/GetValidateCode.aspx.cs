@@ -22,9 +22,9 @@ namespace Braletro.WebSite
         {
             // The fallbacks passed are 22 for Height, -1 for Width (meaning size from the code
             // length, below) and 5 for Bit, the number of characters.
-            int Height = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Height"), 0, int.MaxValue, 22);
-            int Width = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 0, int.MaxValue, -1);
-            int Bit = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Bit"), 1, int.MaxValue, 5);
+            int Height = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Height"), 1, 1000, 22);
+            int Width = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 1, 2000, -1);
+            int Bit = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Bit"), 1, 100, 5);
             bool OnlyShow = Caltenix.DataType.Convert.ToBoolean(Caltenix.Web.Request.ReadParamsString("OnlyShow"), false); //仅显示已生成好的验证码
 
             Random newRandom = new Random();
@@ -77,10 +77,11 @@ namespace Braletro.WebSite
                     x2 = newRandom.Next(newImage.Width);
                     y1 = newRandom.Next(newImage.Height);
                     y2 = newRandom.Next(newImage.Height);
-                    newGraphic.DrawLine(new Pen(Color.Silver), x1, y1, x2, y2);
+                    using (Pen linePen = new Pen(Color.Silver))
+                        newGraphic.DrawLine(linePen, x1, y1, x2, y2);
                 }
-                Font newFont = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic));
-                LinearGradientBrush newBrush = new LinearGradientBrush(new Rectangle(0, 0, newImage.Width, newImage.Height), Color.Blue, Color.DarkRed, 1.2f, true);
+                using (Font newFont = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic)))
+                using (LinearGradientBrush newBrush = new LinearGradientBrush(new Rectangle(0, 0, newImage.Width, newImage.Height), Color.Blue, Color.DarkRed, 1.2f, true))
                 // The text starts at x 0 with a random vertical offset of 0 to 4 pixels, since the
                 // upper bound of Next is exclusive.
                 newGraphic.DrawString(CheckCode, newFont, newBrush, 0, newRandom.Next(0, 5));
@@ -96,7 +97,8 @@ namespace Braletro.WebSite
                 }
 
                 // Width - 1 and Height - 1 keep the border inside the image.
-                newGraphic.DrawRectangle(new Pen(Color.Silver), 0, 0, newImage.Width - 1, newImage.Height - 1);
+                using (Pen borderPen = new Pen(Color.Silver))
+                    newGraphic.DrawRectangle(borderPen, 0, 0, newImage.Width - 1, newImage.Height - 1);
 
                 MemoryStream newMemoryStream = new MemoryStream();
                 newImage.Save(newMemoryStream, ImageFormat.Gif);
