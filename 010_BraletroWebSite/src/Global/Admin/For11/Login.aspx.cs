@@ -72,6 +72,7 @@ namespace Braletro.WebSite.Global.Admin.For11
                             Response.Write("0,验证码输入有误!");
                             return;
                         }
+                        Session.Remove("ValidateCode_" + AppSetting.DomainID);
                     }
                 }
 
@@ -79,17 +80,6 @@ namespace Braletro.WebSite.Global.Admin.For11
                 Member Member = new Member();
                 //执行登录
                 pbMember pbMember = Member.Login(LoginName, Password, -1);
-
-                //创建用户组操作对象
-                MemberGroup MemberGroup = new MemberGroup();
-                //判断用户组是否有管理中心登录的操作权限
-                bool[] check = MemberGroup.PowerCheck("Public", pbMember.MemberGroupID, new int[] { 7 });
-                if (!check[0])
-                {
-                    //出错处理
-                    Handler.Error(MyTitle, Request.RawUrl, RedirectUrl, new PowerCheck("Public", 7));
-                    return;
-                }
 
                 //取得SignCode
                 string SignCode = Security.HashEncrypt(pbMember.LoginName + pbMember.Password + SignKey, "md5");
@@ -107,6 +97,17 @@ namespace Braletro.WebSite.Global.Admin.For11
                     }
                 }
 
+                //创建用户组操作对象
+                MemberGroup MemberGroup = new MemberGroup();
+                //判断用户组是否有管理中心登录的操作权限
+                bool[] check = MemberGroup.PowerCheck("Public", pbMember.MemberGroupID, new int[] { 7 });
+                if (!check[0])
+                {
+                    //出错处理
+                    Handler.Error(MyTitle, Request.RawUrl, RedirectUrl, new PowerCheck("Public", 7));
+                    return;
+                }
+
                 //设置Session
                 Session["Braletro_AdminName"] = pbMember.LoginName;
 
@@ -115,7 +116,10 @@ namespace Braletro.WebSite.Global.Admin.For11
             }
             catch (Exception Err)
             {
-                Response.Write("0," + Err.Message);
+                if (!IsLocal)
+                    Response.Write("0,登录失败!签名验证失败!");
+                else
+                    Response.Write("0," + Err.Message);
             }
         }
     }
