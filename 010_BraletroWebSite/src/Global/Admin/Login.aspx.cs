@@ -45,6 +45,7 @@ namespace Braletro.WebSite.Global.Admin
                     new Exception("验证码输入有误！"));
                 return;
             }
+            Session.Remove("ValidateCode_" + Braletro.Common.AppSetting.DomainID);
 
             try
             {
