@@ -15,9 +15,9 @@ namespace Braletro.WebSite.Global
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            int MyHeight = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Height"), 0, Int32.MaxValue, 22);
-            int MyWidth = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 0, Int32.MaxValue, -1);
-            int MyBit = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Bit"), 1, Int32.MaxValue, 5);
+            int MyHeight = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Height"), 1, 200, 22);
+            int MyWidth = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 1, 1000, -1);
+            int MyBit = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Bit"), 1, 20, 5);
             bool MyOnlyShow = Convert.ToBoolean(Caltenix.Web.Request.ReadParamsString("OnlyShow"), false);
 
             Random MyRandom = new Random();
@@ -67,13 +67,18 @@ namespace Braletro.WebSite.Global
                     int x2 = MyRandom.Next(bmp.Width);
                     int y1 = MyRandom.Next(bmp.Height);
                     int y2 = MyRandom.Next(bmp.Height);
-                    g.DrawLine(new Pen(Color.Silver), x1, y1, x2, y2);
+                    using (Pen MyLinePen = new Pen(Color.Silver))
+                    {
+                        g.DrawLine(MyLinePen, x1, y1, x2, y2);
+                    }
                 }
-                Font MyFont = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic));
-                LinearGradientBrush MyBrush = new LinearGradientBrush(new Rectangle(
+                using (Font MyFont = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic)))
+                using (LinearGradientBrush MyBrush = new LinearGradientBrush(new Rectangle(
                                                  0, 0, bmp.Width, bmp.Height),
-                                                 Color.Blue, Color.DarkRed, 1.2f, true);
-                g.DrawString(ValidateCode, MyFont, MyBrush, 0, MyRandom.Next(0, 5));
+                                                 Color.Blue, Color.DarkRed, 1.2f, true))
+                {
+                    g.DrawString(ValidateCode, MyFont, MyBrush, 0, MyRandom.Next(0, 5));
+                }
                 //添加图片中的小杂点
                 for (int i = 0; i < 100; i++)
                 {
@@ -82,13 +87,18 @@ namespace Braletro.WebSite.Global
                     bmp.SetPixel(x, y, Color.FromArgb(MyRandom.Next()));
                 }
                 //画图片边框线
-                g.DrawRectangle(new Pen(Color.Silver), 0, 0, bmp.Width - 1, bmp.Height - 1);
-                MemoryStream ms = new MemoryStream();
-                bmp.Save(ms, ImageFormat.Gif);
+                using (Pen MyBorderPen = new Pen(Color.Silver))
+                {
+                    g.DrawRectangle(MyBorderPen, 0, 0, bmp.Width - 1, bmp.Height - 1);
+                }
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    bmp.Save(ms, ImageFormat.Gif);
 
-                Response.ClearContent();
-                Response.ContentType = "image/Gif";
-                Response.BinaryWrite(ms.ToArray());
+                    Response.ClearContent();
+                    Response.ContentType = "image/Gif";
+                    Response.BinaryWrite(ms.ToArray());
+                }
             }
             catch 
             { 
