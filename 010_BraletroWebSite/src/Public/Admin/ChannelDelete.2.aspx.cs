@@ -43,7 +43,7 @@ namespace Braletro.WebSite.Public.Admin
                 ChannelEntity = brChannel.LoadData(ChannelID);
                 if (ChannelEntity == null)
                 {
-                    Handler.Error("删除博客频道", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("数据不存在！"));
+                    Handler.Error("删除博客频道", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("数据不存在！"));
                     return;
                 }
 
