@@ -32,7 +32,7 @@ namespace Braletro.WebSite.Public.Admin
                     this.ChannelEntity = brChannel.LoadData(objectID);
                     if (null == this.ChannelEntity)
                     {
-                        Braletro.Common.Web.Handler.Error("删除博客频道", this.CurrentUrl, Request.UrlReferrer.ToString(), new Exception("数据不存在！"));
+                        Braletro.Common.Web.Handler.Error("删除博客频道", this.CurrentUrl, null == Request.UrlReferrer ? this.RedirectUrl : Request.UrlReferrer.ToString(), new Exception("数据不存在！"));
                         return;
                     }
 
