@@ -40,15 +40,15 @@ namespace Braletro.WebSite.Public.Admin
                         this.btEnter.Attributes.Add("onclick", "return confirm('您是否确定要删除这些文件吗？');");
                         break;
                     default:
-                        Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                        Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                         return;
                 }
 
                 string FilesID = Caltenix.Web.Request.ReadParamsString("FilesID", string.Empty);
                 int[] lngFilesID = Caltenix.DataType.Convert.ToInt32(FilesID.Split(','), 1, Int32.MaxValue, 0);
-                if (lngFilesID.Length < 1)
+                if (lngFilesID.Length < 1 || Array.IndexOf(lngFilesID, 0) >= 0)
                 {
-                    Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("FilesID错误！"));
+                    Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("FilesID错误！"));
                     return;
                 }
 
@@ -87,6 +87,11 @@ namespace Braletro.WebSite.Public.Admin
                 }
 
                 strIDs = strIDs.TrimEnd(',');
+                if (strIDs.Length == 0)
+                {
+                    Handler.Error(MyTitle, CurrentUrl, CurrentUrl, new Exception("请选择要操作的文件！"));
+                    return;
+                }
                 string[] ID = strIDs.Split(',');
 
                 int[] lngIDs = Caltenix.DataType.Convert.ToInt32(ID, 1, Int32.MaxValue, -1);
@@ -108,7 +113,7 @@ namespace Braletro.WebSite.Public.Admin
                         brFiles.Delete(lngIDs);
                         break;
                     default:
-                        Handler.Error("Trackback" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                        Handler.Error("Trackback" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                         return;
                 }
 
