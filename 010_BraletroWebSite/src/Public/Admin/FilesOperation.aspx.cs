@@ -46,7 +46,7 @@ namespace Braletro.WebSite.Public.Admin
 						btEnter.Attributes.Add("onclick", "return confirm('您是否确定要删除这些文件吗？');");
 						break;
 					default:							// 未知操作
-						Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer.ToString(),  new Exception("未知的操作请求！"));
+						Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl,  new Exception("未知的操作请求！"));
 						return;
 				}
 
@@ -54,7 +54,7 @@ namespace Braletro.WebSite.Public.Admin
 				// 如果ID参数不存在则给出错误提示
 				if (itemIds.Length < 1)
 				{
-					Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("FilesID错误！"));
+					Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("FilesID错误！"));
 					return;
 				}
 
@@ -128,7 +128,7 @@ namespace Braletro.WebSite.Public.Admin
 						FilesList.Delete(itemIds);
 						break;
 					default: // 未知操作
-						Handler.Error("Trackback" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(),  new Exception("未知的操作请求！"));
+						Handler.Error("Trackback" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl,  new Exception("未知的操作请求！"));
 						return;
 				}
 
