@@ -79,7 +79,7 @@ namespace Braletro.WebSite.Public.Admin
                 newNode.Value = dt.Rows[i]["PowerBit"].ToString();
                 newNode.Text = dt.Rows[i]["Name"].ToString();
                 newNode.ToolTip = dt.Rows[i]["Description"].ToString();
-                if (GroupData.PowerList.Length > pb && GroupData.PowerList[pb - 1] == '1')
+                if (GroupData.PowerList.Length >= pb && GroupData.PowerList[pb - 1] == '1')
                 {
                     newNode.Checked = true;
                 }
