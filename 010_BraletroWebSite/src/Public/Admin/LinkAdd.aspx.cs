@@ -87,7 +87,7 @@ namespace Braletro.WebSite.Public.Admin
                 linkNames[1] = "返回公共框架管理首页";
                 linkCommands[1] = this.AppUrl + "/Admin/Default" + this.ExtensionName;
 
-                Braletro.Common.Web.Handler.Succeed("编辑链接分类成功！", linkNames, linkCommands);
+                Braletro.Common.Web.Handler.Succeed("添加链接成功！", linkNames, linkCommands);
             }
             catch(Exception ex)
             {
