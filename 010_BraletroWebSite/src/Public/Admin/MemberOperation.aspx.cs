@@ -71,7 +71,7 @@ namespace Braletro.WebSite.Public.Admin
                     pbMemberGroup MemberGroupData = bol.LoadData(MoveToMemberGroupID);
                     if (MemberGroupData == null)
                     {
-                        Common.Web.Handler.Error("会员管理", base.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("目标会员组不存在！"));
+                        Common.Web.Handler.Error("会员管理", base.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("目标会员组不存在！"));
                         return;
                     }
 
@@ -82,7 +82,7 @@ namespace Braletro.WebSite.Public.Admin
                 }
                 else
                 {
-                    Common.Web.Handler.Error("会员管理", base.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Common.Web.Handler.Error("会员管理", base.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("未知的操作请求！"));
                     return;
                 }
 
@@ -92,7 +92,7 @@ namespace Braletro.WebSite.Public.Admin
                 // within 1 to int.MaxValue. An empty result stops the page here.
                 if (MemberID.Length < 1)
                 {
-                    Common.Web.Handler.Error(base.MyTitle, base.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("MemberID错误！"));
+                    Common.Web.Handler.Error(base.MyTitle, base.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("MemberID错误！"));
                     return;
                 }
 
@@ -125,9 +125,13 @@ namespace Braletro.WebSite.Public.Admin
                 }
 
                 // Ticking ids 3 and 7 builds "3,7," and the trim gives "3,7". With nothing ticked
-                // the string stays empty, and Split yields one empty entry, which is converted
-                // with fallback -1.
+                // the string stays empty, and the page stops with an error.
                 MemberIDs = MemberIDs.TrimEnd(',');
+                if (MemberIDs.Length < 1)
+                {
+                    Common.Web.Handler.Error(base.MyTitle, base.CurrentUrl, base.CurrentUrl, new Exception("MemberID错误！"));
+                    return;
+                }
 
                 int[] MemberID = Caltenix.DataType.Convert.ToInt32(MemberIDs.Split(','), 1, int.MaxValue, -1);
 
@@ -166,7 +170,7 @@ namespace Braletro.WebSite.Public.Admin
                 }
                 else
                 {
-                    Common.Web.Handler.Error("Trackback" + ActionText, base.CurrentUrl, base.Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Common.Web.Handler.Error("Trackback" + ActionText, base.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : base.RedirectUrl, new Exception("未知的操作请求！"));
                     return;
                 }
                 #endregion
