@@ -31,7 +31,7 @@ namespace Braletro.WebSite.Public.Admin
             }
             else
             {
-                Braletro.Common.Web.Handler.Error("页面访问", MyPage.CurrentUrl, String.Empty, new Braletro.Common.Exception.Other("页面必须继承至Ruiao.Public.Web.PageBase.PublicAdmin才允许使用该母版页!"));
+                Braletro.Common.Web.Handler.Error("页面访问", Request.RawUrl, String.Empty, new Braletro.Common.Exception.Other("页面必须继承至Ruiao.Public.Web.PageBase.PublicAdmin才允许使用该母版页!"));
                 return;
             }
 
