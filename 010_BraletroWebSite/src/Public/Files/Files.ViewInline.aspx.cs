@@ -63,7 +63,9 @@ namespace Braletro.WebSite.Public.Files
 
                 if (!string.IsNullOrEmpty(FileName))
                 {
-                    string extension = FileName.Substring(FileName.LastIndexOf('.'), (FileName.Length - FileName.LastIndexOf('.')));
+                    int dotIndex = FileName.LastIndexOf('.');
+                    string extension = dotIndex < 0 ? string.Empty : FileName.Substring(dotIndex, (FileName.Length - dotIndex));
+                    string encodedFileName = System.Web.HttpUtility.HtmlEncode(FileName);
 
                     Dictionary<string, string> ImageType = Braletro.Common.Dictionary.FileType.Image();
 
@@ -71,12 +73,12 @@ namespace Braletro.WebSite.Public.Files
                     if (ImageType.ContainsKey(extension.ToLower()))
                     {
                         //如果是图片就直接输出
-                        SendFileHtml = "<a alt=\"点此打开原图\" href=\"" + AppSetting.UploadDirectory + "/" + Member.ID + "/" + FileName + "\"><img border=\"0\" src=\"" + AppSetting.UploadDirectory + "/" + Member.ID + "/" + FileName + "\" onload=\"javascript:if(this.width>600)this.width=600;\" /></a>";
+                        SendFileHtml = "<a alt=\"点此打开原图\" href=\"" + AppSetting.UploadDirectory + "/" + Member.ID + "/" + encodedFileName + "\"><img border=\"0\" src=\"" + AppSetting.UploadDirectory + "/" + Member.ID + "/" + encodedFileName + "\" onload=\"javascript:if(this.width>600)this.width=600;\" /></a>";
                     }
                     else
                     {
                         //非图片
-                        SendFileHtml = "<a alt=\"点此下载该文件\" href=\"" + AppSetting.UploadDirectory + "/" + Member.ID + "/" + FileName + "\"><img border=\"0\" src=\"/Files/Images/Icon_OtherType.gif\" /> 点此下载该文件</a>";
+                        SendFileHtml = "<a alt=\"点此下载该文件\" href=\"" + AppSetting.UploadDirectory + "/" + Member.ID + "/" + encodedFileName + "\"><img border=\"0\" src=\"/Files/Images/Icon_OtherType.gif\" /> 点此下载该文件</a>";
                     }
                 }
             }
