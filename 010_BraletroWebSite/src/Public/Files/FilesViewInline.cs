@@ -45,16 +45,17 @@ namespace Braletro.WebSite.Public.Files
 
                 if (!string.IsNullOrEmpty(FileName))
                 {
-                    string PicType = FileName.Substring(FileName.LastIndexOf('.'), FileName.Length - FileName.LastIndexOf('.'));
+                    int DotIndex = FileName.LastIndexOf('.');
+                    string PicType = DotIndex < 0 ? string.Empty : FileName.Substring(DotIndex, FileName.Length - DotIndex);
                     Dictionary<string, string> dicPic = Braletro.Common.Dictionary.FileType.Image();
 
                     if (dicPic.ContainsKey(PicType.ToLower()))
                     {
-                        SendFileHtml = "<a alt=\"点此打开原图\" href=\"" + AppSetting.UploadDirectory + "/" + this.Member.ID + "/" + FileName + "\"><img border=\"0\" src=\"" + AppSetting.UploadDirectory + "/" + this.Member.ID + "/" + FileName + "\" onload=\"javascript:if(this.width>600)this.width=600;\" /></a>";
+                        SendFileHtml = "<a alt=\"点此打开原图\" href=\"" + AppSetting.UploadDirectory + "/" + this.Member.ID + "/" + HttpUtility.HtmlAttributeEncode(FileName) + "\"><img border=\"0\" src=\"" + AppSetting.UploadDirectory + "/" + this.Member.ID + "/" + HttpUtility.HtmlAttributeEncode(FileName) + "\" onload=\"javascript:if(this.width>600)this.width=600;\" /></a>";
                     }
                     else
                     {
-                        SendFileHtml = "<a alt=\"点此下载该文件\" href=\"" + AppSetting.UploadDirectory + "/" + this.Member.ID + "/" + FileName + "\"><img border=\"0\" src=\"/Files/Images/Icon_OtherType.gif\" /> 点此下载该文件</a>";
+                        SendFileHtml = "<a alt=\"点此下载该文件\" href=\"" + AppSetting.UploadDirectory + "/" + this.Member.ID + "/" + HttpUtility.HtmlAttributeEncode(FileName) + "\"><img border=\"0\" src=\"/Files/Images/Icon_OtherType.gif\" /> 点此下载该文件</a>";
                     }
                 }
             }
