@@ -131,13 +131,14 @@ namespace Braletro.WebSite.Public.Files
                     Braletro.Public.BusinessRules.Files brFiles = new Braletro.Public.BusinessRules.Files();
                     brFiles.Add(ParentID, CategoryID, Member.ID, FileName + FileType, RandomDiskFile + FileType, ContentType, FileSize, Description, Tag);
                     Response.Write("<script>alert(\"上传成功！\");location=\"FilesViewInline" + ExtensionName 
-                        + "?FileName=" + RandomDiskFile + FileType + "&SysType=" + SysType 
+                        + "?FileName=" + RandomDiskFile + FileType + "&SysType=" + HttpUtility.UrlEncode(SysType) 
                         + "&ParentID=" + ParentID + "&CategoryID=" + CategoryID + "\"</script>");
                 }
             }
             catch (Exception ex)
             {
-                File.Delete(RandomPhysicalFile);
+                if (!String.IsNullOrEmpty(RandomPhysicalFile))
+                    File.Delete(RandomPhysicalFile);
                 Handler.Error("文件上传", CurrentUrl, String.Empty, ex);
             }
         }
