@@ -139,7 +139,7 @@ namespace Braletro.WebSite.Public.Files
 
                     Braletro.Public.BusinessRules.Files fileLocal = new Braletro.Public.BusinessRules.Files();
                     fileLocal.Add(ParentID, CategoryID, Member.ID, strfileName + strExtension, strtmpFileName + strExtension, strContentType, fileSize, Description, Tag);
-                    Response.Write("<script>alert(\"上传成功！\");location=\"FilesViewInline" + ExtensionName + "?FileName=" + strtmpFileName + strExtension + "&SysType=" + SysType + "&ParentID=" + ParentID + "&CategoryID=" + CategoryID + "\"</script>");
+                    Response.Write("<script>alert(\"上传成功！\");location=\"FilesViewInline" + ExtensionName + "?FileName=" + strtmpFileName + strExtension + "&SysType=" + HttpUtility.UrlEncode(SysType) + "&ParentID=" + ParentID + "&CategoryID=" + CategoryID + "\"</script>");
                 }
             }
             catch (Exception exp)
