@@ -78,6 +78,13 @@ namespace Braletro.WebSite.Public.Member
 
             string MemberPasswordEncode = Braletro.Common.Config.Get("MemberPasswordEncode");
 
+            if (MemberData == null)
+            {
+                Handler.Error(this.MyTitle, this.CurrentUrl, string.Empty, new DataIsNull("会员资料"));
+
+                return;
+            }
+
             if (MemberData.Answer != Security.HashEncrypt(Answer, MemberPasswordEncode))
             {
                 Handler.Error(this.MyTitle, this.CurrentUrl, string.Empty, new ParamsError("密码提示答案"));
