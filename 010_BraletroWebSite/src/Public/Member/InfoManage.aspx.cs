@@ -144,6 +144,12 @@ namespace Braletro.WebSite.Public.Member
                 short sex = Caltenix.DataType.Convert.ToInt16(this.rblSex.SelectedValue, (short)1, (short)3, (short)-1);
                 short wedlock = Caltenix.DataType.Convert.ToInt16(this.rblWedlock.SelectedValue, (short)1, (short)5, (short)-1);
                 DateTime birthday = Caltenix.DataType.Convert.ToDateTime(this.ddlBirthday_Year.SelectedValue + "-" + this.ddlBirthday_Month.SelectedValue + "-" + this.ddlBirthday_Day.SelectedValue, Caltenix.DataType.ConstValue.MixDateTime, DateTime.Now, Caltenix.DataType.ConstValue.MixDateTime);
+                int bYear, bMonth, bDay;
+                if (int.TryParse(this.ddlBirthday_Year.SelectedValue, out bYear) && int.TryParse(this.ddlBirthday_Month.SelectedValue, out bMonth) && int.TryParse(this.ddlBirthday_Day.SelectedValue, out bDay) && bDay > DateTime.DaysInMonth(bYear, bMonth))
+                {
+                    Braletro.Common.Web.Handler.Error(this.MyTitle, this.CurrentUrl, this.CurrentUrl, new Exception("生日日期无效!"));
+                    return;
+                }
 
                 int faceWidth = Caltenix.DataType.Convert.ToInt32(this.tbFaceWidth.Text, -1, 120, -1);
                 int faceHeight = Caltenix.DataType.Convert.ToInt32(this.tbFaceHeight.Text, -1, 120, -1);
@@ -228,9 +234,6 @@ namespace Braletro.WebSite.Public.Member
 
                     //以会员ID作为文件名
                     fileNewName = this.Member.ID.ToString();
-
-                    //存储到服务器中的全路径
-                    filePath = System.IO.Path.Combine(uploadPath, fileNewName + fileType);
                     
                     //权限判断        
                     Braletro.Public.BusinessRules.MemberGroup brMemberGroup = new Braletro.Public.BusinessRules.MemberGroup();
@@ -261,6 +264,9 @@ namespace Braletro.WebSite.Public.Member
                     if (!isUploadTypeRight)
                         throw new Exception("您不允许上传\"" + fileType + "\"类型的文件");
             
+                    //存储到服务器中的全路径
+                    filePath = System.IO.Path.Combine(uploadPath, fileNewName + fileType);
+
                     //存储文件
                     upload.SaveAs(filePath);
 
