@@ -75,7 +75,10 @@ namespace Braletro.WebSite.Public.Member
                 {
                 }
             }
-            this.MyTitle = "查看 [ " + this.MemberEntity.DisplayName + " ] 的个人信息";
+            if (this.MemberEntity != null)
+            {
+                this.MyTitle = "查看 [ " + this.MemberEntity.DisplayName + " ] 的个人信息";
+            }
         }
     }
 }
