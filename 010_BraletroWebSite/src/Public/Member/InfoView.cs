@@ -60,7 +60,7 @@ namespace Braletro.WebSite.Public.Member
                 {
                 }
             }
-            base.MyTitle = "查看 [ " + MemberEntity.DisplayName + " ] 的个人信息";
+            if (MemberEntity != null) { base.MyTitle = "查看 [ " + MemberEntity.DisplayName + " ] 的个人信息"; }
         }
     }
 }
