@@ -31,7 +31,7 @@ namespace Braletro.WebSite.Public.Member
             }
             else
             {
-                Braletro.Common.Web.Handler.Error("页面访问", MyPage.CurrentUrl, string.Empty, new Other("页面必须继承至Ruiao.Public.Web.PageBase.Public才允许使用该母版页!"));
+                Braletro.Common.Web.Handler.Error("页面访问", Request.Url.ToString(), string.Empty, new Other("页面必须继承至Ruiao.Public.Web.PageBase.Public才允许使用该母版页!"));
                 return;
             }
 
