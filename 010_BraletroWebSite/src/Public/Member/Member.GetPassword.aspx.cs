@@ -72,7 +72,7 @@ namespace Braletro.WebSite.Public.Member
             string CodeType = Braletro.Common.Config.Get("MemberPasswordEncode");
 
             //比较密码
-            if (MemberData.Answer != Braletro.Common.Helper.Security.HashEncrypt(Answer, CodeType))
+            if (MemberData == null || MemberData.Answer != Braletro.Common.Helper.Security.HashEncrypt(Answer, CodeType))
             {
                 Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, string.Empty, new ParamsError("密码提示答案"));
                 return;
