@@ -30,7 +30,7 @@ namespace Braletro.WebSite.Public.Member
             }
             else
             {
-                Handler.Error("页面访问", MyPage.CurrentUrl, string.Empty,
+                Handler.Error("页面访问", Request.Url.ToString(), string.Empty,
                     new Braletro.Common.Exception.Other("页面必须继承至Ruiao.Public.Web.PageBase.Public才允许使用该母版页!"));
                 return;
             }
