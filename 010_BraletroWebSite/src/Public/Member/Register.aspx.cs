@@ -56,6 +56,8 @@ namespace Braletro.WebSite.Public.Member
 			this.CheckCodeByMemberRegister=Caltenix.DataType.Convert.ToBoolean(this.Config["CheckCodeByMemberRegister"],true);
 
 			this.cbxShowExInfoTable.Attributes.Add("onclick","Hide('Register_ExInfoTable')");
+			if(!this.IsPostBack)
+			{
             #region 绑定性別
 			this.rblSex.DataSource=Braletro.Public.Common.Dictionary.Sex.Get();
 			this.rblSex.DataTextField="Value";
@@ -92,6 +94,7 @@ namespace Braletro.WebSite.Public.Member
                 this.ddlBirthday_Day.Items.Add(i.ToString());
 			}
 			#endregion
+			}
 		}
 
 		#region "Evnets OnClick"
@@ -112,6 +115,7 @@ namespace Braletro.WebSite.Public.Member
 						Braletro.Common.Web.Handler.Error(MyTitle,this.CurrentUrl,string.Empty,new Exception("验证码输入有误！"));
 						return;
 					}
+					this.Session.Remove("ValidateCode_"+Braletro.Common.AppSetting.DomainID);
 				}
 				#endregion
 				#region 获得数据
