@@ -49,6 +49,8 @@ namespace Braletro.WebSite.Public.Member
 
             cbxShowExInfoTable.Attributes.Add("onclick", "Hide('Register_ExInfoTable')");
 
+			if (!IsPostBack)
+			{
 			rblSex.DataSource = Dictionary.Sex.Get();
 			rblSex.DataTextField = "Value";
 			rblSex.DataValueField = "Key";
@@ -73,6 +75,7 @@ namespace Braletro.WebSite.Public.Member
 				ddlBirthday_Month.Items.Add(i.ToString());
 			for (int i=1; i<=31; i++)
 				ddlBirthday_Day.Items.Add(i.ToString());
+			}
 		}
 
 		protected void btMemberAdd_Click(object sender, EventArgs e)
@@ -88,6 +91,7 @@ namespace Braletro.WebSite.Public.Member
 				    }
 				}
 
+				Session.Remove("ValidateCode_" + AppSetting.DomainID);
 				short Sex = Convert.ToInt16(rblSex.SelectedValue, (short)1, (short)3, (short)3);
 				short Wedlock = Convert.ToInt16(rblWedlock.SelectedValue, (short)1, (short)5, (short)5);
                 DateTime Birthday = Convert.ToDateTime(ddlBirthday_Year.SelectedValue + "-" + ddlBirthday_Month.SelectedValue + "-" + ddlBirthday_Day.SelectedValue, ConstValue.MixDateTime, DateTime.Now, ConstValue.MixDateTime);
