@@ -25,7 +25,7 @@ namespace Braletro.WebSite.Public.Member
 
 		protected void btRegister_Click(object sender, EventArgs e)
 		{
-			Response.Redirect("/Member/Register" + ExtensionName + "?Agree=1");
+			Response.Redirect(ResolveUrl("~/Member/Register" + ExtensionName + "?Agree=1"));
 		}
 	}
 }
