@@ -88,7 +88,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
                 ChannelData =
                     brChannel.LoadData(Caltenix.DataType.Convert.ToInt32(drAlbumData["ChannelID"], 1, Int32.MaxValue, 0));
-                ChannelName = ChannelData.DisplayName;
+                ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
 
                 if (!String.IsNullOrEmpty((drAlbumData["CoverPhoto"].ToString())))
                 {
