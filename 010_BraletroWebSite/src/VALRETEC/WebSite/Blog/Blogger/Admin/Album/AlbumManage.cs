@@ -93,6 +93,30 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             return false;
         }
 
+        /// <summary>
+        /// Encodes text for use inside a single-quoted JavaScript string literal.
+        /// </summary>
+        internal static string ToJsString(string text)
+        {
+            if (text == null)
+            {
+                return string.Empty;
+            }
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length);
+            foreach (char c in text)
+            {
+                if (c < 0x20 || c == '\'' || c == '"' || c == '\\' || c == '<' || c == '>' || c == '&' || c == '\u2028' || c == '\u2029')
+                {
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
         protected void rpAlbum_ItemCreated(object sender, RepeaterItemEventArgs e)
         {
             if (e.Item.DataItem != null)
@@ -111,7 +135,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
                 // Looks up the album's channel for every row to show its DisplayName.
                 ChannelData = brChannel.LoadData((int)Caltenix.DataType.Convert.ToInt32(drAlbumData["ChannelID"], 1, int.MaxValue, 0));
-                ChannelName = ChannelData.DisplayName;
+                ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
 
                 // Uploaded covers are addressed under AppSetting.UploadDirectory; albums without
                 // one use the default cover image under AppUrl.
@@ -201,7 +225,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     {
                         // Registering on the UpdatePanel makes the alert run after the partial
                         // postback, with the exception message as its text.
-                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + exception.Message + "');", true);
+                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + ToJsString(exception.Message) + "');", true);
                     }
                     break;
                 case "updatedescription":
@@ -228,7 +252,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     }
                     catch (Exception exception)
                     {
-                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + exception.Message + "');", true);
+                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + ToJsString(exception.Message) + "');", true);
                     }
                     break;
                 case "deletealbum":
@@ -246,7 +270,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     }
                     catch (Exception exception)
                     {
-                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "DeleteAlbumError", "alert('" + exception.Message + "');", true);
+                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "DeleteAlbumError", "alert('" + ToJsString(exception.Message) + "');", true);
                     }
                     break;
                 default:
