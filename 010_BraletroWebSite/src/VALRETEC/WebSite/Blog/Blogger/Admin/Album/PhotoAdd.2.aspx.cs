@@ -82,22 +82,25 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             else
             {
                 Channel brChannel = new Channel();
-                ddlChannel.DataSource = brChannel.LoadDataSet((short)ChannelLevel.One, (short)ChannelStatus.正常, -1, -1);
-                ddlChannel.DataTextField = "DisplayName";
-                ddlChannel.DataValueField = "ID";
-                ddlChannel.DataBind();
-                if (ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()) != null)
+                if (!IsPostBack)
                 {
-                    ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()).Selected = true;
-                }
+                    ddlChannel.DataSource = brChannel.LoadDataSet((short)ChannelLevel.One, (short)ChannelStatus.正常, -1, -1);
+                    ddlChannel.DataTextField = "DisplayName";
+                    ddlChannel.DataValueField = "ID";
+                    ddlChannel.DataBind();
+                    if (ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()) != null)
+                    {
+                        ddlChannel.Items.FindByValue(MyBlogData.ChannelID.ToString()).Selected = true;
+                    }
 
-                rblViewStatus.DataSource = AlbumViewStatus.Get();
-                rblViewStatus.DataValueField = "Key";
-                rblViewStatus.DataTextField = "Value";
-                rblViewStatus.DataBind();
-                if (rblViewStatus.Items.FindByValue(((int)ViewStatus.会员可见).ToString()) != null)
-                {
-                    rblViewStatus.Items.FindByValue(((int)ViewStatus.会员可见).ToString()).Selected = true;
+                    rblViewStatus.DataSource = AlbumViewStatus.Get();
+                    rblViewStatus.DataValueField = "Key";
+                    rblViewStatus.DataTextField = "Value";
+                    rblViewStatus.DataBind();
+                    if (rblViewStatus.Items.FindByValue(((int)ViewStatus.会员可见).ToString()) != null)
+                    {
+                        rblViewStatus.Items.FindByValue(((int)ViewStatus.会员可见).ToString()).Selected = true;
+                    }
                 }
                 for (int i = 0; i < rblViewStatus.Items.Count; i++)
                 {
@@ -116,7 +119,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 drAlbumData = ((DataRowView)e.Item.DataItem).Row;
                 ChannelData = brChannel.LoadData(Convert.ToInt32(drAlbumData["ChannelID"], 1, int.MaxValue, 0));
-                ChannelName = ChannelData.DisplayName;
+                ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
                 if (!string.IsNullOrEmpty(drAlbumData["CoverPhoto"].ToString()))
                 {
                     CoverPhoto = AppSetting.UploadDirectory + "/" + drAlbumData["CoverPhoto"].ToString();
@@ -204,6 +207,8 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 string guidName = string.Empty;
                 string attachmentPath = string.Empty;
                 string attachmentSmallPath = string.Empty;
+                int uploadedSize = 0;
+                int uploadedNum = 0;
                 for (int i = 1; i <= count; i++)
                 {
                     theFile = AspnetUpload.GetUploadFile("UploadFile_" + i);
@@ -221,11 +226,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
                         if (filesize <= 500)
                         {
-                            if (MemberGroupData.UploadMaxSize > 0 && MemberGroupData.UploadMaxSize < filesize + Member.UploadSize)
+                            if (MemberGroupData.UploadMaxSize > 0 && MemberGroupData.UploadMaxSize < filesize + Member.UploadSize + uploadedSize)
                             {
-                                throw new Exception("上传空间不足，您的剩余上传空间为" + (MemberGroupData.UploadMaxSize - Member.UploadSize) + "KB，您当前上传的文件需要占用" + filesize + "KB");
+                                throw new Exception("上传空间不足，您的剩余上传空间为" + (MemberGroupData.UploadMaxSize - Member.UploadSize - uploadedSize) + "KB，您当前上传的文件需要占用" + filesize + "KB");
                             }
-                            if (MemberGroupData.UploadMaxNumOfDay > 0 && MemberGroupData.UploadMaxNumOfDay <= Member.UploadOnToday)
+                            if (MemberGroupData.UploadMaxNumOfDay > 0 && MemberGroupData.UploadMaxNumOfDay <= Member.UploadOnToday + uploadedNum)
                             {
                                 throw new Exception("您每天只允许上传" + MemberGroupData.UploadMaxNumOfDay + "个文件，今天已经达到该限制，不允许上传了");
                             }
@@ -290,6 +295,8 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                                     continue;
                                 }
                                 successedIndexs.Add(i);
+                                uploadedSize += filesize;
+                                uploadedNum++;
                             }
                         }
                     }
