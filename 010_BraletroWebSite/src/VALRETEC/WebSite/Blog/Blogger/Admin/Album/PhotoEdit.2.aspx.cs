@@ -180,6 +180,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
         }
 
+        private static string EscapeScript(string s)
+        {
+            return (s ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("<", "\\x3c").Replace(">", "\\x3e");
+        }
+
         /// <summary>
         /// 更新所属相册
         /// </summary>
@@ -189,10 +194,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 int AlbumID = Caltenix.DataType.Convert.ToInt32(ddlAlbumID.SelectedValue, 1, int.MaxValue, -1);
                 brPhoto.UpdateAlbumID(PhotoID, AlbumID);
+                PhotoData.AlbumID = AlbumID;
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + EscapeScript(ex.Message) + "');", true);
             }
             BuildAlbumSelect(false);
         }
@@ -206,10 +212,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 int ChannelID = Caltenix.DataType.Convert.ToInt32(ddlChannelID.SelectedValue, 1, int.MaxValue, -1);
                 brPhoto.UpdateChannelID(PhotoID, ChannelID);
+                PhotoData.ChannelID = ChannelID;
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + EscapeScript(ex.Message) + "');", true);
             }
             BuildChannelSelect(false);
         }
@@ -226,7 +233,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             catch (Exception ex)
             {
                 tbTitle.Text = PhotoData.Title;
-                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + EscapeScript(ex.Message) + "');", true);
             }
         }
 
@@ -243,7 +250,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + EscapeScript(ex.Message) + "');", true);
             }
         }
 
@@ -256,10 +263,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 short ViewStatus = Caltenix.DataType.Convert.ToInt16(rblViewStatus.SelectedValue, 1, short.MaxValue, -1);
                 brPhoto.UpdateViewStatus(PhotoID, ViewStatus, tbPassword.Text);
+                PhotoData.ViewStatus = ViewStatus;
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + EscapeScript(ex.Message) + "');", true);
             }
             BuildViewStatus(false);
             ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "ResetShowViewStatus", "ShowViewStatus()", true);
@@ -317,7 +325,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + EscapeScript(ex.Message) + "');", true);
             }
         }
 
