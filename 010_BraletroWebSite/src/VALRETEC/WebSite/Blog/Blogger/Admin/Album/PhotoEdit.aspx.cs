@@ -194,10 +194,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 int AlbumID = Caltenix.DataType.Convert.ToInt32(ddlAlbumID.SelectedValue, 1, int.MaxValue, (int)-1);
                 brPhoto.UpdateAlbumID(PhotoID, AlbumID);
+                PhotoData = brPhoto.LoadData(PhotoID);
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
             }
             BuildAlbumSelect(false);
         }
@@ -208,10 +209,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 int ChannelID = Caltenix.DataType.Convert.ToInt32(ddlChannelID.SelectedValue, 1, int.MaxValue, (int)-1);
                 brPhoto.UpdateChannelID(PhotoID, ChannelID);
+                PhotoData = brPhoto.LoadData(PhotoID);
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
             }
             BuildChannelSelect(false);
         }
@@ -225,7 +227,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             catch (Exception ex)
             {
                 tbTitle.Text = PhotoData.Title;
-                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
             }
         }
 
@@ -239,7 +241,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
             }
         }
 
@@ -249,10 +251,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 short ViewStatus = Caltenix.DataType.Convert.ToInt16(rblViewStatus.SelectedValue, (Int16)1, short.MaxValue, (short)-1);
                 brPhoto.UpdateViewStatus(PhotoID, ViewStatus, tbPassword.Text);
+                PhotoData = brPhoto.LoadData(PhotoID);
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
             }
             BuildViewStatus(false);
             ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "ResetShowViewStatus", "ShowViewStatus()", true);
@@ -299,7 +302,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
             }
         }
 
