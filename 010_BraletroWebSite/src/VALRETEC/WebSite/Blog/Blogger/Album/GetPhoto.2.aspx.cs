@@ -38,7 +38,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
 
                 int chunkSize = 1024 * 10;
 
-                if (Caltenix.Web.Response.ResponseFile(Request, Response, MyPhoto.FileName, path, chunkSize, IsDownload))
+                if (!Caltenix.Web.Response.ResponseFile(Request, Response, MyPhoto.FileName, path, chunkSize, IsDownload))
                 {
                     Response.Write("下载文件出错！");
                 }
