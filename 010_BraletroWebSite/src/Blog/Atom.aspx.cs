@@ -56,7 +56,7 @@ namespace Braletro.WebSite.Blog
             if (dsPost != null && dsPost.Tables[0] != null && dsPost.Tables[0].Rows.Count > 0 && dsPost.Tables[0].Rows[0] != null)
             {
                 DateTime rssMaxRecordsPostTime = (DateTime)dsPost.Tables[0].Rows[0]["PostTime"];
-                this.Response.Write("    <updated>" + rssMaxRecordsPostTime.ToString("r") + "</updated>\n");
+                this.Response.Write("    <updated>" + rssMaxRecordsPostTime.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
             }
 
             BllBlog brBlog = new BllBlog();
@@ -95,13 +95,13 @@ namespace Braletro.WebSite.Blog
                 this.Response.Write("    <entry>\n");
                 this.Response.Write("        <title type=\"html\"><![CDATA[" + Caltenix.DataType.TextCheck.HtmlClean(drPost["Title"].ToString()) + "]]></title>\n");
                 this.Response.Write("        <author>\n");
-                this.Response.Write("            <name>" + drPost["AuthorName"] + "</name>\n");
+                this.Response.Write("            <name>" + System.Web.HttpUtility.HtmlEncode(drPost["AuthorName"].ToString()) + "</name>\n");
                 this.Response.Write("            <uri>" + oLink + "/Default" + this.ExtensionName + "</uri>\n");
                 this.Response.Write("            <email></email>\n");
                 this.Response.Write("        </author>\n");
-                this.Response.Write("        <category term=\"\" scheme=\"" + oLink + "/Default" + this.ExtensionName + "?CategoryID=" + drPost["CategoryID"] + "\" label=\"" + oCategory + "\" />\n");
-                this.Response.Write("        <updated>" + ((DateTime)drPost["UpdateTime"]).ToString("r") + "</updated>\n");
-                this.Response.Write("        <published>" + oPostTime.ToString("r") + "</published>\n");
+                this.Response.Write("        <category term=\"\" scheme=\"" + oLink + "/Default" + this.ExtensionName + "?CategoryID=" + drPost["CategoryID"] + "\" label=\"" + System.Web.HttpUtility.HtmlEncode(oCategory) + "\" />\n");
+                this.Response.Write("        <updated>" + ((DateTime)drPost["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
+                this.Response.Write("        <published>" + oPostTime.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</published>\n");
                 this.Response.Write("        <summary type=\"html\"><![CDATA[" + oAbstract + "]]></summary>\n");
                 this.Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + oLink + "/" + oEpidemie + "\" />\n");
                 this.Response.Write("        <id>" + oLink + "/" + oEpidemie + "</id>\n");

@@ -98,11 +98,11 @@ namespace Braletro.WebSite.Blog
                 {
                     if (!string.IsNullOrEmpty(myDataRow["SourceUrl"].ToString()))
                     {
-                        mySourceHtml = "<source url=\"" + myDataRow["SourceUrl"].ToString() + "\">" + myDataRow["SourceName"] + "</source>";
+                        mySourceHtml = "<source url=\"" + HttpUtility.HtmlEncode(myDataRow["SourceUrl"].ToString()) + "\">" + HttpUtility.HtmlEncode(myDataRow["SourceName"].ToString()) + "</source>";
                     }
                     else
                     {
-                        mySourceHtml = "<source url=\"" + bUrl + "\">" + myDataRow["SourceName"] + "</source>";
+                        mySourceHtml = "<source url=\"" + bUrl + "\">" + HttpUtility.HtmlEncode(myDataRow["SourceName"].ToString()) + "</source>";
                     }
                 }
 
@@ -121,7 +121,7 @@ namespace Braletro.WebSite.Blog
                 Response.Write("        <item>\n");
                 Response.Write("            <link>" + bUrl + "/" + UrlName + "</link>\n");
                 Response.Write("            <title><![CDATA[" + TextCheck.HtmlClean(myDataRow["Title"].ToString()) + "]]></title>\n");
-                Response.Write("            <author>" + myDataRow["AuthorName"] + "</author>\n");
+                Response.Write("            <author>" + HttpUtility.HtmlEncode(myDataRow["AuthorName"].ToString()) + "</author>\n");
                 Response.Write("            <category><![CDATA[" + CategoryName + "]]></category>\n");
                 Response.Write("            <pubDate>" + myPostTime.ToString("r") + "</pubDate>\n");
 

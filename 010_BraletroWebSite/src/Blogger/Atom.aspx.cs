@@ -73,7 +73,7 @@ namespace Braletro.WebSite.Blogger
 
             if (ds != null && ds.Tables[0] != null && ds.Tables[0].Rows.Count > 0 && ds.Tables[0].Rows[0] != null)
             {
-                Response.Write("    <updated>" + ((DateTime)ds.Tables[0].Rows[0]["PostTime"]).ToString("r") + "</updated>\n");
+                Response.Write("    <updated>" + ((DateTime)ds.Tables[0].Rows[0]["PostTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
             }
 
             foreach (DataRow myrow in ds.Tables[0].Rows)
@@ -113,13 +113,13 @@ namespace Braletro.WebSite.Blogger
                 Response.Write("    <entry>\n");
                 Response.Write("        <title type=\"html\"><![CDATA[" + myrow["Title"] + "]]></title>\n");
                 Response.Write("        <author>\n");
-                Response.Write("            <name>" + myrow["AuthorName"] + "</name>\n");
+                Response.Write("            <name>" + System.Web.HttpUtility.HtmlEncode(myrow["AuthorName"].ToString()) + "</name>\n");
                 Response.Write("            <uri>" + MyBloggerUrl + "</uri>\n");
                 Response.Write("            <email></email>\n");
                 Response.Write("        </author>\n");
-                Response.Write("        <category term=\"\" scheme=\"" + MyBloggerUrl + "?CategoryID=" + myrow["CategoryID"] + "\" label=\"" + CategoryDisplayName + "\" />\n");
-                Response.Write("        <updated>" + ((DateTime)myrow["UpdateTime"]).ToString("r") + "</updated>\n");
-                Response.Write("        <published>" + PostTime.ToString("r") + "</published>\n");
+                Response.Write("        <category term=\"\" scheme=\"" + MyBloggerUrl + "?CategoryID=" + myrow["CategoryID"] + "\" label=\"" + System.Web.HttpUtility.HtmlEncode(CategoryDisplayName) + "\" />\n");
+                Response.Write("        <updated>" + ((DateTime)myrow["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
+                Response.Write("        <published>" + PostTime.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</published>\n");
                 Response.Write("        <summary type=\"html\"><![CDATA[" + PostText + "]]></summary>\n");
                 Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + Url + "/" + FileName + "\" />\n");
                 Response.Write("        <id>" + Url + "/" + FileName + "</id>\n");
