@@ -39,7 +39,7 @@ namespace Braletro.WebSite.Public.Admin
                     pbMemberGroup MoveToMemberGroupData = mybusGroup.LoadData(_MoveToMemberGroupID);
                     if (MoveToMemberGroupData == null)
                     {
-                        Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("目标会员组不存在！"));
+                        Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("目标会员组不存在！"));
                         return;
                     }
                     MyTitle = "移动会员组";
@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Public.Admin
                 }
                 else
                 {
-                    Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Handler.Error("会员管理", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                     return;
                 }
 
@@ -56,7 +56,7 @@ namespace Braletro.WebSite.Public.Admin
                 int[] myMemberID = Convert.ToInt32(MemberID.Split(','), 1, int.MaxValue, 0);
                 if (myMemberID.Length < 1)
                 {
-                    Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("MemberID错误！"));
+                    Handler.Error(MyTitle, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("MemberID错误！"));
                     return;
                 }
 
@@ -106,7 +106,7 @@ namespace Braletro.WebSite.Public.Admin
                 }
                 else
                 {
-                    Handler.Error("Trackback" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Handler.Error("Trackback" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                     return;
                 }
                 Handler.Succeed(

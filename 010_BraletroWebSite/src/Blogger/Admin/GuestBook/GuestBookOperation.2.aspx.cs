@@ -35,7 +35,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
             }
             else
             {
-                Common.Web.Handler.Error("留言处理", CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                Common.Web.Handler.Error("留言处理", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                 return;
             }
             MyTitle = ActionText + "留言";
@@ -57,7 +57,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 int[] IntIDs = Caltenix.DataType.Convert.ToInt32(strIDs.Split(','), 1, int.MaxValue, 0);
                 if (IntIDs.Length < 1)
                 {
-                    Common.Web.Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("留言ID错误！"));
+                    Common.Web.Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("留言ID错误！"));
                     return;
                 }
                 Braletro.Public.BusinessRules.GuestBook bgGuestBook = new Public.BusinessRules.GuestBook();
@@ -83,7 +83,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 }
                 else
                 {
-                    Common.Web.Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer.ToString(), new Exception("未知的操作请求！"));
+                    Common.Web.Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("未知的操作请求！"));
                     return;
                 }
 
