@@ -28,7 +28,7 @@ namespace Braletro.WebSite.Blogger
 			}
 			else
 			{
-				Handler.Error("页面访问", MyPage.CurrentUrl, string.Empty, new Braletro.Common.Exception.Other("页面必须继承至Ruiao.Blog.Web.PageBase.Blogger才允许使用该母版页!"));
+				Handler.Error("页面访问", Request.RawUrl, string.Empty, new Braletro.Common.Exception.Other("页面必须继承至Ruiao.Blog.Web.PageBase.Blogger才允许使用该母版页!"));
 				return;
 			}
 
