@@ -147,7 +147,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
                 drAlbumData = ((DataRowView)e.Item.DataItem).Row;
 
                 ChannelData = brChannel.LoadData(Caltenix.DataType.Convert.ToInt32(drAlbumData["ChannelID"], 1, int.MaxValue, 0));
-                ChannelName = ChannelData.DisplayName;
+                ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
 
                 if (!string.IsNullOrEmpty(drAlbumData["CoverPhoto"].ToString()))
                 {

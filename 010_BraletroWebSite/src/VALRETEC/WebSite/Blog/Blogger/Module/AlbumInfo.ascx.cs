@@ -52,7 +52,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Module
 
             Channel brChannel = new Channel();
             pbChannel ChannelData = brChannel.LoadData(Caltenix.DataType.Convert.ToInt32(AlbumData.ChannelID, 1, int.MaxValue, 0));
-            ChannelName = ChannelData.DisplayName;
+            ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
 
             switch (AlbumData.ViewStatus)
             {

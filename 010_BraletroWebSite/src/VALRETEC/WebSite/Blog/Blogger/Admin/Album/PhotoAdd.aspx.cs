@@ -115,7 +115,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 drAlbumData = ((DataRowView)e.Item.DataItem).Row;
                 ChannelData = brChannel.LoadData(Caltenix.DataType.Convert.ToInt32(drAlbumData["ChannelID"], 1, int.MaxValue, 0));
-                ChannelName = ChannelData.DisplayName;
+                ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
                 if (!string.IsNullOrEmpty(drAlbumData["CoverPhoto"].ToString()))
                 {
                     CoverPhoto = AppSetting.UploadDirectory + "/" + drAlbumData["CoverPhoto"].ToString();
@@ -191,6 +191,8 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 string fileOperateUrl = string.Empty;
                 string absolutePath = string.Empty;
                 string smallAbsolutePath = string.Empty;
+                int uploadedSize = 0;
+                int uploadedNum = 0;
                 for (int i = 1; i <= UploadCount; i++)
                 {
                     FileUpload = AspnetUpload.GetUploadFile("UploadFile_" + i);
@@ -209,11 +211,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     if (UploadSize <= 500)
                     {
                         //如果上传文件的大小小于500K
-                        if (MemberGroupData.UploadMaxSize > 0 && MemberGroupData.UploadMaxSize < (UploadSize + Member.UploadSize))
+                        if (MemberGroupData.UploadMaxSize > 0 && MemberGroupData.UploadMaxSize < (UploadSize + Member.UploadSize + uploadedSize))
                         {
-                            throw (new Exception("上传空间不足，您的剩余上传空间为" + (MemberGroupData.UploadMaxSize - Member.UploadSize) + "KB，您当前上传的文件需要占用" + UploadSize + "KB"));
+                            throw (new Exception("上传空间不足，您的剩余上传空间为" + (MemberGroupData.UploadMaxSize - Member.UploadSize - uploadedSize) + "KB，您当前上传的文件需要占用" + UploadSize + "KB"));
                         }
-                        if (MemberGroupData.UploadMaxNumOfDay > 0 && MemberGroupData.UploadMaxNumOfDay <= Member.UploadOnToday)
+                        if (MemberGroupData.UploadMaxNumOfDay > 0 && MemberGroupData.UploadMaxNumOfDay <= Member.UploadOnToday + uploadedNum)
                         {
                             throw (new Exception("您每天只允许上传" + MemberGroupData.UploadMaxNumOfDay + "个文件，今天已经达到该限制，不允许上传了"));
                         }
@@ -260,6 +262,8 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                                 continue;
                             }
                             ListOksView.Add(i);
+                            uploadedSize += UploadSize;
+                            uploadedNum++;
                         }
                     }
                 }
