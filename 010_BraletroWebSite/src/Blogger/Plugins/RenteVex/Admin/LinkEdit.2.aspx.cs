@@ -112,6 +112,11 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
             {
                 Link brLink = new Link();
                 int linkID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("LinkID", string.Empty), 1, int.MaxValue, 0);
+                LinkEntity = brLink.LoadData(linkID);
+                if (LinkEntity == null || ddlLinkCategory.Items.FindByValue(LinkEntity.CategoryID.ToString()) == null)
+                {
+                    throw new Exception("编辑的链接不存在");
+                }
                 int categoryID = Convert.ToInt32(ddlLinkCategory.SelectedValue, 1, int.MaxValue, 0);
                 short rating = Convert.ToInt16(ddlRating.SelectedValue, 1, short.MaxValue, 0);
                 string rel = Caltenix.Web.Request.ReadParamsString("link_rel", string.Empty);

@@ -91,9 +91,12 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Module
             {
                 Braletro.Blog.Plugins.RenteVex.BusinessRules.LinkCategory mybus = new Braletro.Blog.Plugins.RenteVex.BusinessRules.LinkCategory();
                 bgLinkCategory mydata = mybus.LoadData(LinkCategoryID);
-                Title = mydata.Name;
-                ShowImage = mydata.ShowImages;
-                ListLimit = mydata.ListLimit;
+                if (mydata != null)
+                {
+                    Title = mydata.Name;
+                    ShowImage = mydata.ShowImages;
+                    ListLimit = mydata.ListLimit;
+                }
             }
 
             Braletro.Blog.Plugins.RenteVex.BusinessRules.Link mybus1 = new Braletro.Blog.Plugins.RenteVex.BusinessRules.Link();
