@@ -51,6 +51,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
 
             Caltenix.IO.Directory.Exists(dir, true);
             Caltenix.Drawing.Image.SaveFile(bitmap, path, System.Drawing.Imaging.ImageFormat.Jpeg);
+            bitmap.Dispose();
             PhotoSize = System.Convert.ToInt32(new System.IO.FileInfo(path).Length / 1024);
 
             MemberGroup mgGroup = new MemberGroup();
@@ -75,8 +76,6 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             }
 
 
-            bitmap.Dispose();
-
             //生成缩略图,调用生成缩略图方法
             try
             {
@@ -86,6 +85,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             catch
             {
                 System.IO.File.Delete(path);
+                throw;
             }
             try
             {
@@ -96,6 +96,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             catch
             {
                 System.IO.File.Delete(path);
+                throw;
             }
 
             string[] GuideText = new string[3];
