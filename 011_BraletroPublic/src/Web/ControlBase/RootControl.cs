@@ -36,6 +36,8 @@ namespace Braletro.Public.Web.ControlBase
             {
                 Handler.Error("系统致命错误", this.Page.Request.RawUrl, string.Empty, new Other("当前访问的页面没有从RootPage或子类继承,但其中有部分控件必须要求由此继承才可使用,您发现此错误后请与管理员联系解决,感谢您的支持!"));
             }
+
+            base.OnInit(e);
         }
     }
 }

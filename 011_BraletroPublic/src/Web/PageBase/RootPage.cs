@@ -340,7 +340,7 @@ namespace Braletro.Public.Web.PageBase
                 // A failure is reported through Handler.Error with the member login page as
                 // target, passing the current raw URL as Redirect; _IsLogin then stays false.
                 Handler.Error("身份验证", Request.RawUrl,
-                                    AppUrl + "/" + SysType.GetPath("Public") + "/Member/Login.aspx?Redirect=" + Request.RawUrl,
+                                    AppUrl + "/" + SysType.GetPath("Public") + "/Member/Login.aspx?Redirect=" + HttpUtility.UrlEncode(Request.RawUrl),
                                     new Exception("身份验证失败，请重新登录！", ex));
                 return;
             }
@@ -381,7 +381,7 @@ namespace Braletro.Public.Web.PageBase
             _PublicConfig = Config.Get("Public");
             // The shared session is opened unless the app setting is exactly "false"; a missing
             // setting also opens it.
-            if (ConfigurationManager.AppSettings["UsePageDataConnetShared"] != "false")
+            if ((ConfigurationManager.AppSettings["UsePageDataConnetShared"] ?? string.Empty).ToLower() != "false")
             {
                 MyDataAccess = new DataAccess();
                 MyDataSession = MyDataAccess.DataSession;
@@ -431,14 +431,14 @@ namespace Braletro.Public.Web.PageBase
             if (MemberPage && !IsLogin)
             {
                 Handler.Error("会员操作", Request.RawUrl,
-                                    AppUrl + "/" + SysType.GetPath("Public") + "/Member/Login.aspx?Redirect=" + Request.RawUrl,
+                                    AppUrl + "/" + SysType.GetPath("Public") + "/Member/Login.aspx?Redirect=" + HttpUtility.UrlEncode(Request.RawUrl),
                                     new Exception("此页面只必须以会员身份登录后才可进行！"));
                 return;
             }
             // Admin access depends only on this session key being present.
             if (AdminPage && Session["Braletro_AdminName"] == null)
             {
-                Handler.Error("管理员操作", Request.RawUrl, AppUrl + "/Global/Admin/Login.aspx?Redirect=" + Request.RawUrl, new Exception("此页面必须以管理员身份登录后才可访问！"));
+                Handler.Error("管理员操作", Request.RawUrl, AppUrl + "/Global/Admin/Login.aspx?Redirect=" + HttpUtility.UrlEncode(Request.RawUrl), new Exception("此页面必须以管理员身份登录后才可访问！"));
             }
         }
 
