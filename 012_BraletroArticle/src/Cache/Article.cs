@@ -1,8 +1,7 @@
 /*
  * Keeps article records in the shared cache under two keys, one built from the ID and one from
  * BlogID plus Name, and reads them back by either key. The Load methods only look in the cache and
- * never fetch a record from anywhere else. Insert writes both keys, while Update and Delete touch
- * only the ID key.
+ * never fetch a record from anywhere else. Insert, Update and Delete touch both keys.
  */
 using System;
 using Braletro.Common;
@@ -80,15 +79,21 @@ namespace Braletro.Article.Cache
             #endregion
 
             #region "更新缓存"
+            bgArticle Old = Load(Entity.ID);
+            if (Old != null)
+                Braletro.Common.Helper.Caching.Cache<bgArticle>.Delete(AppSetting.CacheName + "_Article_Entity_Name_" + Old.BlogID + "_" + Old.Name);
             Braletro.Common.Helper.Caching.Cache<bgArticle>.Update(AppSetting.CacheName + "_Article_Entity_ID_" + Entity.ID , Entity);
+            Braletro.Common.Helper.Caching.Cache<bgArticle>.Insert(AppSetting.CacheName + "_Article_Entity_Name_" + Entity.BlogID + "_" + Entity.Name, Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.BelowNormal);
             #endregion
         }
 
         public static void Delete(int PostID) {
 
             #region "从缓存删除"
-            // The cache level is not checked here, and an entry under the blog-and-name key is
-            // left in place.
+            // The cache level is not checked here; the entry under the blog-and-name key goes too.
+            bgArticle Old = Load(PostID);
+            if (Old != null)
+                Braletro.Common.Helper.Caching.Cache<bgArticle>.Delete(AppSetting.CacheName + "_Article_Entity_Name_" + Old.BlogID + "_" + Old.Name);
             Braletro.Common.Helper.Caching.Cache<bgArticle>.Delete(AppSetting.CacheName + "_Article_Entity_ID_" + PostID);
             #endregion
         }
