@@ -50,6 +50,7 @@ namespace Braletro.Album.Web.PageBase
                     else if (Session["album_Password_" + AlbumData.ID].ToString() != AlbumData.Password)
                     {
                         Response.Write("<script>alert('密码输入错误！');location='" + MyBloggerUrl + "/PassWordCheck" + ExtensionName + "?Type=album&ID=" + AlbumData.ID + "&Url=" + Server.UrlEncode(CurrentUrl) + "'</script>");
+                        Response.End();
                         return;
                     }
                 }
