@@ -99,7 +99,7 @@ namespace Braletro.WebSite.Public.Admin
                 EntityAdmin.Add(CategoryID, Rating, cbxVisible.Checked, tbName.Text, tbUrl.Text, ddlIcon.SelectedValue, tbImage.Text, ddlTarget.SelectedValue, tbDescription.Text, MyRelValue, tbRssUrl.Text, tbNotes.Text);
                 string[] TempUrlText = new string[] { "返回链接管理", "返回公共框架管理首页" };
                 string[] TempSelfUrl = new string[] { AppUrl + "/Admin/Link/LinkManage" + ExtensionName, AppUrl + "/Admin/Default" + ExtensionName };
-                Handler.Succeed("编辑链接分类成功！", TempUrlText, TempSelfUrl);
+                Handler.Succeed("添加链接成功！", TempUrlText, TempSelfUrl);
             }
             catch (Exception ex)
             {

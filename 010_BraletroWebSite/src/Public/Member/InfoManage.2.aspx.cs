@@ -268,7 +268,6 @@ namespace Braletro.WebSite.Public.Member
                     FileExt = Path.GetExtension(obj.FileName).ToLower();
                     MyFileType = obj.ContentType;
                     StringOne = Member.ID.ToString();
-                    SavePath = Path.Combine(SavePathDir, StringOne + FileExt);
                     //权限检查
                     Braletro.Public.BusinessRules.MemberGroup brMemberGroup = new Braletro.Public.BusinessRules.MemberGroup();
                     Braletro.Public.Entity.pbMemberGroup MemberGroup = brMemberGroup.LoadData(Member.MemberGroupID);
@@ -287,6 +286,7 @@ namespace Braletro.WebSite.Public.Member
                         }
                     }
                     if (!CanUpload) throw new Exception("您不允许上传\"" + FileExt + "\"类型的文件");
+                    SavePath = Path.Combine(SavePathDir, StringOne + FileExt);
                     obj.SaveAs(SavePath);
                     tbFace.Text = AppSetting.UploadUrl + "/UserFace/" + StringOne + FileExt;
                 }
