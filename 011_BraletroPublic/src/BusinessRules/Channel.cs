@@ -60,14 +60,15 @@ namespace Braletro.Public.BusinessRules
             // Reached only on a cache miss; the entity is cached afterwards so repeat loads by
             // this ID skip the database.
             DataSession.Open();
-            object dataObj = DataSession.Load(typeof(pbChannel), ChannelID);
+            object dataObj = DataSession.Get(typeof(pbChannel), ChannelID);
             tmpEntity = dataObj as pbChannel;
             DataSession.Close();
             #endregion
 
             #region 当无法获得数据时
-            // An entity whose ID differs from the one requested gives null and is not cached.
-            if (tmpEntity.ID != ChannelID)
+            // A missing row, or an entity whose ID differs from the one requested, gives null and
+            // is not cached.
+            if (tmpEntity == null || tmpEntity.ID != ChannelID)
             {
                 return null;
             }
