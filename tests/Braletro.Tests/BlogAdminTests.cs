@@ -182,6 +182,8 @@ namespace Braletro.Tests
 				"ddlState", "2", "cbxIsAggregated", "on", "tbViewCount", "5", "tbPostCount", "0", "tbCommentCount", "0", "tbTrackbackCount", "0", "btSave", "x");
 			Assert.Contains("修改会员博客设置成功", done);
 			Assert.Equal("new@example.com\t2\t1\t0\t5", Site.Sql("SELECT Email, BlogState, IsAggregated, AllowMyDomainName, ViewCount FROM bgBlog WHERE ID=" + blog));
+			Assert.Contains("已经被其他会员使用", Save(Admin, "/Admin/Blogger/BloggerSetting.aspx?BloggerID=" + blog, "tbName", "demo", "btSave", "x"));
+			Assert.Equal("bs" + Tag, Site.Sql("SELECT Name FROM bgBlog WHERE ID=" + blog));
 			Assert.Contains("博客不存在", Admin.Get("/Admin/Blogger/BloggerSetting.aspx"));
 		}
 

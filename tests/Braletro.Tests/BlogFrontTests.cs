@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -56,6 +57,16 @@ namespace Braletro.Tests
 			Assert.Contains(Post2, byMonth); Assert.DoesNotContain(Post1, byMonth);
 			var byKeyword = b.Get("/Blog/demo/Default.aspx?Keyword=reached&Year=2024");
 			Assert.Contains(Post2, byKeyword); Assert.DoesNotContain(Post1, byKeyword);
+			Assert.Contains(Post2, b.Get("/Blog/demo/ArticleList.aspx?Year=2024&Month=2&Day=30"));
+			Assert.Contains(Post2, b.Get("/Blog/demo/Default.aspx?Year=2024&Month=2&Day=30"));
+			var name = "tagged" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Site.Sql("INSERT INTO bgArticle (CategoryID, ChannelID, BlogID, PostState, CommentStatus, AuthorName, Name, Title, PostType, Tag, Body, PostTime) VALUES (1, 1, 1, 1, 1, 'x', '" + name + "', 'Tagged', 'Article', 'C#', 'b', NOW())");
+			try
+			{
+				Assert.Contains("/Blog/demo/Default.aspx?Tag=C%23\"", b.Get("/Blog/demo/Default.aspx"));
+				Assert.Contains("/Blog/demo/Article/" + name, b.Get("/Blog/demo/Default.aspx?Tag=C%23"));
+			}
+			finally { Site.Sql("DELETE FROM bgArticle WHERE Name='" + name + "'"); }
 		}
 
 		[Fact]
@@ -67,6 +78,17 @@ namespace Braletro.Tests
 			XNamespace atom = "http://www.w3.org/2005/Atom";
 			var feed = XDocument.Parse(b.Get("/Blog/demo/Atom.aspx"));
 			Assert.Contains(feed.Descendants(atom + "entry"), e => e.Element(atom + "id").Value.EndsWith(Post2));
+			var name = "sourced" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Site.Sql("INSERT INTO bgArticle (CategoryID, ChannelID, BlogID, PostState, CommentStatus, AuthorName, Name, Title, PostType, SourceName, SourceUrl, Body, PostTime) VALUES (1, 1, 1, 1, 1, 'Tom & Jerry', '" + name + "', 'Sourced', 'Article', 'A & B', 'http://a.example/?a=1&b=2', 'b', NOW())");
+			try
+			{
+				foreach (var path in new[] { "/Blog/demo/RSS2.aspx", "/RSS2.aspx" })
+					Assert.Contains(XDocument.Parse(b.Get(path)).Descendants("item"), i => i.Element("link").Value.Contains(name) && i.Element("author").Value == "Tom & Jerry");
+				foreach (var path in new[] { "/Blog/demo/Atom.aspx", "/Atom.aspx" })
+					foreach (var date in XDocument.Parse(b.Get(path)).Descendants().Where(e => e.Name == atom + "updated" || e.Name == atom + "published"))
+						System.Xml.XmlConvert.ToDateTimeOffset(date.Value);
+			}
+			finally { Site.Sql("DELETE FROM bgArticle WHERE Name='" + name + "'"); }
 		}
 
 		[Fact]

@@ -230,6 +230,8 @@ namespace Braletro.Tests
 			html = b.SubmitPage(path, html, RowField(html, title, "btUpdateTitle"), RowField(html, title, "tbTitle"), renamed);
 			Assert.Equal(renamed, Site.Sql("SELECT Title FROM Album WHERE ID=" + album));
 			Assert.Contains("相册名称", b.SubmitPage(path, html, RowField(html, renamed, "btUpdateTitle"), RowField(html, renamed, "tbTitle"), ""));
+			Site.Sql("UPDATE Album SET ChannelID=999999 WHERE ID=" + album); // as a deleted channel leaves its albums
+			Assert.Contains(renamed, b.Get(path));
 			html = b.Get(path);
 			html = b.SubmitPage(path, html, RowField(html, gone, "btDeleteAlbum"));
 			Assert.DoesNotContain(gone, html);

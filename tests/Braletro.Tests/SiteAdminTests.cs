@@ -369,6 +369,7 @@ namespace Braletro.Tests
 			var del = "/Admin/Member/MemberOperation.aspx?Action=Delete&MemberID=" + m + "," + (m + 1);
 			Assert.Contains("删除会员成功", Tick(b, del, b.Get(del), "btEnter", new[] { "oa" + n }));
 			Assert.Equal("ob" + n, Site.Sql("SELECT LoginName FROM pbMember WHERE LoginName LIKE '%" + n + "'"));
+			Assert.Contains("未知的操作请求", b.Get("/Admin/Member/MemberOperation.aspx?Action=Copy&MemberID=" + m));
 			Site.Sql("DELETE FROM pbMember WHERE LoginName LIKE '%" + n + "'");
 		}
 
