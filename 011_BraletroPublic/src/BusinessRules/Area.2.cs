@@ -126,7 +126,7 @@ namespace Braletro.Public.BusinessRules
 
 				if(FirstResult<0) FirstResult = 0;
 				if(MaxResults<0) MaxResults = Int32.MaxValue;
-				if(IDlist.Count > MaxResults)
+				if(AppSetting.IndexCacheLevel>0)
 				{
 					for(int i =FirstResult;i<IDlist.Count && i-FirstResult<MaxResults;i++)
 					{
