@@ -158,11 +158,11 @@ namespace Braletro.Public.BusinessRules
 				if (MaxResults < 0) MaxResults = int.MaxValue;
 
 				// GetIDList returns the whole list when the index cache is on and an already paged
-				// list when it is off; a count above MaxResults marks the whole-list case.
+				// list when it is off; the index cache setting marks the whole-list case.
 				// Example: FirstResult 20, MaxResults 10 and 100 cached IDs take this branch and
 				// read indexes 20 to 29. With the index cache off, the 10 returned IDs take the
 				// other branch, where i runs from 20 to 29 and reads indexes 0 to 9.
-				if (xBlogIDArray.Count > MaxResults)
+				if (AppSetting.IndexCacheLevel > 0)
 				{
 					for (int i = FirstResult; i < xBlogIDArray.Count && i < FirstResult + MaxResults; i++)
 					{
