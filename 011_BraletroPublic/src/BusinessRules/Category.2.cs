@@ -168,10 +168,10 @@ namespace Braletro.Public.BusinessRules
                 }
 
 				// 先分析在缓存中存在什么不存在什么
-				// 分二种情况, 总数不满足分页条件, 总数大于分页条件
-				if (IDList.Count > MaxResults)
+				// 分二种情况, 索引缓存返回全部ID, 或查询时已按分页条件返回ID
+				if (AppSetting.IndexCacheLevel > 1)
 				{
-					for(int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
+					for(int i = FirstResult; i < IDList.Count && i - FirstResult < MaxResults; i++)
 					{
 						// 尝试从缓存中取...
 						CategoryData = Cache.pbCategory.Load((int)IDList[i]);
@@ -184,7 +184,7 @@ namespace Braletro.Public.BusinessRules
 				}
 				else
 				{
-					for(int i = FirstResult; i < FirstResult + IDList.Count && i < FirstResult + MaxResults; i++)
+					for(int i = FirstResult; i - FirstResult < IDList.Count && i - FirstResult < MaxResults; i++)
 					{
 						// 尝试从缓存中取...
 						CategoryData = Cache.pbCategory.Load((int)IDList[i - FirstResult]);
@@ -431,7 +431,7 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			// 检查分类是否已存在
-			pbCategory CheckCategoryData = LoadData(ParentID, Name);
+			pbCategory CheckCategoryData = LoadData(ModuleID, Name);
 			if (CheckCategoryData != null)
 			{
 				throw new Braletro.Common.Exception.Other("分类名称已被使用,不允许重复使用!");
@@ -552,7 +552,7 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			// 编辑后如果找到同名并且ID不相同则抛出不允许编辑的错误
-			pbCategory CheckCategoryData = LoadData(CategoryData.ParentID, Name);
+			pbCategory CheckCategoryData = LoadData(CategoryData.ModuleID, Name);
 			if (CheckCategoryData != null && CheckCategoryData.ID != CategoryData.ID)
 			{
 				throw new Braletro.Common.Exception.Other("目录名称与其他分类重复,请更换后再试!");
