@@ -39,9 +39,15 @@ namespace Braletro.Public.BusinessRules
 				return ChannelData;
 			}
 			DataSession.Open();
-			Object O = DataSession.Load(typeof(pbChannel), ChannelID);
-			ChannelData = O as pbChannel;
-			DataSession.Close();
+			try
+			{
+				Object O = DataSession.Load(typeof(pbChannel), ChannelID);
+				ChannelData = O as pbChannel;
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			if (ChannelData.ID != ChannelID)
 			{
 				return null;
@@ -123,7 +129,7 @@ namespace Braletro.Public.BusinessRules
 				{
 					MaxResults = Int32.MaxValue;
 				}
-				if (IDList.Count > MaxResults)
+				if ((AppSetting.IndexCacheLevel > 1) || (IDList.Count > MaxResults))
 				{
 					for (int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
 					{
@@ -301,6 +307,7 @@ namespace Braletro.Public.BusinessRules
 			C.AddOrder(new Order("Order", false));
 			C.SetMaxResults(1);
 			IList L = C.List();
+			DataSession.Close();
 			if (L.Count > 0)
 			{
 				NewOrder = ((pbChannel)L[0]).Order;
@@ -365,6 +372,10 @@ namespace Braletro.Public.BusinessRules
 			if (ChannelData == null)
 			{
 				ChannelData = this.LoadData(ChannelID);
+			}
+			if (ChannelData == null)
+			{
+				throw new DataIsNull("准备更新的频道");
 			}
 			string OldChannelName = ChannelData.Name;
 			this.CleanIndexCache(ChannelData);
