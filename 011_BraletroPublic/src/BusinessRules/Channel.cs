@@ -186,11 +186,11 @@ namespace Braletro.Public.BusinessRules
                 if (FirstResult < 0) { FirstResult = 0; }
                 if (MaxResults < 0) { MaxResults = Int32.MaxValue; }
 
-                // An ID list longer than the page is treated as the full list and read from
-                // FirstResult on; a shorter one is treated as already paged and read at position i
+                // With the index cache on, the ID list is the full list and is read from
+                // FirstResult on; otherwise it is already paged and read at position i
                 // - FirstResult. For example, FirstResult 5 and MaxResults 5 read positions 5 to 9
-                // of a 12-ID list, but positions 0 to 4 of a 5-ID list.
-                if (pbChannelIDList.Count > MaxResults)
+                // of a cached 12-ID list, but positions 0 to 4 of a 5-ID page.
+                if (AppSetting.IndexCacheLevel > 1)
                 {
                     for (int i = FirstResult; i < pbChannelIDList.Count && i < FirstResult + MaxResults; i++)
                     {
@@ -433,6 +433,7 @@ namespace Braletro.Public.BusinessRules
             {
                 nOrder = ((pbChannel)nChannels[0]).Order;
             }
+            DataSession.Close();
 
             pbChannel pbChannelData;
 
