@@ -123,7 +123,7 @@ namespace Braletro.Public.BusinessRules
                     FirstResult = 0;
                 if (MaxResults < 0)
                     MaxResults = int.MaxValue;
-                if (list.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 1)
                 {
                     for (int i = FirstResult; i < list.Count && i < FirstResult + MaxResults; i++)
                     {
@@ -372,7 +372,7 @@ namespace Braletro.Public.BusinessRules
             DataSession.Open();
             HQL hql = new HQL();
             hql.Select = "SELECT COUNT(*)";
-            hql.From = "FROM Entity.pbComment";
+            hql.From = "FROM Braletro.Public.Entity.pbComment";
             if (AuthorName != string.Empty)
             {
                 hql.WhereExpressionSet("AuthorName = :AuthorName", "AND");
@@ -649,6 +649,7 @@ namespace Braletro.Public.BusinessRules
                         throw new DataIsNull("准备审核的评论数据");
                     if (CommentData.CommentState == 1)
                     {
+                        CleanIndexCache(CommentData);
                         CommentData.CommentState = 2;
                         Update(CommentData);
 
@@ -771,12 +772,19 @@ namespace Braletro.Public.BusinessRules
         public void Delete(string ModuleType, int ModuleID, int ParentID)
         {
             string TableName = Nht.GetTableName(typeof(pbComment));
+            string ModuleTypeColumnName = Nht.GetColumnName(typeof(pbComment), "ModuleType");
             string ModuleIDColumnName = Nht.GetColumnName(typeof(pbComment), "ModuleID");
             string ParentIDColumnName = Nht.GetColumnName(typeof(pbComment), "ParentID");
+            int TypeID = string.IsNullOrEmpty(ModuleType) ? -1 : GetModuleTypeID(ModuleType);
+            IList DeletedList = QueryBuild(string.Empty, false, TypeID, ModuleID, ParentID, -1, string.Empty, -1, -1).List();
 
             HQL hql = new HQL();
             hql.Select = "DELETE";
             hql.From = "FROM " + TableName;
+            if (TypeID > -1)
+            {
+                hql.WhereExpressionSet(ModuleTypeColumnName + " = :ModuleType", "AND");
+            }
             if (ModuleID > -1)
             {
                 hql.WhereExpressionSet(ModuleIDColumnName + " = :ModuleID", "AND");
@@ -788,6 +796,10 @@ namespace Braletro.Public.BusinessRules
 
             string strHQL = hql.GetHQL();
             IQuery query = DataSession.CreateSQLQuery(strHQL, "pbComment", typeof(pbComment));
+            if (TypeID > -1)
+            {
+                query.SetInt32("ModuleType", TypeID);
+            }
             if (ModuleID > -1)
             {
                 query.SetInt32("ModuleID", ModuleID);
@@ -797,6 +809,17 @@ namespace Braletro.Public.BusinessRules
                 query.SetInt32("ParentID", ParentID);
             }
             query.UniqueResult();
+            for (int i = 0; i < DeletedList.Count; i++)
+            {
+                pbComment DeletedComment = (pbComment)DeletedList[i];
+                pbCommentCache.Delete(DeletedComment.ID);
+                CleanIndexCache(DeletedComment);
+            }
+        }
+
+        private static int GetModuleTypeID(string ModuleTypeName)
+        {
+            return ModuleType.Get(ModuleTypeName).TypeID;
         }
 
         /// <summary>
