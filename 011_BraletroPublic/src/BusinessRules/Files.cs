@@ -43,12 +43,17 @@ namespace Braletro.Public.BusinessRules
             //打开数据库
             DataSession.Open();
 
-            //读取数据库
-            object oFilesData = DataSession.Load(typeof(Entity.pbFiles), FilesID);
-            FilesData = oFilesData as Entity.pbFiles;
-
-            //关闭数据库
-            DataSession.Close();
+            try
+            {
+                //读取数据库
+                object oFilesData = DataSession.Load(typeof(Entity.pbFiles), FilesID);
+                FilesData = oFilesData as Entity.pbFiles;
+            }
+            finally
+            {
+                //关闭数据库
+                DataSession.Close();
+            }
 
             //无数据
             if (FilesData.ID != FilesID)
@@ -141,16 +146,16 @@ namespace Braletro.Public.BusinessRules
                 }
                 else
                 {
-                    for (int i = FirstResult; (i < (FirstResult + IDArrayData.Count)) && (i < FirstResult + MaxResults); i++)
+                    for (int i = FirstResult; (i < IDArrayData.Count) && (i < FirstResult + MaxResults); i++)
                     {
                         //读取缓存中的数据
-                        FilesData = Cache.pbFiles.Load((int)IDArrayData[i - FirstResult]);
+                        FilesData = Cache.pbFiles.Load((int)IDArrayData[i]);
 
-                        CacheArrayData.Add(IDArrayData[i - FirstResult]);
+                        CacheArrayData.Add(IDArrayData[i]);
                         if (FilesData == null)
                         {
                             //应该去数据库中读的信息ID号
-                            QueryArrayData.Add(IDArrayData[i - FirstResult]);
+                            QueryArrayData.Add(IDArrayData[i]);
                         }
                     }
                 }
@@ -513,16 +518,22 @@ namespace Braletro.Public.BusinessRules
             DataSession.Open();
 
             Entity.pbFiles FilesData;
-            for (int i = 0; i < FilesIDList.Length; i++)
+            try
             {
-                FilesData = LoadData(FilesIDList[i]);
-                if (FilesData == null)
+                for (int i = 0; i < FilesIDList.Length; i++)
                 {
-                    throw new DataIsNull("上传文件");
+                    FilesData = LoadData(FilesIDList[i]);
+                    if (FilesData == null)
+                    {
+                        throw new DataIsNull("上传文件");
+                    }
+                    Delete(FilesData);
                 }
-                Delete(FilesData);
             }
-            DataSession.Close();
+            finally
+            {
+                DataSession.Close();
+            }
         }
 
         #endregion
