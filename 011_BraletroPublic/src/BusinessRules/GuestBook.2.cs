@@ -100,11 +100,18 @@ namespace Braletro.Public.BusinessRules
       {
         #region 查询数据库
         DataSession.Open();
-        IQuery Query=QueryBuild("SELECT COUNT(*)",false,ModuleType,ModuleID,ParentID,State,AuthorName,-1,-1); 
-        IEnumerator Se=Query.Enumerable().GetEnumerator();
-        Se.MoveNext();
-        int nRecordCount=(int)Se.Current;
-        DataSession.Close();
+        int nRecordCount;
+        try
+        {
+          IQuery Query=QueryBuild("SELECT COUNT(*)",false,ModuleType,ModuleID,ParentID,State,AuthorName,-1,-1); 
+          IEnumerator Se=Query.Enumerable().GetEnumerator();
+          Se.MoveNext();
+          nRecordCount=(int)Se.Current;
+        }
+        finally
+        {
+          DataSession.Close();
+        }
 
         return nRecordCount;
         #endregion
@@ -136,9 +143,9 @@ namespace Braletro.Public.BusinessRules
         if (MaxResults<0)
           MaxResults=int.MaxValue;
         //检查缓存
-				if (IDList.Count>MaxResults)
-				{//获得足够数量
-          for (int i=FirstResult;i<IDList.Count && i< FirstResult+MaxResults;i++)
+				if (AppSetting.IndexCacheLevel>1)
+				{//索引缓存返回完整列表
+          for (int i=FirstResult;i<IDList.Count && i-FirstResult<MaxResults;i++)
           {
             GuestBook=EntityCache.Load((int) IDList[i]);
             //保存查询的需要查询的GuestBookID列表
@@ -148,8 +155,8 @@ namespace Braletro.Public.BusinessRules
           }
 				}
 				else 
-				{//又不够的话
-          for (int i=FirstResult;i<FirstResult+IDList.Count && i< FirstResult+MaxResults;i++)
+				{//列表已分页
+          for (int i=FirstResult;i-FirstResult<IDList.Count && i-FirstResult<MaxResults;i++)
           {
             GuestBook=EntityCache.Load((int) IDList[i-FirstResult]);
             QueryIDList.Add(IDList[i-FirstResult]);
@@ -193,9 +200,15 @@ namespace Braletro.Public.BusinessRules
       {
         #region 查询数据库
         DataSession.Open();
-        IQuery Query=QueryBuild(string.Empty,true,ModuleType,ModuleID,ParentID,State,AuthorName,FirstResult,MaxResults); 
-        ResultList=Query.List();
-        DataSession.Close();
+        try
+        {
+          IQuery Query=QueryBuild(string.Empty,true,ModuleType,ModuleID,ParentID,State,AuthorName,FirstResult,MaxResults); 
+          ResultList=Query.List();
+        }
+        finally
+        {
+          DataSession.Close();
+        }
         #endregion
       }
       return NhibernateTools.ConvertDataSet(ResultList,typeof(pbGuestBook));
@@ -224,9 +237,15 @@ namespace Braletro.Public.BusinessRules
         else
         {
           DataSession.Open();
-          IQuery Query=QueryBuild("SELECT pbGuestBook.ID",true,ModuleType,ModuleID,ParentID,State,AuthorName,-1,-1); 
-          Result=Query.List();
-          DataSession.Close();
+          try
+          {
+            IQuery Query=QueryBuild("SELECT pbGuestBook.ID",true,ModuleType,ModuleID,ParentID,State,AuthorName,-1,-1); 
+            Result=Query.List();
+          }
+          finally
+          {
+            DataSession.Close();
+          }
           Common.Helper.Caching.Cache<IList>.Insert(cacheKey,Result,
             TimeSpan.FromSeconds(AppSetting.CacheTimeOut),Common.Helper.Caching.CacheItemPriority.Low);
         }
