@@ -193,9 +193,9 @@ namespace Braletro.Public.BusinessRules
 					MaxResults=Int32.MaxValue;
 				}
 				//确定需要加载的当前数据(从缓存中加载)
-				if(IDList.Count<=MaxResults)
+				if(AppSetting.IndexCacheLevel>1)
 				{
-					// When the list holds no more than MaxResults IDs it is indexed directly from
+					// When the index cache supplies the full list it is indexed directly from
 					// FirstResult; e.g. 5 IDs with FirstResult 0 and MaxResults -1 (now
 					// Int32.MaxValue) read IDList[0] to IDList[4].
 					for(int i=FirstResult;i<IDList.Count && i<(FirstResult+MaxResults);i++)
@@ -212,7 +212,7 @@ namespace Braletro.Public.BusinessRules
 				}
 				else
 				{
-					// Otherwise positions are shifted by FirstResult; e.g. 50 IDs, FirstResult 10
+					// Otherwise positions are shifted by FirstResult; e.g. a 20-ID page, FirstResult 10
 					// and MaxResults 20 run i from 10 to 29 and read IDList[0] to IDList[19].
 					for(int i=FirstResult;i<(FirstResult+IDList.Count) && i<(FirstResult+MaxResults);i++)
 					{
