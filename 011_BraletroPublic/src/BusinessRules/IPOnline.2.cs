@@ -68,7 +68,10 @@ namespace Braletro.Public.BusinessRules
 			DataRow[] Rows = null;
 			try
 			{
-				Rows = OnlineTable.Select("IP = '" + (IP ?? "").Replace("'", "''") + "' AND Module='" + (Module ?? "").Replace("'", "''") + "' AND ObjectID = " +ObjectID, "", DataViewRowState.CurrentRows);
+				lock(OnlineTable)
+				{
+					Rows = OnlineTable.Select("IP = '" + (IP ?? "").Replace("'", "''") + "' AND Module='" + (Module ?? "").Replace("'", "''") + "' AND ObjectID = " +ObjectID, "", DataViewRowState.CurrentRows);
+				}
 			}
 			catch{}
 			//读取第1行的数据
@@ -92,19 +95,22 @@ namespace Braletro.Public.BusinessRules
 				return false;
 			}
 
+			DataTable OnlineTable = this.LoadDataTable();
+			lock(OnlineTable)
+			{
 			//检索对象的SessionID是否存在
 			DataRow OnlineRow = this.LoadData(IP, Module, ObjectID);
 			if(OnlineRow == null)
 			{
 				//创建一个Row
-				OnlineRow = this.LoadDataTable().NewRow();
+				OnlineRow = OnlineTable.NewRow();
 
 				OnlineRow["IP"] = IP;
 				OnlineRow["Module"] = Module;
 				OnlineRow["ObjectID"] = ObjectID;
 				OnlineRow["ActiveTime"] = DateTime.Now;
 
-				this.LoadDataTable().Rows.Add(OnlineRow);
+				OnlineTable.Rows.Add(OnlineRow);
 				OnlineRow.AcceptChanges();
 
 				return false;
@@ -117,6 +123,7 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			return true;
+			}
 		}
 
 		///<summary>
