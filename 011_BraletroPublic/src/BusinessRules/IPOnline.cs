@@ -8,6 +8,7 @@
 using System;
 using System.Web;
 using System.Data;
+using System.Globalization;
 using Caltenix.DataType;
 using Braletro.Common;
 using Braletro.Common.Helper.Caching;
@@ -124,15 +125,18 @@ namespace Braletro.Public.BusinessRules
 			{
 				return false;
 			}
+			DataTable tableData = LoadDataTable();
+			lock(tableData)
+			{
 			DataRow dr = this.LoadData(IP, Module, ObjectID);
 			if (dr==null)
 			{
-				dr = LoadDataTable().NewRow();
+				dr = tableData.NewRow();
 				dr["IP"] = IP;
 				dr["Module"] = Module;
 				dr["ObjectID"] = ObjectID;
 				dr["ActiveTime"] = DateTime.Now;
-				LoadDataTable().Rows.Add(dr);
+				tableData.Rows.Add(dr);
 				// A first view is stored and reported as false, meaning not seen before.
 				dr.AcceptChanges();
 				return false;
@@ -143,6 +147,7 @@ namespace Braletro.Public.BusinessRules
 				dr["ActiveTime"] = DateTime.Now;
 				dr.AcceptChanges();
 				return true;
+			}
 			}
 		}
 		
@@ -158,7 +163,7 @@ namespace Braletro.Public.BusinessRules
 			DateTime CompareTime = DateTime.Now.AddSeconds(0-ViewCountTimeSpan);
 			lock(tableData)
 			{
-				DataRow[] rowData = tableData.Select("ActiveTime < '"+CompareTime+"'");
+				DataRow[] rowData = tableData.Select("ActiveTime < #"+CompareTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture)+"#");
 				for(int i=0; i<rowData.Length; i++)
 				{
 					rowData[i].Delete();
