@@ -31,9 +31,15 @@ namespace Braletro.Public.BusinessRules
 			}	
 			//从数据库读取数据
 			DataSession.Open();
-			object obj=DataSession.Load(typeof(pbLink),LinkID);
-			entity=obj as pbLink;
-			DataSession.Close();
+			try
+			{
+				object obj=DataSession.Load(typeof(pbLink),LinkID);
+				entity=obj as pbLink;
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			if (entity.ID!=LinkID) return null;
 			//写入缓存
 			Cache.pbLink.Insert(entity);
@@ -266,13 +272,20 @@ namespace Braletro.Public.BusinessRules
 			int Order=0;
 			
 			DataSession.Open();
-			ICriteria ic=DataSession.CreateCriteria(typeof(pbLink));
-			ic.AddOrder(new NHibernate.Expression.Order("Order",false));
-			ic.SetMaxResults(1);
-			IList Li=ic.List();
-			if (Li.Count>0)
+			try
 			{
-				Order=((pbLink)Li[0]).Order;
+				ICriteria ic=DataSession.CreateCriteria(typeof(pbLink));
+				ic.AddOrder(new NHibernate.Expression.Order("Order",false));
+				ic.SetMaxResults(1);
+				IList Li=ic.List();
+				if (Li.Count>0)
+				{
+					Order=((pbLink)Li[0]).Order;
+				}
+			}
+			finally
+			{
+				DataSession.Close();
 			}
 				
 			try
