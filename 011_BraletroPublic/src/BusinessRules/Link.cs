@@ -56,9 +56,12 @@ namespace Braletro.Public.BusinessRules
 			if (entity!=null) return entity;
 			
 			DataSession.Open();
+			try{
 			object obj =DataSession.Load(typeof(pbLink),LinkID);
 			entity=obj as pbLink;
+			}finally{
 			DataSession.Close();
+			}
 
 			if (entity.ID!=LinkID) return null;
 			
@@ -84,14 +87,17 @@ namespace Braletro.Public.BusinessRules
 			}
 			
 			DataSession.Open();
+			try{
 			// NeedOrder is false because order does not matter for a count; the query yields a
 			// single scalar, read as the first item of the enumerator.
 			IQuery query  =QueryBuild("SELECT COUNT(*)"  ,false, CategoryID,      -1,        -1  );
             System.Collections.IEnumerator   I =query.Enumerable().GetEnumerator();
 			I.MoveNext();
 			System.Int32 ret =(System.Int32)I.Current;
-			DataSession.Close();
 			return ret;
+			}finally{
+			DataSession.Close();
+			}
 		}
 		public System.Data.DataSet LoadDataSet(int CategoryID,int FirstResult,int MaxResults)
 		{
@@ -107,11 +113,12 @@ namespace Braletro.Public.BusinessRules
 			ArrayList IDS	=new ArrayList();
 			ArrayList emptys=new ArrayList();
 			if(FirstResult<0)FirstResult=0;if(MaxResults<0)MaxResults=int.MaxValue;//FirstResult及MaxResults的调整－因为此两值-1时，NHibnerate3不认为是全部
-			// A list longer than the page size is the full list, and the window is taken by
+			// With the index cache on, or when the list is longer than the page size, it is the
+			// full list, and the window is taken by
 			// position: FirstResult 20, MaxResults 10 and 55 IDs read positions 20 to 29.
 			// Otherwise positions are read from 0 and offset by FirstResult: a 10-ID list with
 			// FirstResult 20 runs i from 20 to 29 and reads positions 0 to 9.
-			if(IDList.Count>MaxResults)
+			if(AppSetting.IndexCacheLevel > 0 || IDList.Count>MaxResults)
 			{
 			for (int i = FirstResult ; i < IDList.Count && i<FirstResult+MaxResults; i++)
 			{
@@ -295,6 +302,7 @@ namespace Braletro.Public.BusinessRules
 			// category: if the top Order is 7 it gets 8, and in an empty table it gets 1.
 			int newOrder         =      0              ;
 				DataSession.Open();
+				try{
 				ICriteria __criteria =DataSession.CreateCriteria(typeof(pbLink));
 				__criteria.AddOrder(new Order("Order",false));
 				__criteria.SetMaxResults(1);
@@ -302,6 +310,9 @@ namespace Braletro.Public.BusinessRules
 				if (__list.Count>0)
 				{
 					newOrder = ((pbLink)__list[0]).Order;
+				}
+				}finally{
+				DataSession.Close();
 				}
 			
 			pbLink entity;
