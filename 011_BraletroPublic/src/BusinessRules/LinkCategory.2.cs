@@ -79,12 +79,18 @@ namespace Braletro.Public.BusinessRules
             }
 
 			DataSession.Open();
-            IQuery Query = QueryBuild("SELECT COUNT(*)", false, -1, -1);
-            IEnumerator en = Query.Enumerable().GetEnumerator();
-			en.MoveNext();
-            int Count = (int)en.Current;
-            DataSession.Close();
-            return Count;
+            try
+            {
+                IQuery Query = QueryBuild("SELECT COUNT(*)", false, -1, -1);
+                IEnumerator en = Query.Enumerable().GetEnumerator();
+                en.MoveNext();
+                int Count = (int)en.Current;
+                return Count;
+            }
+            finally
+            {
+                DataSession.Close();
+            }
 		}
         /// <summary>
         /// 获取指定范围链接分类
@@ -116,7 +122,7 @@ namespace Braletro.Public.BusinessRules
                     MaxResults = int.MaxValue;
                 }
 
-                if (ids.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 0 || ids.Count > MaxResults)
                 {
                     for (int i = FirstResult; i < ids.Count && i < FirstResult + MaxResults; i++)
                     {
@@ -182,10 +188,16 @@ namespace Braletro.Public.BusinessRules
             {
                 DataSession.Open();
 
-                IQuery Query = QueryBuild(string.Empty, true, FirstResult, MaxResults);
+                try
+                {
+                    IQuery Query = QueryBuild(string.Empty, true, FirstResult, MaxResults);
 
-                CurrPageDataSource = Query.List();
-                DataSession.Close();
+                    CurrPageDataSource = Query.List();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
             }
             return Braletro.Common.NhibernateTools.ConvertDataSet(CurrPageDataSource, typeof(Braletro.Public.Entity.pbLinkCategory));
         }
@@ -215,9 +227,15 @@ namespace Braletro.Public.BusinessRules
                 {
                     DataSession.Open();
 
-                    IQuery Query = QueryBuild("SELECT pbLinkCategory.ID", true, -1, -1);
-                    IDList = Query.List();
-                    DataSession.Close();
+                    try
+                    {
+                        IQuery Query = QueryBuild("SELECT pbLinkCategory.ID", true, -1, -1);
+                        IDList = Query.List();
+                    }
+                    finally
+                    {
+                        DataSession.Close();
+                    }
 
                     //建立索引的缓存
                     Braletro.Common.Helper.Caching.Cache<IList>.Insert(CacheName, IDList, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), Braletro.Common.Helper.Caching.CacheItemPriority.High);
@@ -227,10 +245,16 @@ namespace Braletro.Public.BusinessRules
             {
                 DataSession.Open();
 
-                IQuery Query = QueryBuild("SELECT pbLinkCategory.ID", true, FirstResult, MaxResults);
+                try
+                {
+                    IQuery Query = QueryBuild("SELECT pbLinkCategory.ID", true, FirstResult, MaxResults);
 
-                IDList = Query.List();
-                DataSession.Close();
+                    IDList = Query.List();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
             }
             return IDList;
         }
