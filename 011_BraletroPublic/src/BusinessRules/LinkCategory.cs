@@ -77,14 +77,20 @@ namespace Braletro.Public.BusinessRules
             else
             {
                 DataSession.Open();
-                // No ordering and no paging turn this into a single-row COUNT query.
-                IQuery Query01 = this.QueryBuild("SELECT COUNT(*)", false, -1, -1);
-                IEnumerator Query02 = Query01.Enumerable().GetEnumerator();
-                Query02.MoveNext();
-                // The single result is read from the first enumerator position and unboxed as int.
-                int i01 = (int)Query02.Current;
-                DataSession.Close();
-                return i01;
+                try
+                {
+                    // No ordering and no paging turn this into a single-row COUNT query.
+                    IQuery Query01 = this.QueryBuild("SELECT COUNT(*)", false, -1, -1);
+                    IEnumerator Query02 = Query01.Enumerable().GetEnumerator();
+                    Query02.MoveNext();
+                    // The single result is read from the first enumerator position and unboxed as int.
+                    int i01 = (int)Query02.Current;
+                    return i01;
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
             }
         }
 
@@ -96,6 +102,8 @@ namespace Braletro.Public.BusinessRules
             if (AppSetting.CacheLevel > 1)
             {
                 DataSession.Open();
+                try
+                {
                 // With the index cache on, this is the full ordered list; otherwise it already
                 // holds only the requested page.
                 IList idList = GetIDList(FirstResult, MaxResults);
@@ -104,10 +112,10 @@ namespace Braletro.Public.BusinessRules
                 // Negative bounds become an offset of 0 and no limit.
                 if (FirstResult < 0) FirstResult = 0;
                 if (MaxResults < 0) MaxResults = int.MaxValue;
-                // A list longer than the page size is treated as the full list and indexed from
-                // FirstResult; for example, 50 IDs with FirstResult 20 and MaxResults 10 read
-                // positions 20 to 29.
-                if (idList.Count > MaxResults)
+                // A cached list, or one longer than the page size, is treated as the full list and
+                // indexed from FirstResult; for example, 50 IDs with FirstResult 20 and MaxResults
+                // 10 read positions 20 to 29.
+                if (idList.Count > MaxResults || AppSetting.IndexCacheLevel > 0)
                 {
                     for (int j01 = FirstResult; j01 < idList.Count && j01 < FirstResult + MaxResults; j01++)
                     {
@@ -156,16 +164,26 @@ namespace Braletro.Public.BusinessRules
                     Braletro.Public.Entity.pbLinkCategory Entity = this.LoadData((int)List02[j01]);
                     List01.Add(Entity);
                 }
-                DataSession.Close();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
             }
             else
             {
                 DataSession.Open();
-                // LoadDataSet passes an empty Select and treats the results as entities, ordered
-                // by AddTime with paging applied by the database.
-                IQuery Query01 = this.QueryBuild(string.Empty, true, FirstResult, MaxResults);
-                List01 = Query01.List();
-                DataSession.Close();
+                try
+                {
+                    // LoadDataSet passes an empty Select and treats the results as entities, ordered
+                    // by AddTime with paging applied by the database.
+                    IQuery Query01 = this.QueryBuild(string.Empty, true, FirstResult, MaxResults);
+                    List01 = Query01.List();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
             }
             // Both paths end as entity lists, which NhibernateTools.ConvertDataSet turns into a
             // DataSet.
@@ -188,10 +206,16 @@ namespace Braletro.Public.BusinessRules
                 else
                 {
                     DataSession.Open();
-                    // Bounds of -1 load every ID in AddTime order before the list is cached.
-                    IQuery Query01 = QueryBuild("SELECT pbLinkCategory.ID", true, -1, -1);
-                    List01 = Query01.List();
-                    DataSession.Close();
+                    try
+                    {
+                        // Bounds of -1 load every ID in AddTime order before the list is cached.
+                        IQuery Query01 = QueryBuild("SELECT pbLinkCategory.ID", true, -1, -1);
+                        List01 = Query01.List();
+                    }
+                    finally
+                    {
+                        DataSession.Close();
+                    }
                     // The list expires after CacheTimeOut seconds even when no write clears it.
                     Braletro.Common.Helper.Caching.Cache<IList>.Insert(CacheName, List01, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.Default);
                 }
@@ -199,9 +223,15 @@ namespace Braletro.Public.BusinessRules
             else
             {
                 DataSession.Open();
-                IQuery Query01 = QueryBuild("SELECT pbLinkCategory.ID", true, FirstResult, MaxResults);
-                List01 = Query01.List();
-                DataSession.Close();
+                try
+                {
+                    IQuery Query01 = QueryBuild("SELECT pbLinkCategory.ID", true, FirstResult, MaxResults);
+                    List01 = Query01.List();
+                }
+                finally
+                {
+                    DataSession.Close();
+                }
             }
             return List01;
         }
