@@ -344,7 +344,7 @@ namespace Braletro.Public.BusinessRules
 				}
 				if(String.IsNullOrEmpty(endIP))
 				{
-					startIP = "255.255.255.255";
+					endIP = "255.255.255.255";
 				}
 				long clientIP = IPAddress.EncodeIP(ClientIP);
 				if(clientIP >= IPAddress.EncodeIP(startIP) && clientIP <=IPAddress.EncodeIP(endIP))
