@@ -94,6 +94,7 @@ namespace Braletro.Public.BusinessRules
 			#region 准备数组
 			string[] key = { 
 				"SiteName",
+				"SiteUrl",
 				"MemberPasswordEncode",
 				"Copyright",
 				"DefaultTagState",
@@ -160,6 +161,7 @@ namespace Braletro.Public.BusinessRules
 			// so a true flag is saved as "True".
 			string[] value = { 
 				SiteName,
+				SiteUrl,
 				MemberPasswordEncode,
 				Copyright,
 				DefaultTagState.ToString(),
@@ -314,7 +316,7 @@ namespace Braletro.Public.BusinessRules
 			if (data == null)
 			{
 				#region 从数据库中获取IP
-				data = (Config.Get("IPBlock")).Split('\n');
+				data = (Config.Get("IPBlock")).Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 				#endregion
 				// Trimming and caching happen only above level 1; at level 1 the split lines are
 				// returned as they are and nothing is stored.
@@ -324,14 +326,14 @@ namespace Braletro.Public.BusinessRules
 					List<string> IPRow = new List<string>();
 					for (int i = 0; i < data.Length; i++)
 					{
-						if (String.IsNullOrEmpty(data[i])) continue;
 						//去掉每行末尾的空白字符
 						data[i] = data[i].TrimEnd();
+						if (String.IsNullOrEmpty(data[i])) continue;
 						IPRow.Add(data[i]);
 					}
-					// Copies the kept, trimmed lines back over the front of data, which is the
-					// array that gets cached and returned.
-					IPRow.CopyTo(data);
+					// Replaces data with the kept, trimmed lines; this is the array that gets
+					// cached and returned.
+					data = IPRow.ToArray();
 					#endregion
 					#region 加入缓存,依赖文件My.config
 					string FileName = AppSetting.AppPath + "\\Common\\Config\\My.config";
@@ -391,11 +393,12 @@ namespace Braletro.Public.BusinessRules
 				AsteriskIndex = IPList[i].IndexOf('*');
 				if (AsteriskIndex > -1)
 				{
-					string CurrIP = IPList[i].Substring(0, AsteriskIndex - 1);//获取IP中最后右边*左边的IP各位置数字
-					if (ClientIP.Length >= CurrIP.Length && ClientIP.Substring(0, AsteriskIndex - 1) == CurrIP)//判断客户IP与IP列表设置是否匹配
+					string CurrIP = IPList[i].Substring(0, AsteriskIndex);//获取IP中最后右边*左边的IP各位置数字
+					if (ClientIP.Length >= CurrIP.Length && ClientIP.Substring(0, AsteriskIndex) == CurrIP)//判断客户IP与IP列表设置是否匹配
 					{
 						throw new Braletro.Common.Exception.Other("您的IP已被禁止访问,如有疑问请与管理员联系.");
 					}
+					continue;
 				}
 
 				StrikethroughIndex = IPList[i].IndexOf('-');
@@ -414,7 +417,7 @@ namespace Braletro.Public.BusinessRules
 				if (String.IsNullOrEmpty(StartIP))
 					StartIP = "0.0.0.0";
 				if (String.IsNullOrEmpty(EndIP))
-					StartIP = "255.255.255.255";
+					EndIP = "255.255.255.255";
 
 				// The client and both ends are turned into numbers by
 				// Caltenix.Net.IPAddress.EncodeIP and compared inclusively, so StartIP and EndIP
