@@ -130,12 +130,12 @@ namespace Braletro.Public.BusinessRules
 				}
 				if (MaxResults < 0)
 				{
-					MaxResults = int.MaxValue;
+					MaxResults = int.MaxValue - FirstResult;
 				}
 
 				// 第一步先获取缓存中的数据，这样可以避免取得数据后发现已经被删除缓存的情况
 				// 检查得到的list的数量和所要求的数量
-				if (IDList.Count > MaxResults)
+				if (IDList.Count > MaxResults || AppSetting.IndexCacheLevel > 0)
 				{
 					// 如果得到的数据多于需要的，那么只有检查指定的部分
 					for (i = FirstResult; (i < IDList.Count && i < (FirstResult + MaxResults)); i++)
@@ -593,6 +593,10 @@ namespace Braletro.Public.BusinessRules
 			if(MemberGroupData.IsSystem == true)
 			{
 				throw new Other("系统会员组不允许删除!");
+			}
+			if(GroupID == MoveToGroupID)
+			{
+				throw new Other("目标会员组不能与被删除的会员组相同!");
 			}
 
 			Entity.pbMemberGroup MoveToGroupData = this.LoadData(MoveToGroupID);
