@@ -55,9 +55,15 @@ namespace Braletro.Public.BusinessRules
             }
             // On a cache miss the session is opened just for this load and closed straight after.
             DataSession.Open();
-            object EntityObject = DataSession.Load(typeof(pbMemberGroupPower), MemberGroupPowerID);
-            EntityData = EntityObject as pbMemberGroupPower;
-            DataSession.Close();
+            try
+            {
+                object EntityObject = DataSession.Load(typeof(pbMemberGroupPower), MemberGroupPowerID);
+                EntityData = EntityObject as pbMemberGroupPower;
+            }
+            finally
+            {
+                DataSession.Close();
+            }
             // A loaded entity whose ID does not match the requested ID is treated as not found and
             // is not cached.
             if (EntityData.ID != MemberGroupPowerID)
@@ -169,10 +175,10 @@ namespace Braletro.Public.BusinessRules
                 {
                     MaxResults = int.MaxValue;
                 }
-                // A list longer than the page is the full index list from the cache, so the window
-                // is cut from it starting at FirstResult. Example: with 10 IDs, FirstResult 4 and
-                // MaxResults 3 read indexes 4, 5 and 6.
-                if (IDList.Count > MaxResults)
+                // With index caching on, or a list longer than the page, it is the full index list
+                // from the cache, so the window is cut from it starting at FirstResult. Example:
+                // with 10 IDs, FirstResult 4 and MaxResults 3 read indexes 4, 5 and 6.
+                if (AppSetting.IndexCacheLevel > 0 || IDList.Count > MaxResults)
                 {
                     for (int j = FirstResult; j < IDList.Count && j < (FirstResult + MaxResults); j++)
                     {
