@@ -112,7 +112,7 @@ namespace Braletro.Public.BusinessRules
                 switch (GetType)
                 {
                     case 1:
-                        iRecord = OnlineTable.Rows.Count;
+                        iRecord = OnlineTable.Select(string.Empty, string.Empty, DataViewRowState.CurrentRows).Length;
                         break;
                     case 2:
                         iRecord = OnlineTable.Select("IsGuest = false", string.Empty, DataViewRowState.CurrentRows).Length;
@@ -121,7 +121,7 @@ namespace Braletro.Public.BusinessRules
                         iRecord = OnlineTable.Select("IsGuest = true", string.Empty, DataViewRowState.CurrentRows).Length;
                         break;
                     default:
-                        iRecord = OnlineTable.Rows.Count;
+                        iRecord = OnlineTable.Select(string.Empty, string.Empty, DataViewRowState.CurrentRows).Length;
                         break;
                 }
             }
@@ -197,12 +197,16 @@ namespace Braletro.Public.BusinessRules
                     if (ForceSet)
                     {
                         //强制更新
-                        OnlineTable.Select(string.Concat("SessionID = '", SessionID, "'"), string.Empty, DataViewRowState.CurrentRows)[0].Delete();
+                        lock (OnlineTable)
+                        {
+                            OnlineTable.Select(string.Concat("SessionID = '", SessionID, "'"), string.Empty, DataViewRowState.CurrentRows)[0].Delete();
+                        }
                     }
                     else
                     {
                         //仅仅更新其前位置等信息
                         SetOnlineLocation(SessionID, LocationText, LocationUrl);
+                        return;
                     }
                 }
             }
@@ -282,8 +286,11 @@ namespace Braletro.Public.BusinessRules
             row["Broswer"]                          = ClientBrowser;
 
             //加入到数据集列表
-            OnlineTable.Rows.Add(row);
-            row.AcceptChanges();
+            lock (OnlineTable)
+            {
+                OnlineTable.Rows.Add(row);
+                row.AcceptChanges();
+            }
         }
 
         /// <summary>
@@ -302,10 +309,13 @@ namespace Braletro.Public.BusinessRules
                 return false;
             }
             //设置最新待遇信息
-            drOnline["LocationText"]            = LocationText;
-            drOnline["LocationUrl"]             = LocationUrl;
-            drOnline["ActiveTime"]              = DateTime.Now;
-            drOnline.AcceptChanges();
+            lock (drOnline.Table)
+            {
+                drOnline["LocationText"]            = LocationText;
+                drOnline["LocationUrl"]             = LocationUrl;
+                drOnline["ActiveTime"]              = DateTime.Now;
+                drOnline.AcceptChanges();
+            }
             //返回
             return true;
         }
