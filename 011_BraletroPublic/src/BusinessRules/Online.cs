@@ -201,6 +201,8 @@ namespace Braletro.Public.BusinessRules
 			pbMember MemberData)
 		{
 			DataTable dt = LoadDataTable();
+			lock (dt)
+			{
 			try
 			{
 				// A session that already has a row is either replaced when ForceSet is true, or
@@ -213,10 +215,12 @@ namespace Braletro.Public.BusinessRules
 				{
 					if (ForceSet)
 					{
-						dt.Select(
+						DataRow oldRow = dt.Select(
 							"SessionID = '" + SessionID + "'",
 							string.Empty,
-							System.Data.DataViewRowState.CurrentRows)[0].Delete();
+							System.Data.DataViewRowState.CurrentRows)[0];
+						oldRow.Delete();
+						oldRow.AcceptChanges();
 					}
 					else
 					{
@@ -288,6 +292,7 @@ namespace Braletro.Public.BusinessRules
 			// unchanged.
 			dt.Rows.Add(dr);
 			dr.AcceptChanges();
+			}
 		}
 
 		/// <summary>
@@ -299,6 +304,9 @@ namespace Braletro.Public.BusinessRules
 			string LocationText,
 			string LocationUrl)
 		{
+			DataTable dt = LoadDataTable();
+			lock (dt)
+			{
 			DataRow dr = LoadData(SessionID);
 			if (dr == null)
 			{
@@ -309,6 +317,7 @@ namespace Braletro.Public.BusinessRules
 			dr["ActiveTime"] = System.DateTime.Now;
 			dr.AcceptChanges();
 			return true;
+			}
 		}
 
 		/// <summary>
