@@ -52,9 +52,15 @@ namespace Braletro.Public.BusinessRules
 				return Entity;
 			}
 			DataSession.Open();
-			object dbEntity = DataSession.Load(typeof(pbPlugins), PluginsID);
-			Entity = dbEntity as pbPlugins;
-			DataSession.Close();
+			try
+			{
+				object dbEntity = DataSession.Load(typeof(pbPlugins), PluginsID);
+				Entity = dbEntity as pbPlugins;
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			if (Entity.ID != PluginsID)
 			{
 				return null;
@@ -116,10 +122,10 @@ namespace Braletro.Public.BusinessRules
 				{
 					MaxResults = int.MaxValue;
 				}
-				// A list longer than MaxResults is treated as the full list and indexed from
+				// With the index cache on, the list is the full list and is indexed from
 				// FirstResult; for example, 50 IDs with FirstResult 20 and MaxResults 10 read
 				// positions 20 to 29.
-				if (IDList.Count > MaxResults)
+				if (AppSetting.IndexCacheLevel > 0)
 				{
 					for (i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
 					{
@@ -356,6 +362,7 @@ namespace Braletro.Public.BusinessRules
 				Data = new pbPlugins();
 				Data.Name = Name;
 				Data.Path = Path;
+				Data.Description = Description;
 				Data.Enable = Enable;
 				Data.UseMenuLink = UseMenuLink;
 				Data.UseAdminLink = UseAdminLink;
@@ -421,7 +428,9 @@ namespace Braletro.Public.BusinessRules
 			}
 			Cache.pbPlugins.Update(PluginsData);
 			//更新索引缓冲
-			CleanIndexCache(PluginsData);
+			// The flags' old values are not known here, so the keys of every value are cleared.
+			string[] AllValues = { "-1", "0", "1" };
+			CleanIndexCache(AllValues, AllValues, AllValues);
 		}
 
 		/// <summary>
@@ -469,6 +478,11 @@ namespace Braletro.Public.BusinessRules
 									"-1",
 									PluginsData.UseAdminLink ? "1" : "0"
 									};
+			CleanIndexCache(EnableList, UseMenuLinkList, UseAdminLinkList);
+		}
+
+		private void CleanIndexCache(string[] EnableList, string[] UseMenuLinkList, string[] UseAdminLinkList)
+		{
 			for (int i = 0; i < EnableList.Length; i++)
 			{
 				for (int j = 0; j < UseMenuLinkList.Length; j++)
