@@ -170,7 +170,7 @@ namespace Braletro.Public.BusinessRules
 				if(MaxResults < 0)MaxResults = int.MaxValue;
 
 				//IDArrayData中如果还有数据则读取
-				if(IDArrayData.Count > MaxResults)
+				if(AppSetting.IndexCacheLevel > 0)
 				{
 					for(int i = FirstResult; (i < IDArrayData.Count) && (i < FirstResult + MaxResults); i ++)
 					{
@@ -572,6 +572,8 @@ namespace Braletro.Public.BusinessRules
 			//清除不包含关键字的
 			Cache<IList>.Delete(AppSetting.CacheName + "_pbTag_IDList"
 				+ "_MemberID_" + TagData.MemberID);
+			Cache<IList>.Delete(AppSetting.CacheName + "_pbTag_IDList"
+				+ "_MemberID_" + (-1));
 		}
 
 	}
