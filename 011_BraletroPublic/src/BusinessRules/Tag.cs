@@ -200,7 +200,7 @@ namespace Braletro.Public.BusinessRules
 				}
 				
 				//遍历记录ID列表
-				if ( IDList.Count > MaxResults )
+				if ( IDList.Count > MaxResults || AppSetting.IndexCacheLevel > 0 )
 				{
 					//数据返回数大于数据集要求的数据数
 					for ( int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++ )
@@ -519,6 +519,7 @@ namespace Braletro.Public.BusinessRules
 		/// <param name="Rating">标签等级</param>
 		public void NewTagHandler(string Name, int MemberID, short TagState, short Rating)
 		{
+			Name = Name.Replace("，", ",");
 			//写入实体数据
 			pbTag TagData = this.LoadData(Name);
 			// Unlike UpdateUseNum, a missing tag is created through Add, starting at UseNum 0,
@@ -645,9 +646,11 @@ namespace Braletro.Public.BusinessRules
 		/// <param name="TagData">被删除的数据</param>
 		public void CleanIndexCache(pbTag TagData)
 		{
-			// Removes the list key that has no member suffix and the key for this tag's MemberID,
-			// which has the form GetIDList builds with "_MemberID_" followed by the ID.
+			// Removes the list key that has no member suffix, the all-member key (-1) and the key
+			// for this tag's MemberID, which has the form GetIDList builds with "_MemberID_"
+			// followed by the ID.
 			Cache<IList>.Delete(AppSetting.CacheName + "_pbTag_IDList");
+			Cache<IList>.Delete(AppSetting.CacheName + "_pbTag_IDList_MemberID_" + (-1));
 			Cache<IList>.Delete(AppSetting.CacheName + "_pbTag_IDList_MemberID_" + TagData.MemberID);
 		}
 	
