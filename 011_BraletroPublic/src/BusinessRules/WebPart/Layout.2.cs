@@ -25,9 +25,15 @@ namespace Braletro.Public.BusinessRules.WebPart
 			if(myEntity!=null) return myEntity;
 			
 			DataSession.Open();
-			object myobj = DataSession.Load(typeof (wpLayout), LayoutID );
-			myEntity = myobj as wpLayout;
-			DataSession.Close();
+			try
+			{
+				object myobj = DataSession.Load(typeof (wpLayout), LayoutID );
+				myEntity = myobj as wpLayout;
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			
 			if(myEntity.ID != LayoutID) return null;
 			
@@ -85,6 +91,8 @@ namespace Braletro.Public.BusinessRules.WebPart
 			if(AppSetting.CacheLevel>0)
 			{
 				DataSession.Open();
+				try
+				{
 				IList myIDList = GetIDList( OwnerID,  Page,  FirstResult,  MaxResults);
 				wpLayout myEntity;
 				ArrayList isCachedIDList = new ArrayList();
@@ -92,7 +100,7 @@ namespace Braletro.Public.BusinessRules.WebPart
 				if(FirstResult<0) FirstResult = 0;
 				if(MaxResults<0) MaxResults = int.MaxValue;
 					
-				if(myIDList.Count > MaxResults)
+				if(AppSetting.IndexCacheLevel>0)
 				{
 					for(int i=FirstResult;  i < myIDList.Count && i < FirstResult + MaxResults ; i++)
 					{
@@ -139,14 +147,24 @@ namespace Braletro.Public.BusinessRules.WebPart
 					myEntityList.Add(myEntity);
 				}
 					
-				DataSession.Close();
+				}
+				finally
+				{
+					DataSession.Close();
+				}
 			}
 			else
 			{
 				DataSession.Open();
-				IQuery myIQuery = QueryBuild(string.Empty, true, OwnerID,  Page,  FirstResult,  MaxResults);
-				myEntityList = myIQuery.List();
-				DataSession.Close();
+				try
+				{
+					IQuery myIQuery = QueryBuild(string.Empty, true, OwnerID,  Page,  FirstResult,  MaxResults);
+					myEntityList = myIQuery.List();
+				}
+				finally
+				{
+					DataSession.Close();
+				}
 			}
 					
 			return myEntityList;
