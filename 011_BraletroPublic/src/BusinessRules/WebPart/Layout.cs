@@ -113,13 +113,13 @@ namespace Braletro.Public.BusinessRules.WebPart
                 {
                     MaxResults = Int32.MaxValue;
                 }
-                // A full cached ID list longer than a page is read from position FirstResult, but
+                // A full cached ID list is read from position FirstResult, but
                 // a list already paged by GetIDList is read from its start. For example, with
                 // FirstResult 5 and MaxResults 5, a cached list of 12 IDs yields entries 5 to 9. A
                 // paged list of 5 IDs yields entries i-5 for i from 5 to 9, which is 0 to 4.
-                if (iList.Count > MaxResults)
+                if (Braletro.Common.AppSetting.IndexCacheLevel > 0)
                 {
-                    for (int i = FirstResult; i < iList.Count && i < FirstResult + MaxResults; i++)
+                    for (int i = FirstResult; i < iList.Count && i - FirstResult < MaxResults; i++)
                     {
                         BaseEntity = Braletro.Public.Cache.wpLayout.Load((int)iList[i]);
                         // Every ID keeps its place in the output; only IDs missing from the entity
@@ -133,7 +133,7 @@ namespace Braletro.Public.BusinessRules.WebPart
                 }
                 else
                 {
-                    for (int i = FirstResult; i < FirstResult + iList.Count && i < FirstResult + MaxResults; i++)
+                    for (int i = FirstResult; i - FirstResult < iList.Count && i - FirstResult < MaxResults; i++)
                     {
                         BaseEntity = Braletro.Public.Cache.wpLayout.Load((int)iList[i - FirstResult]);
                         iCacheList.Add(iList[i - FirstResult]);
