@@ -131,13 +131,13 @@ namespace Braletro.Public.BusinessRules.WebPart
 				}
 				if(MaxResults<0)
 				{
-					MaxResults = Int32.MaxValue;
+					MaxResults = Int32.MaxValue - FirstResult;
 				}
-				// A full cached ID list longer than a page is read from position FirstResult: with
+				// A full cached ID list is read from position FirstResult: with
 				// 50 IDs, FirstResult 20 and MaxResults 10, entries 20 to 29 are read. A list
 				// already paged by the query is read from its start instead: 10 IDs with the same
 				// bounds give i from 20 to 29 and entries i-20, which is 0 to 9.
-				if(iList.Count > MaxResults)
+				if(Braletro.Common.AppSetting.IndexCacheLevel>0)
 				{
 					for(int i=FirstResult;i < iList.Count && i < FirstResult + MaxResults ;i++)
 					{
@@ -237,6 +237,10 @@ namespace Braletro.Public.BusinessRules.WebPart
 			Braletro.Common.DataAccess.HQL hql = new Braletro.Common.DataAccess.HQL();
 			hql.Select = Select;
 			hql.From = "FROM Braletro.Public.Entity.wpModule as wpModule";
+			if(NeedOrder)
+			{
+				hql.OrderExpressionSet("wpModule.ID", true);
+			}
 			NHibernate.IQuery query = this.DataSession.CreateQuery(hql.GetHQL());
 			// A value of -1 leaves the query unbounded on that side.
 			if(FirstResult>-1)
