@@ -135,11 +135,11 @@ namespace Braletro.Public.BusinessRules.WebPart
                 if (FirstResult < 0) { FirstResult = 0; }
                 if (MaxResults < 0) { MaxResults = Int32.MaxValue; }
 
-                // A list longer than the page is taken as a full list and indexed from
-                // FirstResult, so 30 IDs with FirstResult 10 and MaxResults 10 give positions 10
+                // A list from the index cache, or one longer than the page, is taken as a full list
+                // and indexed from FirstResult, so 30 IDs with FirstResult 10 and MaxResults 10 give positions 10
                 // to 19. Otherwise the list is read as already starting at the page, so i -
                 // FirstResult maps i = 10..19 to positions 0..9.
-                if (wpPlaceIDList.Count > MaxResults)
+                if (AppSetting.IndexCacheLevel > 0 || wpPlaceIDList.Count > MaxResults)
                 {
                     for (int i = FirstResult; i < wpPlaceIDList.Count && i < FirstResult + MaxResults; i++)
                     {
