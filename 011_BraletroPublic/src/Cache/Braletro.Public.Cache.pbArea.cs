@@ -57,7 +57,20 @@ namespace Braletro.Public.Cache
             //判断缓存等级
             if (AppSetting.CacheLevel > 0)
             {
+                Entity.pbArea Old = Load(Entity.ID);
+                if (Old != null)
+                {
+                    Cache<Entity.pbArea>.Delete(String.Concat(AppSetting.CacheName, "_pbArea_Entity_ParentID_", Old.ParentID, "_Name_", Old.Name));
+                }
                 Cache<Entity.pbArea>.Update(String.Concat(AppSetting.CacheName, "_pbArea_Entity_ID_", Entity.ID), Entity);
+                if (Old != null)
+                {
+                    Cache<Entity.pbArea>.Insert(String.Concat(AppSetting.CacheName, "_pbArea_Entity_ParentID_", Entity.ParentID, "_Name_", Entity.Name), Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.Default);
+                }
+                else
+                {
+                    Cache<Entity.pbArea>.Update(String.Concat(AppSetting.CacheName, "_pbArea_Entity_ParentID_", Entity.ParentID, "_Name_", Entity.Name), Entity);
+                }
             }
         }
         #endregion
@@ -69,6 +82,11 @@ namespace Braletro.Public.Cache
         /// <param name="AreaID">对象ID参数</param>
         public static void Delete(Int32 AreaID)
         {
+            Entity.pbArea Old = Load(AreaID);
+            if (Old != null)
+            {
+                Cache<Entity.pbArea>.Delete(String.Concat(AppSetting.CacheName, "_pbArea_Entity_ParentID_", Old.ParentID, "_Name_", Old.Name));
+            }
             Cache<Entity.pbArea>.Delete(String.Concat(AppSetting.CacheName, "_pbArea_Entity_ID_", AreaID));
         }
         #endregion
