@@ -48,7 +48,13 @@ namespace Braletro.Public.Cache
         {
             if (AppSetting.CacheLevel > 1)
             {
+                Braletro.Public.Entity.pbCategory Old = Load(Entity.ID);
+                if (Old != null)
+                {
+                    Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Delete(AppSetting.CacheName + "_pbCategory_Entity_Name_" + Old.ParentID + "_" + Old.Name);
+                }
                 Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Update(AppSetting.CacheName + "_pbCategory_Entity_ID_" + Entity.ID.ToString(), Entity);
+                Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Insert(AppSetting.CacheName + "_pbCategory_Entity_Name_" + Entity.ParentID + "_" + Entity.Name, Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), Braletro.Common.Helper.Caching.CacheItemPriority.High);
             }
         }
 		/// <summary>
@@ -57,6 +63,11 @@ namespace Braletro.Public.Cache
 		/// <param name="CategoryID">分类ID</param>
         public static void Delete(int CategoryID)
         {
+            Braletro.Public.Entity.pbCategory Old = Load(CategoryID);
+            if (Old != null)
+            {
+                Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Delete(AppSetting.CacheName + "_pbCategory_Entity_Name_" + Old.ParentID + "_" + Old.Name);
+            }
             Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Delete(AppSetting.CacheName + "_pbCategory_Entity_ID_" + CategoryID.ToString());
         }
 
