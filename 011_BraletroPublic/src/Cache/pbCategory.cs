@@ -51,6 +51,11 @@ namespace Braletro.Public.Cache
 
         public static void Delete(int CategoryID)
         {
+            Braletro.Public.Entity.pbCategory Entity = Load(CategoryID);
+            if (Entity != null)
+            {
+                Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Delete(AppSetting.CacheName + "_pbCategory_Entity_Name_" + Entity.ParentID + "_" + Entity.Name);
+            }
             Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbCategory>.Delete(AppSetting.CacheName + "_pbCategory_Entity_ID_" + CategoryID);
         }
     }
