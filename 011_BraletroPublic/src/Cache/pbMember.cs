@@ -1,7 +1,7 @@
 /*
  * Caches member records under three keys each: by ID, by LoginName and by DisplayName, all
- * prefixed with AppSetting.CacheName. Insert writes all three keys, Update and Delete act on the
- * ID key alone, and each Load returns null on a miss.
+ * prefixed with AppSetting.CacheName. Insert writes all three keys, Update and Delete act on all
+ * three keys of a cached member, and each Load returns null on a miss.
  */
 using System;
 using Braletro.Common.Helper.Caching;
@@ -70,8 +70,16 @@ namespace Braletro.Public.Cache
 			//如果缓存级别大于等于2，则缓存实体类。
 			if (AppSetting.CacheLevel > 1)
 			{
-				// Only the ID-keyed entry is replaced.
+				// The ID-keyed entry is replaced and the name-keyed entries are rewritten.
+				Braletro.Public.Entity.pbMember old = Load(Entity.ID);
 				Cache<Braletro.Public.Entity.pbMember>.Update(AppSetting.CacheName + "_pbMember_Entity_ID_" + Entity.ID, Entity);
+				if (old != null)
+				{
+					Cache<Braletro.Public.Entity.pbMember>.Delete(AppSetting.CacheName + "_pbMember_Entity_LoginName_" + old.LoginName);
+					Cache<Braletro.Public.Entity.pbMember>.Delete(AppSetting.CacheName + "_pbMember_Entity_DisplayName_" + old.DisplayName);
+					Cache<Braletro.Public.Entity.pbMember>.Insert(AppSetting.CacheName + "_pbMember_Entity_LoginName_" + Entity.LoginName, Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.Normal);
+					Cache<Braletro.Public.Entity.pbMember>.Insert(AppSetting.CacheName + "_pbMember_Entity_DisplayName_" + Entity.DisplayName, Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.Normal);
+				}
 			}
 		}
 		#endregion
@@ -81,7 +89,13 @@ namespace Braletro.Public.Cache
 		/// </summary>
 		public static void Delete(int MemberID)
 		{
-			// Only the ID-keyed entry is removed.
+			// The ID-keyed entry and the name-keyed entries of the cached member are removed.
+			Braletro.Public.Entity.pbMember old = Load(MemberID);
+			if (old != null)
+			{
+				Cache<Braletro.Public.Entity.pbMember>.Delete(AppSetting.CacheName + "_pbMember_Entity_LoginName_" + old.LoginName);
+				Cache<Braletro.Public.Entity.pbMember>.Delete(AppSetting.CacheName + "_pbMember_Entity_DisplayName_" + old.DisplayName);
+			}
 			Cache<Braletro.Public.Entity.pbMember>.Delete(AppSetting.CacheName + "_pbMember_Entity_ID_" + MemberID);
 		}
 		#endregion
