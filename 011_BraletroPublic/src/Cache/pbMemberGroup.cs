@@ -65,7 +65,10 @@ namespace Braletro.Public.Cache
 		/// <param name="GroupID">pbMemberGroup</param>
 		public static void Delete(Int32 GroupID)
 		{
-			// Removal targets only the entry under the ID key and runs regardless of CacheLevel.
+			// Removal targets the entry under the ID key, and the Name key of the cached entity if present, regardless of CacheLevel.
+			Braletro.Public.Entity.pbMemberGroup Entity = Load(GroupID);
+			if (Entity != null)
+				Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbMemberGroup>.Delete(Braletro.Common.AppSetting.CacheName + "_pbMemberGroup_Entity_Name_" + Entity.Name);
 			Braletro.Common.Helper.Caching.Cache<Braletro.Public.Entity.pbMemberGroup>.Delete(Braletro.Common.AppSetting.CacheName + "_pbMemberGroup_Entity_ID_" + GroupID);
 		}
 	}
