@@ -47,7 +47,12 @@ namespace Braletro.Public.Cache
 
         public static void Delete(int MemberGroupPowerID)
         {
-            // Only the by-ID key is removed.
+            // The SysType key is found through the entity cached under the by-ID key.
+            Entity.pbMemberGroupPower entity = Load(MemberGroupPowerID);
+            if (entity != null)
+            {
+                Cache<Entity.pbMemberGroupPower>.Delete(AppSetting.CacheName + "_pbMemberGroupPower_Entity_SysType_" + entity.SysType + "_MemberGroupID_" + entity.MemberGroupID);
+            }
             Cache<Entity.pbMemberGroupPower>.Delete(AppSetting.CacheName + "_pbMemberGroupPower_Entity_ID_" + MemberGroupPowerID);
         }
     }
