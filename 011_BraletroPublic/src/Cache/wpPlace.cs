@@ -63,7 +63,13 @@ namespace Braletro.Public.Cache
 				// 缓存键字符串
 				string CacheKey;
 		    	CacheKey = AppSetting.CacheName + "_wpPlace_Entity_ID_" + Entity.ID.ToString();
+				Entity.wpPlace Old = Cache<Entity.wpPlace>.Get(CacheKey);
+				if (Old != null)
+					Cache<Entity.wpPlace>.Delete(AppSetting.CacheName + "_wpPlace_Entity_Page_" + Old.Page);
 				Cache<Entity.wpPlace>.Update(CacheKey, Entity);
+
+				CacheKey = AppSetting.CacheName + "_wpPlace_Entity_Page_" + Entity.Page;
+				Cache<Entity.wpPlace>.Insert(CacheKey, Entity, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.NotRemovable);
 			}
 		}
 
@@ -76,6 +82,9 @@ namespace Braletro.Public.Cache
 		    // 缓存键字符串
 		    string CacheKey;
 		    	CacheKey = AppSetting.CacheName + "_wpPlace_Entity_ID_" + PlaceID.ToString();
+	    	Entity.wpPlace Old = Cache<Entity.wpPlace>.Get(CacheKey);
+	    	if (Old != null)
+	    		Cache<Entity.wpPlace>.Delete(AppSetting.CacheName + "_wpPlace_Entity_Page_" + Old.Page);
 	    	Cache<Entity.wpPlace>.Delete(CacheKey);
 		}
 	}
