@@ -18,7 +18,7 @@ namespace Braletro.Public.Common.Dictionary
         /// </summary>
         public static string ManFace
         {
-            get { return AppSetting.AppUrl + "\\Member\\Images\\Face\\Man.gif"; }
+            get { return AppSetting.AppUrl + "/Member/Images/Face/Man.gif"; }
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Braletro.Public.Common.Dictionary
         /// </summary>
         public static string WomanFace
         {
-            get { return AppSetting.AppUrl + "\\Member\\Images\\Face\\Woman.gif"; }
+            get { return AppSetting.AppUrl + "/Member/Images/Face/Woman.gif"; }
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Braletro.Public.Common.Dictionary
         /// </summary>
         public static string DefaultFace
         {
-            get { return AppSetting.AppUrl + "\\Member\\Images\\Face\\Default.gif"; }
+            get { return AppSetting.AppUrl + "/Member/Images/Face/Default.gif"; }
         }
 
         /// <summary>
