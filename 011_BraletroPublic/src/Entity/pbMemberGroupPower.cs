@@ -107,8 +107,8 @@ namespace Braletro.Public.Entity
         {
             // Lower-cased on both write and read, so code comparing against the list can assume
             // lowercase text.
-            get { return m_PowerList.ToLower(); }
-            set { m_PowerList = value.ToLower(); }
+            get { return m_PowerList == null ? null : m_PowerList.ToLower(); }
+            set { m_PowerList = value == null ? null : value.ToLower(); }
         }
 
         ///<summary>
