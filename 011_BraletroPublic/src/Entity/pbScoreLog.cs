@@ -84,11 +84,11 @@ namespace Braletro.Public.Entity
         {
             get
             {
-                return m_OperateIP.ToLower();
+                return m_OperateIP == null ? null : m_OperateIP.ToLower();
             }
             set
             {
-                m_OperateIP                       = value.ToLower();
+                m_OperateIP                       = value == null ? null : value.ToLower();
             }
         }
         private String                 m_OperateModule;
@@ -96,11 +96,11 @@ namespace Braletro.Public.Entity
         {
             get
             {
-                return m_OperateModule.ToLower();
+                return m_OperateModule == null ? null : m_OperateModule.ToLower();
             }
             set
             {
-                m_OperateModule                   = value.ToLower();
+                m_OperateModule                   = value == null ? null : value.ToLower();
             }
         }
         private Int32                  m_FatherID;
@@ -132,11 +132,11 @@ namespace Braletro.Public.Entity
         {
             get
             {
-                return m_Message.ToLower();
+                return m_Message;
             }
             set
             {
-                m_Message                         = value.ToLower();
+                m_Message                         = value;
             }
         }
     }
