@@ -539,7 +539,7 @@ namespace Braletro.Public.Web.PageBase
             }
             catch
             {
-
+                throw;
             }
         }
 
