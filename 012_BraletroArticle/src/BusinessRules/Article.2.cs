@@ -51,9 +51,15 @@ namespace Braletro.Article.BusinessRules
 				return Article;
 			}
 			DataSession.Open();
-			object Obj = DataSession.Load(typeof(Entity.bgArticle), PostID);
-			Article = Obj as Entity.bgArticle;
-			DataSession.Close();
+			try
+			{
+				object Obj = DataSession.Load(typeof(Entity.bgArticle), PostID);
+				Article = Obj as Entity.bgArticle;
+			}
+			finally
+			{
+				DataSession.Close();
+			}
 			if (Article.ID != PostID)
 			{
 				return null;
@@ -118,9 +124,9 @@ namespace Braletro.Article.BusinessRules
 		{
 			return LoadDataSet(-1,-1,-1
 				,-1,string.Empty,-1,true
-				,ConstValue.MixDateTime,ConstValue.MixDateTime
-				,ConstValue.MixDateTime,ConstValue.MixDateTime
-				,ConstValue.MixDateTime,ConstValue.MixDateTime
+				,ConstValue.MixDateTime,ConstValue.MaxDateTime
+				,ConstValue.MixDateTime,ConstValue.MaxDateTime
+				,ConstValue.MixDateTime,ConstValue.MaxDateTime
 				,string.Empty,string.Empty,FirstResult,MaxResults);
 		}
 		/// <summary>
@@ -134,9 +140,9 @@ namespace Braletro.Article.BusinessRules
 		{
 			return RecordCount(ChannelID,BlogID,CategoryID
 				,-1,string.Empty,-1,true
-				,ConstValue.MixDateTime,ConstValue.MixDateTime
-				,ConstValue.MixDateTime,ConstValue.MixDateTime
-				,ConstValue.MixDateTime,ConstValue.MixDateTime
+				,ConstValue.MixDateTime,ConstValue.MaxDateTime
+				,ConstValue.MixDateTime,ConstValue.MaxDateTime
+				,ConstValue.MixDateTime,ConstValue.MaxDateTime
 				,string.Empty,string.Empty);
 		}
 		/// <summary>
@@ -338,7 +344,12 @@ namespace Braletro.Article.BusinessRules
 					FirstResult=0;
 				if(MaxResults<0)
 					MaxResults=0x7fffffff;
-				if (IDList.Count > MaxResults)
+				bool FullIDList = AppSetting.IndexCacheLevel > 1
+					&& string.IsNullOrEmpty(Tag) && string.IsNullOrEmpty(Keyword)
+					&& PostDateMix <= ConstValue.MixDateTime && PostDateMax >= ConstValue.MaxDateTime
+					&& AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime
+					&& UpdateTimeMix <= ConstValue.MixDateTime && UpdateTimeMax >= ConstValue.MaxDateTime;
+				if (FullIDList || IDList.Count > MaxResults)
 				{
 					for(int i=FirstResult;i < IDList.Count && i < FirstResult+MaxResults;i++)
 					{
@@ -1238,6 +1249,7 @@ namespace Braletro.Article.BusinessRules
 				Article.PostState = PostState;
 				Article.ViewCount = ViewCount;
 				Article.CommentCount = CommentCount;
+				Article.TrackbackCount = TrackbackCount;
 				Article.UpdateTime = DateTime.Now;
 			}
 			catch(Exception ex)
