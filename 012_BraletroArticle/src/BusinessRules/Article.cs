@@ -42,12 +42,12 @@ namespace Braletro.Article.BusinessRules
 
             DataSession.Open();
 
-            object TempObj = DataSession.Load(typeof(Entity.bgArticle), PostID);
+            object TempObj = DataSession.Get(typeof(Entity.bgArticle), PostID);
             PromotionsData = (TempObj as Entity.bgArticle);
 
             DataSession.Close();
 
-            if (PromotionsData.ID != PostID)
+            if (PromotionsData == null || PromotionsData.ID != PostID)
             {
                 return null;
             }
@@ -113,7 +113,7 @@ namespace Braletro.Article.BusinessRules
         /// <returns></returns>
         public DataSet LoadDataSet(int FirstResult, int MaxResults)
         {
-            return LoadDataSet(-1, -1, -1, -1, string.Empty, -1, true, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, string.Empty, string.Empty, FirstResult, MaxResults);
+            return LoadDataSet(-1, -1, -1, -1, string.Empty, -1, true, ConstValue.MixDateTime, ConstValue.MaxDateTime, ConstValue.MixDateTime, ConstValue.MaxDateTime, ConstValue.MixDateTime, ConstValue.MaxDateTime, string.Empty, string.Empty, FirstResult, MaxResults);
         }
 
 
@@ -126,7 +126,7 @@ namespace Braletro.Article.BusinessRules
         /// <returns></returns>
         public int RecordCount(int ChannelID, int BlogID, int CategoryID)
         {
-            return RecordCount(ChannelID, BlogID, CategoryID, -1, string.Empty, -1, true, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, ConstValue.MixDateTime, string.Empty, string.Empty);
+            return RecordCount(ChannelID, BlogID, CategoryID, -1, string.Empty, -1, true, ConstValue.MixDateTime, ConstValue.MaxDateTime, ConstValue.MixDateTime, ConstValue.MaxDateTime, ConstValue.MixDateTime, ConstValue.MaxDateTime, string.Empty, string.Empty);
         }
         /// <summary>
         /// 获取每页所需的数据
@@ -282,7 +282,8 @@ namespace Braletro.Article.BusinessRules
                 #endregion
 
                 #region 一次性处理每页大小的ID列表到数据
-                if (PostIdList.Count > MaxResults)
+                bool IsFullList = AppSetting.IndexCacheLevel > 1 && string.IsNullOrEmpty(Tag) && string.IsNullOrEmpty(Keyword) && PostDateMix <= ConstValue.MixDateTime && PostDateMax >= ConstValue.MaxDateTime && AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime && UpdateTimeMix <= ConstValue.MixDateTime && UpdateTimeMax >= ConstValue.MaxDateTime;
+                if (IsFullList || PostIdList.Count > MaxResults)
                 {
                     for (int j = FirstResult; (j < PostIdList.Count && j < (FirstResult + MaxResults)); j++)
                     {
@@ -1446,9 +1447,12 @@ namespace Braletro.Article.BusinessRules
                 bgBlog BlogData = BBlog.LoadData(ArticleData.BlogID);
 
                 //删除时，博客文章数-1，评论数-文章评论数
-                BlogData.PostCount = BlogData.PostCount - 1;
-                BlogData.CommentCount = BlogData.CommentCount - CommentCount;
-                BBlog.Update(BlogData);
+                if (BlogData != null)
+                {
+                    BlogData.PostCount = BlogData.PostCount - 1;
+                    BlogData.CommentCount = BlogData.CommentCount - CommentCount;
+                    BBlog.Update(BlogData);
+                }
 
 
                 string TableName = Nht.GetTableName(typeof(pbComment));
