@@ -95,7 +95,7 @@ namespace Caltenix.Cache
         }
 
         private object GetEntryValue( Entry e ){
-           if(e.reset) ResetEntryExpires(e);
+           if(e.reset) lock(rwl){ ResetEntryExpires(e); }
            return e.value;
         }
         private void SetEntryValue( Entry e, object value){ 
@@ -134,17 +134,21 @@ namespace Caltenix.Cache
           }
         }
         public void Add( object key, object value ){ 
-            if(ht.Contains(key)) throw new ArgumentException("key");
-            Insert(key,value);}
+            rwl.AcquireWriterLock(-1);
+            try{ if(ht.Contains(key)) throw new ArgumentException("key");
+            Insert(key,value);}finally{ rwl.ReleaseWriterLock(); }}
         public void Add( object key, object value, DateTime dt ){ 
-            if(ht.Contains(key)) throw new ArgumentException("key");
-            Insert(key, value, dt ); }
+            rwl.AcquireWriterLock(-1);
+            try{ if(ht.Contains(key)) throw new ArgumentException("key");
+            Insert(key, value, dt ); }finally{ rwl.ReleaseWriterLock(); }}
         public void Add( object key, object value, TimeSpan ts ){ 
-            if(ht.Contains(key)) throw new ArgumentException("key");
-            Insert(key, value, ts ); }
+            rwl.AcquireWriterLock(-1);
+            try{ if(ht.Contains(key)) throw new ArgumentException("key");
+            Insert(key, value, ts ); }finally{ rwl.ReleaseWriterLock(); }}
         public void Add( object key, object value, TimeSpan ts, bool autoReset ){ 
-            if(ht.Contains(key)) throw new ArgumentException("key");
-            Insert( key, value, ts, autoReset ); }
+            rwl.AcquireWriterLock(-1);
+            try{ if(ht.Contains(key)) throw new ArgumentException("key");
+            Insert( key, value, ts, autoReset ); }finally{ rwl.ReleaseWriterLock(); }}
 
         public void Remove( object key ){
           rwl.AcquireWriterLock(-1);
@@ -193,7 +197,18 @@ namespace Caltenix.Cache
         public bool Contains(object key){return ht.Contains(key);}
 
         public ICollection Values{ get{ return ValuesInternal; }}
-        public ICollection Keys{ get{ return ht.Keys; }}
+        public ICollection Keys{ get{ return CopyKeys(); }}
+
+        private Hashtable Snapshot(){
+          rwl.AcquireReaderLock(-1);
+          try{
+            Hashtable h = new Hashtable();
+            foreach(DictionaryEntry d in ht) h[d.Key] = ((Entry)d.Value).value;
+            return h;
+          }finally{
+            rwl.ReleaseReaderLock();
+          }
+        }
 
         #region IDictionary Members
 
@@ -209,7 +224,7 @@ namespace Caltenix.Cache
 
         IDictionaryEnumerator IDictionary.GetEnumerator()
         {
-            return ((IDictionary)ht).GetEnumerator() ;
+            return Snapshot().GetEnumerator() ;
         }
 
         #endregion
@@ -218,7 +233,7 @@ namespace Caltenix.Cache
 
         void ICollection.CopyTo(Array array, int index)
         {
-            ((ICollection)ht).CopyTo (array,index);
+            Snapshot().CopyTo (array,index);
         }
 
         bool ICollection.IsSynchronized
@@ -237,7 +252,7 @@ namespace Caltenix.Cache
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IEnumerable)ht).GetEnumerator() ;
+            return ((IEnumerable)Snapshot()).GetEnumerator() ;
         }
 
         #endregion
