@@ -770,7 +770,6 @@ namespace Caltenix.DataType
                     }
                     else
                     {
-                        IsError = false;
                         ReturnValue[i] = tValue;
                     }
                 }
@@ -802,7 +801,6 @@ namespace Caltenix.DataType
                     }
                     else
                     {
-                        IsError = false;
                         ReturnValue[i] = tValue;
                     }
                 }
