@@ -472,12 +472,12 @@ namespace Caltenix.Net.Mail
                
                 // From here on the socket exists, so exceptions are recorded in Log as well as
                 // ErrorMessage. The send time is built once from invariant day and month names,
-                // the day and the year, then the local long time and a fixed PST suffix, and it is
+                // the day, month and year, then the UTC time and a +0000 zone, and it is
                 // reused in the Received and Date headers.
                 try
                 {
                     //生成发送时间
-                    string DateFormat =DateTime.Now.ToString("ddd, MMM dd yyyy ", DateTimeFormatInfo.InvariantInfo) + DateTime.Now.ToLongTimeString() + " PST";//生成时间格式
+                    string DateFormat =DateTime.UtcNow.ToString("ddd, dd MMM yyyy HH:mm:ss", DateTimeFormatInfo.InvariantInfo) + " +0000";//生成时间格式
                     
                     _Log = _Log + "Connect Server:" + MxAddress + ":" + ServerPort + "\r\n";
 
@@ -592,8 +592,8 @@ namespace Caltenix.Net.Mail
                     }
                     sendCommand = sendCommand + "Subject: " + RemoveLineBreaks(Subject) + "\r\n";
                     sendCommand = sendCommand + "Date: " + DateFormat + "\r\n";
-                    sendCommand = sendCommand + "Message-ID: "+RemoveLineBreaks(MessageID)+"@"+RemoveLineBreaks(HostName)+"\r\n";
-                    sendCommand = sendCommand + "MIME_Version:1.0\r\n";
+                    sendCommand = sendCommand + "Message-ID: <"+RemoveLineBreaks(MessageID)+"@"+RemoveLineBreaks(HostName)+">\r\n";
+                    sendCommand = sendCommand + "MIME-Version: 1.0\r\n";
                     // The multipart type depends only on whether Attachments has items, and the
                     // boundary declared next is the same fixed string used by every part separator
                     // below.
@@ -694,8 +694,11 @@ namespace Caltenix.Net.Mail
                     ErrorMessage = "邮件发送任务出现异常错误，错误信息为：<" + Err.ToString() + ">";
                     return false;
                 }
-                //结束发送
-                client.Close();
+                finally
+                {
+                    //结束发送
+                    client.Close();
+                }
                 //Send 成功
             }
             catch (Exception Err)
