@@ -23,14 +23,14 @@ namespace Caltenix.Security.Cryptography
             byte[] byt = Encoding.Unicode.GetBytes(Source);
             MemoryStream ms = new MemoryStream();
 
-            byte[] _Key = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
+            byte[] _Key = new byte[] { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F, 0x20 };
 
             if (RegKey != null)
             {
                 _Key = RegKey;
             }
 
-            byte[] _IV = new byte[] { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F, 0x20 };
+            byte[] _IV = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
 
             if (RegIV != null)
             {
@@ -40,7 +40,7 @@ namespace Caltenix.Security.Cryptography
             // DES算法
             TripleDESCryptoServiceProvider desProvider = new TripleDESCryptoServiceProvider();
 
-            using (CryptoStream cs = new CryptoStream(ms, desProvider.CreateEncryptor(_IV, _Key), CryptoStreamMode.Write))
+            using (CryptoStream cs = new CryptoStream(ms, desProvider.CreateEncryptor(_Key, _IV), CryptoStreamMode.Write))
             {
                 cs.Write(byt, 0, byt.Length);
                 cs.FlushFinalBlock();
@@ -64,14 +64,14 @@ namespace Caltenix.Security.Cryptography
         public static string DesDecode(string Source, byte[] RegKey, byte[] RegIV)
         {
             string ByPassStr = "#$%!#^!#$^!@#%@#4234!@%!#45";
-            byte[] _Key = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
+            byte[] _Key = new byte[] { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F, 0x20 };
 
             if (RegKey != null)
             {
                 _Key = RegKey;
             }
 
-            byte[] _IV = new byte[] { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F, 0x20 };
+            byte[] _IV = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
 
             if (RegIV != null)
             {
@@ -94,7 +94,7 @@ namespace Caltenix.Security.Cryptography
 
             // DES算法解密
             TripleDESCryptoServiceProvider desProvider = new TripleDESCryptoServiceProvider();
-            ICryptoTransform transform = desProvider.CreateDecryptor(_IV, _Key);
+            ICryptoTransform transform = desProvider.CreateDecryptor(_Key, _IV);
             CryptoStream cs = new CryptoStream(ms, transform, CryptoStreamMode.Read);
             string RtnValue = new StreamReader(cs, new UnicodeEncoding()).ReadToEnd();
             ms.Close();
