@@ -35,6 +35,7 @@ namespace Caltenix.Web
                 {
                     long Size = FileStream.Length;
                     long PtrCount = 0;
+                    long PtrEnd = Size - 1;
                     string[] RangePtr;
 
                     if (!DontClearResponse)
@@ -50,15 +51,29 @@ namespace Caltenix.Web
 
                     if (Context_Request.Headers["Range"] != null)
                     {
-                        Context_Response.StatusCode = 206;
                         RangePtr = Context_Request.Headers["Range"].Split(new char[] { '=', '-' });
-                        PtrCount = Convert.ToInt64(RangePtr[1]);
+                        if (RangePtr[1].Trim() == "")
+                        {
+                            PtrCount = Math.Max(0, Size - Convert.ToInt64(RangePtr[2]));
+                        }
+                        else
+                        {
+                            PtrCount = Convert.ToInt64(RangePtr[1]);
+                            if (RangePtr.Length > 2 && RangePtr[2].Trim() != "")
+                            {
+                                PtrEnd = Math.Min(Convert.ToInt64(RangePtr[2]), Size - 1);
+                            }
+                        }
+                        if (PtrCount >= Size || PtrEnd < PtrCount)
+                        {
+                            Context_Response.StatusCode = 416;
+                            Context_Response.AddHeader("Content-Range", "bytes */" + Size.ToString());
+                            return true;
+                        }
+                        Context_Response.StatusCode = 206;
+                        Context_Response.AddHeader("Content-Range", String.Format(" bytes {0}-{1}/{2}", PtrCount, PtrEnd, Size));
                     }
-                    Context_Response.AddHeader("Content-Length", (Size - PtrCount).ToString());
-                    if (PtrCount != 0)
-                    {
-                        Context_Response.AddHeader("Content-Range", String.Format(" bytes {0}-{1}/{2}", PtrCount, Size - 1, Size));
-                    }
+                    Context_Response.AddHeader("Content-Length", (PtrEnd - PtrCount + 1).ToString());
 
                     Context_Response.AddHeader("Connection", "Keep-Alive");
 
@@ -70,13 +85,14 @@ namespace Caltenix.Web
 
                     Reader.BaseStream.Seek(PtrCount, System.IO.SeekOrigin.Begin);
 
-                    int FilePageCount = (int)Math.Floor((double)((Size - PtrCount) / fPageSize)) + 1;
+                    long Remaining = PtrEnd - PtrCount + 1;
+                    int FilePageCount = (int)Math.Floor((double)(Remaining / fPageSize)) + 1;
 
                     for (int i = 0; i < FilePageCount; i++)
                     {
                         if (Context_Response.IsClientConnected)
                         {
-                            Context_Response.BinaryWrite(Reader.ReadBytes(fPageSize));
+                            Context_Response.BinaryWrite(Reader.ReadBytes((int)Math.Min(fPageSize, Remaining - (long)i * fPageSize)));
                             System.Threading.Thread.Sleep(fSleepTime);
                         }
                         else
