@@ -968,7 +968,13 @@ namespace Braletro.Album.BusinessRules
                 }
                 //删除相册的外键关系数据
                 Braletro.Public.BusinessRules.Comment objComment = new Braletro.Public.BusinessRules.Comment();
-                objComment.Delete("Braletro.Album", AlbumData.ID, -1);
+                hql.Select = "SELECT Photo.ID";
+                q = DataSession.CreateQuery(hql.GetHQL());
+                q.SetInt32("AlbumID", AlbumData.ID);
+                foreach (int PhotoID in q.List())
+                {
+                    objComment.Delete("Braletro.Album.Photo", AlbumData.BlogID, PhotoID);
+                }
 
                 //删除相册的目录
                 string AlbumDirName = AppSetting.UploadPath + @"\" + MemberID + @"\Album\" + AlbumData.ID;

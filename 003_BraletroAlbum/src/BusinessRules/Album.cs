@@ -978,9 +978,13 @@ namespace Braletro.Album.BusinessRules
 
                 // 删除对应的所有评论
                 Braletro.Public.BusinessRules.Comment CommentBR = new Braletro.Public.BusinessRules.Comment();
-                // Comments are removed by the Braletro.Album key and this album's ID, with -1 as
-                // the third argument.
-                CommentBR.Delete("Braletro.Album", AlbumData.ID, -1);
+                // The comments of each of this album's photos are removed.
+                Query.Select = "SELECT Photo.ID";
+                IQuery PhotoIDQuery = DataSession.CreateQuery(Query.GetHQL());
+                PhotoIDQuery.SetInt32("AlbumID", AlbumData.ID);
+                foreach (int PhotoID in PhotoIDQuery.List()) {
+                    CommentBR.Delete("Braletro.Album.Photo", AlbumData.BlogID, PhotoID);
+                }
 
                 // 删除文件目录
                 string PhotoPath = AppSetting.UploadPath + "\\" + MemberID + "\\Album\\" + AlbumData.ID;

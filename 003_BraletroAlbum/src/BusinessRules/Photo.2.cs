@@ -1045,7 +1045,7 @@ namespace Braletro.Album.BusinessRules
 				DataSession.Open();
 
 				Comment TemComment = new Comment();
-				TemComment.Delete("Braletro.Album", PhotoData.AlbumID, PhotoData.ID);
+				TemComment.Delete("Braletro.Album.Photo", PhotoData.BlogID, PhotoData.ID);
 
 				DataSession.Delete(PhotoData);
 				DataSession.Flush();

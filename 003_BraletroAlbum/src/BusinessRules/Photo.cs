@@ -1303,7 +1303,7 @@ namespace Braletro.Album.BusinessRules
             {
                 DataSession.Open();
                 //删除照片评论
-                new Braletro.Public.BusinessRules.Comment().Delete("Braletro.Album", PhotoData.AlbumID, PhotoData.ID);
+                new Braletro.Public.BusinessRules.Comment().Delete("Braletro.Album.Photo", PhotoData.BlogID, PhotoData.ID);
                 //删除照片
                 DataSession.Delete(PhotoData);
                 DataSession.Flush();
