@@ -504,6 +504,10 @@ namespace Braletro.Public.BusinessRules
             {
                 pbChannelData = LoadData(ChannelID);
             }
+            if (pbChannelData == null)
+            {
+                throw new Braletro.Common.Exception.DataIsNull("准备更新的频道");
+            }
             string OldChannelName = pbChannelData.Name;
 
             // ID lists are cleared here and again after the save, since the Visible, IsAggregated
