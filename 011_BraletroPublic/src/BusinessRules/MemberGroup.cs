@@ -586,6 +586,10 @@ namespace Braletro.Public.BusinessRules
             {
                 throw new Other("系统会员组不允许删除!");
             }
+            if (GroupID == MoveToGroupID)
+            {
+                throw new Other("目标会员组不能与被删除的会员组相同!");
+            }
             // The target group must exist, so members are never moved to a missing group ID.
             Braletro.Public.Entity.pbMemberGroup MoveToMemberGroupData = LoadData(MoveToGroupID);
             if (MoveToMemberGroupData == null)
