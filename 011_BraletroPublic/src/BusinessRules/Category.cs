@@ -239,7 +239,7 @@ namespace Braletro.Public.BusinessRules
 				pbCategory CategoryData = null;
 				
 				//装入存在缓存的分类记录
-				if( IDList.Count <= MaxResults )
+				if( AppSetting.IndexCacheLevel <= 1 )
 				{
 					// This branch treats IDList as already cut to the page, which is how GetIDList
 					// returns it when the index cache is off, so the page position i is shifted

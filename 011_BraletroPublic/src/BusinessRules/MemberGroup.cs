@@ -143,10 +143,10 @@ namespace Braletro.Public.BusinessRules
                     MaxResults = Int32.MaxValue;
                 }
 
-                // When the list holds no more than MaxResults entries, it is read from position 0.
+                // With the index cache off, the list is already paged and is read from position 0.
                 // For example, a paged list of 20 IDs with FirstResult 10 and MaxResults 20 gives
                 // i from 10 to 29, which reads index[0] to index[19].
-                if (index.Count <= MaxResults)
+                if (AppSetting.IndexCacheLevel <= 0)
                 {
                     for (int i = FirstResult; i < (FirstResult + index.Count) && i < FirstResult + MaxResults; i++)
                     {
@@ -160,7 +160,7 @@ namespace Braletro.Public.BusinessRules
                 }
                 else
                 {
-                    // A list longer than MaxResults is sliced here by absolute position. For
+                    // The full cached list is sliced here by absolute position. For
                     // example, 50 IDs with FirstResult 10 and MaxResults 20 take index[10] to
                     // index[29].
                     for (int i = FirstResult; i < index.Count && i < FirstResult + MaxResults; i++)
