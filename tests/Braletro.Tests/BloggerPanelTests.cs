@@ -202,7 +202,7 @@ namespace Braletro.Tests
 			SelectRows(b, path, "btCheckup", "CommentID=" + ids[0] + "\"", "CommentID=" + ids[2] + "\"");
 			Assert.Equal("/Blog/demo/Admin/Comment/CommentOperation.aspx", b.LastUrl.AbsolutePath);
 			var chosen = Regex.Match(b.LastUrl.Query, "CommentID=([0-9,]*)").Groups[1].Value.Split(',');
-			Assert.Equal(new[] { ids[0], ids[2] }, chosen.OrderBy(i => i));
+			Assert.Equal(new[] { ids[0], ids[2] }, chosen.OrderBy(int.Parse));
 		}
 
 		[Fact] // 103

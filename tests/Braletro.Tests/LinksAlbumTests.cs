@@ -224,6 +224,9 @@ namespace Braletro.Tests
 			string title = "List " + Unique(), gone = "Gone " + Unique();
 			var album = NewAlbum(b, title, "2");
 			var doomed = NewAlbum(b, gone, "2");
+			Upload(b, doomed, "1", Tuple.Create("red.jpg", Jpeg));
+			var photo = Site.Sql("SELECT ID FROM Photo WHERE AlbumID=" + doomed);
+			CommentOnPhoto(doomed, photo);
 			var path = Admin + "AlbumManage.aspx";
 			var html = b.Get(path);
 			var renamed = "Renamed " + Unique();
@@ -236,6 +239,7 @@ namespace Braletro.Tests
 			html = b.SubmitPage(path, html, RowField(html, gone, "btDeleteAlbum"));
 			Assert.DoesNotContain(gone, html);
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Album WHERE ID=" + doomed));
+			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbComment WHERE ModuleType=1204 AND ParentID=" + photo));
 		}
 
 		[Fact]
@@ -292,9 +296,18 @@ namespace Braletro.Tests
 			Assert.Contains("alt=\"red.jpg\"", html); Assert.Contains("alt=\"blue.png\"", html);
 			html = b.SubmitPage(path, html, RowField(html, "alt=\"red.jpg\"", "btUpdateDescription"), RowField(html, "alt=\"red.jpg\"", "tbDescription"), "A red one");
 			Assert.Equal("A red one", Site.Sql("SELECT Description FROM Photo WHERE ID=" + photos[0]));
+			CommentOnPhoto(album, photos[1]);
 			html = b.SubmitPage(path, html, RowField(html, "alt=\"blue.png\"", "btDeletePhoto"));
 			Assert.DoesNotContain("alt=\"blue.png\"", html);
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photos[1]));
+			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbComment WHERE ModuleType=1204 AND ParentID=" + photos[1]));
+		}
+
+		static void CommentOnPhoto(string album, string photo)
+		{
+			var v = new Browser();
+			var path = "/Blog/demo/Album/" + album + "/" + photo + ".aspx";
+			Assert.Contains("添加相片评论成功", v.SubmitPage(path, v.Get(path), "btSave", "tbAuthorName", "Visitor", "tbTitle", "Re", "tbBody", "On " + photo));
 		}
 
 		// ---- albums: visitors ----
@@ -380,6 +393,11 @@ namespace Braletro.Tests
 			var v = new Browser();
 			Assert.Equal(Jpeg, v.Bytes("/Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[1] + "&GetSmall=false"));
 			Assert.Equal(new byte[] { 0xFF, 0xD8 }, new ArraySegment<byte>(v.Bytes("/Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[1]), 0, 2));
+			var range = new HttpRequestMessage(HttpMethod.Get, Site.Url + "Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[1] + "&GetSmall=false");
+			range.Headers.Range = new System.Net.Http.Headers.RangeHeaderValue(0, 9);
+			var part = new HttpClient().SendAsync(range).Result;
+			Assert.Equal("bytes 0-9/" + Jpeg.Length, part.Content.Headers.ContentRange.ToString());
+			Assert.Equal(new ArraySegment<byte>(Jpeg, 0, 10), part.Content.ReadAsByteArrayAsync().Result);
 			var download = v.Send("/Blog/demo/Album/GetPhoto.aspx?PhotoID=" + g[2] + "&GetSmall=false&IsDownload=true");
 			Assert.Equal("attachment blue.png", download.Content.Headers.ContentDisposition.DispositionType + " " + download.Content.Headers.ContentDisposition.FileName);
 			Assert.Equal(Png, download.Content.ReadAsByteArrayAsync().Result);

@@ -269,6 +269,14 @@ namespace Braletro.Tests
 				using (var c = new System.Net.Http.HttpClient())
 					Assert.Contains("您的IP已被禁止访问", c.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
 				Assert.DoesNotContain("您的IP已被禁止访问", new Browser().Get("/Default.aspx"));
+				b.Submit("/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "10.9.8.*");
+				foreach (var ip in new[] { "10.9.8.7", "10.9.80.1" })
+				{
+					req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
+					req.Headers.Add("X-Forwarded-For", ip);
+					using (var c = new System.Net.Http.HttpClient())
+						Assert.Equal(ip == "10.9.8.7", c.SendAsync(req).Result.Content.ReadAsStringAsync().Result.Contains("您的IP已被禁止访问"));
+				}
 			});
 		}
 
@@ -418,6 +426,8 @@ namespace Braletro.Tests
 				Assert.Equal("12", ConfigValue("PostPageSize"));
 				Assert.Contains("value=\"测试站点\"", b.Get("/Admin/Setting.aspx"));
 				Assert.Contains("测试站点", new Browser().Get("/Default.aspx"));
+				Assert.Contains("修改系统设置成功", b.Submit("/Admin/Setting.aspx", "btSave", "tbSiteUrl", "http://site.example/"));
+				Assert.Equal("http://site.example/", ConfigValue("SiteUrl"));
 			});
 		}
 	}
