@@ -775,7 +775,7 @@ namespace Braletro.Public.BusinessRules
             string ModuleTypeColumnName = Nht.GetColumnName(typeof(pbComment), "ModuleType");
             string ModuleIDColumnName = Nht.GetColumnName(typeof(pbComment), "ModuleID");
             string ParentIDColumnName = Nht.GetColumnName(typeof(pbComment), "ParentID");
-            int TypeID = string.IsNullOrEmpty(ModuleType) ? -1 : GetModuleTypeID(ModuleType);
+            int TypeID = string.IsNullOrEmpty(ModuleType) ? -1 : Braletro.Common.ModuleType.Get(ModuleType).TypeID;
             IList DeletedList = QueryBuild(string.Empty, false, TypeID, ModuleID, ParentID, -1, string.Empty, -1, -1).List();
 
             HQL hql = new HQL();
@@ -815,11 +815,6 @@ namespace Braletro.Public.BusinessRules
                 pbCommentCache.Delete(DeletedComment.ID);
                 CleanIndexCache(DeletedComment);
             }
-        }
-
-        private static int GetModuleTypeID(string ModuleTypeName)
-        {
-            return ModuleType.Get(ModuleTypeName).TypeID;
         }
 
         /// <summary>
