@@ -5,7 +5,7 @@
 set -euo pipefail
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 RUN="$ROOT/.run"
-WEB="$ROOT/010_BraletroWebSite/web"
+WEB="$ROOT/Braletro.WebSite/web"
 SOCK="$RUN/mysqld.sock"
 mkdir -p "$RUN/log" "$RUN/nginx" "$ROOT/db" "$WEB/Upload"
 [ -f "$WEB/bin/Braletro.WebSite.dll" ] || { echo "build first: dotnet build" >&2; exit 1; }

@@ -405,9 +405,9 @@ namespace Braletro.Tests
 			var client = new HttpClient(new HttpClientHandler { CookieContainer = b.Cookies });
 			Assert.Contains("Succeed.aspx", client.PostAsync(Site.Url + "Blog/demo/Admin/Album/ShootReceiveData.aspx?AlbumID=" + album, xml).Result.RequestMessage.RequestUri.AbsolutePath);
 			var file = Site.Sql("SELECT FilePath FROM Photo WHERE AlbumID=" + album);
-			var jpeg = File.ReadAllBytes(Site.Root + "/010_BraletroWebSite/web/Upload" + file);
+			var jpeg = File.ReadAllBytes(Site.Root + "/Braletro.WebSite/web/Upload" + file);
 			Assert.Equal(0xFF, jpeg[0]); Assert.Equal(0xD8, jpeg[1]);
-			Assert.True(File.Exists(Site.Root + "/010_BraletroWebSite/web/Upload" + file.Replace(".jpg", "Small.jpg")));
+			Assert.True(File.Exists(Site.Root + "/Braletro.WebSite/web/Upload" + file.Replace(".jpg", "Small.jpg")));
 			Assert.Contains("Error.aspx", client.PostAsync(Site.Url + "Blog/demo/Admin/Album/ShootReceiveData.aspx?AlbumID=0", new StringContent("")).Result.RequestMessage.RequestUri.AbsolutePath);
 		}
 	}

@@ -25,7 +25,7 @@ namespace Braletro.Tests
 		static Library()
 		{
 			var dir = Path.Combine(Path.GetTempPath(), "braletro-web-" + Process.GetCurrentProcess().Id);
-			Process.Start("cp", "-rs \"" + Site.Root + "/010_BraletroWebSite/web\" \"" + dir + "\"").WaitForExit();
+			Process.Start("cp", "-rs \"" + Site.Root + "/Braletro.WebSite/web\" \"" + dir + "\"").WaitForExit();
 			AppDomain.CurrentDomain.DomainUnload += (s, e) => Directory.Delete(dir, true);
 			var my = Path.Combine(dir, "Common/Config/My.config");
 			var xml = Regex.Replace(File.ReadAllText(my), "<Key>BadWord</Key>\\s*<Value(\\s*/>|>[^<]*</Value>)", "<Key>BadWord</Key><Value>darn</Value>"); // either layout: the admin pages rewrite the file

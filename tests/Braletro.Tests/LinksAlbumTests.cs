@@ -257,7 +257,7 @@ namespace Braletro.Tests
 			Assert.Equal(2, rows.Length);
 			Assert.StartsWith("red.jpg\t/2/Album/" + album + "/", rows[0]);
 			Assert.StartsWith("blue.png\t/2/Album/" + album + "/", rows[1]);
-			var file = Site.Root + "/010_BraletroWebSite/web/Upload" + rows[1].Split('\t')[1];
+			var file = Site.Root + "/Braletro.WebSite/web/Upload" + rows[1].Split('\t')[1];
 			Assert.Equal(Png, System.IO.File.ReadAllBytes(file));
 			Assert.True(System.IO.File.Exists(file.Replace(".png", "Small.png")));
 			Assert.Contains("本次上传相片全部失败", Upload(b, album, "1", Tuple.Create("notes.txt", new byte[] { 104, 105 })));

@@ -13,7 +13,7 @@ namespace Braletro.Tests
 	[Collection("site")]
 	public class SiteAdminTests
 	{
-		static readonly string MyConfig = Path.Combine(Site.Root, "010_BraletroWebSite/web/Common/Config/My.config");
+		static readonly string MyConfig = Path.Combine(Site.Root, "Braletro.WebSite/web/Common/Config/My.config");
 		static string U() { return Guid.NewGuid().ToString("N").Substring(0, 6); }
 		static string Id(string sql) { return Site.Sql(sql + "; SELECT LAST_INSERT_ID();"); }
 
@@ -197,7 +197,7 @@ namespace Braletro.Tests
 		public void FilesOperationDeletesRowAndFile()
 		{
 			var b = Admin(); var n = "f" + U() + ".txt";
-			var dir = Path.Combine(Site.Root, "010_BraletroWebSite/web/Upload/2");
+			var dir = Path.Combine(Site.Root, "Braletro.WebSite/web/Upload/2");
 			Directory.CreateDirectory(dir); File.WriteAllText(Path.Combine(dir, n), "x");
 			var id = Id("INSERT INTO pbFiles (ParentID, MemberID, FileName, FilePath, FileSize) VALUES (4343, 2, '" + n + "', '" + n + "', 1)");
 			var html = b.Get("/Admin/Files/FilesOperation.aspx?Action=Delete&FilesID=" + id);
