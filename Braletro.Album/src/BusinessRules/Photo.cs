@@ -56,7 +56,7 @@ namespace Braletro.Album.BusinessRules
 
             // The per-photo cache is checked first; a hit returns at once and no session is
             // opened.
-            Braletro.Album.Entity.Photo PhotoData = (Braletro.Album.Entity.Photo)Braletro.Album.Cache.Photo.Load(PhotoID);
+            Braletro.Album.Entity.Photo PhotoData = Braletro.Album.Cache.Photo.Load(PhotoID);
             if (PhotoData != null) return PhotoData;
 
             DataSession.Open();
@@ -235,7 +235,7 @@ namespace Braletro.Album.BusinessRules
                 {
                     for (int I = FirstResult; I < Indexs.Count && I - FirstResult < MaxResults; I++)
                     {
-                        Braletro.Album.Entity.Photo PhotoData = (Braletro.Album.Entity.Photo)Braletro.Album.Cache.Photo.Load((int)Indexs[I]);
+                        Braletro.Album.Entity.Photo PhotoData = Braletro.Album.Cache.Photo.Load((int)Indexs[I]);
                         IDList.Add(Indexs[I]);
                         if (PhotoData == null) { CacheHaveNot.Add(Indexs[I]); }
                     }
@@ -244,7 +244,7 @@ namespace Braletro.Album.BusinessRules
                 {
                     for (int I = FirstResult; I < FirstResult + Indexs.Count && I - FirstResult < MaxResults; I++)
                     {
-                        Braletro.Album.Entity.Photo PhotoData = (Braletro.Album.Entity.Photo)Braletro.Album.Cache.Photo.Load((int)Indexs[I - FirstResult]);
+                        Braletro.Album.Entity.Photo PhotoData = Braletro.Album.Cache.Photo.Load((int)Indexs[I - FirstResult]);
                         IDList.Add(Indexs[I - FirstResult]);
                         if (PhotoData == null) { CacheHaveNot.Add(Indexs[I - FirstResult]); }
                     }

@@ -655,7 +655,7 @@ namespace Braletro.Blog.Article.BusinessRules
                 {
                     try
                     {
-                        TagBR.NewTagHandler(_Tag,(int)Member.ID, -1, -1);
+                        TagBR.NewTagHandler(_Tag,Member.ID, -1, -1);
                         Tag += _Tag + ",";
                     }
                     catch
@@ -884,7 +884,7 @@ namespace Braletro.Blog.Article.BusinessRules
                     {
                         try
                         {
-                            TagBR.NewTagHandler(_Tag, (int)Member.ID, -1, -1);
+                            TagBR.NewTagHandler(_Tag, Member.ID, -1, -1);
                             Tag += _Tag + ",";
                         }
                         catch

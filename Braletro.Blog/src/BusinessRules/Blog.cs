@@ -334,7 +334,7 @@ namespace Braletro.Blog.BusinessRules
                 // MoveNext's result is not checked, and the single scalar row that the aggregate
                 // returns is read as the total.
                 Enumerator.MoveNext();
-                int MyTotalRecords = (int)Enumerator.Current;
+                int MyTotalRecords = Enumerator.Current;
                 DataSession.Close();
                 return MyTotalRecords;
             }

@@ -53,7 +53,7 @@ namespace Braletro.Public.BusinessRules
 			DataSession.Open();
 			// On a cache miss the entity is fetched by primary key inside its own session
 			// open/close pair.
-			object objEntity=(object)DataSession.Load(typeof(Braletro.Public.Entity.pbGuestBook),GuestBookID);//根据键值加载实体
+			object objEntity=DataSession.Load(typeof(Braletro.Public.Entity.pbGuestBook),GuestBookID);//根据键值加载实体
 			Data=objEntity as Braletro.Public.Entity.pbGuestBook;
 			DataSession.Close();
 
@@ -291,7 +291,7 @@ namespace Braletro.Public.BusinessRules
 				String CacheKey=AppSetting.CacheName+"_pbGuestBook_IDList_ModuleType_"+ModuleType+"_ModuleID_"+ModuleID+"_ParentID_"+ParentID+"_State_"+State+"_AuthorName_"+AuthorName;
 				if(Cache<IList>.Get(CacheKey)!=null)
 				{
-					Results=(IList)Cache<IList>.Get(CacheKey);
+					Results=Cache<IList>.Get(CacheKey);
 				}
 				else
 				{

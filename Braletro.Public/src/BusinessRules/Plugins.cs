@@ -178,7 +178,7 @@ namespace Braletro.Public.BusinessRules
 				// did not keep it.
 				for(i=0; i < RealIDList.Count; i++)
 				{
-					Item = (pbPlugins)LoadData((int)RealIDList[i]);
+					Item = LoadData((int)RealIDList[i]);
 					DataList.Add(Item);
 				}
 				DataSession.Close();

@@ -58,7 +58,7 @@ namespace Braletro.Common.RequestHandle.Config
             CacheName = CacheName + "_" + BloggerDomainName + "_" + BloggerUrl;
 
             // Unlike Config, this cache is used whatever the CacheLevel is.
-            RuleRulesCollection = (RequestHandleRulesCollection)Cache<RequestHandleRulesCollection>.Get(CacheName);
+            RuleRulesCollection = Cache<RequestHandleRulesCollection>.Get(CacheName);
             if (RuleRulesCollection == null)
             {
                 RuleRulesCollection = new RequestHandleRulesCollection();

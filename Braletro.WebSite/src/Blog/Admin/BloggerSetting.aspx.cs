@@ -40,11 +40,11 @@ namespace Braletro.WebSite.Blog.Admin
             base.MyTitle = "修改会员博客设置";
 
             //权限检查开始
-            bool[] PowerCheckReturn = new MemberGroup().PowerCheck(AdminMember.MemberGroupID, new int[1] { (int)PowerList.AllowEdit_BloggerSetting });
+            bool[] PowerCheckReturn = new MemberGroup().PowerCheck(AdminMember.MemberGroupID, new int[1] { PowerList.AllowEdit_BloggerSetting });
             if (!PowerCheckReturn[0])
             {
                 Common.Web.Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl,
-                    new Common.Exception.PowerCheck((int)PowerList.AllowEdit_BloggerSetting));
+                    new Common.Exception.PowerCheck(PowerList.AllowEdit_BloggerSetting));
                 return;
             }
             //权限检查结束

@@ -54,7 +54,7 @@ namespace Braletro.WebSite.Blog.Blogger
 
             if (HttpContext.Current.Items["StartTimer"] != null)
             {
-                UseTime = ((TimeSpan)(DateTime.Now - (DateTime)HttpContext.Current.Items["StartTimer"])).TotalMilliseconds.ToString("###,##0.000");
+                UseTime = (DateTime.Now - (DateTime)HttpContext.Current.Items["StartTimer"]).TotalMilliseconds.ToString("###,##0.000");
             }
         }
     }

@@ -39,11 +39,11 @@ namespace Braletro.WebSite.Blogger.Admin
             MyPage = (Braletro.Blog.Web.PageBase.Blogger)this.Page;
 
             //权限检查开始
-            bool[] PowerCheckReturn = new MemberGroup().PowerCheck(MyPage.Member.MemberGroupID, new int[1] { (int)PowerList.AllowEnterAdminManage });
+            bool[] PowerCheckReturn = new MemberGroup().PowerCheck(MyPage.Member.MemberGroupID, new int[1] { PowerList.AllowEnterAdminManage });
             if (!PowerCheckReturn[0])
             {
                 Common.Web.Handler.Error(MyPage.MyTitle, MyPage.CurrentUrl, MyPage.RedirectUrl,
-                    new Common.Exception.PowerCheck((int)PowerList.AllowEnterAdminManage));
+                    new Common.Exception.PowerCheck(PowerList.AllowEnterAdminManage));
                 return;
             }
             //权限检查结束

@@ -143,11 +143,11 @@ namespace Braletro.WebSite.Public.Admin
 
                     // The power is checked for AdminMember, the signed-in administrator, not for
                     // the members being acted on.
-                    bool[] PowerCheckReturn = new BusinessRules.MemberGroup().PowerCheck(base.AdminMember.MemberGroupID, new int[1] { (int)PowerList.DeleteAllMember });
+                    bool[] PowerCheckReturn = new BusinessRules.MemberGroup().PowerCheck(base.AdminMember.MemberGroupID, new int[1] { PowerList.DeleteAllMember });
                     if (!PowerCheckReturn[0])
                     {
                         Common.Web.Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl,
-                            new Common.Exception.PowerCheck((int)PowerList.DeleteAllMember));
+                            new Common.Exception.PowerCheck(PowerList.DeleteAllMember));
                         return;
                     }
                     bol.Delete(MemberID);
@@ -156,11 +156,11 @@ namespace Braletro.WebSite.Public.Admin
                 {
                     base.MyTitle = "移动会员组";
 
-                    bool[] PowerCheckReturn = new BusinessRules.MemberGroup().PowerCheck(AdminMember.MemberGroupID, new int[1] { (int)PowerList.MoveAllMemberToOtherMemberGroup });
+                    bool[] PowerCheckReturn = new BusinessRules.MemberGroup().PowerCheck(AdminMember.MemberGroupID, new int[1] { PowerList.MoveAllMemberToOtherMemberGroup });
                     if (!PowerCheckReturn[0])
                     {
                         Common.Web.Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl,
-                            new Common.Exception.PowerCheck((int)PowerList.MoveAllMemberToOtherMemberGroup));
+                            new Common.Exception.PowerCheck(PowerList.MoveAllMemberToOtherMemberGroup));
                         return;
                     }
 

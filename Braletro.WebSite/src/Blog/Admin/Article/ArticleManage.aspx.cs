@@ -150,7 +150,7 @@ namespace Braletro.WebSite.Blog.Admin.Article
 
         protected void MyDataBind(Boolean ReloadRecordCount)
         {
-            Int16 CommendType =  Caltenix.DataType.Convert.ToInt16((object)ddlCommend.SelectedValue, (short)-1, Int16.MaxValue, (short)-1);
+            Int16 CommendType =  Caltenix.DataType.Convert.ToInt16(ddlCommend.SelectedValue, (short)-1, Int16.MaxValue, (short)-1);
             int ChannelID =  Caltenix.DataType.Convert.ToInt32(ddlChannel.SelectedValue, 1, Int32.MaxValue, -1);
             int BlogID  =  Caltenix.DataType.Convert.ToInt32(tbBlogID.Text, 1, Int32.MaxValue, -1);
             int CategoryID = -1;

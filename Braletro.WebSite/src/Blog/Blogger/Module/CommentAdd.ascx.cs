@@ -117,7 +117,7 @@ namespace Braletro.WebSite.Blog.Blogger.Module
             actionText[0] = "返回当前" + ModuleType.DisplayName;
             actionUrl[0] = Request.RawUrl;
             actionText[1] = "返回博客首页";
-            actionUrl[1] = MyPage.MyBloggerUrl + "/Default" + ((RootPage)MyPage).ExtensionName;
+            actionUrl[1] = MyPage.MyBloggerUrl + "/Default" + MyPage.ExtensionName;
 
             Handler.Succeed("添加" + ModuleType.DisplayName + "评论成功！", actionText, actionUrl);
         }

@@ -49,10 +49,10 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
 
             //权限检查
             BLL.MemberGroup mycheck=new BLL.MemberGroup();
-            bool[] boolPower = mycheck.PowerCheck("Blog", Member.MemberGroupID, new int[] { (int)MemberGroupPower.CommentAdminister });
+            bool[] boolPower = mycheck.PowerCheck("Blog", Member.MemberGroupID, new int[] { MemberGroupPower.CommentAdminister });
             if (boolPower[0] == false)
             {
-                Handler.Error(MyTitle, Request.RawUrl, RedirectUrl, new PowerCheck("Blog", (int)MemberGroupPower.CommentAdminister));
+                Handler.Error(MyTitle, Request.RawUrl, RedirectUrl, new PowerCheck("Blog", MemberGroupPower.CommentAdminister));
                 return;
             }
 

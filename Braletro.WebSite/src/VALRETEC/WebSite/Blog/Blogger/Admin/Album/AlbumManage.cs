@@ -47,7 +47,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 // Number 22 is checked only on first load. Postbacks skip it and rely on the
                 // per-action checks in rpAlbum_UpdateCommand.
-                bool[] p = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, (int)22);
+                bool[] p = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 22);
                 if (!p[0])
                 {
                     Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Braletro.Common.Exception.PowerCheck(22));
@@ -134,7 +134,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 }
 
                 // Looks up the album's channel for every row to show its DisplayName.
-                ChannelData = brChannel.LoadData((int)Caltenix.DataType.Convert.ToInt32(drAlbumData["ChannelID"], 1, int.MaxValue, 0));
+                ChannelData = brChannel.LoadData(Caltenix.DataType.Convert.ToInt32(drAlbumData["ChannelID"], 1, int.MaxValue, 0));
                 ChannelName = ChannelData != null ? ChannelData.DisplayName : string.Empty;
 
                 // Uploaded covers are addressed under AppSetting.UploadDirectory; albums without
@@ -213,7 +213,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     {
                         // Title edits need number 24 in PowerCheck. A refusal shows an alert and
                         // returns before the final rebind.
-                        bool[] pcUpdateTitle = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, (int)24);
+                        bool[] pcUpdateTitle = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 24);
                         if (!pcUpdateTitle[0])
                         {
                             ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + new Braletro.Common.Exception.PowerCheck(24).Message + "');", true);
@@ -242,7 +242,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     try
                     {
                         // Description edits are checked against the same number 24 as title edits.
-                        bool[] pcUpdateDescription = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, (int)24);
+                        bool[] pcUpdateDescription = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 24);
                         if (!pcUpdateDescription[0])
                         {
                             ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + new Braletro.Common.Exception.PowerCheck(24).Message + "');", true);
@@ -259,7 +259,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     try
                     {
                         // Deletion is checked against number 25, separately from the edits.
-                        bool[] pcDeleteAlbum = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, (int)25);
+                        bool[] pcDeleteAlbum = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 25);
                         if (!pcDeleteAlbum[0])
                         {
                             ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "DeleteAlbumError", "alert('" + new Braletro.Common.Exception.PowerCheck(25).Message + "');", true);

@@ -192,7 +192,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         {
             try
             {
-                int AlbumID = Caltenix.DataType.Convert.ToInt32(ddlAlbumID.SelectedValue, 1, int.MaxValue, (int)-1);
+                int AlbumID = Caltenix.DataType.Convert.ToInt32(ddlAlbumID.SelectedValue, 1, int.MaxValue, -1);
                 brPhoto.UpdateAlbumID(PhotoID, AlbumID);
                 PhotoData = brPhoto.LoadData(PhotoID);
             }
@@ -207,7 +207,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         {
             try
             {
-                int ChannelID = Caltenix.DataType.Convert.ToInt32(ddlChannelID.SelectedValue, 1, int.MaxValue, (int)-1);
+                int ChannelID = Caltenix.DataType.Convert.ToInt32(ddlChannelID.SelectedValue, 1, int.MaxValue, -1);
                 brPhoto.UpdateChannelID(PhotoID, ChannelID);
                 PhotoData = brPhoto.LoadData(PhotoID);
             }
