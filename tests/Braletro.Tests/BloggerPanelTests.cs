@@ -56,7 +56,7 @@ namespace Braletro.Tests
 			Site.Sql("DELETE FROM bgBlog WHERE Name='" + name + "'"); // its star entries and referers go with it (schema)
 		}
 
-		[Fact] // 97
+		[Fact]
 		public void PanelIsTheOwnersOnly()
 		{
 			var page = SignIn().Get(Admin + "FilesManage.aspx");
@@ -67,13 +67,13 @@ namespace Braletro.Tests
 			Assert.Equal("/Error.aspx", member.LastUrl.AbsolutePath);
 		}
 
-		[Fact] // 94
+		[Fact]
 		public void PostSelectorListsThePostTypes()
 		{
 			Assert.Contains(Admin + "Article/Post_ArticleAdd.aspx\">日志</a>", SignIn().Get(Admin + "Article/PostSelector.aspx"));
 		}
 
-		[Fact] // 95
+		[Fact]
 		public void NewPostWithTagsShowsEverywhereAndADraftNowhere()
 		{
 			var b = SignIn();
@@ -91,7 +91,7 @@ namespace Braletro.Tests
 			Assert.Contains("日志标题", b.Submit(Admin + "Article/Post_ArticleAdd.aspx", "btAdd", "tbTitle", ""));
 		}
 
-		[Fact] // 96
+		[Fact]
 		public void EditedPostKeepsItsFieldsAndTakesTheNewTitle()
 		{
 			var b = SignIn();
@@ -102,7 +102,7 @@ namespace Braletro.Tests
 			Assert.Contains("日志标题", b.Submit(Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", ""));
 		}
 
-		[Fact] // 93
+		[Fact]
 		public void PostListFiltersByStateAndKeyword()
 		{
 			var b = SignIn();
@@ -119,7 +119,7 @@ namespace Braletro.Tests
 			Assert.DoesNotContain("Hello Braletro", found);
 		}
 
-		[Fact] // 92
+		[Fact]
 		public void DeletedPostIsGone()
 		{
 			var b = SignIn();
@@ -133,7 +133,7 @@ namespace Braletro.Tests
 			Assert.Equal("/Error.aspx", b.LastUrl.AbsolutePath);
 		}
 
-		[Fact] // 98
+		[Fact]
 		public void CategoryIsAddedOnceByName()
 		{
 			var b = SignIn();
@@ -146,7 +146,7 @@ namespace Braletro.Tests
 			Site.Sql("DELETE FROM pbCategory WHERE Name='" + name + "'");
 		}
 
-		[Fact] // 100
+		[Fact]
 		public void CategoryIsEdited()
 		{
 			var b = SignIn();
@@ -160,7 +160,7 @@ namespace Braletro.Tests
 			Site.Sql("DELETE FROM pbCategory WHERE ID=" + id);
 		}
 
-		[Fact] // 101
+		[Fact]
 		public void CategoriesAreListedWithTheirLinks()
 		{
 			var b = SignIn();
@@ -174,7 +174,7 @@ namespace Braletro.Tests
 			Site.Sql("DELETE FROM pbCategory WHERE ID=" + id);
 		}
 
-		[Fact] // 99
+		[Fact]
 		public void DeletedCategoryMovesItsPosts()
 		{
 			var b = SignIn();
@@ -188,7 +188,7 @@ namespace Braletro.Tests
 			Assert.Equal("1", Site.Sql("SELECT CategoryID FROM bgArticle WHERE ID=" + post));
 		}
 
-		[Fact] // 102
+		[Fact]
 		public void CommentListFiltersAndSendsTheSelectedOnes()
 		{
 			var b = SignIn();
@@ -205,7 +205,7 @@ namespace Braletro.Tests
 			Assert.Equal(new[] { ids[0], ids[2] }, chosen.OrderBy(int.Parse));
 		}
 
-		[Fact] // 103
+		[Fact]
 		public void SelectedCommentsAreApprovedOrDeleted()
 		{
 			var b = SignIn();
@@ -222,7 +222,7 @@ namespace Braletro.Tests
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbComment WHERE AuthorName='" + who + "'"));
 		}
 
-		[Fact] // 104
+		[Fact]
 		public void OneCommentIsShown()
 		{
 			var title = "view " + Unique();
@@ -233,7 +233,7 @@ namespace Braletro.Tests
 			Assert.Contains("评论ID有误", b.Get(Admin + "CommentEdit.aspx?ModuleTypeName=Braletro.Article&CommentID=0"));
 		}
 
-		[Fact] // 105
+		[Fact]
 		public void HomeShowsRecentCommentsAndThePendingCount()
 		{
 			Site.Sql("UPDATE bgBlog SET CommentModeration=0 WHERE Name='demo'");
@@ -251,7 +251,7 @@ namespace Braletro.Tests
 			return Site.Sql("SELECT ID FROM pbGuestBook WHERE Title='" + title + "'");
 		}
 
-		[Fact] // 108
+		[Fact]
 		public void GuestBookListFiltersAndSendsTheSelectedOnes()
 		{
 			var b = SignIn();
@@ -266,7 +266,7 @@ namespace Braletro.Tests
 			Assert.Equal(new[] { a, c }.OrderBy(i => int.Parse(i)), chosen.OrderBy(i => int.Parse(i)));
 		}
 
-		[Fact] // 107
+		[Fact]
 		public void GuestBookEntryIsEditedAndReplied()
 		{
 			var b = SignIn();
@@ -277,7 +277,7 @@ namespace Braletro.Tests
 			Assert.Contains("留言标题", b.Submit(path, "btSave", "tbTitle", ""));
 		}
 
-		[Fact] // 109
+		[Fact]
 		public void SelectedGuestBookEntriesAreDeleted()
 		{
 			var b = SignIn();
@@ -287,7 +287,7 @@ namespace Braletro.Tests
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbGuestBook WHERE ID IN (" + ids + ")"));
 		}
 
-		[Fact] // 110, 115
+		[Fact]
 		public void NoticeIsSavedAndShownOnTheBlog()
 		{
 			var b = SignIn();
@@ -299,7 +299,7 @@ namespace Braletro.Tests
 			Assert.Contains(news, new Browser().Get("/Blog/demo/Default.aspx"));
 		}
 
-		[Fact] // 111
+		[Fact]
 		public void BlogStarApplicationWaitsForReview()
 		{
 			var blog = SpareBlog();
@@ -314,7 +314,7 @@ namespace Braletro.Tests
 			finally { DropBlog(blog); }
 		}
 
-		[Fact] // 112
+		[Fact]
 		public void ReferersAreDeletedOneByOneOrAll()
 		{
 			var blog = SpareBlog();
@@ -337,7 +337,7 @@ namespace Braletro.Tests
 			finally { DropBlog(blog); }
 		}
 
-		[Fact] // 113
+		[Fact]
 		public void SettingsAreSaved()
 		{
 			var b = SignIn();
@@ -352,7 +352,7 @@ namespace Braletro.Tests
 			finally { Site.Sql("UPDATE bgBlog SET SubTitle='" + before[0] + "', CommentTimeSpan=" + before[1] + ", StartOfWeek=1 WHERE Name='demo'"); }
 		}
 
-		[Fact] // 114
+		[Fact]
 		public void SkinIsPickedAndCustomCssSaved()
 		{
 			var b = SignIn();
@@ -372,7 +372,7 @@ namespace Braletro.Tests
 			finally { Site.Sql("UPDATE bgBlog SET SkinPath='Default' WHERE Name='demo'"); }
 		}
 
-		[Fact] // 116
+		[Fact]
 		public void LayoutPageShowsTheLayoutModulesAndPlaces()
 		{
 			var page = SignIn().Get(Admin + "wp_Default.aspx");
@@ -381,7 +381,7 @@ namespace Braletro.Tests
 			Assert.Contains(">侧边栏</option>", page);
 		}
 
-		[Fact] // 90
+		[Fact]
 		public void ShootPageCreatesAnAlbumAndNamesTheReceiver()
 		{
 			var b = SignIn();
@@ -393,7 +393,7 @@ namespace Braletro.Tests
 			Assert.Contains(title, b.Get(Admin + "Album/Shoot.aspx"));
 		}
 
-		[Fact] // 91
+		[Fact]
 		public void PixelDataIsSavedAsAJpegPhoto()
 		{
 			var b = SignIn();

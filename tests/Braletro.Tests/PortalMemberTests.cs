@@ -54,7 +54,6 @@ namespace Braletro.Tests
 
 		static int MemberID(string login) { return int.Parse(Site.Sql("SELECT ID FROM pbMember WHERE LoginName='" + login + "'")); }
 
-		// 1
 		[Fact]
 		public void ArticleQuoteWritesThePostsAsScript()
 		{
@@ -65,7 +64,6 @@ namespace Braletro.Tests
 			Assert.DoesNotContain("Hello Braletro", new Browser().Get("/ArticleQuote.aspx?BlogID=1&Keyword=zzznothing"));
 		}
 
-		// 2
 		[Fact]
 		public void ActivationOpensABlogAndRefusesTakenOrReservedNames()
 		{
@@ -87,7 +85,6 @@ namespace Braletro.Tests
 			Site.Sql("DELETE FROM bgBlog WHERE Name='b" + login + "'"); // its post goes with it (the side bar ranks blogs by posts)
 		}
 
-		// 3
 		[Fact]
 		public void ArticleListSearchesPostBodies()
 		{
@@ -98,7 +95,6 @@ namespace Braletro.Tests
 			Assert.Contains("/Blog/demo/Article/second-post.aspx\">Second post</a>", new Browser().Get("/ArticleList.aspx?Keyword=reached+by+its+name"));
 		}
 
-		// 4
 		[Fact]
 		public void AtomFeedIsWellFormedAndNamesThePosts()
 		{
@@ -111,7 +107,6 @@ namespace Braletro.Tests
 			Assert.Contains(xml.SelectNodes("/a:feed/a:entry/a:link/@href", ns).Cast<XmlNode>(), n => n.Value.EndsWith("/Blog/demo/Article/" + p[1].Replace(' ', '-') + ".aspx"));
 		}
 
-		// 5
 		[Fact]
 		public void PortalMasterShowsChannelsAndTheVisitorsPanel()
 		{
@@ -124,7 +119,6 @@ namespace Braletro.Tests
 			Assert.Contains("/Activation.aspx\">开通博客</a>", Member().Get("/BlogList.aspx"));
 		}
 
-		// 6
 		[Fact]
 		public void BlogListSearchesBlogTitles()
 		{
@@ -133,7 +127,6 @@ namespace Braletro.Tests
 			Assert.DoesNotContain("Demo Blog</a> A seeded blog", new Browser().Get("/BlogList.aspx?Keyword=zzznothing"));
 		}
 
-		// 7
 		[Fact]
 		public void BlogStarListsTheFeaturedBloggers()
 		{
@@ -148,7 +141,6 @@ namespace Braletro.Tests
 			finally { Site.Sql("DELETE FROM bgBlogStar WHERE ID=" + star); }
 		}
 
-		// 8
 		[Fact]
 		public void HomePageListsStarsNewPostsAndChannels()
 		{
@@ -161,7 +153,6 @@ namespace Braletro.Tests
 			Assert.Contains("<h4><a href=\"http://127.0.0.1:8080/Channel.aspx?ChannelID=1\">综合</a></h4>", html);
 		}
 
-		// 9
 		[Fact]
 		public void ChannelListsItsPosts()
 		{
@@ -173,7 +164,6 @@ namespace Braletro.Tests
 			Assert.Contains("<div><p>one</p></div>", html);
 		}
 
-		// 10
 		[Fact]
 		public void Rss2FeedIsWellFormedAndNamesThePosts()
 		{
@@ -184,7 +174,6 @@ namespace Braletro.Tests
 			Assert.Contains(items, i => i["title"].InnerText == p[1] && i["category"].InnerText == "未分类");
 		}
 
-		// 11
 		[Fact]
 		public void SideBarRanksBlogsByPosts()
 		{
@@ -193,7 +182,6 @@ namespace Braletro.Tests
 			Assert.StartsWith("<a href=\"http://127.0.0.1:8080/Blog/demo/Default.aspx\">Demo Blog</a> (" + Site.Sql("SELECT PostCount FROM bgBlog WHERE ID=1") + ")", byPosts);
 		}
 
-		// 12
 		[Fact]
 		public void GetPasswordAsksTheQuestionThenSetsANewPassword()
 		{
@@ -210,7 +198,6 @@ namespace Braletro.Tests
 			Assert.Contains("会员登录成功", new Browser().SignIn(login, "new" + login));
 		}
 
-		// 13
 		[Fact]
 		public void InfoEditSavesTheProfileAfterTheOldPassword()
 		{
@@ -223,7 +210,6 @@ namespace Braletro.Tests
 			Assert.Contains("您没有修改他人资料", Said(b.Get("/Member/InfoEdit.aspx?MemberID=2")));
 		}
 
-		// 14
 		[Fact]
 		public void InfoViewShowsAMembersProfileAndBlog()
 		{
@@ -234,7 +220,6 @@ namespace Braletro.Tests
 			Assert.Contains("会员不存在", Said(Member().Get("/Member/InfoView.aspx?MemberID=999999")));
 		}
 
-		// 15
 		[Fact]
 		public void LoginSignsInWithTheRightPasswordOnly()
 		{
@@ -245,7 +230,6 @@ namespace Braletro.Tests
 			Assert.Contains("/Member/InfoEdit.aspx?MemberID=3\">我的资料</a>", b.Get("/Default.aspx"));
 		}
 
-		// 16
 		[Fact]
 		public void LogoutSignsOut()
 		{
@@ -255,7 +239,6 @@ namespace Braletro.Tests
 			Assert.Contains("/Member/Login.aspx?Redirect=", b.Get("/Default.aspx"));
 		}
 
-		// 17
 		[Fact]
 		public void MemberMasterShowsTheVisitorsPanel()
 		{
@@ -265,7 +248,6 @@ namespace Braletro.Tests
 			Assert.Contains("/Member/InfoEdit.aspx?MemberID=3\">我的资料</a>", html);
 		}
 
-		// 18
 		[Fact]
 		public void RegisterAddsAMemberAndRefusesATakenName()
 		{
@@ -275,7 +257,6 @@ namespace Braletro.Tests
 			Assert.Contains("已被使用", Said(Register(new Browser(), "member", "pw12345")));
 		}
 
-		// 19
 		[Fact]
 		public void RegisterReadmeShowsTheTermsAndLeadsToRegister()
 		{
@@ -286,7 +267,6 @@ namespace Braletro.Tests
 			Assert.Contains("ctl00$cphMain$tbLoginName", res.Content.ReadAsStringAsync().Result);
 		}
 
-		// 20
 		[Fact]
 		public void FileManageLoads()
 		{
@@ -308,7 +288,6 @@ namespace Braletro.Tests
 				return client.PostAsync(path.TrimStart('/'), content).Result.Content.ReadAsStringAsync().Result;
 		}
 
-		// 21
 		[Fact]
 		public void FilesViewInlineListsTheMembersFiles()
 		{
@@ -321,7 +300,6 @@ namespace Braletro.Tests
 			Assert.Contains(">b.txt</a> 0KB second", html);
 		}
 
-		// 22
 		[Fact]
 		public void UploadInlineStoresAnAllowedFile()
 		{
@@ -335,7 +313,6 @@ namespace Braletro.Tests
 			Assert.Contains("类型的文件", Said(Upload(b, "", "x.exe", new byte[] { 77, 90 }, "exe")));
 		}
 
-		// 138
 		[Fact]
 		public void ErrorShowsTheMessageOnce()
 		{
@@ -347,7 +324,6 @@ namespace Braletro.Tests
 			Assert.Contains("未知错误", b.Get(url));
 		}
 
-		// 140
 		[Fact]
 		public void SucceedShowsTheMessageAndReturnLinksOnce()
 		{
@@ -359,7 +335,6 @@ namespace Braletro.Tests
 			Assert.Contains("未知操作成功！", b.Get(url));
 		}
 
-		// 141
 		[Fact]
 		public void HtmlEditorRoundTripsItsText()
 		{
