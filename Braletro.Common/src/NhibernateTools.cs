@@ -125,16 +125,16 @@ namespace Braletro.Common
         public string GetTableName(Type ClassType)
         {
             string ClassTypeName=ClassType.FullName;
-            string TablelName=string.Empty;
+            string TableName=string.Empty;
 
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
                 if (Item.EntityName==ClassTypeName)
                 {
-                    TablelName=Item.Table.Name;
+                    TableName=Item.Table.Name;
                 }
             }
-            return TablelName;
+            return TableName;
         }
 
 
@@ -191,9 +191,9 @@ namespace Braletro.Common
                     // several columns keeps only its last column name, and one with no column
                     // leaves its slot null. An unmapped type leaves the result null.
                     Columns=new string[Item.PropertyIterator.Count()];
-                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyIterator)
+                    foreach (NHibernate.Mapping.Property MappedProperty in Item.PropertyIterator)
                     {
-                        foreach(NHibernate.Mapping.Column Col in Properties.ColumnIterator)
+                        foreach(NHibernate.Mapping.Column Col in MappedProperty.ColumnIterator)
                         {
                             Columns[i]=Col.Name;
                         }
@@ -211,22 +211,22 @@ namespace Braletro.Common
         public NHibernate.Mapping.Property[] GetPropertyCollection(Type ClassType)
         {
             string ClassTypeName=ClassType.FullName;
-            NHibernate.Mapping.Property[] Columns=null;
+            NHibernate.Mapping.Property[] MappedProperties=null;
             foreach(RootClass Item in MyDataAccess.nConfig.ClassMappings)
             {
                 if (Item.EntityName==ClassTypeName)
                 {
                     int i=0;
-                    Columns=new NHibernate.Mapping.Property[Item.PropertyIterator.Count()];
-                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyIterator)
+                    MappedProperties=new NHibernate.Mapping.Property[Item.PropertyIterator.Count()];
+                    foreach (NHibernate.Mapping.Property MappedProperty in Item.PropertyIterator)
                     {
-                        Columns[i]=Properties;
+                        MappedProperties[i]=MappedProperty;
                         i+=1;
                     }
 
                 }
             }
-            return Columns;
+            return MappedProperties;
         }
 
         public string GetColumnName(Type ClassType,string PropertyName)
@@ -248,12 +248,12 @@ namespace Braletro.Common
                         }
                     }
 
-                    foreach (NHibernate.Mapping.Property Properties in Item.PropertyIterator)
+                    foreach (NHibernate.Mapping.Property MappedProperty in Item.PropertyIterator)
                     {
 
-                        if (Properties.Name==PropertyName)
+                        if (MappedProperty.Name==PropertyName)
                         {
-                            foreach(Column Col in Properties.ColumnIterator)
+                            foreach(Column Col in MappedProperty.ColumnIterator)
                             {
                                 ColumnName=Col.Name;
                             }

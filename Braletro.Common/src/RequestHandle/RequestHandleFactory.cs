@@ -25,22 +25,22 @@ namespace Braletro.Common.RequestHandle
         public virtual IHttpHandler GetHandler(HttpContext context, string requestType, string url, string pathTranslated)
         {
             //获取Url路径
-            string rawUrl = url;
+            string rewrittenUrl = url;
             // RewriteUrl overwrites both out arguments, so these starting values are discarded;
             // the originals survive only in url and pathTranslated.
-            string rawpathTranslated = pathTranslated;
+            string rewrittenPathTranslated = pathTranslated;
             //Url转换
-            RewriterUtils.RewriteUrl(context, out rawUrl, out rawpathTranslated);
+            RewriterUtils.RewriteUrl(context, out rewrittenUrl, out rewrittenPathTranslated);
             //Url路径不为空,则重新赋值
-            if (!string.IsNullOrEmpty(rawUrl))
+            if (!string.IsNullOrEmpty(rewrittenUrl))
             {
-                url = rawUrl;
+                url = rewrittenUrl;
             }
-            if (!string.IsNullOrEmpty(rawpathTranslated))
+            if (!string.IsNullOrEmpty(rewrittenPathTranslated))
             {
                 // The two checks are independent, so one path can be rewritten while the other
                 // keeps its request value.
-                pathTranslated = rawpathTranslated;
+                pathTranslated = rewrittenPathTranslated;
             }
             //返回编辑后的页面
             return PageParser.GetCompiledPageInstance(url, pathTranslated, context);

@@ -34,9 +34,9 @@ namespace Braletro.Common.RequestHandle
         {
             HttpApplication app = (HttpApplication)sender;
             string url;
-            string qs;
-            // The url and qs outputs are not used here.
-            RewriterUtils.RewriteUrl(app.Context, out url, out qs);
+            string filePath;
+            // The url and filePath outputs are not used here.
+            RewriterUtils.RewriteUrl(app.Context, out url, out filePath);
         }
     }
 }

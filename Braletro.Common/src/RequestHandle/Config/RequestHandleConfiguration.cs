@@ -29,7 +29,7 @@ namespace Braletro.Common.RequestHandle.Config
         /// <returns>返回的静态化规则配置类</returns>
         public static RequestHandleRulesCollection GetConfig(bool IsDomainRewrite)
         {
-            RequestHandleRulesCollection RuleRulesCollection;
+            RequestHandleRulesCollection RulesCollection;
             string CacheName;
             string RootNodeName;
             string BloggerDomainName = Braletro.Common.Config.Get("BloggerDomainName");
@@ -58,10 +58,10 @@ namespace Braletro.Common.RequestHandle.Config
             CacheName = CacheName + "_" + BloggerDomainName + "_" + BloggerUrl;
 
             // Unlike Config, this cache is used whatever the CacheLevel is.
-            RuleRulesCollection = Cache<RequestHandleRulesCollection>.Get(CacheName);
-            if (RuleRulesCollection == null)
+            RulesCollection = Cache<RequestHandleRulesCollection>.Get(CacheName);
+            if (RulesCollection == null)
             {
-                RuleRulesCollection = new RequestHandleRulesCollection();
+                RulesCollection = new RequestHandleRulesCollection();
 
                 string filename = AppSetting.AppPath + "\\Common\\Config\\RequestHandle.config";
                 XmlDocument xmldoc = new XmlDocument();
@@ -85,7 +85,7 @@ namespace Braletro.Common.RequestHandle.Config
                         if (!string.IsNullOrEmpty(BloggerDomainName))
                         {
                             t.LookFor = t.LookFor.Replace("#BloggerDomainName", BloggerDomainName);
-                            RuleRulesCollection.Add(t);
+                            RulesCollection.Add(t);
                         }
                         else
                         {
@@ -104,15 +104,15 @@ namespace Braletro.Common.RequestHandle.Config
                         {
                             t.LookFor = t.LookFor.Replace("#BloggerUrl", BloggerUrl);
                         }
-                        RuleRulesCollection.Add(t);
+                        RulesCollection.Add(t);
                     }
                     else
-                        RuleRulesCollection.Add(t);
+                        RulesCollection.Add(t);
                 }
                 // NotRemovable with no expiration keeps the rules until the file changes.
-                Cache<RequestHandleRulesCollection>.Insert(CacheName, RuleRulesCollection, new Braletro.Common.Helper.Caching.Cache.CacheDependency(filename), Helper.Caching.Cache.NoAbsoluteExpiration, Helper.Caching.Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable, null);
+                Cache<RequestHandleRulesCollection>.Insert(CacheName, RulesCollection, new Braletro.Common.Helper.Caching.Cache.CacheDependency(filename), Helper.Caching.Cache.NoAbsoluteExpiration, Helper.Caching.Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable, null);
             }
-            return RuleRulesCollection;
+            return RulesCollection;
         }
     }
 
