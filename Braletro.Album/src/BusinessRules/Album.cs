@@ -246,9 +246,9 @@ namespace Braletro.Album.BusinessRules
 				// a 10-item list, indexes 0 to 9 are read.
 				if(!(AppSetting.IndexCacheLevel>1 && Commend<0 && String.IsNullOrEmpty(SortOrder) && String.IsNullOrEmpty(Title) && String.IsNullOrEmpty(Description) && AddTimeMix==ConstValue.MixDateTime && AddTimeMax==ConstValue.MaxDateTime && UpdateTimeMix==ConstValue.MixDateTime && UpdateTimeMax==ConstValue.MaxDateTime)){
 					for(int i=FirstResult;(i<FirstResult+ResultID.Count)&&(i<FirstResult+MaxResults);++i){
-						Braletro.Album.Entity.Album TmpNews = AlbumDataCache.Load((int)ResultID[i-FirstResult]);
+						Braletro.Album.Entity.Album TmpAlbum = AlbumDataCache.Load((int)ResultID[i-FirstResult]);
 						NeedID.Add(ResultID[i-FirstResult]);
-						if(TmpNews==null){
+						if(TmpAlbum==null){
 							NeedLoad.Add(ResultID[i-FirstResult]);
 						}
 					}
@@ -256,9 +256,9 @@ namespace Braletro.Album.BusinessRules
 					// Otherwise the list is the full cached index, so the page is cut from it directly.
 					// With FirstResult 20, MaxResults 10 and 57 IDs, indexes 20 to 29 are read.
 					for(int i=FirstResult;(i<ResultID.Count)&&(i<FirstResult+MaxResults);++i){
-						Braletro.Album.Entity.Album TmpNews = AlbumDataCache.Load((int)ResultID[i]);
+						Braletro.Album.Entity.Album TmpAlbum = AlbumDataCache.Load((int)ResultID[i]);
 						NeedID.Add(ResultID[i]);
-						if(TmpNews==null){
+						if(TmpAlbum==null){
 							NeedLoad.Add(ResultID[i]);
 						}
 					}
@@ -275,8 +275,8 @@ namespace Braletro.Album.BusinessRules
 					Cr.Add(IDLimit);
 					IList DataList = Cr.List(); 
 					for(int i=0;i<DataList.Count;++i){
-						Braletro.Album.Entity.Album TmpNews = (Braletro.Album.Entity.Album)DataList[i];
-						AlbumDataCache.Insert(TmpNews);
+						Braletro.Album.Entity.Album TmpAlbum = (Braletro.Album.Entity.Album)DataList[i];
+						AlbumDataCache.Insert(TmpAlbum);
 					}
 				}
 				// The result keeps the order of NeedID, which follows the ordered ID list.
@@ -284,8 +284,8 @@ namespace Braletro.Album.BusinessRules
 				// entry.
 				D = new ArrayList();
 				for(int i=0;i<NeedID.Count;++i){
-					Braletro.Album.Entity.Album TmpNews = this.LoadData((int)NeedID[i]);
-					D.Add(TmpNews);
+					Braletro.Album.Entity.Album TmpAlbum = this.LoadData((int)NeedID[i]);
+					D.Add(TmpAlbum);
 				}
 				DataSession.Close();
 			}else{

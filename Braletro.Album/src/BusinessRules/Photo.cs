@@ -150,18 +150,18 @@ namespace Braletro.Album.BusinessRules
             // True only when no title, description or tag text is given and both date ranges are
             // left at their default bounds; only such plain queries are answered from the ID-list
             // cache, because that cache's key holds no text or date values.
-            bool SQL_WhereSearch = false;
+            bool IsIndexCache = false;
             if (string.IsNullOrEmpty(Title) && string.IsNullOrEmpty(Description) && string.IsNullOrEmpty(Tag)
                 && (AddTimeMix == ConstValue.MixDateTime && AddTimeMax == ConstValue.MaxDateTime)
                 && (UpdateTimeMix == ConstValue.MixDateTime && UpdateTimeMax == ConstValue.MaxDateTime))
             {
-                SQL_WhereSearch = true;
+                IsIndexCache = true;
             }
 
 
             // Counting from the cache calls GetIDList with -1 paging, so the count is the length
             // of the whole unpaged ID list.
-            if (AppSetting.IndexCacheLevel > 1 && SQL_WhereSearch)
+            if (AppSetting.IndexCacheLevel > 1 && IsIndexCache)
             {
                 IList Indexs = GetIDList(AlbumID, BlogID, ChannelID, ViewStatus, ViewStatusIn, Commend, Title, Description, Tag, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, -1, -1);
                 return Indexs.Count;
@@ -323,16 +323,16 @@ namespace Braletro.Album.BusinessRules
         {
             // Same "plain query" test as RecordCount; it must stay identical, otherwise a count
             // and a listing for the same arguments could come from different sources.
-            bool SQL_WhereSearch = false;
+            bool IsIndexCache = false;
             if (string.IsNullOrEmpty(Title) && string.IsNullOrEmpty(Description) && string.IsNullOrEmpty(Tag)
                 && (AddTimeMix == ConstValue.MixDateTime && AddTimeMax == ConstValue.MaxDateTime)
                 && (UpdateTimeMix == ConstValue.MixDateTime && UpdateTimeMax == ConstValue.MaxDateTime))
             {
-                SQL_WhereSearch = true;
+                IsIndexCache = true;
             }
 
             IList Indexs;
-            if (AppSetting.IndexCacheLevel > 1 && SQL_WhereSearch)
+            if (AppSetting.IndexCacheLevel > 1 && IsIndexCache)
             {
                 // The key holds only the six scalar filters and no paging, which is why only plain
                 // queries are cached here; CleanIndexCache rebuilds exactly this format, so a
@@ -776,20 +776,20 @@ namespace Braletro.Album.BusinessRules
             if (PhotoData == null) throw new DataIsNull("需要删除的相片");
 
             //删除文件
-            string OldFilePath = PhotoData.FilePath;
+            string FilePath = PhotoData.FilePath;
             // The album cover is stored as the small-image path, so the small path of this photo
             // is what identifies it as the cover.
-            string NewFilePath = Braletro.Album.Common.Helper.ConvertSmallPhotoPath(OldFilePath);
+            string SmallFilePath = Braletro.Album.Common.Helper.ConvertSmallPhotoPath(FilePath);
             // Stored paths use forward slashes; they are turned into backslashes and appended to
             // AppSetting.UploadPath to reach the files on disk.
-            string OldFilePath_Physical = AppSetting.UploadPath + OldFilePath.Replace("/", "\\");
-            string NewFilePath_Physical = AppSetting.UploadPath + NewFilePath.Replace("/", "\\");
+            string FilePath_Physical = AppSetting.UploadPath + FilePath.Replace("/", "\\");
+            string SmallFilePath_Physical = AppSetting.UploadPath + SmallFilePath.Replace("/", "\\");
 
             Album AlbumClass = new Album();
             Braletro.Album.Entity.Album AlbumData = AlbumClass.LoadData(PhotoData.AlbumID);
             // When this photo is the album cover, a neighbouring photo takes over before the row
             // is deleted, while this photo is still in the ID list.
-            if (AlbumData.CoverPhoto == NewFilePath)
+            if (AlbumData.CoverPhoto == SmallFilePath)
             {
                 // Asks for the previous photo with wrap-around; only when the album holds just
                 // this photo does the result equal its own ID.
@@ -814,8 +814,8 @@ namespace Braletro.Album.BusinessRules
 
             int PhotoIndex = IndexOf(PhotoData.AlbumID, PhotoData.ID);
             // Both the original and the small image are deleted from disk before the database row.
-            File.Delete(OldFilePath_Physical);
-            File.Delete(NewFilePath_Physical);
+            File.Delete(FilePath_Physical);
+            File.Delete(SmallFilePath_Physical);
             // Upload totals are booked to the member who owns the blog the photo belongs to, and
             // reduced by the photo's FileSize.
             int MemberID = new Braletro.Blog.BusinessRules.Blog().LoadData(PhotoData.BlogID).MemberID;

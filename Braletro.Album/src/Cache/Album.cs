@@ -27,9 +27,9 @@ namespace Braletro.Album.Cache
             }
         }
         
-        public static void Delete(int BlogID)
+        public static void Delete(int AlbumID)
         {
-            Braletro.Common.Helper.Caching.Cache<Entity.Album>.Delete(AppSetting.CacheName + "_Album_Entity_ID_" + BlogID.ToString());
+            Braletro.Common.Helper.Caching.Cache<Entity.Album>.Delete(AppSetting.CacheName + "_Album_Entity_ID_" + AlbumID.ToString());
         }
 	}
 }

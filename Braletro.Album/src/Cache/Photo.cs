@@ -52,11 +52,10 @@ namespace Braletro.Album.Cache
         /// <summary>
         /// Delete entity in cache
         /// </summary>
-        public static void Delete(int BlogID)
+        public static void Delete(int PhotoID)
         {
-            // The argument goes into the photo-ID key, so callers pass a photo's ID here. Removal
-            // runs at every cache level.
-            Cache<Braletro.Album.Entity.Photo>.Delete(AppSetting.CacheName + "_Album_Photo_Entity_ID_" + BlogID);
+            // Removal runs at every cache level.
+            Cache<Braletro.Album.Entity.Photo>.Delete(AppSetting.CacheName + "_Album_Photo_Entity_ID_" + PhotoID);
         }
     }
 }

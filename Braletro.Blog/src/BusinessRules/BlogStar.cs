@@ -220,10 +220,10 @@ namespace Braletro.Blog.BusinessRules
             IList IDList;
             if (Braletro.Common.AppSetting.IndexCacheLevel > 1)
             {
-                string CacheName = Braletro.Common.AppSetting.CacheName + "_bgBlogStar_IDList_IsValid_" + IsValid;
-                if (Cache<IList>.Get(CacheName) != null)
+                string CacheKey = Braletro.Common.AppSetting.CacheName + "_bgBlogStar_IDList_IsValid_" + IsValid;
+                if (Cache<IList>.Get(CacheKey) != null)
                 {
-                    IDList = Cache<IList>.Get(CacheName);
+                    IDList = Cache<IList>.Get(CacheKey);
                 }
                 else
                 {
@@ -231,7 +231,7 @@ namespace Braletro.Blog.BusinessRules
                     IQuery Query = QueryBuild("SELECT bgBlogStar.ID", true, IsValid, -1, -1);
                     IDList = Query.List();
                     DataSession.Close();
-                    Cache<IList>.Insert(CacheName, IDList, TimeSpan.FromSeconds(Braletro.Common.AppSetting.CacheTimeOut), CacheItemPriority.NotRemovable);
+                    Cache<IList>.Insert(CacheKey, IDList, TimeSpan.FromSeconds(Braletro.Common.AppSetting.CacheTimeOut), CacheItemPriority.NotRemovable);
                 }
             }
             else

@@ -40,7 +40,7 @@ namespace Braletro.Public.Entity
         public const string Place_SafeLevel = "1111110";
 
         // __Layout
-        //布局JSON
+        //布局XML
         public const string __Layout = "Layout";
         /// <summary>
         /// Layout alone may be empty; Page and Place each need at least one character.
@@ -82,7 +82,7 @@ namespace Braletro.Public.Entity
         }
 
         /// <summary>
-		/// 布局JSON
+		/// 布局XML
 		/// </summary>
 		public string Layout 
         {

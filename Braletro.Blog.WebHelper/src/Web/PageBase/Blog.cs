@@ -90,13 +90,13 @@ namespace Braletro.Blog.Web.PageBase
             SkinBLL.SySkin = true;
 
             //从cookie中获取页面信息
-            HttpCookie rmcookie = HttpContext.Current.Request.Cookies["BraletroCookies_" + AppSetting.DomainID];
+            HttpCookie SkinCookies = HttpContext.Current.Request.Cookies["BraletroCookies_" + AppSetting.DomainID];
 
-            if (rmcookie != null)
+            if (SkinCookies != null)
             {
-                if (rmcookie["Blog_SySkinPath"] != null)
+                if (SkinCookies["Blog_SySkinPath"] != null)
                 {
-                    _SySkinInfo = SkinBLL.LoadData(rmcookie["Blog_SySkinPath"]);
+                    _SySkinInfo = SkinBLL.LoadData(SkinCookies["Blog_SySkinPath"]);
                 }
             }
 

@@ -139,13 +139,13 @@ namespace Braletro.Blog.Web.PageBase
                 BusinessRules.Skin SkinBLL = new BusinessRules.Skin();
 
                 //从cookie中获取页面信息
-                HttpCookie rmcookie = HttpContext.Current.Request.Cookies["BraletroCookies_" + AppSetting.DomainID];
+                HttpCookie SkinCookies = HttpContext.Current.Request.Cookies["BraletroCookies_" + AppSetting.DomainID];
 
-                if (rmcookie != null)
+                if (SkinCookies != null)
                 {
-                    if (rmcookie["Blog_SkinPath"] != null)
+                    if (SkinCookies["Blog_SkinPath"] != null)
                     {
-                        _SkinInfo = SkinBLL.LoadData(rmcookie["Blog_SkinPath"]);
+                        _SkinInfo = SkinBLL.LoadData(SkinCookies["Blog_SkinPath"]);
                     }
                 }
 

@@ -106,15 +106,15 @@ namespace Braletro.WebSite.Blog.Blogger
                     }
                 }
 
-                string chameleon = string.Empty;
+                string categoryDisplayName = string.Empty;
                 PBE::pbCategory pbCategory_Entity = pbCategory.LoadData((int)dr["CategoryID"]);
                 if (pbCategory_Entity != null)
                 {
-                    chameleon = pbCategory_Entity.DisplayName;
+                    categoryDisplayName = pbCategory_Entity.DisplayName;
                 }
                 else
                 {
-                    chameleon = "未分类";
+                    categoryDisplayName = "未分类";
                 }
 
                 base.Response.Write("    <entry>\n");
@@ -124,7 +124,7 @@ namespace Braletro.WebSite.Blog.Blogger
                 base.Response.Write("            <uri>" + base.MyBloggerUrl + "</uri>\n");
                 base.Response.Write("            <email></email>\n");
                 base.Response.Write("        </author>\n");
-                base.Response.Write("        <category term=\"\" scheme=\"" + base.MyBloggerUrl + "?CategoryID=" + dr["CategoryID"] + "\" label=\"" + chameleon + "\" />\n");
+                base.Response.Write("        <category term=\"\" scheme=\"" + base.MyBloggerUrl + "?CategoryID=" + dr["CategoryID"] + "\" label=\"" + categoryDisplayName + "\" />\n");
                 base.Response.Write("        <updated>" + ((DateTime)dr["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
                 base.Response.Write("        <published>" + dt.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</published>\n");
                 base.Response.Write("        <summary type=\"html\"><![CDATA[" + summary + "]]></summary>\n");

@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Blog.Blogger
         protected void MyDataBind(bool ReloadRecordCount)
         {
             #region 变量
-            string MyParamsValue;
+            string MyStartValue;
             string MyStopValue;
 
             int MyCategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), -1, int.MaxValue, -1);//分类ID
@@ -120,14 +120,14 @@ namespace Braletro.WebSite.Blog.Blogger
             #region 时间段参数显示
             if (MyYear > 0)
             {
-                MyParamsValue = MyYear + "-";
+                MyStartValue = MyYear + "-";
                 MyStopValue = MyYear + "-";
 
                 ParamsHtml += "归档：" + MyYear + "年";
                 FeedParams += "&Year=" + MyYear;
                 if (MyMonth > 0)
                 {
-                    MyParamsValue += MyMonth + "-";
+                    MyStartValue += MyMonth + "-";
                     MyStopValue += MyMonth + "-";
                     ParamsHtml += MyMonth + "月";
                     FeedParams += "&Month=" + MyMonth;
@@ -137,23 +137,23 @@ namespace Braletro.WebSite.Blog.Blogger
                     }
                     if (MyDay > 0)
                     {
-                        MyParamsValue += MyDay;
+                        MyStartValue += MyDay;
                         MyStopValue += MyDay;
                         ParamsHtml += MyDay + "日";
                         FeedParams += "&Day=" + MyDay;
                     }
                     else
                     {
-                        MyParamsValue += "01";
+                        MyStartValue += "01";
                         MyStopValue += DateTime.DaysInMonth(MyYear, MyMonth);
                     }
                 }
                 else
                 {
-                    MyParamsValue += "01-01";
+                    MyStartValue += "01-01";
                     MyStopValue += "12-" + DateTime.DaysInMonth(MyYear, 12);
                 }
-                MyStartTime = DateTime.Parse(MyParamsValue + " 00:00:00");
+                MyStartTime = DateTime.Parse(MyStartValue + " 00:00:00");
                 MyStopTime = DateTime.Parse(MyStopValue + " 23:59:59");
             }
             #endregion

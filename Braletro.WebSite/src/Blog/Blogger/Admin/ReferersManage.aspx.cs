@@ -29,14 +29,14 @@ namespace Braletro.WebSite.Blog.Blogger.Admin
 
         protected void MyDataBind(bool ReloadRecordCount)
         {
-            RBD::Referers Book = new RBD::Referers();
+            RBD::Referers brReferers = new RBD::Referers();
 
             if (ReloadRecordCount)
             {
-                this.Pager.RecordCount = Book.RecordCount(base.MyBlogData.ID);
+                this.Pager.RecordCount = brReferers.RecordCount(base.MyBlogData.ID);
             }
 
-            this.rpReferers.DataSource = Book.LoadDataSet(base.MyBlogData.ID, (this.Pager.CurrentPageIndex - 1) * this.Pager.PageSize, this.Pager.PageSize);
+            this.rpReferers.DataSource = brReferers.LoadDataSet(base.MyBlogData.ID, (this.Pager.CurrentPageIndex - 1) * this.Pager.PageSize, this.Pager.PageSize);
             this.rpReferers.DataBind();
         }
 

@@ -122,7 +122,7 @@ namespace Braletro.WebSite.Blog.Blogger.Display {
         /// </summary>
         protected void LayoutLoad() {
             Layout brLayout = new Layout();
-            WebPart wpLayout = new WebPart();
+            WebPart webPart = new WebPart();
 
             List<wpLayout> layouts = brLayout.LoadDataList(MyBlogData.ID, "Braletro.WebSite.Blog.Blogger.Default");
             if (layouts.Count < 1) {
@@ -132,7 +132,7 @@ namespace Braletro.WebSite.Blog.Blogger.Display {
             foreach (wpLayout layout in layouts) {
                 switch (layout.Place) {
                     case "sidebar":
-                        wpLayout.LoadPageLayout(this, phSidebar, layout.Layout);
+                        webPart.LoadPageLayout(this, phSidebar, layout.Layout);
                         break;
                 }
             }

@@ -43,13 +43,13 @@ namespace VALRETEC.WebSite.Blog.Blogger.Album
         #region LayoutLoad(载入布局)
         protected void LayoutLoad()
         {
-            VALRETEC.WebSite.Blog.Blogger.Module.AlbumInfo aai = (VALRETEC.WebSite.Blog.Blogger.Module.AlbumInfo)this.LoadControl("../Module/AlbumInfo.ascx");
-            aai.AlbumData = this.AlbumData;
-            Braletro.WebSite.Blogger.Module.News an = (Braletro.WebSite.Blogger.Module.News)this.LoadControl("../Module/News.ascx");
-            Braletro.WebSite.Blogger.Module.MemberPanel amp = (Braletro.WebSite.Blogger.Module.MemberPanel)this.LoadControl("../Module/MemberPanel.ascx");
-            phSidebar.Controls.Add(aai);
-            phSidebar.Controls.Add(an);
-            phSidebar.Controls.Add(amp);
+            VALRETEC.WebSite.Blog.Blogger.Module.AlbumInfo AlbumInfoControl = (VALRETEC.WebSite.Blog.Blogger.Module.AlbumInfo)this.LoadControl("../Module/AlbumInfo.ascx");
+            AlbumInfoControl.AlbumData = this.AlbumData;
+            Braletro.WebSite.Blogger.Module.News NewsControl = (Braletro.WebSite.Blogger.Module.News)this.LoadControl("../Module/News.ascx");
+            Braletro.WebSite.Blogger.Module.MemberPanel MemberPanelControl = (Braletro.WebSite.Blogger.Module.MemberPanel)this.LoadControl("../Module/MemberPanel.ascx");
+            phSidebar.Controls.Add(AlbumInfoControl);
+            phSidebar.Controls.Add(NewsControl);
+            phSidebar.Controls.Add(MemberPanelControl);
         }
         #endregion
 

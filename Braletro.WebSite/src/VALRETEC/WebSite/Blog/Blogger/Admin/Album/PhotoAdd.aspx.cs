@@ -175,7 +175,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 int AlbumID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
                 int UploadCount = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("UploadCount"), 1, 5, 0);
-                List<int> ListOksView = new List<int>();
+                List<int> succeededIndexes = new List<int>();
                 string DirectoryPath = AppSetting.UploadPath + "\\" + Member.ID + "\\Album\\" + AlbumID;
                 if (!Caltenix.IO.Directory.Exists(DirectoryPath, true))
                 {
@@ -188,8 +188,8 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 string extName = string.Empty;
                 string contentType = string.Empty;
                 string newFileName = string.Empty;
-                string fileOperateUrl = string.Empty;
-                string absolutePath = string.Empty;
+                string filePath = string.Empty;
+                string dbFilePath = string.Empty;
                 string smallAbsolutePath = string.Empty;
                 int uploadedSize = 0;
                 int uploadedNum = 0;
@@ -205,7 +205,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     extName = System.IO.Path.GetExtension(FileUpload.FileName).ToLower();
                     contentType = FileUpload.ContentType;
                     newFileName = Guid.NewGuid().ToString();
-                    fileOperateUrl = System.IO.Path.Combine(DirectoryPath, newFileName + extName);
+                    filePath = System.IO.Path.Combine(DirectoryPath, newFileName + extName);
                     MemberGroup bllMemberGrope = new MemberGroup();
                     Braletro.Public.Entity.pbMemberGroup MemberGroupData = bllMemberGrope.LoadData(Member.MemberGroupID);
                     if (UploadSize <= 500)
@@ -234,7 +234,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                         {
                             try
                             {
-                                FileUpload.SaveAs(fileOperateUrl);
+                                FileUpload.SaveAs(filePath);
                             }
                             catch
                             {
@@ -242,46 +242,46 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                             }
                             try
                             {
-                                smallAbsolutePath = fileOperateUrl.Substring(0, fileOperateUrl.LastIndexOf(".")) + "Small" + fileOperateUrl.Substring(fileOperateUrl.LastIndexOf("."));
-                                Caltenix.Drawing.Image.MakeThumbnail(fileOperateUrl, smallAbsolutePath, 100);
+                                smallAbsolutePath = filePath.Substring(0, filePath.LastIndexOf(".")) + "Small" + filePath.Substring(filePath.LastIndexOf("."));
+                                Caltenix.Drawing.Image.MakeThumbnail(filePath, smallAbsolutePath, 100);
                             }
                             catch
                             {
-                                System.IO.File.Delete(fileOperateUrl);
+                                System.IO.File.Delete(filePath);
                                 continue;
                             }
                             try
                             {
-                                absolutePath = fileOperateUrl.Replace(AppSetting.UploadPath, "").Replace("\\", "/");
-                                brPhoto.Add(Member.ID, AlbumID, MyBlogData.ID, AlbumData.ChannelID, fileName + extName, string.Empty, tbTags.Text, string.Empty, fileName + extName, absolutePath, UploadSize, (short)2);
+                                dbFilePath = filePath.Replace(AppSetting.UploadPath, "").Replace("\\", "/");
+                                brPhoto.Add(Member.ID, AlbumID, MyBlogData.ID, AlbumData.ChannelID, fileName + extName, string.Empty, tbTags.Text, string.Empty, fileName + extName, dbFilePath, UploadSize, (short)2);
                             }
                             catch
                             {
-                                System.IO.File.Delete(fileOperateUrl);
+                                System.IO.File.Delete(filePath);
                                 System.IO.File.Delete(smallAbsolutePath);
                                 continue;
                             }
-                            ListOksView.Add(i);
+                            succeededIndexes.Add(i);
                             uploadedSize += UploadSize;
                             uploadedNum++;
                         }
                     }
                 }
                 string str;
-                if (ListOksView.Count < UploadCount)
+                if (succeededIndexes.Count < UploadCount)
                 {
-                    if (ListOksView.Count == 0)
+                    if (succeededIndexes.Count == 0)
                     {
                         throw (new Exception("本次上传相片全部失败!"));
                     }
                     str = "本次共上传成功{0}张相片,分别为:第";
-                    for (int i = 0; i < ListOksView.Count; i++)
+                    for (int i = 0; i < succeededIndexes.Count; i++)
                     {
-                        str += ListOksView[i].ToString() + "、";
+                        str += succeededIndexes[i].ToString() + "、";
                     }
                     str = str.TrimEnd('、');
                     str += "张!";
-                    str = string.Format(str, ListOksView.Count);
+                    str = string.Format(str, succeededIndexes.Count);
                 }
                 else
                 {

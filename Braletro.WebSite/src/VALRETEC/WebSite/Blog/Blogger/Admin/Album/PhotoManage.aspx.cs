@@ -129,10 +129,10 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
         protected void rpPhoto_UpdateCommand(object source, RepeaterCommandEventArgs e)
         {
-            int GetID = 0;
+            int photoID = 0;
             if (e.Item.FindControl("lbPhotoID") != null)
             {
-                GetID = dt.ToInt32(((Label)e.Item.FindControl("lbPhotoID")).Text, 1, int.MaxValue, 0);
+                photoID = dt.ToInt32(((Label)e.Item.FindControl("lbPhotoID")).Text, 1, int.MaxValue, 0);
             }
 
             switch (e.CommandArgument.ToString().ToLower())
@@ -159,7 +159,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                             return;
                         }
 
-                        brPhoto.UpdateTitle(GetID, tbTitle.Text);
+                        brPhoto.UpdateTitle(photoID, tbTitle.Text);
                     }
                     catch (Exception ex)
                     {
@@ -190,7 +190,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                             return;
                         }
 
-                        brPhoto.UpdateDescription(GetID, tbDescription.Text);
+                        brPhoto.UpdateDescription(photoID, tbDescription.Text);
                     }
                     catch (Exception ex)
                     {
@@ -210,7 +210,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                             return;
                         }
 
-                        brPhoto.SetCover(GetID);
+                        brPhoto.SetCover(photoID);
                         ScriptManager.RegisterClientScriptBlock
                             (PhotoListUpdatePanel, typeof(UpdatePanel), "SetCoverComplete", "alert('设置封面成功');", true);
                     }
@@ -232,7 +232,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                             return;
                         }
 
-                        brPhoto.Delete(GetID);
+                        brPhoto.Delete(photoID);
                     }
                     catch (Exception ex)
                     {
