@@ -148,9 +148,9 @@ namespace Braletro.Public.BusinessRules
 			{
 				DataSession.Open();
 				//ArrayList地区编号
-				var xBlogIDArray = GetIDList(ParentID, FirstResult, MaxResults);
-				System.Collections.ArrayList blogIDArray = new System.Collections.ArrayList();
-				System.Collections.ArrayList LoseBlogIDArray = new System.Collections.ArrayList();
+				var IDList = GetIDList(ParentID, FirstResult, MaxResults);
+				System.Collections.ArrayList PageIDArray = new System.Collections.ArrayList();
+				System.Collections.ArrayList LoseIDArray = new System.Collections.ArrayList();
 
 				// Once the ID list is fetched, -1 becomes 0 and int.MaxValue so the loops below
 				// can use plain arithmetic.
@@ -164,37 +164,37 @@ namespace Braletro.Public.BusinessRules
 				// other branch, where i runs from 20 to 29 and reads indexes 0 to 9.
 				if (AppSetting.IndexCacheLevel > 0)
 				{
-					for (int i = FirstResult; i < xBlogIDArray.Count && i < FirstResult + MaxResults; i++)
+					for (int i = FirstResult; i < IDList.Count && i < FirstResult + MaxResults; i++)
 					{
 						// Every ID is kept in page order. Those missing from the record cache are
 						// also noted for one bulk fetch.
-						data = Braletro.Public.Cache.pbArea.Load((int)xBlogIDArray[i]);
-						blogIDArray.Add(xBlogIDArray[i]);
+						data = Braletro.Public.Cache.pbArea.Load((int)IDList[i]);
+						PageIDArray.Add(IDList[i]);
 						if (data == null)
-							LoseBlogIDArray.Add(xBlogIDArray[i]);
+							LoseIDArray.Add(IDList[i]);
 					}
 				}
 				else
 				{
-					for (int i = FirstResult; i < FirstResult + xBlogIDArray.Count && i < FirstResult + MaxResults; i++)
+					for (int i = FirstResult; i < FirstResult + IDList.Count && i < FirstResult + MaxResults; i++)
 					{
-						data = Braletro.Public.Cache.pbArea.Load((int)xBlogIDArray[i - FirstResult]);
-						blogIDArray.Add(xBlogIDArray[i - FirstResult]);
+						data = Braletro.Public.Cache.pbArea.Load((int)IDList[i - FirstResult]);
+						PageIDArray.Add(IDList[i - FirstResult]);
 						if (data == null)
-							LoseBlogIDArray.Add(xBlogIDArray[i - FirstResult]);
+							LoseIDArray.Add(IDList[i - FirstResult]);
 					}
 				}
 
-				if (LoseBlogIDArray.Count > 0)
+				if (LoseIDArray.Count > 0)
 				{
 					// All missing records come back in one query that ORs one ID match per missing
 					// ID, and each record is put into the record cache.
 					ICriteria bcriteria = DataSession.CreateCriteria(typeof(Braletro.Public.Entity.pbArea));
-					//判断地区的ID是否在LoseBlogIDArray中
+					//判断地区的ID是否在LoseIDArray中
 					Disjunction disjunction = new Disjunction();
-					for (int i = 0; i < LoseBlogIDArray.Count; i++)
+					for (int i = 0; i < LoseIDArray.Count; i++)
 					{
-						disjunction.Add(Expression.Eq("ID", LoseBlogIDArray[i]));
+						disjunction.Add(Expression.Eq("ID", LoseIDArray[i]));
 					}
 					bcriteria.Add(disjunction);
 					IList temp = bcriteria.List();
@@ -206,11 +206,11 @@ namespace Braletro.Public.BusinessRules
 				}
 
 				tempArray = new System.Collections.ArrayList();
-				for (int i = 0; i < blogIDArray.Count; i++)
+				for (int i = 0; i < PageIDArray.Count; i++)
 				{
 					// LoadData now mostly hits the cache and queries the database for any record
 					// still uncached. The result keeps the order of the ID list.
-					data = this.LoadData((int)blogIDArray[i]);
+					data = this.LoadData((int)PageIDArray[i]);
 					tempArray.Add(data);
 				}
 				DataSession.Close();

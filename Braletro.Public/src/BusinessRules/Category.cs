@@ -119,17 +119,17 @@ namespace Braletro.Public.BusinessRules
 			DataSession.Open();		//打开会话对象
 			
 			//创建会话对象
-			ICriteria OrderCount = DataSession.CreateCriteria( typeof( pbCategory ) );
+			ICriteria CategoryCriteria = DataSession.CreateCriteria( typeof( pbCategory ) );
 
 			//添加查询条件
-			OrderCount.Add( Restrictions.Eq( "ModuleID", ModuleID ) )
+			CategoryCriteria.Add( Restrictions.Eq( "ModuleID", ModuleID ) )
 				.Add( Restrictions.Eq( "Name", Name ) );
 
 			//限定结果集
-			OrderCount.SetMaxResults( 1 );
+			CategoryCriteria.SetMaxResults( 1 );
 			
 			//创建会话对象并按照需求加载
-			IList CategoryList = OrderCount.List();
+			IList CategoryList = CategoryCriteria.List();
 
 			// When no row matches, CategoryData is still the null from the cache lookup, so null
 			// is returned and nothing is cached.
@@ -367,16 +367,16 @@ namespace Braletro.Public.BusinessRules
 			if( AppSetting.IndexCacheLevel > 1 )
 			{
 				//返回索引列表
-				IList UserIDList;
+				IList CategoryIDList;
 				
 				//构造ID
-				string IDList = AppSetting.CacheName + "_pbCategory_IDList_" + "ModuleType_" + ModuleType + "_ModuleID_" + ModuleID + "_ParentID_" + ParentID;
+				string CacheKey = AppSetting.CacheName + "_pbCategory_IDList_" + "ModuleType_" + ModuleType + "_ModuleID_" + ModuleID + "_ParentID_" + ParentID;
 				
 				//尝试读取数据
-				if( Cache<IList>.Get( IDList ) != null )
+				if( Cache<IList>.Get( CacheKey ) != null )
 				{
 					//从缓存读取数据
-					UserIDList = Cache<IList>.Get( IDList );
+					CategoryIDList = Cache<IList>.Get( CacheKey );
 				}
 				else
 				{
@@ -389,17 +389,17 @@ namespace Braletro.Public.BusinessRules
 					IQuery CategoryQuery = QueryBuild( "SELECT pbCategory.ID", true, ModuleType, ModuleID, ParentID, -1, -1 );
 
 					//执行分类索引列表的获取
-					UserIDList = CategoryQuery.List();
+					CategoryIDList = CategoryQuery.List();
 
 					//关闭会话对象
 					DataSession.Close();
 
 					//写入缓存
-					Cache<IList>.Insert( IDList, UserIDList, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.Normal );
+					Cache<IList>.Insert( CacheKey, CategoryIDList, TimeSpan.FromSeconds(AppSetting.CacheTimeOut), CacheItemPriority.Normal );
 				}
 				
 				//返回查询
-				return UserIDList;
+				return CategoryIDList;
 			}
 			
 			//如果不写入缓存
@@ -440,45 +440,45 @@ namespace Braletro.Public.BusinessRules
 		private IQuery QueryBuild( string Select, bool NeedOrder, int ModuleType, int ModuleID, int ParentID, int FirstResult, int MaxResults )
 		{
 			//构造分类检索语句
-			HQL Pbe = new HQL();
+			HQL CategoryHQL = new HQL();
 			
 			//增加SELECT语句
-			Pbe.Select = Select;
+			CategoryHQL.Select = Select;
 			
 			//指定对应实体表名称
-			Pbe.From = "FROM Braletro.Public.Entity.pbCategory as pbCategory";
+			CategoryHQL.From = "FROM Braletro.Public.Entity.pbCategory as pbCategory";
 			
 			//是否需要进行排序条件的设定
 			if( NeedOrder == true )
 			{
 				//指定order by关键字
-				Pbe.OrderExpressionSet( "pbCategory.Order", true );
+				CategoryHQL.OrderExpressionSet( "pbCategory.Order", true );
 				// Rows are sorted by Order first and by AddTime second, so categories with equal
 				// Order still come back in a fixed sequence.
-				Pbe.OrderExpressionSet( "pbCategory.AddTime", false );
+				CategoryHQL.OrderExpressionSet( "pbCategory.AddTime", false );
 			}
 
 			//指定分类所属模块类别条件
 			if( ModuleType > -1 )
 			{
 				//设定无引号标记的检索语句
-				Pbe.WhereExpressionSet( "ModuleType = :ModuleType", "AND" );
+				CategoryHQL.WhereExpressionSet( "ModuleType = :ModuleType", "AND" );
 			}
 			//指定分类所属模块ID条件
 			if( ModuleID > -1 )
 			{
 				//设定无引号标记的检索语句
-				Pbe.WhereExpressionSet( "ModuleID = :ModuleID", "AND" );
+				CategoryHQL.WhereExpressionSet( "ModuleID = :ModuleID", "AND" );
 			}
 			//指定分类所属父级ID条件
 			if( ParentID > -1 )
 			{
 				//设定无引号标记的检索语句
-				Pbe.WhereExpressionSet( "ParentID = :ParentID", "AND" );
+				CategoryHQL.WhereExpressionSet( "ParentID = :ParentID", "AND" );
 			}
 
 			//创建HQL实例
-			IQuery CategoryQuery = DataSession.CreateQuery( Pbe.GetHQL() );
+			IQuery CategoryQuery = DataSession.CreateQuery( CategoryHQL.GetHQL() );
 			
 			//绑定分类所属模块类别
 			if( ModuleType > -1 )
@@ -540,7 +540,7 @@ namespace Braletro.Public.BusinessRules
 			int ModuleTypeID = ModuleType.Get( ModuleTypeName ).TypeID;
 
 			//参数检查
-			bool TextSafe = false;
+			bool Reject = false;
 
 			//检查分类所属模块类别
 			if( ModuleTypeID < 1 || ModuleTypeID > Int32.MaxValue )
@@ -562,32 +562,32 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			//检查分类名称
-			Name = TextCheck.SafeFilter( Name, string.Empty, 1, 20, "1111110", false, out TextSafe );
-			// SafeFilter sets TextSafe when the value fails its length or character rules, and
+			Name = TextCheck.SafeFilter( Name, string.Empty, 1, 20, "1111110", false, out Reject );
+			// SafeFilter sets Reject when the value fails its length or character rules, and
 			// the filtered text replaces the input. For example, Name must be
 			// 1 to 20 characters long.
-			if( TextSafe )
+			if( Reject )
 			{
 				throw new ParamsError( "Name", "分类名称", 1, 20, "1111110" );
 			}
 
 			//检查分类显示名称
-			DisplayName = TextCheck.SafeFilter( DisplayName, string.Empty, 2, 255, "1111100", false, out TextSafe );
-			if( TextSafe )
+			DisplayName = TextCheck.SafeFilter( DisplayName, string.Empty, 2, 255, "1111100", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "DisplayName", "显示名称", 2, 255, "1111100" );
 			}
 
 			//检查分类描述
-			Description = TextCheck.SafeFilter( Description, string.Empty, 0, 2000, "1111100", false, out TextSafe );
-			if( TextSafe )
+			Description = TextCheck.SafeFilter( Description, string.Empty, 0, 2000, "1111100", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "Description", "分类描述", 0, 2000, "1111100" );
 			}
 
 			//检查分类图标
-			Icon = TextCheck.SafeFilter( Icon, string.Empty, 0, 60, "1111110", false, out TextSafe );
-			if( TextSafe )
+			Icon = TextCheck.SafeFilter( Icon, string.Empty, 0, 60, "1111110", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "Icon", "分类图标", 0, 60, "1111110" );
 			}
@@ -705,7 +705,7 @@ namespace Braletro.Public.BusinessRules
 		public void Update( int CategoryID, string Name,  string DisplayName,  string Description, string Icon, bool Visible )
 		{
 			//参数检查
-			bool TextSafe = false;
+			bool Reject = false;
 			
 			//获取分类实体
 			pbCategory CategoryData = LoadData( CategoryID );
@@ -717,29 +717,29 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			//检查分类名称
-			Name = TextCheck.SafeFilter( Name, string.Empty, 1, 20, "1111110", false, out TextSafe );
-			if( TextSafe )
+			Name = TextCheck.SafeFilter( Name, string.Empty, 1, 20, "1111110", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "Name", "分类名称", 1, 20, "1111110" );
 			}
 
 			//检查分类显示名称
-			DisplayName = TextCheck.SafeFilter( DisplayName, string.Empty, 2, 255, "1111100", false, out TextSafe );
-			if( TextSafe )
+			DisplayName = TextCheck.SafeFilter( DisplayName, string.Empty, 2, 255, "1111100", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "DisplayName", "显示名称", 2, 255, "1111100" );
 			}
 
 			//检查分类描述
-			Description = TextCheck.SafeFilter( Description, string.Empty, 0, 2000, "1111100", false, out TextSafe );
-			if( TextSafe )
+			Description = TextCheck.SafeFilter( Description, string.Empty, 0, 2000, "1111100", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "Description", "分类描述", 0, 2000, "1111100" );
 			}
 
 			//检查分类图标
-			Icon = TextCheck.SafeFilter( Icon, string.Empty, 0, 60, "1111110", false, out TextSafe );
-			if( TextSafe )
+			Icon = TextCheck.SafeFilter( Icon, string.Empty, 0, 60, "1111110", false, out Reject );
+			if( Reject )
 			{
 				throw new ParamsError( "Icon", "分类图标", 0, 60, "1111110" );
 			}
@@ -828,7 +828,7 @@ namespace Braletro.Public.BusinessRules
 			}
 
 			//框架文章组件装配器
-			IQuery BlogValidate = null;
+			IQuery ArticleQuery = null;
 
 			//处理方式
 			if( MoveToCategoryID > -1 )
@@ -842,7 +842,7 @@ namespace Braletro.Public.BusinessRules
 					AssemblyName Name = new AssemblyName( "Braletro.Article" );
 					// The article module is found by reflection. Any failure here, such as the
 					// assembly, type or field being absent, is swallowed by the empty catch;
-					// BlogValidate then stays null and only the category is deleted.
+					// ArticleQuery then stays null and only the category is deleted.
 					Assembly Article = Assembly.Load( Name );
 
 					//装配类型对象
@@ -863,10 +863,10 @@ namespace Braletro.Public.BusinessRules
 						//*****注意：SQLQuery的表名称必须与映射的SQL表名称一致
 
 						//更改指定分类至另一个分类
-						BlogValidate = DataSession.CreateSQLQuery( "UPDATE " + TableName + " SET " + ColumnName + " = :MoveToCategoryID WHERE " + ColumnName + " = :CategoryID", "bgArticle", Article.GetType( "Braletro.Article.Entity.bgArticle" ) );
+						ArticleQuery = DataSession.CreateSQLQuery( "UPDATE " + TableName + " SET " + ColumnName + " = :MoveToCategoryID WHERE " + ColumnName + " = :CategoryID", "bgArticle", Article.GetType( "Braletro.Article.Entity.bgArticle" ) );
 						// Only the target ID is bound here; CategoryID is bound further down for
 						// both branches.
-						BlogValidate.SetInt32( "MoveToCategoryID", MoveToCategoryID );
+						ArticleQuery.SetInt32( "MoveToCategoryID", MoveToCategoryID );
 					}
 				}
 				catch{}
@@ -896,23 +896,23 @@ namespace Braletro.Public.BusinessRules
 						//*****注意：SQLQuery的表名称必须与映射的SQL表名称一致
 
 						//删除指定分类
-						BlogValidate = DataSession.CreateSQLQuery( "DELETE FROM " + TableName + " WHERE " + ColumnName +" = :CategoryID", "bgArticle", Article.GetType( "Braletro.Article.Entity.bgArticle" ) );
+						ArticleQuery = DataSession.CreateSQLQuery( "DELETE FROM " + TableName + " WHERE " + ColumnName +" = :CategoryID", "bgArticle", Article.GetType( "Braletro.Article.Entity.bgArticle" ) );
 					}
 				}
 				catch{}
 			}
 
 			//是否存在
-			if( BlogValidate != null )
+			if( ArticleQuery != null )
 			{
 				//移交类型
-				BlogValidate.SetInt32( "CategoryID", CategoryID );
+				ArticleQuery.SetInt32( "CategoryID", CategoryID );
 				
 				//返回受影响的记录数
-				BlogValidate.UniqueResult();
+				ArticleQuery.UniqueResult();
 				// The article statement has already run at this point, before the category row is
 				// deleted, so an exception from it leaves the category in place.
-				BlogValidate = null;
+				ArticleQuery = null;
 			}
 
 			//删除分类
@@ -1063,10 +1063,10 @@ namespace Braletro.Public.BusinessRules
 					for( int k = 0; k < ParentID.Length; k++ )
 					{
 						//构造ID
-						string IDList = "" + AppSetting.CacheName + "_pbCategory_IDList_" + "ModuleType_" + ModuleType[ i ] + "_ModuleID_" + ModuleID[ j ] + "_ParentID_" + ParentID[ k ];
+						string CacheKey = "" + AppSetting.CacheName + "_pbCategory_IDList_" + "ModuleType_" + ModuleType[ i ] + "_ModuleID_" + ModuleID[ j ] + "_ParentID_" + ParentID[ k ];
 
 						//清除总记录索引缓存
-						Cache<IList>.Delete( IDList );
+						Cache<IList>.Delete( CacheKey );
 					}
 				}
 			}

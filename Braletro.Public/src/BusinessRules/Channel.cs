@@ -387,25 +387,25 @@ namespace Braletro.Public.BusinessRules
         /// <returns>新建的频道ID</returns>
         public int Add(string Name, string DisplayName, string Description, bool Visible, bool IsAggregated)
         {
-            // IsSafeSqlString is passed by reference to each SafeFilter call. When it comes back
+            // Reject is passed by reference to each SafeFilter call. When it comes back
             // true, the matching ParamsError is thrown with the same bounds and pattern that were
             // given to SafeFilter.
-            bool IsSafeSqlString = false;
+            bool Reject = false;
 
             // Each field is replaced by the value SafeFilter returns, so the filtered text is what
             // gets stored.
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, out IsSafeSqlString);
-            if (IsSafeSqlString)
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Braletro.Common.Exception.ParamsError("Name", "名称", 1, 20, "1111110");
             }
-            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, out IsSafeSqlString);
-            if (IsSafeSqlString)
+            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Braletro.Common.Exception.ParamsError("DisplayName", "显示名称", 2, 255, "1111000");
             }
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, out IsSafeSqlString);
-            if (IsSafeSqlString)
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Braletro.Common.Exception.ParamsError("Description", "频道描述", 0, 4000, "1111000");
             }
@@ -472,20 +472,20 @@ namespace Braletro.Public.BusinessRules
         /// <param name="Order">排列顺序</param>
         public void Update(int ChannelID, string Name, string DisplayName, string Description, bool Visible, bool IsAggregated, int Order)
         {
-            bool IsSafeSqlString = false;
+            bool Reject = false;
 
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, out IsSafeSqlString);
-            if (IsSafeSqlString)
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 20, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Braletro.Common.Exception.ParamsError("Name", "名称", 1, 20, "1111110");
             }
-            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, out IsSafeSqlString);
-            if (IsSafeSqlString)
+            DisplayName = TextCheck.SafeFilter(DisplayName, string.Empty, 2, 255, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Braletro.Common.Exception.ParamsError("DisplayName", "显示名称", 2, 255, "1111000");
             }
-            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, out IsSafeSqlString);
-            if (IsSafeSqlString)
+            Description = TextCheck.SafeFilter(Description, string.Empty, 0, 4000, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Braletro.Common.Exception.ParamsError("Description", "频道描述", 0, 4000, "1111000");
             }

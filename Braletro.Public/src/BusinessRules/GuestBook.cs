@@ -499,7 +499,7 @@ namespace Braletro.Public.BusinessRules
 			ModuleType ModuleData=Braletro.Common.ModuleType.Get(ModuleTypeName);
 			// Each SafeFilter call sets this flag by reference, and a raised flag makes that field
 			// be rejected with ParamsError.
-			Boolean IsHot=false;
+			Boolean Reject=false;
 
 			//如果为博客留言,则验证其有关数据
 			if(ModuleData.TypeID==Braletro.Common.ModuleType.Get("Braletro.Blog").TypeID)
@@ -540,36 +540,36 @@ namespace Braletro.Public.BusinessRules
 			{
 				// The bounds given to each filter are repeated in its error: 1 and 60 for the
 				// name, 0 and 60 for mail, 0 and 255 for the URL.
-				AuthorName=Caltenix.DataType.TextCheck.SafeFilter(AuthorName,String.Empty,1,60,"1111110",false,out IsHot);
-				if(IsHot)
+				AuthorName=Caltenix.DataType.TextCheck.SafeFilter(AuthorName,String.Empty,1,60,"1111110",false,out Reject);
+				if(Reject)
 				{
 					throw new ParamsError("AuthorName","作者名称",1,60,"1111110");
 				}
-				AuthorMail=Caltenix.DataType.TextCheck.SafeFilter(AuthorMail,String.Empty,0,60,"1111110",false,out IsHot);
-				if(IsHot)
+				AuthorMail=Caltenix.DataType.TextCheck.SafeFilter(AuthorMail,String.Empty,0,60,"1111110",false,out Reject);
+				if(Reject)
 				{
 					throw new ParamsError("AuthorMail","作者信箱",0,60,"1111110");
 				}
-				AuthorUrl=Caltenix.DataType.TextCheck.SafeFilter(AuthorUrl,String.Empty,0,255,"1111110",false,out IsHot);
-				if(IsHot)
+				AuthorUrl=Caltenix.DataType.TextCheck.SafeFilter(AuthorUrl,String.Empty,0,255,"1111110",false,out Reject);
+				if(Reject)
 				{
 					throw new ParamsError("AuthorUrl","作者主页",0,255,"1111110");
 				}
 			}
 			// IP, title and body are filtered for every comment, anonymous or not; the body uses
 			// an 8000 bound and a different rule string from the other fields.
-			AuthorIP=Caltenix.DataType.TextCheck.SafeFilter(AuthorIP,String.Empty,0,20,"1111110",false,out IsHot);
-			if(IsHot)
+			AuthorIP=Caltenix.DataType.TextCheck.SafeFilter(AuthorIP,String.Empty,0,20,"1111110",false,out Reject);
+			if(Reject)
 			{
 				throw new ParamsError("AuthorIP","作者IP",0,20,"1111110");
 			}
-			Title=Caltenix.DataType.TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",false,out IsHot);
-			if(IsHot)
+			Title=Caltenix.DataType.TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",false,out Reject);
+			if(Reject)
 			{
 				throw new ParamsError("Title","标题",1,255,"1111110");
 			}
-			Body=Caltenix.DataType.TextCheck.SafeFilter(Body,String.Empty,1,8000,"1000000",false,out IsHot);
-			if(IsHot)
+			Body=Caltenix.DataType.TextCheck.SafeFilter(Body,String.Empty,1,8000,"1000000",false,out Reject);
+			if(Reject)
 			{
 				throw new ParamsError("Body","内容",1,8000,"1000000");
 			}
@@ -632,7 +632,7 @@ namespace Braletro.Public.BusinessRules
 		/// <param name="Body">留言内容</param>
 		public void Update(int GuestBookID,short State,string Title,string Body)
 		{
-			Boolean IsHot=false;
+			Boolean Reject=false;
 			Braletro.Public.Entity.pbGuestBook Data=LoadData(GuestBookID);
 			if(Data==null)
 			{
@@ -644,13 +644,13 @@ namespace Braletro.Public.BusinessRules
 			{
 				throw new ParamsError("State","留言状态",1,2);
 			}
-			Title=Caltenix.DataType.TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",false,out IsHot);
-			if(IsHot)
+			Title=Caltenix.DataType.TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",false,out Reject);
+			if(Reject)
 			{
 				throw new ParamsError("Title","留言标题",1,255,"1111110");
 			}
-			Body=Caltenix.DataType.TextCheck.SafeFilter(Body,String.Empty,1,8000,"1000000",false,out IsHot);
-			if(IsHot)
+			Body=Caltenix.DataType.TextCheck.SafeFilter(Body,String.Empty,1,8000,"1000000",false,out Reject);
+			if(Reject)
 			{
 				throw new ParamsError("Body","留言内容",1,8000,"1000000");
 			}

@@ -93,8 +93,7 @@ namespace Braletro.Public.BusinessRules
 			IQuery query  =QueryBuild("SELECT COUNT(*)"  ,false, CategoryID,      -1,        -1  );
             System.Collections.IEnumerator   I =query.Enumerable().GetEnumerator();
 			I.MoveNext();
-			System.Int32 ret =(System.Int32)I.Current;
-			return ret;
+			return (System.Int32)I.Current;
 			}finally{
 			DataSession.Close();
 			}
@@ -270,33 +269,33 @@ namespace Braletro.Public.BusinessRules
 		#endregion
 		#region Add/Update/Delete Selectors
 		/// <summary>
-		/// TextCheck.SafeFilter filters and length-checks each text argument and sets ok when it
+		/// TextCheck.SafeFilter filters and length-checks each text argument and sets Reject when it
 		/// rejects the value; the first rejection throws ParamsError with the same bounds and
 		/// safe-level code.
 		/// </summary>
 		public int Add(int CategoryID, Int16 Rating, bool Visible, string Name, string Url, string Icon, string Image, string Target, string Description, string Rel, string RssUrl, string Notes)
 		{
-			bool ok = false;
+			bool Reject = false;
 			if (CategoryID<1 ||  CategoryID>2147483647)	throw new ParamsError("CategoryID","所属分类ID",1,2147483647);
 			if (Rating<-32768 ||  Rating>32767)	throw new ParamsError("Rating","链接评级",-32768,32767);
-			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Name","链接名称",1,120,"1111100");
-			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Url","链接地址",1,255,"1111100");
-			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Icon","链接图标",0,60,"1111100");
-			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Image","链接图片",0,255,"1111100");
-			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, out ok);
-			if (ok) throw new ParamsError("Target","目标窗体",0,20,"1111110");
-			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, out ok);
-			if (ok) throw new ParamsError("Description","链接描述",0,255,"1111000");
-			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, out ok);
-			if (ok) throw new ParamsError("Rel","XNF社会关系",0,255,"1111110");
-			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, out ok);
-			if (ok) throw new ParamsError("RssUrl","RSS地址",0,255,"1111100");
-			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, out ok);
-			if (ok) throw new ParamsError("Notes","备注信息",0,4000,"1100000");
+			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Name","链接名称",1,120,"1111100");
+			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Url","链接地址",1,255,"1111100");
+			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Icon","链接图标",0,60,"1111100");
+			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Image","链接图片",0,255,"1111100");
+			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, out Reject);
+			if (Reject) throw new ParamsError("Target","目标窗体",0,20,"1111110");
+			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, out Reject);
+			if (Reject) throw new ParamsError("Description","链接描述",0,255,"1111000");
+			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, out Reject);
+			if (Reject) throw new ParamsError("Rel","XNF社会关系",0,255,"1111110");
+			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("RssUrl","RSS地址",0,255,"1111100");
+			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, out Reject);
+			if (Reject) throw new ParamsError("Notes","备注信息",0,4000,"1100000");
 			
 			// The new link goes after the highest Order across all links, not only those in its
 			// category: if the top Order is 7 it gets 8, and in an empty table it gets 1.
@@ -344,29 +343,29 @@ namespace Braletro.Public.BusinessRules
 	
 		public void Update(int LinkID, int CategoryID, Int16 Rating, bool Visible, string Name, string Url, string Icon, string Image, string Target, string Description, string Rel, string RssUrl, string Notes)
 		{
-			bool ok = false;
+			bool Reject = false;
 			pbLink entity = LoadData(LinkID);
 			if (entity==null) throw new Exception("402数据不存在！");
 			if (CategoryID<1 ||  CategoryID>2147483647)	throw new ParamsError("CategoryID","所属分类ID",1,2147483647);
 			if (Rating<-32768 ||  Rating>32767)	throw new ParamsError("Rating","链接评级",-32768,32767);
-			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Name","链接名称",1,120,"1111100");
-			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Url","链接地址",1,255,"1111100");
-			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Icon","链接图标",0,60,"1111100");
-			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, out ok);
-			if (ok) throw new ParamsError("Image","链接图片",0,255,"1111100");
-			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, out ok);
-			if (ok) throw new ParamsError("Target","目标窗体",0,20,"1111110");
-			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, out ok);
-			if (ok) throw new ParamsError("Description","链接描述",0,255,"1111000");
-			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, out ok);
-			if (ok) throw new ParamsError("Rel","XNF社会关系",0,255,"1111110");
-			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, out ok);
-			if (ok) throw new ParamsError("RssUrl","RSS地址",0,255,"1111100");
-			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, out ok);
-			if (ok) throw new ParamsError("Notes","备注信息",0,4000,"1100000");
+			Name = TextCheck.SafeFilter(Name,string.Empty,1,120,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Name","链接名称",1,120,"1111100");
+			Url = TextCheck.SafeFilter(Url,string.Empty,1,255,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Url","链接地址",1,255,"1111100");
+			Icon = TextCheck.SafeFilter(Icon,string.Empty,0,60,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Icon","链接图标",0,60,"1111100");
+			Image = TextCheck.SafeFilter(Image,string.Empty,0,255,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("Image","链接图片",0,255,"1111100");
+			Target = TextCheck.SafeFilter(Target,string.Empty,0,20,"1111110",false, out Reject);
+			if (Reject) throw new ParamsError("Target","目标窗体",0,20,"1111110");
+			Description = TextCheck.SafeFilter(Description,string.Empty,0,255,"1111000",false, out Reject);
+			if (Reject) throw new ParamsError("Description","链接描述",0,255,"1111000");
+			Rel = TextCheck.SafeFilter(Rel,string.Empty,0,255,"1111110",false, out Reject);
+			if (Reject) throw new ParamsError("Rel","XNF社会关系",0,255,"1111110");
+			RssUrl = TextCheck.SafeFilter(RssUrl,string.Empty,0,255,"1111100",false, out Reject);
+			if (Reject) throw new ParamsError("RssUrl","RSS地址",0,255,"1111100");
+			Notes = TextCheck.SafeFilter(Notes,string.Empty,0,4000,"1100000",false, out Reject);
+			if (Reject) throw new ParamsError("Notes","备注信息",0,4000,"1100000");
 			
 			// Clearing here, before CategoryID changes, drops the old category's ID list; the
 			// later Update(entity) clears the new category's list, so moving a link invalidates

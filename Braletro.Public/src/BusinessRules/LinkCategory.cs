@@ -273,17 +273,17 @@ namespace Braletro.Public.BusinessRules
             , short ListLimit
             )
         {
-            bool Rolled;
-            // When SafeFilter sets Rolled, the value is rejected with a ParamsError that is given
+            bool Reject;
+            // When SafeFilter sets Reject, the value is rejected with a ParamsError that is given
             // the same bounds and rule string as the filter.
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out Rolled);
-            if (Rolled)
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out Reject);
+            if (Reject)
                 throw new Braletro.Common.Exception.ParamsError("Name", "分类名称", 1, 60, "1111100");
-            SortOrder = TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, out Rolled);
-            if (Rolled)
+            SortOrder = TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, out Reject);
+            if (Reject)
                 throw new Braletro.Common.Exception.ParamsError("SortOrder", "排序规则", 0, 60, "1111110");
-            Icon = TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, out Rolled);
-            if (Rolled)
+            Icon = TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, out Reject);
+            if (Reject)
                 throw new Braletro.Common.Exception.ParamsError("Icon", "分类图标", 0, 60, "1111100");
             // The upper bound equals short.MaxValue, so only values below -1 are rejected here.
             if (ListLimit < -1 || ListLimit > 32767)
@@ -331,7 +331,7 @@ namespace Braletro.Public.BusinessRules
             , short ListLimit
             )
         {
-            bool Rolled;
+            bool Reject;
             // Loading first, often from the entity cache, means a missing ID fails with DataIsNull
             // before any input is checked.
             Braletro.Public.Entity.pbLinkCategory LinkCategoryEntity = this.LoadData(LinkCategoryID);
@@ -339,14 +339,14 @@ namespace Braletro.Public.BusinessRules
             {
                 throw new Braletro.Common.Exception.DataIsNull("链接分类");
             }
-            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out Rolled);
-            if (Rolled)
+            Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111100", false, out Reject);
+            if (Reject)
                 throw new Braletro.Common.Exception.ParamsError("Name", "分类名称", 1, 60, "1111100");
-            SortOrder = TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, out Rolled);
-            if (Rolled)
+            SortOrder = TextCheck.SafeFilter(SortOrder, string.Empty, 0, 60, "1111110", false, out Reject);
+            if (Reject)
                 throw new Braletro.Common.Exception.ParamsError("SortOrder", "排序规则", 0, 60, "1111110");
-            Icon = TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, out Rolled);
-            if (Rolled)
+            Icon = TextCheck.SafeFilter(Icon, string.Empty, 0, 60, "1111100", false, out Reject);
+            if (Reject)
                 throw new Braletro.Common.Exception.ParamsError("Icon", "分类图标", 0, 60, "1111100");
             if (ListLimit < -1 || ListLimit > 32767)
                 throw new Braletro.Common.Exception.ParamsError("ListLimit", "最大显示数量", -1, 32767);

@@ -21,7 +21,7 @@ namespace Braletro.Public.BusinessRules
 	/// </summary>
 	public class Main : BaseClass
 	{
-		#region "Config.config/Settings.config 相关(更新系统设置信息)"
+		#region "My.config 相关(更新系统设置信息)"
 		/// <summary>
 		/// 更新系统设置信息。
 		/// </summary>

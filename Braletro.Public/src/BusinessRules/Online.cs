@@ -234,13 +234,13 @@ namespace Braletro.Public.BusinessRules
 			dr["SessionID"] = SessionID;
 			if (MemberData != null)
 			{
-				int GroupID = -1;
+				int MaxLoginCount = -1;
 				try
 				{
-					if ((GroupID > -1 && dt.Select(
+					if ((MaxLoginCount > -1 && dt.Select(
 							"MemberID = " + MemberData.ID,
 							string.Empty,
-							System.Data.DataViewRowState.CurrentRows).Length >= GroupID))
+							System.Data.DataViewRowState.CurrentRows).Length >= MaxLoginCount))
 					{
 						throw new Braletro.Common.Exception.Other("会员的同时登录超过了限制!");
 					}

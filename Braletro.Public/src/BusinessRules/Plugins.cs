@@ -326,22 +326,22 @@ namespace Braletro.Public.BusinessRules
 		/// </summary>
 		public int Add(string Name, string Path, string Description, bool Enable, bool UseMenuLink, bool UseAdminLink)
 		{
-			bool Success;
+			bool Reject;
 			int OrderNum;
 			pbPlugins Data;
 
-			Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110", false, out Success);
-			if (Success)
+			Name = TextCheck.SafeFilter(Name, string.Empty, 1, 60, "1111110", false, out Reject);
+			if (Reject)
 			{
 				throw new ParamsError("Name", "插件名称", 1, 60, "1111110");
 			}
-			Path = TextCheck.SafeFilter(Path, string.Empty, 1, 255, "1111110", false, out Success);
-			if (Success)
+			Path = TextCheck.SafeFilter(Path, string.Empty, 1, 255, "1111110", false, out Reject);
+			if (Reject)
 			{
 				throw new ParamsError("Path", "插件路径", 1, 255, "1111110");
 			}
-			Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1111000", false, out Success);
-			if (Success)
+			Description = TextCheck.SafeFilter(Description, string.Empty, 0, 255, "1111000", false, out Reject);
+			if (Reject)
 			{
 				throw new ParamsError("Description", "描述", 0, 255, "1111000");
 			}

@@ -122,8 +122,7 @@ namespace Braletro.Public.Common
                         // When no module matches the name, a fixed error text saying the module
                         // failed to load is shown in its place instead of throwing.
                         LiteralControl lit = new LiteralControl();
-                        string strHtml = "加载MODULE错误";
-                        lit.Text = strHtml;
+                        lit.Text = "加载MODULE错误";
                         parent.Controls.Add(lit);
                     }
                     break;
