@@ -546,8 +546,8 @@ namespace Braletro.Album.BusinessRules
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
             // ViewStatus must be 1 to 5 for a stored album, while queries also accept -1 as any.
-            if (ViewStatus < 1 || ViewStatus > 5) {
-                throw new ParamsError("ViewStatus", "相册可见状态", 1, 5);
+            if (ViewStatus < Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue || ViewStatus > Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue) {
+                throw new ParamsError("ViewStatus", "相册可见状态", Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue);
             }
             if(Password != String.Empty) {
                 // Only a non-empty password is hashed, using the PasswordEncode setting. An empty
@@ -649,8 +649,8 @@ namespace Braletro.Album.BusinessRules
             if (IsDummyFilter) {
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
-            if (ViewStatus < 1 || ViewStatus > 5) {
-                throw new ParamsError("ViewStatus", "相册可见状态", 1, 5);
+            if (ViewStatus < Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue || ViewStatus > Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue) {
+                throw new ParamsError("ViewStatus", "相册可见状态", Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue);
             }
             // LockTop must be zero or positive, and it is always overwritten by this method.
             if (LockTop < 0 || LockTop > Int16.MaxValue) {

@@ -537,7 +537,7 @@ namespace Braletro.Album.BusinessRules
             FilePath = TextCheck.SafeFilter(FilePath, string.Empty, 1, 255, "1111100", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("FilePath", "文件存储路径", 1, 255, "1111100");
             //相片可见状态
-            if (ViewStatus < 1 || ViewStatus > 5) throw new ParamsError("ViewStatus", "相片可见状态", 1, 5);
+            if (ViewStatus < Braletro.Album.Common.Dictionary.PhotoViewStatus.MixValue || ViewStatus > Braletro.Album.Common.Dictionary.PhotoViewStatus.MaxValue) throw new ParamsError("ViewStatus", "相片可见状态", Braletro.Album.Common.Dictionary.PhotoViewStatus.MixValue, Braletro.Album.Common.Dictionary.PhotoViewStatus.MaxValue);
 
             // A non-empty password is stored only as a hash made with the "PasswordEncode"
             // configuration value; an empty password stays empty.
@@ -609,8 +609,7 @@ namespace Braletro.Album.BusinessRules
 
             // If the album now holds exactly one photo, the new photo is the first and becomes the
             // album cover.
-            int ICount = RecordCount(AlbumID, -1, -1);
-            if (ICount == 1)
+            if (RecordCount(AlbumID, -1, -1) == 1)
             {
                 SetCover(PhotoData.ID);
             }
@@ -677,7 +676,7 @@ namespace Braletro.Album.BusinessRules
             FilePath = TextCheck.SafeFilter(FilePath, string.Empty, 1, 255, "1111100", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("FilePath", "文件存储路径", 1, 255, "1111100");
             //相片可见状态
-            if (ViewStatus < 1 || ViewStatus > 5) throw new ParamsError("ViewStatus", "相片可见状态", 1, 5);
+            if (ViewStatus < Braletro.Album.Common.Dictionary.PhotoViewStatus.MixValue || ViewStatus > Braletro.Album.Common.Dictionary.PhotoViewStatus.MaxValue) throw new ParamsError("ViewStatus", "相片可见状态", Braletro.Album.Common.Dictionary.PhotoViewStatus.MixValue, Braletro.Album.Common.Dictionary.PhotoViewStatus.MaxValue);
 
             // Bad-word replacement runs after the length checks, as in Add.
             Title = Text.BadWordReplace(Title);
@@ -981,7 +980,7 @@ namespace Braletro.Album.BusinessRules
             //检查并处理其他参数 略
             bool StringLengthError = false;
             //相片可见状态
-            if (ViewStatus < 1 || ViewStatus > 5) throw new ParamsError("ViewStatus", "相片可见状态", 1, 5);
+            if (ViewStatus < Braletro.Album.Common.Dictionary.PhotoViewStatus.MixValue || ViewStatus > Braletro.Album.Common.Dictionary.PhotoViewStatus.MaxValue) throw new ParamsError("ViewStatus", "相片可见状态", Braletro.Album.Common.Dictionary.PhotoViewStatus.MixValue, Braletro.Album.Common.Dictionary.PhotoViewStatus.MaxValue);
             //访问密码
             Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out StringLengthError);
             if (StringLengthError) throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
@@ -1106,8 +1105,7 @@ namespace Braletro.Album.BusinessRules
                 );
             // Returns the zero-based position of the photo in that list, or -1 when it is not in
             // the album.
-            int Rank = IDList.IndexOf(PhotoID);
-            return Rank;
+            return IDList.IndexOf(PhotoID);
         }
 
         #endregion

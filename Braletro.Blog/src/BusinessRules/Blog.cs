@@ -848,13 +848,13 @@ namespace Braletro.Blog.BusinessRules
                 BlogData.Title = Title;
                 BlogData.SubTitle = SubTitle;
                 BlogData.Email = Email;
-                BlogData.Lang = "zh-cn";
-                BlogData.DateFormat = "yyyy-MM-dd";
-                BlogData.TimeFormat = "HH:mm:ss";
+                BlogData.Lang = Braletro.Blog.Common.Dictionary.Lang.DefaultValue;
+                BlogData.DateFormat = Braletro.Blog.Common.Dictionary.DateFormat.DefaultValue;
+                BlogData.TimeFormat = Braletro.Blog.Common.Dictionary.TimeFormat.DefaultValue;
                 BlogData.SkinPath = Config.Get("DefaultSkin");
                 BlogData.SecondaryCss = string.Empty;
                 BlogData.News = string.Empty;
-                BlogData.Editor = "FCKeditor";
+                BlogData.Editor = Braletro.Blog.Common.Dictionary.Editor.DefaultValue;
                 BlogData.TimeOffset = 0;
                 BlogData.StartOfWeek = 1;
                 BlogData.DefaultCategory = 0;
@@ -866,7 +866,7 @@ namespace Braletro.Blog.BusinessRules
                 BlogData.CommentState = 1;
                 // Activation starts every blog in BlogState 1; the admin Update accepts states 1
                 // to 4.
-                BlogData.BlogState = 1;
+                BlogData.BlogState = Braletro.Blog.Common.Dictionary.BloggerState.DefaultValue;
                 BlogData.IsAggregated = true;
                 BlogData.AutoFix = false;
                 BlogData.RssUseExcerpt = true;
@@ -1282,9 +1282,9 @@ namespace Braletro.Blog.BusinessRules
             {
                 throw new ParamsError("您输入的电子信箱[Email]不是一个有效的Email地址,请检查后再试!");
             }
-            if (BlogState < 1 || BlogState > 4)
+            if (BlogState < Braletro.Blog.Common.Dictionary.BloggerState.MixValue || BlogState > Braletro.Blog.Common.Dictionary.BloggerState.MaxValue)
             {
-				throw new ParamsError("BlogState","博客状态",1,4);
+				throw new ParamsError("BlogState","博客状态",Braletro.Blog.Common.Dictionary.BloggerState.MixValue,Braletro.Blog.Common.Dictionary.BloggerState.MaxValue);
             }
             if (ViewCount < 0 || ViewCount > int.MaxValue)
             {
@@ -1390,9 +1390,8 @@ namespace Braletro.Blog.BusinessRules
             // IPOnline.Check is asked about this IP for the "Braletro.Blog" key and this blog's ID,
             // and the view is counted only when it returns false.
             Braletro.Public.BusinessRules.IPOnline IPOnline = new Braletro.Public.BusinessRules.IPOnline();
-            bool IPExist = IPOnline.Check(IPAddress, "Braletro.Blog", BlogID);
             //如果记录不存在
-            if (!IPExist)
+            if (!IPOnline.Check(IPAddress, "Braletro.Blog", BlogID))
             {
                 // The increment is applied to the object LoadData returned and is written to the
                 // database only when the new count is a multiple of AppSetting.CountSave. For
