@@ -27,9 +27,7 @@ namespace Braletro.Common.Web
                 return;
             }
 
-            string ID;
-            Guid newID = System.Guid.NewGuid();
-            ID = newID.ToString();
+            string ID = System.Guid.NewGuid().ToString();
 
             Cache<string>.Insert("ra_Error_Mission_" + ID, ErrorMission, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
             Cache<string>.Insert("ra_Error_Source_" + ID, ErrorSource, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
@@ -48,9 +46,7 @@ namespace Braletro.Common.Web
         /// <param name="ReturnUrl">成功返回地址</param>
         public static void Succeed(string Message, string[] ReturnText, string[] ReturnUrl)
         {
-            string ID;
-            Guid newID = System.Guid.NewGuid();
-            ID = newID.ToString();
+            string ID = System.Guid.NewGuid().ToString();
 
             Cache<string>.Insert("ra_Succeed_Message_" + ID, Message, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);
             Cache<string[]>.Insert("ra_Succeed_ReturnText_" + ID, ReturnText, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable);

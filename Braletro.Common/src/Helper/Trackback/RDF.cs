@@ -25,8 +25,7 @@ namespace Braletro.Common.Helper.Trackback
             string nl = Environment.NewLine;
             // Title is encoded for the attribute and the comment; PageUrl and TrackbackUrl are placed
             // into the attributes exactly as given, and PageUrl fills both rdf:about and dc:identifier.
-            string Html = nl + "<!--" + nl + "<rdf:RDF xmlns:rdf=\"http://www.w3.org/1999/02/22-rdf-syntax-ns#\"" + nl + "xmlns:dc=\"http://purl.org/dc/elements/1.1/\"\nxmlns:trackback=\"http://madskills.com/public/xml/rss/module/trackback/\">" + nl + "<rdf:Description" + nl + "rdf:about=\"" + PageUrl + "\"" + nl + "dc:identifier=\"" + PageUrl + "\"" + nl + "dc:title=\"" + (HttpUtility.HtmlEncode(Title) ?? string.Empty).Replace("--", "&#45;&#45;") + "\"" + nl + "trackback:ping=\"" + TrackbackUrl + "\" />" + nl + "</rdf:RDF>" + nl + "-->" + nl;
-            return Html;
+            return nl + "<!--" + nl + "<rdf:RDF xmlns:rdf=\"http://www.w3.org/1999/02/22-rdf-syntax-ns#\"" + nl + "xmlns:dc=\"http://purl.org/dc/elements/1.1/\"\nxmlns:trackback=\"http://madskills.com/public/xml/rss/module/trackback/\">" + nl + "<rdf:Description" + nl + "rdf:about=\"" + PageUrl + "\"" + nl + "dc:identifier=\"" + PageUrl + "\"" + nl + "dc:title=\"" + (HttpUtility.HtmlEncode(Title) ?? string.Empty).Replace("--", "&#45;&#45;") + "\"" + nl + "trackback:ping=\"" + TrackbackUrl + "\" />" + nl + "</rdf:RDF>" + nl + "-->" + nl;
         }
     }
 }

@@ -26,8 +26,7 @@ namespace Caltenix.Web.HttpHandler
                 fsc = (UrlTransmitConfiguration)System.Configuration.ConfigurationSettings.GetConfig("UrlTransmitConfig");
                 HttpContext.Current.Cache.Insert("UrlTransmitConfig", ConfigurationSettings.GetConfig("UrlTransmitConfig"));
             }
-            UrlTransmitConfiguration fsconfig = (UrlTransmitConfiguration)HttpContext.Current.Cache["UrlTransmitConfig"];
-            return fsconfig;
+            return (UrlTransmitConfiguration)HttpContext.Current.Cache["UrlTransmitConfig"];
         }
     }
 
