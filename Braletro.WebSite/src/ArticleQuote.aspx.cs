@@ -16,9 +16,9 @@ namespace Braletro.WebSite
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            int channelAreaID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("ChannelID"), -1, 0x7fffffff, -1);
-            int displayBlogID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("BlogID"), -1, 0x7fffffff, -1);
-            int displayCategoryID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID"), -1, 0x7fffffff, -1);
+            int channelID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("ChannelID"), -1, int.MaxValue, -1);
+            int blogID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("BlogID"), -1, int.MaxValue, -1);
+            int categoryID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID"), -1, int.MaxValue, -1);
             short commend = Convert.ToInt16(Caltenix.Web.Request.ReadParamsString("Commend"), -1, 2, -1);
             string postType = Caltenix.Web.Request.ReadParamsString("PostType");
             short postState = Convert.ToInt16(Caltenix.Web.Request.ReadParamsString("PostState"), 1, 5, -1);
@@ -31,16 +31,16 @@ namespace Braletro.WebSite
             DateTime updateTimeMax = Convert.ToDateTime(Caltenix.Web.Request.ReadParamsString("UpdateTimeMax"), ConstValue.MixDateTime, ConstValue.MaxDateTime, ConstValue.MaxDateTime);
             string tag = Caltenix.Web.Request.ReadParamsString("Tag");
             string keyword = Caltenix.Web.Request.ReadParamsString("Keyword");
-            int firstResult = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("FirstResult"), 0, 0x7fffffff, 0);
+            int firstResult = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("FirstResult"), 0, int.MaxValue, 0);
             int maxResults = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("MaxResults"), 1, 100, 10);
             bool customStyle = Convert.ToBoolean(Caltenix.Web.Request.ReadParamsString("CustomStyle"), false);
             string listStyleName = Caltenix.Web.Request.ReadParamsString("ListStyleName", "ArticleQuoteItemList");
             string itemStyleName = Caltenix.Web.Request.ReadParamsString("ItemStyleName", "ArticleQuoteItem");
             string targetName = Caltenix.Web.Request.ReadParamsString("Target", "_self");
-            int titleLength = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("TitleLength"), 0, 0x7fffffff, 0);
-            int width = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 0, 0x7fffffff, 300);
+            int titleLength = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("TitleLength"), 0, int.MaxValue, 0);
+            int width = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("Width"), 0, int.MaxValue, 300);
             Braletro.Article.BusinessRules.Article article = new Braletro.Article.BusinessRules.Article();
-            DataTable dtArticle = article.LoadDataSet(channelAreaID, displayBlogID, displayCategoryID, commend, postType, postState, postStateIn, postDateMix, postDateMax, addTimeMix, addTimeMax, updateTimeMix, updateTimeMax, tag, keyword, firstResult, maxResults).Tables[0];
+            DataTable dtArticle = article.LoadDataSet(channelID, blogID, categoryID, commend, postType, postState, postStateIn, postDateMix, postDateMax, addTimeMix, addTimeMax, updateTimeMix, updateTimeMax, tag, keyword, firstResult, maxResults).Tables[0];
             if (!customStyle)
             {
                 base.Response.Write("document.write('<style>');\n");

@@ -26,29 +26,29 @@ namespace Braletro.WebSite.Admin
 
             if (AppSetting.CacheLevel < 0)
                 CacheLevelText = "关闭";
-            else if (AppSetting.CacheLevel > 4)
+            else if (AppSetting.CacheLevel > (short)Caltenix.Common.CacheLevelEnum.MaxLevel)
                 CacheLevelText = "缓存所有数据";
             else
             {
                 switch (AppSetting.CacheLevel)
                 {
-                    case 0:
+                    case (short)Caltenix.Common.CacheLevelEnum.OFF:
                         CacheLevelText = "关闭";
                         break;
 
-                    case 1:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level1:
                         CacheLevelText = "缓存少量公共数据以及各子系统的字典数据";
                         break;
 
-                    case 2:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level2:
                         CacheLevelText = "缓存各子系统的少量系统数据";
                         break;
 
-                    case 3:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level3:
                         CacheLevelText = "缓存比较多的数据";
                         break;
 
-                    case 4:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level4:
                     default:
                         CacheLevelText = "缓存所有数据";
                         break;
@@ -57,21 +57,21 @@ namespace Braletro.WebSite.Admin
 
             if (AppSetting.IndexCacheLevel < 0)
                 IndexCacheLevelText = "关闭";
-            else if (AppSetting.IndexCacheLevel > 2)
+            else if (AppSetting.IndexCacheLevel > (short)Caltenix.Common.CacheLevelEnum.MaxIndexLevel)
                 IndexCacheLevelText = "缓存所有索引";
             else
             {
                 switch (AppSetting.IndexCacheLevel)
                 {
-                    case 0:
+                    case (short)Caltenix.Common.CacheLevelEnum.OFF:
                         IndexCacheLevelText = "关闭";
                         break;
 
-                    case 1:
+                    case (short)Caltenix.Common.CacheLevelEnum.Index1:
                         IndexCacheLevelText = "缓存数据读取分散的索引";
                         break;
 
-                    case 2:
+                    case (short)Caltenix.Common.CacheLevelEnum.Index2:
                         IndexCacheLevelText = "缓存所有索引";
                         break;
                 }

@@ -64,16 +64,16 @@ namespace Braletro.WebSite.Blog
             foreach (DataRow drPost in dsPost.Tables[0].Rows)
             {
                 bgBlog gbBlog = brBlog.LoadData((int)drPost["BlogID"]);
-                string oTitle, oEpidemie, oPostType, oLink, oAbstract, oCategory;
+                string oTitle, oPostFile, oPostType, oLink, oAbstract, oCategory;
                 DateTime oPostTime = (DateTime)drPost["PostTime"];
-                oEpidemie = drPost["Name"].ToString();
+                oPostFile = drPost["Name"].ToString();
                 oPostType = drPost["PostType"].ToString();
                 oLink = Braletro.Blog.Web.Helper.GetMyBloggerUrl(gbBlog);
-                if (oEpidemie == string.Empty)
+                if (oPostFile == string.Empty)
                 {
-                    oEpidemie = oEpidemie + oPostTime.ToString("yyyy") + "/" + oPostTime.ToString("MM") + "/" + oPostTime.ToString("dd") + "/" + drPost["ID"].ToString();
+                    oPostFile = oPostFile + oPostTime.ToString("yyyy") + "/" + oPostTime.ToString("MM") + "/" + oPostTime.ToString("dd") + "/" + drPost["ID"].ToString();
                 }
-                oEpidemie = oPostType + "/" + oEpidemie + this.ExtensionName;
+                oPostFile = oPostType + "/" + oPostFile + this.ExtensionName;
                 if (gbBlog.RssUseExcerpt || !string.IsNullOrEmpty(drPost["Password"].ToString()))
                 {
                     oAbstract = drPost["Excerpt"].ToString();
@@ -103,8 +103,8 @@ namespace Braletro.WebSite.Blog
                 this.Response.Write("        <updated>" + ((DateTime)drPost["UpdateTime"]).ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</updated>\n");
                 this.Response.Write("        <published>" + oPostTime.ToString("yyyy-MM-dd'T'HH:mm:sszzz", System.Globalization.CultureInfo.InvariantCulture) + "</published>\n");
                 this.Response.Write("        <summary type=\"html\"><![CDATA[" + oAbstract + "]]></summary>\n");
-                this.Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + oLink + "/" + oEpidemie + "\" />\n");
-                this.Response.Write("        <id>" + oLink + "/" + oEpidemie + "</id>\n");
+                this.Response.Write("        <link rel=\"alternate\" type=\"text/html\" href=\"" + oLink + "/" + oPostFile + "\" />\n");
+                this.Response.Write("        <id>" + oLink + "/" + oPostFile + "</id>\n");
                 this.Response.Write("    </entry>\n");
             }
             this.Response.Write("</feed>\n");

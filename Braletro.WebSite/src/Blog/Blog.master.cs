@@ -72,9 +72,7 @@ namespace Braletro.WebSite.Blog
 			if(linkcategorydata!=null)
 			{
 				Braletro.Public.BusinessRules.Link mylink=new Braletro.Public.BusinessRules.Link();
-				DataSet links=mylink.LoadDataSet(LinkCategoryID, 0, linkcategorydata.ListLimit);
-
-				this.rpSiteNav.DataSource = links;
+				this.rpSiteNav.DataSource = mylink.LoadDataSet(LinkCategoryID, 0, linkcategorydata.ListLimit);
 				this.rpSiteNav.DataBind();
 
 			}

@@ -197,8 +197,7 @@ namespace Braletro.WebSite.Blog
                 if (LinkData != null)
                 {
                     Braletro.Public.BusinessRules.Link brLink = new Braletro.Public.BusinessRules.Link();
-                    DataSet dsLink = brLink.LoadDataSet(FriendLinkID, 0, (int)LinkData.ListLimit);
-                    this.rpFriendLink.DataSource = dsLink;
+                    this.rpFriendLink.DataSource = brLink.LoadDataSet(FriendLinkID, 0, (int)LinkData.ListLimit);
                     this.rpFriendLink.DataBind();
                 }
 

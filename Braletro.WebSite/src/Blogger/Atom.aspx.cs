@@ -81,8 +81,8 @@ namespace Braletro.WebSite.Blogger
 
                 DateTime PostTime = (DateTime)myrow["PostTime"];
                 string FileName = myrow["Name"].ToString();
-                string BundlePostType = myrow["PostType"].ToString();
-                string Url = MyBloggerUrl + "/" + BundlePostType;
+                string ItemPostType = myrow["PostType"].ToString();
+                string Url = MyBloggerUrl + "/" + ItemPostType;
                 if (FileName == string.Empty)
                 {
                     FileName = myrow["ID"].ToString();

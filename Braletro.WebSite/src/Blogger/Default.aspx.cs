@@ -160,16 +160,16 @@ namespace Braletro.WebSite.Blogger
             }
             Braletro.Article.BusinessRules.Article brArticle = new Braletro.Article.BusinessRules.Article();
 
-            short ViewStatus = 1;
+            short postState = 1;
             if (IsBlogOwnerMember)
             {
-                ViewStatus = 6;
+                postState = 6;
             }
             else
             {
                 if (IsLogin)
                 {
-                    ViewStatus = 2;
+                    postState = 2;
                 }
             }
             
@@ -179,7 +179,7 @@ namespace Braletro.WebSite.Blogger
                 PostPerPage = 10;
             }
 
-            rpArticleList.DataSource = brArticle.LoadDataSet(-1, MyBlogData.ID, CategoryID, PostType, ViewStatus
+            rpArticleList.DataSource = brArticle.LoadDataSet(-1, MyBlogData.ID, CategoryID, PostType, postState
                 , true, StartDate, EndDate, Tag, Keyword, 0, PostPerPage);
             rpArticleList.DataBind();
         }

@@ -49,10 +49,10 @@ namespace Braletro.WebSite.Blog.Admin
             MyTitle = "会员博客管理";
             #region 判断会员是否有权限访问此功能
             MemberGroup bllMemberGroup = new MemberGroup();
-            bool[] bPower = bllMemberGroup.PowerCheck(AdminMember.MemberGroupID, new int[] { 84 });
+            bool[] bPower = bllMemberGroup.PowerCheck(AdminMember.MemberGroupID, new int[] { PowerList.AllowEdit_BloggerSetting });
             if (!bPower[0])
             {
-                Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck(84));
+                Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck(PowerList.AllowEdit_BloggerSetting));
                 return;
             }
             #endregion

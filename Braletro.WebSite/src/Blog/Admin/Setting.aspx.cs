@@ -154,16 +154,16 @@ namespace Braletro.WebSite.Blog.Admin
         {
             try
             {
-                short State = Convert.ToInt16(ddlState.SelectedValue, (short)1, (short)32767, (short)-1);
-                short MaxBadWord = Convert.ToInt16(tbMaxBadWord.Text, (short)0, (short)32767, (short)-1);
-                short PostTimeSpan = Convert.ToInt16(tbPostTimeSpan.Text, (short)0, (short)32767, (short)-1);
+                short State = Convert.ToInt16(ddlState.SelectedValue, (short)1, short.MaxValue, (short)-1);
+                short MaxBadWord = Convert.ToInt16(tbMaxBadWord.Text, (short)0, short.MaxValue, (short)-1);
+                short PostTimeSpan = Convert.ToInt16(tbPostTimeSpan.Text, (short)0, short.MaxValue, (short)-1);
 
-                short CommentTimeSpan = Convert.ToInt16(tbCommentTimeSpan.Text, (short)0, (short)32767, (short)-1);
-                short PostMaxWord = Convert.ToInt16(tbPostMaxWord.Text, (short)0, (short)32767, (short)-1);
-                short CommentMaxWord = Convert.ToInt16(tbCommentMaxWord.Text, (short)0, (short)32767, (short)-1);
+                short CommentTimeSpan = Convert.ToInt16(tbCommentTimeSpan.Text, (short)0, short.MaxValue, (short)-1);
+                short PostMaxWord = Convert.ToInt16(tbPostMaxWord.Text, (short)0, short.MaxValue, (short)-1);
+                short CommentMaxWord = Convert.ToInt16(tbCommentMaxWord.Text, (short)0, short.MaxValue, (short)-1);
 
-                short BloggerPageSize = Convert.ToInt16(tbBloggerPageSize.Text, (short)0, (short)32767, (short)-1);
-                short PostPageSize = Convert.ToInt16(tbPostPageSize.Text, (short)0, (short)32767, (short)-1);
+                short BloggerPageSize = Convert.ToInt16(tbBloggerPageSize.Text, (short)0, short.MaxValue, (short)-1);
+                short PostPageSize = Convert.ToInt16(tbPostPageSize.Text, (short)0, short.MaxValue, (short)-1);
 
                 int MenuLinkID = Convert.ToInt32(ddlMenuLinkID.SelectedValue, 1, int.MaxValue, -1);
                 int FriendLinkID = Convert.ToInt32(ddlFriendLinkID.SelectedValue, 1, int.MaxValue, -1);

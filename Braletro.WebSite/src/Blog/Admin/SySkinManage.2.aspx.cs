@@ -38,11 +38,11 @@ namespace Braletro.WebSite.Blog.Admin
 
             MemberGroup brMemberGroup = new MemberGroup();
             bool[] reVal = brMemberGroup.PowerCheck(
-                this.AdminMember.MemberGroupID, 62);
+                this.AdminMember.MemberGroupID, (int)Braletro.Public.MemberGroup.Power.Blog_Skin_Manage);
             if (!reVal[0])
             {
                 Handler.Error(
-                    this.MyTitle, this.CurrentUrl, this.RedirectUrl, new PowerCheck(62));
+                    this.MyTitle, this.CurrentUrl, this.RedirectUrl, new PowerCheck((int)Braletro.Public.MemberGroup.Power.Blog_Skin_Manage));
                 return;
             }
             #endregion 判断会员是否具有该页面的访问权限

@@ -70,25 +70,25 @@ namespace Braletro.WebSite.Blogger.Admin
                 {
                     rssUseExcerpt = true;
                 }
-                int pageCacheADID = Convert.ToInt32(this.ddlChannel.SelectedValue, 1, 0x7fffffff, 0);
+                int channelID = Convert.ToInt32(this.ddlChannel.SelectedValue, 1, int.MaxValue, 0);
                 short timeOffset = Convert.ToInt16(this.ddlTimeOffset.SelectedValue, -12, 12, 0);
                 short startOfWeek = Convert.ToInt16(this.ddlStartOfWeek.SelectedValue, 1, 7, 0);
-                int defaultCategory = Convert.ToInt32(this.ddlDefaultCategory.SelectedValue, 1, 0x7fffffff, 0);
-                short postPerPage = Convert.ToInt16(this.tbPostPerPage.Text, 0, 0x7fff, 0);
-                short postPerRss = Convert.ToInt16(this.tbPostPerRss.Text, 0, 0x7fff, 0);
-                short commentState = 2;
+                int defaultCategory = Convert.ToInt32(this.ddlDefaultCategory.SelectedValue, 1, int.MaxValue, 0);
+                short postPerPage = Convert.ToInt16(this.tbPostPerPage.Text, 0, short.MaxValue, 0);
+                short postPerRss = Convert.ToInt16(this.tbPostPerRss.Text, 0, short.MaxValue, 0);
+                short commentState = (short)Braletro.Blog.Entity.CommentStates.All;
                 if (this.cbxCommentState.Checked)
                 {
-                    commentState = 1;
+                    commentState = (short)Braletro.Blog.Entity.CommentStates.NeedCheckLogin;
                 }
-                short commentPerPage = Convert.ToInt16(this.tbCommentPerPage.Text, 0, 0x7fff, 0);
-                short commentMaxWord = Convert.ToInt16(this.tbCommentMaxWord.Text, 0, 0x1f40, 0);
-                short commentTimeSpan = Convert.ToInt16(this.tbCommentTimeSpan.Text, 0, 0x7fff, 0);
-                short commentMaxLinks = Convert.ToInt16(this.tbCommentMaxLinks.Text, 0, 0x7fff, 0);
-                new Braletro.Blog.BusinessRules.Blog().UpdateSetting(this.MyBlogData.ID, pageCacheADID, this.MyBlogData.AreaID, this.tbTitle.Text, this.tbSubTitle.Text, this.ddlLang.SelectedValue, this.ddlDateFormat.SelectedValue, this.ddlTimeFormat.SelectedValue, this.ddlEditor.SelectedValue, timeOffset, startOfWeek, defaultCategory, postPerPage, postPerRss, commentPerPage, commentMaxWord, commentTimeSpan, commentState, this.cbxAutoFix.Checked, rssUseExcerpt, this.cbxAutoPingback.Checked, this.cbxAllowPingback.Checked, this.cbxCommentReg.Checked, this.cbxCommentNotify.Checked, this.cbxModerationNotify.Checked, this.cbxCommentModeration.Checked, this.cbxRequireNameEmail.Checked, this.cbxAllowOnceComment.Checked, commentMaxLinks, this.cbxUBB_Link.Checked, this.cbxUBB_Base.Checked, this.cbxUBB_FontSize.Checked, this.cbxUBB_Smilies.Checked, this.cbxUBB_Image.Checked, this.cbxUBB_Code.Checked, this.cbxUBB_Flash.Checked, this.cbxUBB_Media.Checked, this.cbxUBB_Plugins.Checked, this.tbModerationKeys.Text, this.tbBlacklistKeys.Text, this.cbxProxyCheck.Checked);
-                string[] text1 = new string[] { "返回系统设置", "返回控制面板", "返回博客首页" };
+                short commentPerPage = Convert.ToInt16(this.tbCommentPerPage.Text, 0, short.MaxValue, 0);
+                short commentMaxWord = Convert.ToInt16(this.tbCommentMaxWord.Text, 0, 8000, 0);
+                short commentTimeSpan = Convert.ToInt16(this.tbCommentTimeSpan.Text, 0, short.MaxValue, 0);
+                short commentMaxLinks = Convert.ToInt16(this.tbCommentMaxLinks.Text, 0, short.MaxValue, 0);
+                new Braletro.Blog.BusinessRules.Blog().UpdateSetting(this.MyBlogData.ID, channelID, this.MyBlogData.AreaID, this.tbTitle.Text, this.tbSubTitle.Text, this.ddlLang.SelectedValue, this.ddlDateFormat.SelectedValue, this.ddlTimeFormat.SelectedValue, this.ddlEditor.SelectedValue, timeOffset, startOfWeek, defaultCategory, postPerPage, postPerRss, commentPerPage, commentMaxWord, commentTimeSpan, commentState, this.cbxAutoFix.Checked, rssUseExcerpt, this.cbxAutoPingback.Checked, this.cbxAllowPingback.Checked, this.cbxCommentReg.Checked, this.cbxCommentNotify.Checked, this.cbxModerationNotify.Checked, this.cbxCommentModeration.Checked, this.cbxRequireNameEmail.Checked, this.cbxAllowOnceComment.Checked, commentMaxLinks, this.cbxUBB_Link.Checked, this.cbxUBB_Base.Checked, this.cbxUBB_FontSize.Checked, this.cbxUBB_Smilies.Checked, this.cbxUBB_Image.Checked, this.cbxUBB_Code.Checked, this.cbxUBB_Flash.Checked, this.cbxUBB_Media.Checked, this.cbxUBB_Plugins.Checked, this.tbModerationKeys.Text, this.tbBlacklistKeys.Text, this.cbxProxyCheck.Checked);
+                string[] linkText = new string[] { "返回系统设置", "返回控制面板", "返回博客首页" };
                 string[] linkUrl = new string[] { this.MyBloggerUrl + "/Admin/Setting" + this.ExtensionName, this.MyBloggerUrl + "/Admin/Default" + this.ExtensionName, this.MyBloggerUrl + "/Default" + this.ExtensionName };
-                Handler.Succeed("修改系统属性成功！", text1, linkUrl);
+                Handler.Succeed("修改系统属性成功！", linkText, linkUrl);
             }
             catch (Exception exception)
             {
@@ -99,10 +99,10 @@ namespace Braletro.WebSite.Blogger.Admin
         protected void Page_Load(object sender, EventArgs e)
         {
             base.MyTitle = "修改系统属性";
-            bool[] isRight = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(base.Member.MemberGroupID, new int[] { 0x2e });
+            bool[] isRight = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(base.Member.MemberGroupID, new int[] { 46 });
             if (!isRight[0])
             {
-                Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl, new PowerCheck(0x2e));
+                Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl, new PowerCheck(46));
             }
             else if (!base.IsPostBack)
             {
@@ -177,8 +177,7 @@ namespace Braletro.WebSite.Blogger.Admin
                 }
                 this.tbPostPerPage.Text = base.MyBlogData.PostPerPage.ToString();
                 this.tbPostPerRss.Text = base.MyBlogData.PostPerRss.ToString();
-                short num4 = base.MyBlogData.CommentState;
-                if (num4.ToString() == "1")
+                if (base.MyBlogData.CommentState.ToString() == "1")
                 {
                     this.cbxCommentState.Checked = true;
                 }

@@ -48,9 +48,7 @@ namespace Braletro.WebSite.Blogger.Module {
       }
 
       Braletro.Public.BusinessRules.Category brCategory = new Braletro.Public.BusinessRules.Category();
-      DataSet dsCategory = brCategory.LoadDataSet("Braletro.Article", MyPage.MyBlogData.ID, -1, 0, -1);
-      
-      rpCategory.DataSource = dsCategory;
+      rpCategory.DataSource = brCategory.LoadDataSet("Braletro.Article", MyPage.MyBlogData.ID, -1, 0, -1);
       rpCategory.DataBind();
 
     }

@@ -63,8 +63,8 @@ namespace Braletro.WebSite.Blogger.Module
         {
             Braletro.Public.BusinessRules.Comment _Comment = new Braletro.Public.BusinessRules.Comment();
             Pager.RecordCount = _Comment.RecordCount(ModuleType.TypeName, ModuleID, ParentID);
-            int _iResult = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString(Pager.UrlPageIndexName, string.Empty), 1, int.MaxValue, 0);
-            if (_iResult > 0 && _iResult != Pager.CurrentPageIndex) Pager.CurrentPageIndex = _iResult;
+            int PageIndex = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString(Pager.UrlPageIndexName, string.Empty), 1, int.MaxValue, 0);
+            if (PageIndex > 0 && PageIndex != Pager.CurrentPageIndex) Pager.CurrentPageIndex = PageIndex;
             rpComment.DataSource = _Comment.LoadDataSet(ModuleType.TypeName, ModuleID, ParentID, 2, string.Empty, (Pager.CurrentPageIndex - 1) * Pager.PageSize, Pager.PageSize);
             rpComment.DataBind();
         }

@@ -18,8 +18,7 @@ namespace Braletro.WebSite.Blogger.Module
         protected void Page_Load(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(Title)) { Title = "日志格式"; }
-            System.Data.DataSet ds = Braletro.Article.Common.ArticleType.LoadDataSet();
-            rpPostType.DataSource = ds;
+            rpPostType.DataSource = Braletro.Article.Common.ArticleType.LoadDataSet();
             rpPostType.DataBind();
         }
     }

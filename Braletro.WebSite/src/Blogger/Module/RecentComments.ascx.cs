@@ -33,8 +33,7 @@ namespace Braletro.WebSite.Blogger.Module
 				this.Title="最新评论";
 			}
 			Braletro.Public.BusinessRules.Comment br=new Braletro.Public.BusinessRules.Comment();
-			System.Data.DataSet ds=br.LoadDataSet("Braletro.Article",this.MyPage.MyBlogData.ID,0,10);
-			this.rpComment.DataSource=ds;
+			this.rpComment.DataSource=br.LoadDataSet("Braletro.Article",this.MyPage.MyBlogData.ID,0,10);
 			this.rpComment.DataBind();
 		}
 

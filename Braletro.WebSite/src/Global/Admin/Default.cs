@@ -35,19 +35,19 @@ namespace Braletro.WebSite.Global.Admin
 
             switch (AppSetting.CacheLevel)
             {
-                case 0:
+                case (short)Caltenix.Common.CacheLevelEnum.OFF:
                     CacheLevelText = "关闭";
                     break;
-                case 1:
+                case (short)Caltenix.Common.CacheLevelEnum.Level1:
                     CacheLevelText = "缓存少量公共数据以及各子系统的字典数据";
                     break;
-                case 2:
+                case (short)Caltenix.Common.CacheLevelEnum.Level2:
                     CacheLevelText = "缓存各子系统的少量系统数据";
                     break;
-                case 3:
+                case (short)Caltenix.Common.CacheLevelEnum.Level3:
                     CacheLevelText = "缓存比较多的数据";
                     break;
-                case 4:
+                case (short)Caltenix.Common.CacheLevelEnum.Level4:
                     CacheLevelText = "缓存所有数据";
                     break;
                 default:

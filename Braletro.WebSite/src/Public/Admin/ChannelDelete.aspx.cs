@@ -16,10 +16,10 @@ namespace Braletro.WebSite.Public.Admin
 
             // 权限验证
 
-            bool[] powerArray = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(this.AdminMember.MemberGroupID, new int[] { 69 });
+            bool[] powerArray = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(this.AdminMember.MemberGroupID, new int[] { (int)Braletro.Public.Entity.EnumMemberPowerList.博客频道管理 });
 
             if (!powerArray[0])
-                Braletro.Common.Web.Handler.Error(this.MyTitle, this.CurrentUrl, this.RedirectUrl, new Braletro.Common.Exception.PowerCheck(69));
+                Braletro.Common.Web.Handler.Error(this.MyTitle, this.CurrentUrl, this.RedirectUrl, new Braletro.Common.Exception.PowerCheck((int)Braletro.Public.Entity.EnumMemberPowerList.博客频道管理));
             else
             {
                 if (!IsPostBack)

@@ -24,9 +24,9 @@ namespace Braletro.WebSite.Public.Admin
         {
             MyTitle = "频道管理";
 
-            if (!new MemberGroup().PowerCheck(AdminMember.MemberGroupID, 69)[0])//权限判断
+            if (!new MemberGroup().PowerCheck(AdminMember.MemberGroupID, (int)Braletro.Public.Entity.EnumMemberPowerList.博客频道管理)[0])//权限判断
             {
-                Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck(69));
+                Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck((int)Braletro.Public.Entity.EnumMemberPowerList.博客频道管理));
                 return;
             }
 

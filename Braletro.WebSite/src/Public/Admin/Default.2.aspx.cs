@@ -38,7 +38,7 @@ namespace Braletro.WebSite.Public.Admin
             {
                 CacheLevelText = "关闭";
             }
-            else if (AppSetting.CacheLevel > 4)
+            else if (AppSetting.CacheLevel > (short)Caltenix.Common.CacheLevelEnum.MaxLevel)
             {
                 CacheLevelText = "缓存所有数据";
             }
@@ -46,19 +46,19 @@ namespace Braletro.WebSite.Public.Admin
             {
                 switch (AppSetting.CacheLevel)
                 {
-                    case 0:
+                    case (short)Caltenix.Common.CacheLevelEnum.OFF:
                         CacheLevelText = "关闭";
                         break;
-                    case 1:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level1:
                         CacheLevelText = "缓存少量公共数据以及各子系统的字典数据";
                         break;
-                    case 2:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level2:
                         CacheLevelText = "缓存各子系统的少量系统数据";
                         break;
-                    case 3:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level3:
                         CacheLevelText = "缓存比较多的数据";
                         break;
-                    case 4:
+                    case (short)Caltenix.Common.CacheLevelEnum.Level4:
                         CacheLevelText = "缓存所有数据";
                         break;
                 }
@@ -68,7 +68,7 @@ namespace Braletro.WebSite.Public.Admin
             {
                 IndexCacheLevelText = "关闭";
             }
-            else if (AppSetting.IndexCacheLevel > 2)
+            else if (AppSetting.IndexCacheLevel > (short)Caltenix.Common.CacheLevelEnum.MaxIndexLevel)
             {
                 IndexCacheLevelText = "缓存所有索引";
             }
@@ -76,13 +76,13 @@ namespace Braletro.WebSite.Public.Admin
             {
                 switch (AppSetting.IndexCacheLevel)
                 {
-                    case 0:
+                    case (short)Caltenix.Common.CacheLevelEnum.OFF:
                         IndexCacheLevelText = "关闭";
                         break;
-                    case 1:
+                    case (short)Caltenix.Common.CacheLevelEnum.Index1:
                         IndexCacheLevelText = "缓存数据读取分散的索引";
                         break;
-                    case 2:
+                    case (short)Caltenix.Common.CacheLevelEnum.Index2:
                         IndexCacheLevelText = "缓存所有索引";
                         break;
                 }

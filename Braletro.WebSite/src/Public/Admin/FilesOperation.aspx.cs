@@ -95,10 +95,10 @@ namespace Braletro.WebSite.Public.Admin
 			try
 			{
 				// 取得参数: Action=delete
-				string javascriptAction = Caltenix.Web.Request.ReadParamsString("Action", string.Empty).ToLower();
+				string Action = Caltenix.Web.Request.ReadParamsString("Action", string.Empty).ToLower();
 
                 // 获取所有要删除(或者执行其他动作)记录的FilesID,组合生成ID列表
-				string selectKeyWord = string.Empty;
+				string strIDs = string.Empty;
 				// A row adds its ID only if its cbxSelect box is checked and it has an lbID label.
 				// The IDs build a string such as "3,8,", and the trailing comma is trimmed before
 				// splitting.
@@ -106,15 +106,15 @@ namespace Braletro.WebSite.Public.Admin
 				{
 					if ((Item.FindControl("cbxSelect") != null && ((CheckBox)Item.FindControl("cbxSelect")).Checked)
 						&& Item.FindControl("lbID") != null)
-						selectKeyWord += ((Label)Item.FindControl("lbID")).Text + ",";
+						strIDs += ((Label)Item.FindControl("lbID")).Text + ",";
 				}
                 // Unlike the parsing in Page_Load, this conversion passes -1 as its fallback
                 // value.
-                int[] itemIds = Convert.ToInt32(selectKeyWord.TrimEnd(',').Split(','), 1, int.MaxValue, -1);
+                int[] itemIds = Convert.ToInt32(strIDs.TrimEnd(',').Split(','), 1, int.MaxValue, -1);
 
 				// 操作区域
 				Braletro.Public.BusinessRules.Files FilesList = new Braletro.Public.BusinessRules.Files();
-				switch (javascriptAction)
+				switch (Action)
 				{
                     case ("delete"):  // 删除操作
 						MyTitle = "删除文件";

@@ -38,8 +38,8 @@ namespace Braletro.WebSite.Public.Admin
 
             Braletro.Public.BusinessRules.MemberGroup privateMG = new Braletro.Public.BusinessRules.MemberGroup();
 
-            int AdminID = AdminMember.MemberGroupID;
-            bool[] PowerChack = privateMG.PowerCheck(AdminID, 92);
+            int MemberGroupID = AdminMember.MemberGroupID;
+            bool[] PowerChack = privateMG.PowerCheck(MemberGroupID, 92);
             if (!PowerChack[0])
             {
                 Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck(92));

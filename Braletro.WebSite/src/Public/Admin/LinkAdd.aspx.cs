@@ -17,10 +17,10 @@ namespace Braletro.WebSite.Public.Admin
 
             // 权限验证
 
-            bool[] powerArray = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(this.AdminMember.MemberGroupID, new int[] { 74 });
+            bool[] powerArray = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(this.AdminMember.MemberGroupID, new int[] { (int)Braletro.Public.MemberGroup.Power.Public_Link_Manage });
 
             if (!powerArray[0])
-                Braletro.Common.Web.Handler.Error(this.MyTitle, this.CurrentUrl, this.RedirectUrl, new Braletro.Common.Exception.PowerCheck(74));
+                Braletro.Common.Web.Handler.Error(this.MyTitle, this.CurrentUrl, this.RedirectUrl, new Braletro.Common.Exception.PowerCheck((int)Braletro.Public.MemberGroup.Power.Public_Link_Manage));
             else
             {
                 if (!IsPostBack)

@@ -81,7 +81,7 @@ namespace Braletro.WebSite.Public.Admin
                     return;
                 }
                 var bllLinkCategory = new LinkCategory();
-                short listLimit = Caltenix.DataType.Convert.ToInt16(tbListLimit.Text, 0, 32767, 0);
+                short listLimit = Caltenix.DataType.Convert.ToInt16(tbListLimit.Text, 0, short.MaxValue, 0);
                 int id = bllLinkCategory.Add(tbName.Text, cbxShowImages.Checked, cbxShowDescription.Checked, cbxShowRating.Checked, cbxShowUpdated.Checked, cbxSortAsc.Checked, ddlSortOrder.SelectedValue, ddlIcon.SelectedValue, listLimit);
                 Handler.Succeed("添加链接分类成功！", new string[] { "返回链接分类管理", "返回公共框架管理首页" }, new string[] { AppUrl + "/Admin/Link/LinkCategoryManage" + ExtensionName, AppUrl + "/Admin/Default" + ExtensionName });
             }

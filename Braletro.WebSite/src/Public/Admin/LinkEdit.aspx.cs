@@ -110,8 +110,7 @@ namespace Braletro.WebSite.Public.Admin
                 string[] strRel = LinkEntity.Rel.Split(' ');
                 for (int i = 0; i < strRel.Length; i++)
                 {
-                    string str = strRel[i];
-                    RelList.Add(str);
+                    RelList.Add(strRel[i]);
                 }
             }
         }

@@ -141,8 +141,8 @@ namespace Braletro.WebSite.Public.Member
         {
             try
             {
-                short sex = Caltenix.DataType.Convert.ToInt16(this.rblSex.SelectedValue, (short)1, (short)3, (short)-1);
-                short wedlock = Caltenix.DataType.Convert.ToInt16(this.rblWedlock.SelectedValue, (short)1, (short)5, (short)-1);
+                short sex = Caltenix.DataType.Convert.ToInt16(this.rblSex.SelectedValue, (short)1, (short)Braletro.Public.Common.Dictionary.Sex.EnumSex.保密, (short)-1);
+                short wedlock = Caltenix.DataType.Convert.ToInt16(this.rblWedlock.SelectedValue, (short)1, (short)Braletro.Public.Common.Dictionary.Wedlock.EnumWedlock.保密, (short)-1);
                 DateTime birthday = Caltenix.DataType.Convert.ToDateTime(this.ddlBirthday_Year.SelectedValue + "-" + this.ddlBirthday_Month.SelectedValue + "-" + this.ddlBirthday_Day.SelectedValue, Caltenix.DataType.ConstValue.MixDateTime, DateTime.Now, Caltenix.DataType.ConstValue.MixDateTime);
                 int bYear, bMonth, bDay;
                 if (int.TryParse(this.ddlBirthday_Year.SelectedValue, out bYear) && int.TryParse(this.ddlBirthday_Month.SelectedValue, out bMonth) && int.TryParse(this.ddlBirthday_Day.SelectedValue, out bDay) && bDay > DateTime.DaysInMonth(bYear, bMonth))

@@ -50,8 +50,7 @@ namespace Braletro.WebSite.Public.Member
             if (lc_Data != null)
             {
                 Braletro.Public.BusinessRules.Link lk = new Braletro.Public.BusinessRules.Link();
-                System.Data.DataSet cr_DataSet = lk.LoadDataSet(LinkCategoryID, 0, (int)lc_Data.ListLimit);
-                rpSiteNav.DataSource = cr_DataSet;
+                rpSiteNav.DataSource = lk.LoadDataSet(LinkCategoryID, 0, (int)lc_Data.ListLimit);
                 rpSiteNav.DataBind();
             }
 

@@ -85,7 +85,7 @@ namespace Braletro.WebSite.Blog.Admin.Article
                 }
                 short CommendOrder = Caltenix.DataType.Convert.ToInt16(tbCommendOrder.Text, (short)0, short.MaxValue, (short)0);
                 short LockTop = Caltenix.DataType.Convert.ToInt16(tbLockTop.Text, (short)0, short.MaxValue, (short)0);
-                short PostState = Caltenix.DataType.Convert.ToInt16(ddlState.SelectedValue, (short)1, (short)5, (short)1);
+                short PostState = Caltenix.DataType.Convert.ToInt16(ddlState.SelectedValue, Braletro.Article.Common.Dictionary.PostState.MixValue, Braletro.Article.Common.Dictionary.PostState.MaxValue, Braletro.Article.Common.Dictionary.PostState.DefaultValue);
                 int ViewCount = Caltenix.DataType.Convert.ToInt32(tbViewCount.Text, 0, int.MaxValue, 0);
                 int CommentCount = Caltenix.DataType.Convert.ToInt32(tbCommentCount.Text, 0, int.MaxValue, 0);
                 int TrackbackCount = Caltenix.DataType.Convert.ToInt32(tbTrackbackCount.Text, 0, int.MaxValue, 0);

@@ -118,9 +118,9 @@ namespace Braletro.WebSite.Blogger.Admin.Album
                 this.rblViewStatus.DataBind();
 
                 //默认浏览权限
-                if (rblViewStatus.Items.FindByValue(2.ToString()) != null)
+                if (rblViewStatus.Items.FindByValue(Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue.ToString()) != null)
                 {
-                    rblViewStatus.Items.FindByValue(2.ToString()).Selected = true;
+                    rblViewStatus.Items.FindByValue(Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue.ToString()).Selected = true;
                 }
 
                 //恩,挺笨的,凑合...
@@ -198,7 +198,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             {
                 Braletro.Album.BusinessRules.Album brAlbum = new Braletro.Album.BusinessRules.Album();
                 int ChannelID = Caltenix.DataType.Convert.ToInt32(this.ddlChannel.SelectedValue, 0, int.MaxValue, 0);
-                short vs = Caltenix.DataType.Convert.ToInt16(this.rblViewStatus.SelectedValue, (short)1, (short)5, (short)2);
+                short vs = Caltenix.DataType.Convert.ToInt16(this.rblViewStatus.SelectedValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue);
 
                 int AlbumID = brAlbum.Add(MyBlogData.ID, ChannelID, this.tbTitle.Text, this.tbDescription.Text, string.Empty, this.tbPassword.Text, vs);
 

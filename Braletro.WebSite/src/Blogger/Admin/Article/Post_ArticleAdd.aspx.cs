@@ -78,7 +78,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
      rblPostState.Items.FindByValue("1").Selected = true;
     }
     // 评论状态
-    if (MyBlogData.CommentState == 1)
+    if (MyBlogData.CommentState == (short)CommentStates.NeedCheckLogin)
     {
      cbxCommentStatus.Checked = true;
     }
@@ -200,7 +200,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
     }
     else
     {
-     int_PostState = Caltenix.DataType.Convert.ToInt16(rblPostState.SelectedValue, (Int16)1, (Int16)5, (Int16)1);
+     int_PostState = Caltenix.DataType.Convert.ToInt16(rblPostState.SelectedValue, Braletro.Article.Common.Dictionary.PostState.MixValue, Braletro.Article.Common.Dictionary.PostState.MaxValue, Braletro.Article.Common.Dictionary.PostState.DefaultValue);
     }
     String PostBody = GetBody();
     Boolean PostHasExcerpt = false;

@@ -222,9 +222,9 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 				int PostYear = int.Parse(this.ddlPostYear.SelectedValue), PostMonth = int.Parse(this.ddlPostMonth.SelectedValue);
 				DateTime PostTime = DateTime.Parse(PostYear + "-" + PostMonth + "-" + Math.Min(int.Parse(this.ddlPostDay.SelectedValue), DateTime.DaysInMonth(PostYear, PostMonth)) + " " + this.ddlPostHours.SelectedValue + ":" + this.ddlPostMinutes.SelectedValue + ":" + this.ddlPostSeconds.SelectedValue);
 
-                string Metaweblog = "Article";
+                string strPostType = "Article";
 
-                short PostState = Caltenix.DataType.Convert.ToInt16(this.rblPostState.SelectedValue, (short)1, (short)5, (short)1);
+                short PostState = Caltenix.DataType.Convert.ToInt16(this.rblPostState.SelectedValue, Braletro.Article.Common.Dictionary.PostState.MixValue, Braletro.Article.Common.Dictionary.PostState.MaxValue, Braletro.Article.Common.Dictionary.PostState.DefaultValue);
 
                 string Body = this.GetBody();
 
@@ -234,7 +234,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 
 				Braletro.Article.BusinessRules.Article MyArticle = new Braletro.Article.BusinessRules.Article();
 				MyArticle.Update(PostID, CategoryID, ChannelID, base.Member, LockTop, PostState, CommentStatus, PingStatus, Convert.ToBoolean(this.cbxAutoPing.Checked), this.tbName.Text, 
-                    this.tbTitle.Text, this.tbTag.Text,Metaweblog,
+                    this.tbTitle.Text, this.tbTag.Text,strPostType,
 					this.tbPassword.Text, this.tbPingTarget.Text, this.tbSourceName.Text, this.tbSourceUrl.Text, 
                     Body, this.tbExcerpt.Text, Excerpted, Convert.ToBoolean(this.cbxIsOriginal.Checked), 
                     PostTime, MyBlogData.Title,MyBloggerUrl);

@@ -62,7 +62,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
         protected void MyDataBind(bool ReloadRecordCount)
         {
             Braletro.Public.BusinessRules.GuestBook gu = new Braletro.Public.BusinessRules.GuestBook();
-            short GuestBookState = Caltenix.DataType.Convert.ToInt16(ddlState.SelectedValue, -1, 32767,
+            short GuestBookState = Caltenix.DataType.Convert.ToInt16(ddlState.SelectedValue, -1, short.MaxValue,
                 -1);
 
             if (ReloadRecordCount)

@@ -294,7 +294,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                 string ContentType = "Article";
 
                 //文章状态
-                short PostState = Convert.ToInt16(rblPostState.SelectedValue, (short)1, (short)5, (short)1);
+                short PostState = Convert.ToInt16(rblPostState.SelectedValue, Braletro.Blog.Article.Common.Dictionary.PostState.MixValue, Braletro.Blog.Article.Common.Dictionary.PostState.MaxValue, Braletro.Blog.Article.Common.Dictionary.PostState.DefaultValue);
 
                 //获取文章内容
                 string Body = GetBody();

@@ -65,7 +65,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
         protected void MyDataBind(bool ReloadRecordCount)
         {
             Braletro.Public.BusinessRules.Comment CommentBR = new Braletro.Public.BusinessRules.Comment();
-            short MyCommentState = Caltenix.DataType.Convert.ToInt16(ddlCommentState.SelectedValue, -1, 32767, -1);
+            short MyCommentState = Caltenix.DataType.Convert.ToInt16(ddlCommentState.SelectedValue, -1, short.MaxValue, -1);
             if (ReloadRecordCount)
             {
                 Pager.RecordCount = CommentBR.RecordCount(MyModuleType.TypeName, this.MyBlogData.ID, -1, MyCommentState, tbAuthorName.Text);

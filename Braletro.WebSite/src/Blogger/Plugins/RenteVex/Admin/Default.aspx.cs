@@ -46,11 +46,11 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
                 ddlLinkCategory.DataTextField = "Name";
                 ddlLinkCategory.DataValueField = "ID";
                 ddlLinkCategory.DataBind();
-                String tempChannelID = Caltenix.Web.Request.ReadParamsString("CategoryID", String.Empty);
-                if (ddlLinkCategory.Items.FindByValue(tempChannelID) != null)
+                String tempCategoryID = Caltenix.Web.Request.ReadParamsString("CategoryID", String.Empty);
+                if (ddlLinkCategory.Items.FindByValue(tempCategoryID) != null)
                 {
                     ddlLinkCategory.SelectedItem.Selected=false;
-                    ddlLinkCategory.Items.FindByValue(tempChannelID).Selected = true;
+                    ddlLinkCategory.Items.FindByValue(tempCategoryID).Selected = true;
                 }
                 MyDataBind(true);
             }

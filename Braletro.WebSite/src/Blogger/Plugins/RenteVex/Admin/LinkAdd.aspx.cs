@@ -83,7 +83,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
 					//分类
 					int CategoryID=Caltenix.DataType.Convert.ToInt32(this.ddlLinkCategory.SelectedValue,1,int.MaxValue,0);
 					//评价
-					short Rating=Caltenix.DataType.Convert.ToInt16(this.ddlRating.SelectedValue,(short)1,(short)32767,(short)0);
+					short Rating=Caltenix.DataType.Convert.ToInt16(this.ddlRating.SelectedValue,(short)1,short.MaxValue,(short)0);
 					//rel属性
 					string rel=Caltenix.Web.Request.ReadParamsString("link_rel",string.Empty);
 				int NewID=br.Add(this.MyBlogData.ID,CategoryID,Rating,this.cbxVisible.Checked,this.tbName.Text,this.tbUrl.Text,this.ddlIcon.SelectedValue,this.tbImage.Text,this.ddlTarget.SelectedValue,this.tbDescription.Text,rel,this.tbRssUrl.Text,this.tbNotes.Text);

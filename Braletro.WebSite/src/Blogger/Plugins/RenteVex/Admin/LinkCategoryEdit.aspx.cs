@@ -74,7 +74,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
             {
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 LinkCategory bc = new LinkCategory();
-                short ListLimit = Caltenix.DataType.Convert.ToInt16(tbListLimit.Text, 0, 32767, 0);
+                short ListLimit = Caltenix.DataType.Convert.ToInt16(tbListLimit.Text, 0, short.MaxValue, 0);
                 bc.Update(CategoryID, tbName.Text, cbxShowImages.Checked, cbxShowDescription.Checked, cbxShowRating.Checked, cbxShowUpdated.Checked, cbxSortAsc.Checked, ddlSortOrder.SelectedValue, ddlIcon.SelectedValue, ListLimit);
 
                 string[] RedirectName = new string[3];

@@ -100,8 +100,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Module
             }
 
             Braletro.Blog.Plugins.RenteVex.BusinessRules.Link mybus1 = new Braletro.Blog.Plugins.RenteVex.BusinessRules.Link();
-            DataSet ds = mybus1.LoadDataSet(MyPage.MyBlogData.ID, LinkCategoryID, -1, ListLimit);
-            rpLink.DataSource = ds;
+            rpLink.DataSource = mybus1.LoadDataSet(MyPage.MyBlogData.ID, LinkCategoryID, -1, ListLimit);
             rpLink.DataBind();
         }
         protected void rpLink_ItemCreated(object sender, RepeaterItemEventArgs e)

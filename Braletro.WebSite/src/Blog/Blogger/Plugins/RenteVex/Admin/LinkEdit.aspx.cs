@@ -141,7 +141,7 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
                     throw new Exception("编辑的链接不存在");
                 }
                 int categoryID = Caltenix.DataType.Convert.ToInt32(ddlLinkCategory.SelectedValue, 1, int.MaxValue, 0);
-                short rating = Caltenix.DataType.Convert.ToInt16(ddlRating.SelectedValue, (short)1, (short)32767, (short)0);
+                short rating = Caltenix.DataType.Convert.ToInt16(ddlRating.SelectedValue, (short)1, short.MaxValue, (short)0);
                 string rel = Caltenix.Web.Request.ReadParamsString("link_rel", string.Empty);
                 linkParser.Update(linkID, categoryID, rating, cbxVisible.Checked, tbName.Text, tbUrl.Text, ddlIcon.SelectedValue, tbImage.Text, ddlTarget.SelectedValue, tbDescription.Text, rel, tbRssUrl.Text, tbNotes.Text);
 

@@ -67,8 +67,8 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 				this.rblViewStatus.DataValueField = "Key";
 				this.rblViewStatus.DataTextField = "Value";
 				this.rblViewStatus.DataBind();
-				if (this.rblViewStatus.Items.FindByValue(2.ToString()) != null)
-					this.rblViewStatus.Items.FindByValue(2.ToString()).Selected = true;
+				if (this.rblViewStatus.Items.FindByValue(Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue.ToString()) != null)
+					this.rblViewStatus.Items.FindByValue(Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue.ToString()).Selected = true;
 
 				for (int i = 0; i < this.rblViewStatus.Items.Count; ++i)
 					this.rblViewStatus.Items[i].Attributes.Add("onclick", "ShowViewStatus()");
@@ -86,7 +86,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 				
 				Braletro.Album.BusinessRules.Album MyAlbum = new Braletro.Album.BusinessRules.Album();
                 int ChannelID = Caltenix.DataType.Convert.ToInt32(this.ddlChannel.SelectedValue, 0, int.MaxValue, 0);
-                short ViewStatus = Caltenix.DataType.Convert.ToInt16(this.rblViewStatus.SelectedValue, (short)1, (short)5, (short)2);
+                short ViewStatus = Caltenix.DataType.Convert.ToInt16(this.rblViewStatus.SelectedValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue);
 
 
                 int AlbumID = MyAlbum.Add(base.MyBlogData.ID, ChannelID, this.tbTitle.Text, this.tbDescription.Text, string.Empty,

@@ -36,9 +36,9 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             try
             {
                 Braletro.Album.BusinessRules.Album album = new Braletro.Album.BusinessRules.Album();
-                int albumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, 0x7fffffff, 0);
-                int channelID = Convert.ToInt32(this.ddlChannel.SelectedValue, 0, 0x7fffffff, 0);
-                short viewStatus = Convert.ToInt16(this.rblViewStatus.SelectedValue, 1, 5, 2);
+                int albumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
+                int channelID = Convert.ToInt32(this.ddlChannel.SelectedValue, 0, int.MaxValue, 0);
+                short viewStatus = Convert.ToInt16(this.rblViewStatus.SelectedValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue);
                 short lockTop = 0;
                 if (this.cbxLockTop.Checked)
                 {
@@ -58,14 +58,14 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         protected void Page_Load(object sender, EventArgs e)
         {
             base.MyTitle = "编辑相册设置";
-            bool[] isRight = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(base.Member.MemberGroupID, new int[] { 0x18 });
+            bool[] isRight = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(base.Member.MemberGroupID, new int[] { 24 });
             if (!isRight[0])
             {
-                Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl, new PowerCheck(0x18));
+                Handler.Error(base.MyTitle, base.CurrentUrl, base.RedirectUrl, new PowerCheck(24));
             }
             else if (!base.IsPostBack)
             {
-                int albumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, 0x7fffffff, 0);
+                int albumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
                 Braletro.Album.BusinessRules.Album album = new Braletro.Album.BusinessRules.Album();
                 this.AlbumData = album.LoadData(albumID);
                 if (this.AlbumData == null)

@@ -94,9 +94,9 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     rblViewStatus.DataValueField = "Key";
                     rblViewStatus.DataTextField = "Value";
                     rblViewStatus.DataBind();
-                    if (rblViewStatus.Items.FindByValue(2.ToString()) != null)
+                    if (rblViewStatus.Items.FindByValue(Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue.ToString()) != null)
                     {
-                        rblViewStatus.Items.FindByValue(2.ToString()).Selected = true;
+                        rblViewStatus.Items.FindByValue(Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue.ToString()).Selected = true;
                     }
                     for (int i = 0; i < rblViewStatus.Items.Count; i++)
                     {
@@ -158,7 +158,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 Braletro.Album.BusinessRules.Album bll = new Braletro.Album.BusinessRules.Album();
                 int ChannelID = Caltenix.DataType.Convert.ToInt32(ddlChannel.SelectedValue, 0, int.MaxValue, 0);
-                short ViewStatus = Caltenix.DataType.Convert.ToInt16(rblViewStatus.SelectedValue, 1, 5, 2);
+                short ViewStatus = Caltenix.DataType.Convert.ToInt16(rblViewStatus.SelectedValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue);
                 int AlbumID = bll.Add(MyBlogData.ID, ChannelID, tbTitle.Text, tbDescription.Text, string.Empty, tbPassword.Text, ViewStatus);
                 Response.Clear();
                 Response.Redirect(MyBloggerUrl + "/Admin/Album/PhotoAdd.aspx?AlbumID=" + AlbumID.ToString());
