@@ -36,25 +36,25 @@ namespace Braletro.Article.BusinessRules
         {
             if (PostID < 1) { return null; }
 
-            Entity.bgArticle PromotionsData = Cache.Article.Load(PostID);
+            Entity.bgArticle ArticleData = Cache.Article.Load(PostID);
 
-            if (PromotionsData != null) { return PromotionsData; }
+            if (ArticleData != null) { return ArticleData; }
 
             DataSession.Open();
 
             object TempObj = DataSession.Get(typeof(Entity.bgArticle), PostID);
-            PromotionsData = (TempObj as Entity.bgArticle);
+            ArticleData = (TempObj as Entity.bgArticle);
 
             DataSession.Close();
 
-            if (PromotionsData == null || PromotionsData.ID != PostID)
+            if (ArticleData == null || ArticleData.ID != PostID)
             {
                 return null;
             }
 
-            Cache.Article.Insert(PromotionsData);
+            Cache.Article.Insert(ArticleData);
 
-            return PromotionsData;
+            return ArticleData;
         }
 
         /// <summary>
@@ -67,9 +67,9 @@ namespace Braletro.Article.BusinessRules
         {
             if (Name == string.Empty) { return null; }
 
-            Entity.bgArticle PromotionsData = Cache.Article.Load(BlogID, Name);
+            Entity.bgArticle ArticleData = Cache.Article.Load(BlogID, Name);
 
-            if (PromotionsData != null) { return PromotionsData; }
+            if (ArticleData != null) { return ArticleData; }
 
             DataSession.Open();
 
@@ -90,11 +90,11 @@ namespace Braletro.Article.BusinessRules
 
             if (Result.Count > 0)
             {
-                PromotionsData = (Entity.bgArticle)Result[0];
-                Cache.Article.Insert(PromotionsData);
+                ArticleData = (Entity.bgArticle)Result[0];
+                Cache.Article.Insert(ArticleData);
             }
 
-            return PromotionsData;
+            return ArticleData;
         }
 
         /// <summary>
@@ -204,18 +204,18 @@ namespace Braletro.Article.BusinessRules
         /// <returns></returns>
         public int RecordCount(int ChannelID, int BlogID, int CategoryID, short Commend, string PostType, short PostState, bool PostStateIn, DateTime PostDateMix, DateTime PostDateMax, DateTime AddTimeMix, DateTime AddTimeMax, DateTime UpdateTimeMix, DateTime UpdateTimeMax, string Tag, string Keyword)
         {
-            bool IsValid = false;
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1000000", true, false, out IsValid);
-            Keyword = TextCheck.SafeFilter(Keyword, string.Empty, 0, 255, "1000000", true, false, out IsValid);
+            bool Reject = false;
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1000000", true, false, out Reject);
+            Keyword = TextCheck.SafeFilter(Keyword, string.Empty, 0, 255, "1000000", true, false, out Reject);
 
             #region Exception
-            bool NeedSQLHelper = false;
+            bool SkipIndexCache = false;
             if (!string.IsNullOrEmpty(Tag) || !string.IsNullOrEmpty(Keyword) || PostDateMix != ConstValue.MixDateTime || PostDateMax != ConstValue.MaxDateTime)
             {
-                NeedSQLHelper = true;
+                SkipIndexCache = true;
             }
 
-            if (AppSetting.IndexCacheLevel > 1 && !NeedSQLHelper)
+            if (AppSetting.IndexCacheLevel > 1 && !SkipIndexCache)
             {
                 IList IDList = GetIDList(ChannelID, BlogID, CategoryID, Commend, PostType, PostState, PostStateIn, PostDateMix, PostDateMax, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, Tag, Keyword, -1, -1);
                 return IDList.Count;
@@ -258,13 +258,13 @@ namespace Braletro.Article.BusinessRules
         /// <returns></returns>
         public DataSet LoadDataSet(int ChannelID, int BlogID, int CategoryID, short Commend, string PostType, short PostState, bool PostStateIn, DateTime PostDateMix, DateTime PostDateMax, DateTime AddTimeMix, DateTime AddTimeMax, DateTime UpdateTimeMix, DateTime UpdateTimeMax, string Tag, string Keyword, int FirstResult, int MaxResults)
         {
-            bool IsValid = false;
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1000000", true, false, out IsValid);
-            Keyword = TextCheck.SafeFilter(Keyword, string.Empty, 0, 255, "1000000", true, false, out IsValid);
+            bool Reject = false;
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1000000", true, false, out Reject);
+            Keyword = TextCheck.SafeFilter(Keyword, string.Empty, 0, 255, "1000000", true, false, out Reject);
 
             IList PostIdList, ExecOutput;
             Entity.bgArticle bgArticle;
-            ArrayList IdListSpan, PostIdSpan;
+            ArrayList IdListSpan, MissingIdList;
 
             #region 一级缓存
             if (AppSetting.CacheLevel > 2)
@@ -275,7 +275,7 @@ namespace Braletro.Article.BusinessRules
                 PostIdList = GetIDList(ChannelID, BlogID, CategoryID, Commend, PostType, PostState, PostStateIn, PostDateMix, PostDateMax, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, Tag, Keyword, FirstResult, MaxResults);
 
                 IdListSpan = new ArrayList();
-                PostIdSpan = new ArrayList();
+                MissingIdList = new ArrayList();
 
                 if (FirstResult < 0) { FirstResult = 0; }
                 if (MaxResults < 0) { MaxResults = int.MaxValue; }
@@ -293,7 +293,7 @@ namespace Braletro.Article.BusinessRules
 
                         if (bgArticle == null)
                         {
-                            PostIdSpan.Add(PostIdList[j]);
+                            MissingIdList.Add(PostIdList[j]);
                         }
                     }
                 }
@@ -307,19 +307,19 @@ namespace Braletro.Article.BusinessRules
 
                         if (bgArticle == null)
                         {
-                            PostIdSpan.Add(PostIdList[j - FirstResult]);
+                            MissingIdList.Add(PostIdList[j - FirstResult]);
                         }
                     }
                 }
 
 
-                if (PostIdSpan.Count > 0)
+                if (MissingIdList.Count > 0)
                 {
                     ICriteria Criteria = DataSession.CreateCriteria(typeof(Entity.bgArticle));
                     Disjunction Where = new Disjunction();
-                    for (int idIndex = 0; idIndex < PostIdSpan.Count; idIndex++)
+                    for (int idIndex = 0; idIndex < MissingIdList.Count; idIndex++)
                     {
-                        Where.Add(Expression.Eq("ID", PostIdSpan[idIndex]));
+                        Where.Add(Expression.Eq("ID", MissingIdList[idIndex]));
                     }
                     Criteria.Add(Where);
                     ExecOutput = Criteria.List();
@@ -387,14 +387,14 @@ namespace Braletro.Article.BusinessRules
         /// <returns></returns>
         private IList GetIDList(int ChannelID, int BlogID, int CategoryID, short Commend, string PostType, short PostState, bool PostStateIn, DateTime PostDateMix, DateTime PostDateMax, DateTime AddTimeMix, DateTime AddTimeMax, DateTime UpdateTimeMix, DateTime UpdateTimeMax, string Tag, string Keyword, int FirstResult, int MaxResults)
         {
-            bool NeedSQLHelper = false;
+            bool SkipIndexCache = false;
             if (!string.IsNullOrEmpty(Tag) || !string.IsNullOrEmpty(Keyword) || PostDateMix > ConstValue.MixDateTime || PostDateMax < ConstValue.MaxDateTime || AddTimeMix > ConstValue.MixDateTime || AddTimeMax < ConstValue.MaxDateTime || UpdateTimeMix > ConstValue.MixDateTime || UpdateTimeMax < ConstValue.MaxDateTime)
             {
-                NeedSQLHelper = true;
+                SkipIndexCache = true;
             }
 
             #region 执行查询-一级缓存
-            if (AppSetting.IndexCacheLevel > 1 && !NeedSQLHelper)
+            if (AppSetting.IndexCacheLevel > 1 && !SkipIndexCache)
             {
                 string CacheKey = AppSetting.CacheName + "_Article_IDList_ChannelID_" + ChannelID + "_BlogID_" + BlogID + "_CategoryID_" + CategoryID + "_Commend_" + Commend + "_PostType_" + PostType + "_PostState_" + PostState + "_PostStateIn_" + PostStateIn + "_SortOrder_" + SortOrder + "_SortAsc_" + SortAsc;
 
@@ -454,10 +454,10 @@ namespace Braletro.Article.BusinessRules
         /// <returns></returns>
         private NHibernate.IQuery QueryBuild(string Select, bool NeedOrder, int ChannelID, int BlogID, int CategoryID, short Commend, string PostType, short PostState, bool PostStateIn, DateTime PostDateMix, DateTime PostDateMax, DateTime AddTimeMix, DateTime AddTimeMax, DateTime UpdateTimeMix, DateTime UpdateTimeMax, string Tag, string Keyword, int FirstResult, int MaxResults)
         {
-            Braletro.Common.DataAccess.HQL Htql = new Braletro.Common.DataAccess.HQL();
+            Braletro.Common.DataAccess.HQL hql = new Braletro.Common.DataAccess.HQL();
 
-            Htql.Select = Select;
-            Htql.From = "FROM Braletro.Article.Entity.bgArticle as Article";
+            hql.Select = Select;
+            hql.From = "FROM Braletro.Article.Entity.bgArticle as Article";
 
             #region 检查是否需要排序
 
@@ -465,19 +465,19 @@ namespace Braletro.Article.BusinessRules
             {
                 if (!string.IsNullOrEmpty(SortOrder))
                 {
-                    Htql.OrderExpressionSet(SortOrder, SortAsc);
+                    hql.OrderExpressionSet(SortOrder, SortAsc);
                 }
                 else
                 {
                     if (Commend > 1)
                     {
-                        Htql.OrderExpressionSet("CommendOrder", false);
+                        hql.OrderExpressionSet("CommendOrder", false);
                     }
                     else
                     {
-                        Htql.OrderExpressionSet("LockTop", false);
+                        hql.OrderExpressionSet("LockTop", false);
                     }
-                    Htql.OrderExpressionSet("AddTime", false);
+                    hql.OrderExpressionSet("AddTime", false);
                 }
             }
             #endregion
@@ -485,35 +485,35 @@ namespace Braletro.Article.BusinessRules
             #region 检查ChannelID是否合法
             if (ChannelID > -1)
             {
-                Htql.WhereExpressionSet("ChannelID = :ChannelID", "AND");
+                hql.WhereExpressionSet("ChannelID = :ChannelID", "AND");
             }
             #endregion
 
             #region 检查BlogID是否合法
             if (BlogID > -1)
             {
-                Htql.WhereExpressionSet("BlogID = :BlogID", "AND");
+                hql.WhereExpressionSet("BlogID = :BlogID", "AND");
             }
             #endregion
 
             #region 检查Commend是否合法
             if (Commend > -1)
             {
-                Htql.WhereExpressionSet("Commend = :Commend", "AND");
+                hql.WhereExpressionSet("Commend = :Commend", "AND");
             }
             #endregion
 
             #region 检查CategoryID是否合法
             if (CategoryID > -1)
             {
-                Htql.WhereExpressionSet("CategoryID = :CategoryID", "AND");
+                hql.WhereExpressionSet("CategoryID = :CategoryID", "AND");
             }
             #endregion
 
             #region 检查PostType是否合法
             if (PostType != string.Empty)
             {
-                Htql.WhereExpressionSet("PostType = :PostType", "AND");
+                hql.WhereExpressionSet("PostType = :PostType", "AND");
             }
             #endregion
 
@@ -522,11 +522,11 @@ namespace Braletro.Article.BusinessRules
             {
                 if (PostStateIn)
                 {
-                    Htql.WhereExpressionSet("PostState <= :PostState", "AND");
+                    hql.WhereExpressionSet("PostState <= :PostState", "AND");
                 }
                 else
                 {
-                    Htql.WhereExpressionSet("PostState = :PostState", "AND");
+                    hql.WhereExpressionSet("PostState = :PostState", "AND");
                 }
             }
             #endregion
@@ -535,42 +535,42 @@ namespace Braletro.Article.BusinessRules
             #region 检查PostTime是否合法
             if (PostDateMix > ConstValue.MixDateTime || PostDateMax < ConstValue.MaxDateTime)
             {
-                Htql.WhereExpressionSet("PostTime >= :PostDateMix", "AND");
-                Htql.WhereExpressionSet("PostTime <= :PostDateMax", "AND");
+                hql.WhereExpressionSet("PostTime >= :PostDateMix", "AND");
+                hql.WhereExpressionSet("PostTime <= :PostDateMax", "AND");
             }
             #endregion
 
             #region 检查AddTime是否合法
             if (AddTimeMix > ConstValue.MixDateTime || AddTimeMax < ConstValue.MaxDateTime)
             {
-                Htql.WhereExpressionSet("AddTime >= :AddTimeMix", "AND");
-                Htql.WhereExpressionSet("AddTime <= :AddTimeMax", "AND");
+                hql.WhereExpressionSet("AddTime >= :AddTimeMix", "AND");
+                hql.WhereExpressionSet("AddTime <= :AddTimeMax", "AND");
             }
             #endregion
 
             #region 检查UpdateTime是否合法
             if (UpdateTimeMix > ConstValue.MixDateTime || UpdateTimeMax < ConstValue.MaxDateTime)
             {
-                Htql.WhereExpressionSet("UpdateTime >= :UpdateTimeMix", "AND");
-                Htql.WhereExpressionSet("UpdateTime <= :UpdateTimeMax", "AND");
+                hql.WhereExpressionSet("UpdateTime >= :UpdateTimeMix", "AND");
+                hql.WhereExpressionSet("UpdateTime <= :UpdateTimeMax", "AND");
             }
             #endregion
 
             #region 检查Tag是否合法
             if (Tag != string.Empty)
             {
-                Htql.WhereExpressionSet("Tag Like :Tag", "AND");
+                hql.WhereExpressionSet("Tag Like :Tag", "AND");
             }
             #endregion
 
             #region 检查Keyword是否合法
             if (Keyword != string.Empty)
             {
-                Htql.WhereExpressionSet("Body Like :Keyword", "AND");
+                hql.WhereExpressionSet("Body Like :Keyword", "AND");
             }
             #endregion
 
-            IQuery Query = DataSession.CreateQuery(Htql.GetHQL());
+            IQuery Query = DataSession.CreateQuery(hql.GetHQL());
 
 
             #region 赋值ChannelID
@@ -710,7 +710,7 @@ namespace Braletro.Article.BusinessRules
         /// <returns>发表的日志ID</returns>
         public int Add(int ChannelID, int BlogID, int CategoryID, pbMember Member, short LockTop, short PostState, short CommentStatus, short PingStatus, bool AutoPing, string Name, string Title, string Tag, string PostType, string Password, string PingTarget, string SourceName, string SourceUrl, string Body, string Excerpt, bool ShowExcerpt, bool IsOriginal, DateTime PostTime, string MyBlogName, string MyBloggerUrl)
         {
-            bool IsValid = false;
+            bool Reject = false;
             Tag = Tag.Replace("，", ",");
 
             #region 验证参数
@@ -749,80 +749,80 @@ namespace Braletro.Article.BusinessRules
                 throw new Exception.ParamsError("PingStatus", "是否允许Ping", 1, 2);
             }
 
-            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (IsValid)
+            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Name", "日志名称", 0, 60, "1111110");
             }
 
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out IsValid);
-            if (IsValid)
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Title", "日志标题", 1, 255, "1111000");
             }
 
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (IsValid)
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Tag", "Tag标签", 0, 255, "1111110");
             }
 
-            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111110", false, out IsValid);
-            if (IsValid)
+            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("PostType", "文章类型", 1, 20, "1111110");
             }
 
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out IsValid);
-            if (IsValid)
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
 
-            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111110", false, out IsValid);
-            if (IsValid)
+            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("PingTarget", "Ping目标地址", 0, 2000, "1111110");
             }
 
-            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (IsValid)
+            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("SourceName", "文章来源", 0, 60, "1111110");
             }
 
-            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (IsValid)
+            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("SourceUrl", "来源地址", 1, 255, "1111110");
             }
 
-            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1111000", false, out IsValid);
-            if (IsValid)
+            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Body", "日志内容", 0, 60000, "1111000");
             }
 
-            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out IsValid);
-            if (IsValid)
+            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             }
 
-            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out IsValid);
-            if (IsValid)
+            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("PostTime", "发表时间", Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue);
             }
 
-            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111110", false, false, out IsValid); ;
-            if (IsValid)
+            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111110", false, false, out Reject); ;
+            if (Reject)
             {
                 throw new Exception.ParamsError("MyBlogName", "当前博客名称", 0, 255, "1111110");
             }
 
-            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111110", false, false, out IsValid);
-            if (IsValid)
+            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111110", false, false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("MyBloggerUrl", "当前博客地址", 0, 255, "1111110");
             }
@@ -974,7 +974,7 @@ namespace Braletro.Article.BusinessRules
         /// <param name="MyBloggerUrl">当前博客地址</param>
         public void Update(int ArticleID, int CategoryID, int ChannelID, pbMember Member, short LockTop, short PostState, short CommentStatus, short PingStatus, bool AutoPing, string Name, string Title, string Tag, string PostType, string Password, string PingTarget, string SourceName, string SourceUrl, string Body, string Excerpt, bool ShowExcerpt, bool IsOriginal, DateTime PostTime, string MyBlogName, string MyBloggerUrl)
         {
-            bool IsValid = false;
+            bool Reject = false;
             Tag = Tag.Replace("，", ",");
 
             short PostStateOriginal;
@@ -1022,80 +1022,80 @@ namespace Braletro.Article.BusinessRules
                 throw new Exception.ParamsError("PingStatus", "是否允许Ping", 1, 2);
             }
 
-            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (IsValid)
+            Name = TextCheck.SafeFilter(Name, string.Empty, 0, 60, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Name", "日志名称", 0, 60, "1111110");
             }
 
-            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out IsValid);
-            if (IsValid)
+            Title = TextCheck.SafeFilter(Title, string.Empty, 1, 255, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Title", "日志标题", 1, 255, "1111000");
             }
 
-            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (IsValid)
+            Tag = TextCheck.SafeFilter(Tag, string.Empty, 0, 255, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Tag", "Tag标签", 0, 255, "1111110");
             }
 
-            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111110", false, out IsValid);
-            if (IsValid)
+            PostType = TextCheck.SafeFilter(PostType, string.Empty, 1, 20, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("PostType", "文章类型", 1, 20, "1111110");
             }
 
-            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out IsValid);
-            if (IsValid)
+            Password = TextCheck.SafeFilter(Password, string.Empty, 0, 128, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
 
-            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111110", false, out IsValid);
-            if (IsValid)
+            PingTarget = TextCheck.SafeFilter(PingTarget, string.Empty, 0, 2000, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("PingTarget", "Ping目标地址", 0, 2000, "1111110");
             }
 
-            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111110", false, out IsValid);
-            if (IsValid)
+            SourceName = TextCheck.SafeFilter(SourceName, string.Empty, 0, 60, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("SourceName", "文章来源", 0, 60, "1111110");
             }
 
-            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (IsValid)
+            SourceUrl = TextCheck.SafeFilter(SourceUrl, string.Empty, 0, 255, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("SourceUrl", "来源地址", 1, 255, "1111110");
             }
 
-            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1111000", false, out IsValid);
-            if (IsValid)
+            Body = TextCheck.SafeFilter(Body, string.Empty, 0, 60000, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Body", "日志内容", 0, 60000, "1111000");
             }
 
-            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out IsValid);
-            if (IsValid)
+            Excerpt = TextCheck.SafeFilter(Excerpt, string.Empty, 0, 4000, "1111000", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("Excerpt", "日志摘要", 0, 4000, "1111000");
             }
 
-            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out IsValid);
-            if (IsValid)
+            PostTime = Caltenix.DataType.Convert.ToDateTime(PostTime, Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue, ConstValue.MixDateTime, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("PostTime", "发表时间", Entity.bgArticle.PostTime_MixValue, Entity.bgArticle.PostTime_MaxValue);
             }
 
-            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (IsValid)
+            MyBlogName = TextCheck.SafeFilter(MyBlogName, string.Empty, 0, 255, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("MyBlogName", "当前博客名称", 0, 255, "1111110");
             }
 
-            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111110", false, out IsValid);
-            if (IsValid)
+            MyBloggerUrl = TextCheck.SafeFilter(MyBloggerUrl, string.Empty, 0, 255, "1111110", false, out Reject);
+            if (Reject)
             {
                 throw new Exception.ParamsError("MyBloggerUrl", "当前博客地址", 0, 255, "1111110");
             }

@@ -253,7 +253,7 @@ namespace Braletro.Blog.Article.BusinessRules
         /// <returns>DataSet</returns>
         public DataSet LoadDataSet(int ChannelID, int BlogID, int CategoryID, short Commend, string PostType, short PostState, bool PostStateIn, DateTime PostDateMix, DateTime PostDateMax, DateTime AddTimeMix, DateTime AddTimeMax, DateTime UpdateTimeMix, DateTime UpdateTimeMax, string Tag, string Keyword, int FirstResult, int MaxResults)
         {
-            IList IE;
+            IList ResultList;
             if (AppSetting.CacheLevel > 2)
             {
                 DataSession.Open();
@@ -311,11 +311,11 @@ namespace Braletro.Blog.Article.BusinessRules
                         ArticleCache.Insert(ArticleData);
                     }
                 }
-                IE = new ArrayList();
+                ResultList = new ArrayList();
                 for (int i = 0; i < IDArrayList.Count; i++)
                 {
                     ArticleData = LoadData((int)IDArrayList[i]);
-                    IE.Add(ArticleData);
+                    ResultList.Add(ArticleData);
                 }
                 DataSession.Close();
             }
@@ -323,10 +323,10 @@ namespace Braletro.Blog.Article.BusinessRules
             {
                 DataSession.Open();
                 IQuery HQL = this.QueryBuild("", true, ChannelID, BlogID, CategoryID, Commend, PostType, PostState, PostStateIn, PostDateMix, PostDateMax, AddTimeMix, AddTimeMax, UpdateTimeMix, UpdateTimeMax, Tag, Keyword, FirstResult, MaxResults);
-                IE = HQL.List();
+                ResultList = HQL.List();
                 DataSession.Close();
             }
-            return NhibernateTools.ConvertDataSet(IE, typeof(bgArticle));
+            return NhibernateTools.ConvertDataSet(ResultList, typeof(bgArticle));
         }
 
         private IList GetIDList(int ChannelID, int BlogID, int CategoryID, short Commend, string PostType, short PostState, bool PostStateIn, DateTime PostDateMix, DateTime PostDateMax, DateTime AddTimeMix, DateTime AddTimeMax, DateTime UpdateTimeMix, DateTime UpdateTimeMax, string Tag, string Keyword, int FirstResult, int MaxResults)

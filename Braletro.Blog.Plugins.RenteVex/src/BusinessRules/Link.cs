@@ -106,8 +106,8 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             // and category, so no COUNT query runs. The call also fills that cache if it is empty.
             if (AppSetting.IndexCacheLevel > 0)
             {
-                IList IList = GetIDList(BlogID, CategoryID, -1, -1);
-                return IList.Count;
+                IList IDList = GetIDList(BlogID, CategoryID, -1, -1);
+                return IDList.Count;
             }
             #endregion
             #region 列表缓存级别较低时
@@ -138,7 +138,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
         /// <returns>DataSet</returns>
         public DataSet LoadDataSet(int BlogID, int CategoryID, int FirstResult, int MaxResults)
         {
-            IList IList;
+            IList ResultList;
 
             #region 列表缓存级别较高时
             // Two separate settings interact here. CacheLevel above 1 picks the entity-cache path,
@@ -148,7 +148,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             {
                 DataSession.Open();
                 #region 通过Criteria的List方法获取数据集
-                IList = GetIDList(BlogID, CategoryID, FirstResult, MaxResults);
+                ResultList = GetIDList(BlogID, CategoryID, FirstResult, MaxResults);
                 ArrayList IDArrayList = new ArrayList();
                 ArrayList IDArrayListNoCache = new ArrayList();
                 // Negative paging values become 0 and int.MaxValue so the loop bounds below can
@@ -158,28 +158,28 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 // Without the index cache the list is the page itself and indexed from 0 through
                 // i - FirstResult; with it the list is the full list and indexed at i.
                 // Example: with FirstResult 20 and MaxResults 10, a full list of 35 IDs goes to
-                // the else branch and reads IList[20] to IList[29]. A paged list of 10 IDs goes to
-                // the first branch, where i runs from 20 to 29 and reads IList[0] to IList[9].
+                // the else branch and reads ResultList[20] to ResultList[29]. A paged list of 10 IDs goes to
+                // the first branch, where i runs from 20 to 29 and reads ResultList[0] to ResultList[9].
                 if (AppSetting.IndexCacheLevel <= 0)
                 {
-                    for (int i = FirstResult; i < FirstResult + IList.Count && i < FirstResult + MaxResults; i++)
+                    for (int i = FirstResult; i < FirstResult + ResultList.Count && i < FirstResult + MaxResults; i++)
                     {
                         // The cache probe only decides which IDs still need fetching; IDArrayList
                         // keeps every ID of the page in list order.
-                        Braletro.Blog.Plugins.RenteVex.Entity.bgLink LinkEntity = Braletro.Blog.Plugins.RenteVex.Cache.bgLink.Load((int)IList[i - FirstResult]);
-                        IDArrayList.Add(IList[i - FirstResult]);
+                        Braletro.Blog.Plugins.RenteVex.Entity.bgLink LinkEntity = Braletro.Blog.Plugins.RenteVex.Cache.bgLink.Load((int)ResultList[i - FirstResult]);
+                        IDArrayList.Add(ResultList[i - FirstResult]);
 
-                        if (LinkEntity == null) { IDArrayListNoCache.Add(IList[i - FirstResult]); }
+                        if (LinkEntity == null) { IDArrayListNoCache.Add(ResultList[i - FirstResult]); }
                     }
                 }
                 else 
                 {
-                    for (int i = FirstResult; i < IList.Count && i < FirstResult + MaxResults; i++)
+                    for (int i = FirstResult; i < ResultList.Count && i < FirstResult + MaxResults; i++)
                     {
-                        bgLink LinkEntity = Braletro.Blog.Plugins.RenteVex.Cache.bgLink.Load((int)IList[i]);
-                        IDArrayList.Add(IList[i]);
+                        bgLink LinkEntity = Braletro.Blog.Plugins.RenteVex.Cache.bgLink.Load((int)ResultList[i]);
+                        IDArrayList.Add(ResultList[i]);
 
-                        if (LinkEntity == null) { IDArrayListNoCache.Add(IList[i]); }
+                        if (LinkEntity == null) { IDArrayListNoCache.Add(ResultList[i]); }
                     }
                 }
 				#endregion
@@ -215,11 +215,11 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 // finds the entities just cached, since this branch requires CacheLevel above 1
                 // and Insert stores at that level. Any entity still missing is read alone from the
                 // database.
-                IList = new ArrayList();
+                ResultList = new ArrayList();
                 for (int i = 0; i < IDArrayList.Count; i++ )
                 {
                     Braletro.Blog.Plugins.RenteVex.Entity.bgLink LinkEntity = LoadData((int)IDArrayList[i]);
-                    IList.Add(LinkEntity);
+                    ResultList.Add(LinkEntity);
                 }
                 #endregion
 
@@ -233,7 +233,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 // Without the entity-cache path, one entity query with ordering and paging returns
                 // the page directly; the empty Select makes HQL return whole bgLink objects.
                 IQuery q = QueryBuild(string.Empty, true, BlogID, CategoryID, FirstResult, MaxResults);
-                IList = q.List();
+                ResultList = q.List();
                 DataSession.Close();
             }
             #endregion
@@ -241,7 +241,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             #region 将List阑值填充入DataSet
             // Both branches end with a list of bgLink entities in sort order, which is handed to
             // NhibernateTools.ConvertDataSet together with the bgLink type.
-            return NhibernateTools.ConvertDataSet(IList, typeof(bgLink));
+            return NhibernateTools.ConvertDataSet(ResultList, typeof(bgLink));
             #endregion
         }
 
@@ -255,7 +255,7 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
         /// <returns>IList</returns>
         private IList GetIDList(int BlogID, int CategoryID, int FirstResult, int MaxResults)
         {
-            IList IList;
+            IList IDList;
             
             #region 列表缓存级别较高时
             #region 读取、判断、获取缓存数据
@@ -268,15 +268,15 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 string IListCacheName = AppSetting.CacheName + "_bgLink_IDList_BlogID_" + BlogID + "_CategoryID_" + CategoryID;
                 if (Braletro.Common.Helper.Caching.Cache<IList>.Get(IListCacheName) != null)
                 {
-                    IList = Braletro.Common.Helper.Caching.Cache<IList>.Get(IListCacheName);
+                    IDList = Braletro.Common.Helper.Caching.Cache<IList>.Get(IListCacheName);
                 }
                 else
                 {
                     // Paging is ignored here, so one cached list serves every page; LoadDataSet
                     // and RecordCount slice or count it themselves.
                     IQuery q = QueryBuild("SELECT bgLink.ID", true, BlogID, CategoryID, -1, -1);
-                    IList = q.List();
-                    Braletro.Common.Helper.Caching.Cache<IList>.Insert(IListCacheName, IList,
+                    IDList = q.List();
+                    Braletro.Common.Helper.Caching.Cache<IList>.Insert(IListCacheName, IDList,
                         TimeSpan.FromSeconds(AppSetting.CacheTimeOut),
                         CacheItemPriority.Normal);
                 }
@@ -288,13 +288,13 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
                 // Without the index cache, paging goes into the query, so the returned list holds
                 // only the requested page.
                 IQuery q = QueryBuild("SELECT bgLink.ID", true, BlogID, CategoryID, FirstResult, MaxResults);
-                IList = q.List();
+                IDList = q.List();
             }
             #endregion
 
             #endregion
 
-            return IList;
+            return IDList;
  
         }
 
@@ -532,22 +532,22 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
             // empty table gives 1.
             int maxOrder = 0;
             DataSession.Open();
-            IList IList;
+            IList OrderList;
             try
             {
                 ICriteria q = DataSession.CreateCriteria(typeof(bgLink));
 
                 q.AddOrder(new Order("Order", false));
                 q.SetMaxResults(1);
-                IList = q.List();
+                OrderList = q.List();
             }
             finally
             {
                 DataSession.Close();
             }
-            if (IList.Count > 0)
+            if (OrderList.Count > 0)
             {
-                maxOrder = ((bgLink)IList[0]).Order;
+                maxOrder = ((bgLink)OrderList[0]).Order;
             }
 
             #endregion
@@ -741,11 +741,11 @@ namespace Braletro.Blog.Plugins.RenteVex.BusinessRules
         {
             // BlogID -1 collects links of this category across all blogs, with no paging. An empty
             // category leads to a Delete call that removes nothing.
-            IList IList = GetIDList(-1, LinkCategoryID, -1, -1);
-            int[] ids = new int[IList.Count];
-            for (int i = 0; i < IList.Count; i++)
+            IList IDList = GetIDList(-1, LinkCategoryID, -1, -1);
+            int[] ids = new int[IDList.Count];
+            for (int i = 0; i < IDList.Count; i++)
             {
-                ids[i] = (int)IList[i];
+                ids[i] = (int)IDList[i];
             }
             this.Delete(ids);
         }
