@@ -160,11 +160,11 @@ namespace Braletro.Album.BusinessRules
 		/// <param name="Description">相册说明</param>
 		/// <returns>返回相册信息的记录数</returns>
 		public int RecordCount(int BlogID,int ChannelID,short Commend,short ViewStatus,bool ViewStatusIn,DateTime AddTimeMix,DateTime AddTimeMax,DateTime UpdateTimeMix,DateTime UpdateTimeMax,string Title,string Description){
-			// The filtered strings replace the inputs, but IsDummyFilter is never checked here, so
+			// The filtered strings replace the inputs, but Reject is never checked here, so
 			// unlike Add a rejected filter never throws during a count.
-			bool IsDummyFilter = false;
-			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,out IsDummyFilter);
-			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,out IsDummyFilter);
+			bool Reject = false;
+			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,out Reject);
+			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,out Reject);
 
 			// 检索时指定了相册标题、说明或时间条件时，就忽略索引检索方式
 			bool GotIndexed = false;
@@ -218,11 +218,11 @@ namespace Braletro.Album.BusinessRules
 		/// <returns>返回指定相册记录的记录集</returns>
 		public DataSet LoadDataSet(int BlogID,int ChannelID,short Commend,short ViewStatus,bool ViewStatusIn,DateTime AddTimeMix,DateTime AddTimeMax,DateTime UpdateTimeMix,DateTime UpdateTimeMax,string Title,string Description,int FirstResult,int MaxResults){
 			// 参数安全性处理
-			bool IsDummyFilter = false;
+			bool Reject = false;
 			// The same filtering as the count path, with the flag again ignored, so text filters
 			// never raise an error while listing.
-			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,out IsDummyFilter);
-			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,out IsDummyFilter);
+			Title=TextCheck.SafeFilter(Title,String.Empty,1,255,"1111110",true,false,out Reject);
+			Description=TextCheck.SafeFilter(Description,String.Empty,0,2000,"1111000",true,false,out Reject);
 			
 			// 检索满足条件的数据集对象
 			IList D;
@@ -526,23 +526,23 @@ namespace Braletro.Album.BusinessRules
             if (ChannelID < 1 || ChannelID > Int32.MaxValue) {
                 throw new ParamsError("ChannelID", "所属频道ID", 1, Int32.MaxValue);
             }
-            bool IsDummyFilter = false;
-            // Each text field is filtered, and a failed filter, reported through IsDummyFilter,
+            bool Reject = false;
+            // Each text field is filtered, and a failed filter, reported through Reject,
             // aborts the add with ParamsError carrying the allowed length range and rule string.
-            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, out IsDummyFilter);
-            if (IsDummyFilter){
+            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, out Reject);
+            if (Reject){
 				throw new ParamsError("Title","相册名称",1,255,"1111110");
 			}
-            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, out IsDummyFilter);
-            if (IsDummyFilter) {
+            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, out Reject);
+            if (Reject) {
                 throw new ParamsError("Description", "相册说明", 0, 2000, "1111000");
             }
-            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, out IsDummyFilter);
-            if (IsDummyFilter) {
+            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, out Reject);
+            if (Reject) {
                 throw new ParamsError("BgMusic", "相册背景音乐", 0, 255, "1000000");
             }
-            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, out IsDummyFilter);
-            if (IsDummyFilter) {
+            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, out Reject);
+            if (Reject) {
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
             // ViewStatus must be 1 to 5 for a stored album, while queries also accept -1 as any.
@@ -632,21 +632,21 @@ namespace Braletro.Album.BusinessRules
             if (ChannelID < 1 || ChannelID > Int32.MaxValue) {
                 throw new ParamsError("ChannelID", "所属频道ID", 1, Int32.MaxValue);
             }
-            bool IsDummyFilter = false;
-            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, out IsDummyFilter);
-            if (IsDummyFilter){
+            bool Reject = false;
+            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110", false, out Reject);
+            if (Reject){
 				throw new ParamsError("Title","相侧名称",1,255,"1111110");
 			}
-            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, out IsDummyFilter);
-            if (IsDummyFilter) {
+            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000", false, out Reject);
+            if (Reject) {
                 throw new ParamsError("Description", "相册说明", 0, 2000, "1111000");
             }
-            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, out IsDummyFilter);
-            if (IsDummyFilter) {
+            BgMusic = TextCheck.SafeFilter(BgMusic, String.Empty, 0, 255, "1000000", false, out Reject);
+            if (Reject) {
                 throw new ParamsError("BgMusic", "相册背景音乐", 0, 255, "1000000");
             }
-            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, out IsDummyFilter);
-            if (IsDummyFilter) {
+            Password = TextCheck.SafeFilter(Password, String.Empty, 0, 128, "1111110", false, out Reject);
+            if (Reject) {
                 throw new ParamsError("Password", "访问密码", 0, 128, "1111110");
             }
             if (ViewStatus < Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue || ViewStatus > Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue) {
@@ -745,11 +745,11 @@ namespace Braletro.Album.BusinessRules
 
             // 对参数进行安全性处理
             #region 参数处理
-			bool IsDummyFilter = false;
+			bool Reject = false;
             // The title follows the same rules as in Add: 1 to 255 characters after filtering,
             // then bad words are replaced.
-            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110",false, out IsDummyFilter);
-            if (IsDummyFilter){
+            Title = TextCheck.SafeFilter(Title, String.Empty, 1, 255, "1111110",false, out Reject);
+            if (Reject){
 				throw new ParamsError("Title","相册名称",1,255,"1111110");
 			}
             Title = Text.BadWordReplace(Title);
@@ -791,10 +791,10 @@ namespace Braletro.Album.BusinessRules
 
             // 对参数进行安全性处理
             #region 参数处理
-			bool IsDummyFilter = false;
+			bool Reject = false;
             // An empty description is allowed, because the minimum length is 0.
-            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000",false, out IsDummyFilter);
-            if (IsDummyFilter){
+            Description = TextCheck.SafeFilter(Description, String.Empty, 0, 2000, "1111000",false, out Reject);
+            if (Reject){
 				throw new ParamsError("Description","相册说明",0,2000,"1111000");
 			}
             Description = Text.BadWordReplace(Description);

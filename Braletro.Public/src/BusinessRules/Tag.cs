@@ -422,8 +422,8 @@ namespace Braletro.Public.BusinessRules
 		{
 			//检查输入参数
 			Name = Name.Replace("，", ",");
-			// A true value in tmpSafeCheck after SafeFilter makes Add throw ParamsError.
-			bool tmpSafeCheck = false;
+			// A true value in Reject after SafeFilter makes Add throw ParamsError.
+			bool Reject = false;
 			if ( TagState == -1 ) //使用系统默认
 			{
 				// -1 means the configured default; whatever this conversion yields must still pass
@@ -436,8 +436,8 @@ namespace Braletro.Public.BusinessRules
 			}
 			// Lowercasing after filtering keeps stored names in the form LoadData(string) searches
 			// for; SafeFilter receives the same 2 to 60 length bounds reported in the error below.
-			Name = TextCheck.SafeFilter(Name, String.Empty, 2, 60, "1111110", false, out tmpSafeCheck).ToLower();
-			if ( tmpSafeCheck == true )
+			Name = TextCheck.SafeFilter(Name, String.Empty, 2, 60, "1111110", false, out Reject).ToLower();
+			if ( Reject == true )
 			{
 				throw new ParamsError("Name", "标签名称", 2, 60, "1111110");
 			}
