@@ -94,7 +94,8 @@ namespace Braletro.Tests
 		{
 			var b = new Browser();
 			Assert.Equal("0,登录名或密码错误!", For11(b, "LoginName=admin&Password=wrong"));
-			var hash = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("admin" + Site.Sql("SELECT Password FROM pbMember WHERE LoginName='admin'") + "test"))).Replace("-", "");
+			var key = Regex.Match(File.ReadAllText(Path.Combine(Site.Root, "Braletro.WebSite/web/web.config")), "key=\"For11SignKey\" value=\"([^\"]*)\"").Groups[1].Value;
+			var hash = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("admin" + Site.Sql("SELECT Password FROM pbMember WHERE LoginName='admin'") + key))).Replace("-", "");
 			Assert.Equal("1," + hash + ",登录成功", For11(b, "LoginName=admin&Password=admin123"));
 			Assert.Contains("公共框架管理首页", b.Get("/Admin/Default.aspx"));
 			Assert.Contains("签名验证失败", b.Get("/Global/Admin/For11/Login.aspx?LoginName=admin&Password=admin123&IsLocal=false&SignCode=x"));

@@ -25,9 +25,9 @@ namespace Braletro.WebSite.Global.Admin.For11
     public class Login : Braletro.Public.Web.PageBase.Public
     {
         /// <summary>
-        /// 签名验证密钥
+        /// 签名验证密钥,取自 web.config 的 appSettings 中 For11SignKey 一项
         /// </summary>
-        private const string SignKey = "test";
+        private static readonly string SignKey = System.Configuration.ConfigurationManager.AppSettings["For11SignKey"];
 
         /// <summary>
         /// 登录用户名
