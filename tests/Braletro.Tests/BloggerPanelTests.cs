@@ -56,6 +56,16 @@ namespace Braletro.Tests
 			Site.Sql("DELETE FROM bgBlog WHERE Name='" + name + "'"); // its star entries and referers go with it (schema)
 		}
 
+		/// <summary>Runs a check with the ID of a spare blog, another blog than demo, dropped after it.</summary>
+		internal static void OtherBlog(Action<string> check)
+		{
+			var name = SpareBlog();
+			try { check(Site.Sql("SELECT ID FROM bgBlog WHERE Name='" + name + "'")); }
+			finally { DropBlog(name); }
+		}
+
+		internal static string Id(string sql) { return Site.Sql(sql + "; SELECT LAST_INSERT_ID();"); }
+
 		[Fact]
 		public void PanelIsTheOwnersOnly()
 		{
@@ -100,6 +110,14 @@ namespace Braletro.Tests
 			Assert.Contains("编辑文章成功", b.Submit(Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", title, "rblPostState", "5"));
 			Assert.Equal(title + "\tkept\t5", Site.Sql("SELECT Title, Tag, PostState FROM bgArticle WHERE ID=" + id));
 			Assert.Contains("日志标题", b.Submit(Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id, "btSave", "tbTitle", ""));
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO bgArticle (ChannelID, BlogID, PostState, Title, PostType, Body) VALUES (1, " + blog + ", 1, 'theirs', 'Article', 'their body')");
+				var path = Admin + "Article/Post_ArticleEdit.aspx?PostID=" + theirs;
+				b.SubmitPage(path, b.Get(Admin + "Article/Post_ArticleEdit.aspx?PostID=" + id), "btSave", "tbTitle", "taken");
+				Assert.Equal("theirs", Site.Sql("SELECT Title FROM bgArticle WHERE ID=" + theirs));
+				Assert.Contains("编辑的文章数据不存在", b.Get(path));
+			});
 		}
 
 		[Fact]
@@ -126,7 +144,15 @@ namespace Braletro.Tests
 			var title = "Doomed " + Unique();
 			var id = AddPost(b, title);
 			var path = Admin + "Article/PostDelete.aspx?PostID=" + id;
-			Assert.Contains("成功", b.SubmitPage(path, b.Get(path), "btDelete"));
+			var form = b.Get(path);
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO bgArticle (ChannelID, BlogID, PostState, Title, PostType) VALUES (1, " + blog + ", 1, 'theirs', 'Article')");
+				Assert.Contains("日志数据不存在", b.SubmitPage(Admin + "Article/PostDelete.aspx?PostID=" + theirs, form, "btDelete"));
+				Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgArticle WHERE ID=" + theirs));
+				Assert.Contains("日志数据不存在", b.Get(Admin + "Article/PostDelete.aspx?PostID=" + theirs));
+			});
+			Assert.Contains("成功", b.SubmitPage(path, form, "btDelete"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgArticle WHERE ID=" + id));
 			Assert.DoesNotContain(title, new Browser().Get("/Blog/demo/Default.aspx"));
 			b.Get(Admin + "Article/PostDelete.aspx");
@@ -157,6 +183,15 @@ namespace Braletro.Tests
 			Assert.Contains("成功", b.Submit(edit, "btSave", "tbDisplayName", "after", "cbxVisible", null));
 			Assert.Equal("after\t0", Site.Sql("SELECT DisplayName, Visible FROM pbCategory WHERE ID=" + id));
 			Assert.Contains("重复", b.Submit(edit, "btSave", "tbName", "notes"));
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO pbCategory (ModuleType, ModuleID, ParentID, Name, DisplayName, Visible, `Order`) VALUES (1201, " + blog + ", 0, 'theirs', 'their category', 1, 1)");
+				var path = Admin + "Category/CategoryEdit.aspx?ModuleTypeName=Braletro.Article&CategoryID=" + theirs;
+				b.SubmitPage(path, b.Get(edit), "btSave", "tbDisplayName", "taken");
+				Assert.Equal("their category", Site.Sql("SELECT DisplayName FROM pbCategory WHERE ID=" + theirs));
+				Assert.Contains("日志分类数据不存在", b.Get(path));
+				Site.Sql("DELETE FROM pbCategory WHERE ID=" + theirs);
+			});
 			Site.Sql("DELETE FROM pbCategory WHERE ID=" + id);
 		}
 
@@ -218,7 +253,20 @@ namespace Braletro.Tests
 			Assert.Equal("2\t2", Site.Sql("SELECT MIN(CommentState), MAX(CommentState) FROM pbComment WHERE AuthorName='" + who + "'"));
 			var delete = Admin + "Comment/CommentOperation.aspx?Action=delete&ModuleTypeName=Braletro.Article&CommentID=" + ids;
 			Assert.Contains("op 1", b.Get(delete));
-			Assert.Contains("删除成功", b.Submit(delete, "btEnter"));
+			var form = b.Get(delete);
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO pbComment (ModuleType, ModuleID, ParentID, CommentState, AuthorName, AuthorIP, Title, Body) VALUES (1201, " + blog + ", 1, 1, '" + who + "', '127.0.0.1', 'theirs', 'x')");
+				foreach (var action in new[] { "checkup", "delete" })
+				{
+					var path = Admin + "Comment/CommentOperation.aspx?Action=" + action + "&ModuleTypeName=Braletro.Article&CommentID=" + theirs;
+					b.SubmitPage(path, form, "btEnter");
+					Assert.Equal("1", Site.Sql("SELECT CommentState FROM pbComment WHERE ID=" + theirs));
+					Assert.Contains("评论ID错误", b.Get(path));
+				}
+				Site.Sql("DELETE FROM pbComment WHERE ID=" + theirs);
+			});
+			Assert.Contains("删除成功", b.SubmitPage(delete, form, "btEnter"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbComment WHERE AuthorName='" + who + "'"));
 		}
 
@@ -231,6 +279,8 @@ namespace Braletro.Tests
 			var b = SignIn();
 			Assert.Contains("says " + title, b.Get(Admin + "CommentEdit.aspx?ModuleTypeName=Braletro.Article&CommentID=" + id));
 			Assert.Contains("评论ID有误", b.Get(Admin + "CommentEdit.aspx?ModuleTypeName=Braletro.Article&CommentID=0"));
+			Site.Sql("UPDATE pbComment SET ModuleID=999999 WHERE ID=" + id); // as if another blog's
+			Assert.Contains("评论数据不存在", b.Get(Admin + "CommentEdit.aspx?ModuleTypeName=Braletro.Article&CommentID=" + id));
 		}
 
 		[Fact]
@@ -275,6 +325,15 @@ namespace Braletro.Tests
 			Assert.Contains("成功", b.Submit(path, "btSave", "tbBody", "hello\nreply: thanks", "cbxPrivate", "on"));
 			Assert.Equal("2\thello\\nreply: thanks", Site.Sql("SELECT State, Body FROM pbGuestBook WHERE ID=" + id));
 			Assert.Contains("留言标题", b.Submit(path, "btSave", "tbTitle", ""));
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO pbGuestBook (ModuleType, ModuleID, ParentID, State, AuthorName, AuthorIP, Title, Body) SELECT ModuleType, " + blog + ", 0, 1, 'gb', '127.0.0.1', 'theirs', 'their body' FROM pbGuestBook WHERE ID=" + id);
+				var theirPath = Admin + "GuestBook/GuestBookEdit.aspx?GuestBookID=" + theirs;
+				b.SubmitPage(theirPath, b.Get(path), "btSave", "tbBody", "taken");
+				Assert.Equal("their body", Site.Sql("SELECT Body FROM pbGuestBook WHERE ID=" + theirs));
+				Assert.Contains("编辑的留言数据，不存在", b.Get(theirPath));
+				Site.Sql("DELETE FROM pbGuestBook WHERE ID=" + theirs);
+			});
 		}
 
 		[Fact]
@@ -283,7 +342,17 @@ namespace Braletro.Tests
 			var b = SignIn();
 			string ids = GuestBook("gbD" + Unique()) + "," + GuestBook("gbD" + Unique());
 			var path = Admin + "GuestBook/GuestBookOperation.aspx?Action=delete&GuestBookID=" + ids;
-			Assert.Contains("删除成功", b.Submit(path, "btEnter"));
+			var form = b.Get(path);
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO pbGuestBook (ModuleType, ModuleID, ParentID, State, AuthorName, AuthorIP, Title, Body) SELECT ModuleType, " + blog + ", 0, 1, 'gb', '127.0.0.1', 'theirs', 'their body' FROM pbGuestBook WHERE ID IN (" + ids + ") LIMIT 1");
+				var theirPath = Admin + "GuestBook/GuestBookOperation.aspx?Action=delete&GuestBookID=" + theirs;
+				b.SubmitPage(theirPath, form, "btEnter");
+				Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM pbGuestBook WHERE ID=" + theirs));
+				Assert.Contains("留言ID错误", b.Get(theirPath));
+				Site.Sql("DELETE FROM pbGuestBook WHERE ID=" + theirs);
+			});
+			Assert.Contains("删除成功", b.SubmitPage(path, form, "btEnter"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbGuestBook WHERE ID IN (" + ids + ")"));
 		}
 
@@ -409,6 +478,13 @@ namespace Braletro.Tests
 			Assert.Equal(0xFF, jpeg[0]); Assert.Equal(0xD8, jpeg[1]);
 			Assert.True(File.Exists(Site.Root + "/Braletro.WebSite/web/Upload" + file.Replace(".jpg", "Small.jpg")));
 			Assert.Contains("Error.aspx", client.PostAsync(Site.Url + "Blog/demo/Admin/Album/ShootReceiveData.aspx?AlbumID=0", new StringContent("")).Result.RequestMessage.RequestUri.AbsolutePath);
+			OtherBlog(blog =>
+			{
+				var theirs = Id("INSERT INTO Album (BlogID, ChannelID, Title) VALUES (" + blog + ", 1, 'theirs')");
+				xml = new StringContent("<INFO><w>3</w><h>2</h><PX>" + pixels + ",</PX></INFO>", Encoding.UTF8, "text/xml");
+				Assert.Contains("Error.aspx", client.PostAsync(Site.Url + "Blog/demo/Admin/Album/ShootReceiveData.aspx?AlbumID=" + theirs, xml).Result.RequestMessage.RequestUri.AbsolutePath);
+				Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE AlbumID=" + theirs));
+			});
 		}
 	}
 }

@@ -52,6 +52,13 @@ namespace Braletro.Tests
 			return Site.Sql("SELECT ID FROM bgLinkCategory WHERE Name='" + name + "'");
 		}
 
+		/// <summary>Follows a category's delete link with the token that the category list's delete links carry.</summary>
+		static string DeleteCategory(Browser b, string category)
+		{
+			var token = Regex.Match(b.Get(Links + "Admin/LinkCategoryManage.aspx"), "&amp;Token=(\\w+)").Groups[1].Value;
+			return b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + category + "&Token=" + token);
+		}
+
 		static string NewLink(Browser b, string category, string name, string rating)
 		{
 			var page = b.Submit(Links + "Admin/LinkAdd.aspx?CategoryID=" + category, "btSave", "tbName", name, "tbUrl", "http://" + name + ".example/",
@@ -124,6 +131,13 @@ namespace Braletro.Tests
 			Assert.Contains("编辑链接分类成功", b.SubmitPage(path, html, "btSave", "tbName", name, "ddlSortOrder", "AddTime", "cbxSortAsc", null, "tbListLimit", "5"));
 			Assert.Equal(name + "\tAddTime\t0\t5", Site.Sql("SELECT Name, SortOrder, SortAsc, ListLimit FROM bgLinkCategory WHERE ID=" + cat));
 			Assert.Contains("编辑的链接分类不存在", b.Get(Links + "Admin/LinkCategoryEdit.aspx?CategoryID=999999"));
+			BloggerPanelTests.OtherBlog(blog =>
+			{
+				var theirs = BloggerPanelTests.Id("INSERT INTO bgLinkCategory (BlogID, Name) VALUES (" + blog + ", 'theirs')");
+				b.SubmitPage(Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + theirs, html, "btSave", "tbName", "taken");
+				Assert.Equal("theirs", Site.Sql("SELECT Name FROM bgLinkCategory WHERE ID=" + theirs));
+				Assert.Contains("编辑的链接分类不存在", b.Get(Links + "Admin/LinkCategoryEdit.aspx?CategoryID=" + theirs));
+			});
 		}
 
 		[Fact]
@@ -136,7 +150,15 @@ namespace Braletro.Tests
 			Assert.Contains("分类名称", b.Submit(Links + "Admin/LinkCategoryManage.aspx", "btSave", "tbName", ""));
 			Assert.Contains(name, b.Get(Links + "Admin/LinkCategoryManage.aspx"));
 			NewLink(b, cat, "in" + Unique(), "1");
-			Assert.Contains("删除链接分类成功", b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + cat));
+			Assert.Contains("删除链接分类的请求无效", b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + cat));
+			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgLinkCategory WHERE ID=" + cat));
+			BloggerPanelTests.OtherBlog(blog =>
+			{
+				var theirs = BloggerPanelTests.Id("INSERT INTO bgLinkCategory (BlogID, Name) VALUES (" + blog + ", 'theirs')");
+				Assert.Contains("删除的链接分类不存在", DeleteCategory(b, theirs));
+				Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgLinkCategory WHERE ID=" + theirs));
+			});
+			Assert.Contains("删除链接分类成功", DeleteCategory(b, cat));
 			Assert.Equal("0\t0", Site.Sql("SELECT (SELECT COUNT(*) FROM bgLinkCategory WHERE ID=" + cat + "), (SELECT COUNT(*) FROM bgLink WHERE CategoryID=" + cat + ")"));
 		}
 
@@ -186,7 +208,7 @@ namespace Braletro.Tests
 				Assert.Contains("href=\"http://" + top + ".example/\" target=\"_blank\" title=\"about " + top + "\"", module);
 				Assert.True(module.IndexOf(top) < module.IndexOf(next), "highest rating first");
 			}
-			finally { b.Get(Links + "Admin/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + cat); }
+			finally { DeleteCategory(b, cat); }
 		}
 
 		// ---- albums: control panel ----
@@ -215,6 +237,13 @@ namespace Braletro.Tests
 			Assert.Contains("编辑相册设置成功", b.SubmitPage(path, html, "btSave", "tbTitle", title, "rblViewStatus", "3", "tbBgMusic", "http://m.example/a.mp3", "cbxLockTop", "on", "ddlChannel", channel));
 			Assert.Equal(title + "\t3\thttp://m.example/a.mp3\t1\t" + channel, Site.Sql("SELECT Title, ViewStatus, BgMusic, LockTop, ChannelID FROM Album WHERE ID=" + album));
 			Assert.Contains("相册数据不存在", b.Get(Admin + "AlbumEdit.aspx?AlbumID=999999"));
+			BloggerPanelTests.OtherBlog(blog =>
+			{
+				var theirs = BloggerPanelTests.Id("INSERT INTO Album (BlogID, ChannelID, Title) VALUES (" + blog + ", 1, 'theirs')");
+				b.SubmitPage(Admin + "AlbumEdit.aspx?AlbumID=" + theirs, html, "btSave", "tbTitle", "taken");
+				Assert.Equal("theirs", Site.Sql("SELECT Title FROM Album WHERE ID=" + theirs));
+				Assert.Contains("相册数据不存在", b.Get(Admin + "AlbumEdit.aspx?AlbumID=" + theirs));
+			});
 		}
 
 		[Fact]
@@ -261,6 +290,12 @@ namespace Braletro.Tests
 			Assert.Equal(Png, System.IO.File.ReadAllBytes(file));
 			Assert.True(System.IO.File.Exists(file.Replace(".png", "Small.png")));
 			Assert.Contains("本次上传相片全部失败", Upload(b, album, "1", Tuple.Create("notes.txt", new byte[] { 104, 105 })));
+			BloggerPanelTests.OtherBlog(blog =>
+			{
+				var theirs = BloggerPanelTests.Id("INSERT INTO Album (BlogID, ChannelID, Title) VALUES (" + blog + ", 1, 'theirs')");
+				Upload(b, theirs, "1", Tuple.Create("red.jpg", Jpeg));
+				Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE AlbumID=" + theirs));
+			});
 		}
 
 		[Fact]
@@ -282,6 +317,27 @@ namespace Braletro.Tests
 			Assert.EndsWith("Small.jpg", Site.Sql("SELECT CoverPhoto FROM Album WHERE ID=" + album));
 			Assert.Contains("删除相片成功", b.Submit(Admin + "PhotoEdit.aspx?PhotoID=" + photos[1], "imgDeletePhoto"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photos[1]));
+			BloggerPanelTests.OtherBlog(blog =>
+			{
+				var theirs = BloggerPanelTests.Id("INSERT INTO Photo (AlbumID, BlogID, ChannelID, Title, Tags) VALUES (0, " + blog + ", 1, 'theirs', '')");
+				b.Submit(Admin + "PhotoEdit.aspx?PhotoID=" + theirs, "btSaveTitle", "tbTitle", "taken");
+				b.Submit(Admin + "PhotoEdit.aspx?PhotoID=" + theirs, "imgDeletePhoto");
+				Assert.Equal("theirs", Site.Sql("SELECT Title FROM Photo WHERE ID=" + theirs));
+			});
+			// a group that may edit photos (27) but not delete them (28)
+			var u = Unique();
+			var group = BloggerPanelTests.Id("INSERT INTO pbMemberGroup (Name, PowerList) SELECT 'nodel" + u + "', CONCAT(LEFT(PowerList, 28), '0', SUBSTRING(PowerList, 30)) FROM pbMemberGroup WHERE ID=2");
+			var blogID = BloggerPanelTests.Id("INSERT INTO pbMember (LoginName, DisplayName, Password, Email, MemberGroupID) VALUES ('nd" + u + "', 'nd', UPPER(MD5('pw')), 'a@example.com', " + group + ");"
+				+ "INSERT INTO bgBlog (ChannelID, MemberID, Name, Title, Email, BlogState, SkinPath) VALUES (1, LAST_INSERT_ID(), 'nd" + u + "', 'nd', 'a@example.com', 1, 'Default')");
+			try
+			{
+				var photo = BloggerPanelTests.Id("INSERT INTO Photo (AlbumID, BlogID, ChannelID, Title, Tags) VALUES (0, " + blogID + ", 1, 'kept', '')");
+				var own = Browser.Member("nd" + u, "pw");
+				Assert.Contains("kept", own.Get("/Blog/nd" + u + "/Admin/Album/PhotoEdit.aspx?PhotoID=" + photo));
+				Assert.Contains("(28)权限", own.Submit("/Blog/nd" + u + "/Admin/Album/PhotoEdit.aspx?PhotoID=" + photo, "imgDeletePhoto"));
+				Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM Photo WHERE ID=" + photo));
+			}
+			finally { Site.Sql("DELETE FROM bgBlog WHERE ID=" + blogID + "; DELETE FROM pbMember WHERE LoginName='nd" + u + "'; DELETE FROM pbMemberGroup WHERE ID=" + group); }
 		}
 
 		[Fact]

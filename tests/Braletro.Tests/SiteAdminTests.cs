@@ -313,7 +313,10 @@ namespace Braletro.Tests
 			var html = b.Get("/Admin/Link/LinkCategoryManage.aspx");
 			Assert.Contains("one" + n, html); Assert.Contains("two" + n, html);
 			var id = Site.Sql("SELECT ID FROM pbLinkCategory WHERE Name='one" + n + "'");
-			Assert.Contains("删除链接分类成功", b.Get("/Admin/Link/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + id));
+			Assert.Contains("删除链接分类的请求无效", b.Get("/Admin/Link/LinkCategoryManage.aspx?Action=Delete&CategoryID=" + id));
+			Assert.Contains("one" + n, b.Get("/Admin/Link/LinkCategoryManage.aspx"));
+			var link = Regex.Match(html, "href=\"([^\"]*Action=Delete&amp;CategoryID=" + id + "&amp;[^\"]*)\"").Groups[1].Value;
+			Assert.Contains("删除链接分类成功", b.Get(WebUtility.HtmlDecode(link)));
 			Assert.Equal("two" + n, Site.Sql("SELECT Name FROM pbLinkCategory WHERE Name LIKE '%" + n + "'"));
 			Site.Sql("DELETE FROM pbLinkCategory WHERE Name LIKE '%" + n + "'");
 		}

@@ -18,5 +18,35 @@ namespace Braletro.Blog.Web.PageBase
         protected void Page_PreInit(object sender, EventArgs e)
         {
         }
+
+        /// <summary>
+        /// True when every ID names a comment of this blog (a comment's ModuleID is its blog's ID).
+        /// </summary>
+        protected bool IsMyBlogComments(int[] CommentIDs)
+        {
+            Braletro.Public.BusinessRules.Comment MyComment = new Braletro.Public.BusinessRules.Comment();
+            foreach (int CommentID in CommentIDs)
+            {
+                Braletro.Public.Entity.pbComment CommentData = MyComment.LoadData(CommentID);
+                if (CommentData == null || CommentData.ModuleID != MyBlogData.ID)
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// True when every ID names a guestbook entry of this blog (an entry's ModuleID is its blog's ID).
+        /// </summary>
+        protected bool IsMyBlogGuestBook(int[] GuestBookIDs)
+        {
+            Braletro.Public.BusinessRules.GuestBook MyGuestBook = new Braletro.Public.BusinessRules.GuestBook();
+            foreach (int GuestBookID in GuestBookIDs)
+            {
+                Braletro.Public.Entity.pbGuestBook GuestBookData = MyGuestBook.LoadData(GuestBookID);
+                if (GuestBookData == null || GuestBookData.ModuleID != MyBlogData.ID)
+                    return false;
+            }
+            return true;
+        }
     }
 }

@@ -249,6 +249,21 @@ namespace Braletro.Public.Web.PageBase
             set { _IsCustomRedirectUrl = value; }
         }
         #endregion
+        #region DeleteToken
+
+        /// <summary>
+        /// 删除链接所带的令牌:存于会话之中,别的网站造出的链接不会带有它
+        /// </summary>
+        public string DeleteToken
+        {
+            get
+            {
+                if (Session["DeleteToken"] == null)
+                    Session["DeleteToken"] = Guid.NewGuid().ToString("N");
+                return (string)Session["DeleteToken"];
+            }
+        }
+        #endregion
         #region Constructors
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace Braletro.WebSite.Blogger.Admin
 					{
 						Braletro.Public.BusinessRules.Comment brComment = new Braletro.Public.BusinessRules.Comment();
 						CommentData = brComment.LoadData(CommentID);
-						if (CommentData == null)
+						if (CommentData == null || CommentData.ModuleID != MyBlogData.ID)
 						{
 							Handler.Error(MyTitle, CurrentUrl, ReturnUrl, new Exception("评论数据不存在"));
 						}

@@ -99,6 +99,10 @@ namespace Braletro.WebSite.Public.Admin
                     Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new PowerCheck(73));
                     return;
                 }
+                if (Caltenix.Web.Request.ReadParamsString("Token", string.Empty) != DeleteToken)
+                {
+                    throw new Exception("删除链接分类的请求无效");
+                }
                 int categoryId = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 var bll = new LinkCategory();
                 bll.Delete(categoryId);

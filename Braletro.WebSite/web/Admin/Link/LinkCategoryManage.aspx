@@ -9,7 +9,7 @@
 <td><a href="<%# AppUrl %>/Admin/Link/LinkManage<%# ExtensionName %>?CategoryID=<%# Eval("ID") %>">链接</a>
 <a href="<%# AppUrl %>/Admin/LinkAdd<%# ExtensionName %>?CategoryID=<%# Eval("ID") %>">添加链接</a>
 <a href="<%# AppUrl %>/Admin/LinkCategoryEdit<%# ExtensionName %>?CategoryID=<%# Eval("ID") %>">编辑</a>
-<a href="<%# AppUrl %>/Admin/Link/LinkCategoryManage<%# ExtensionName %>?Action=Delete&amp;CategoryID=<%# Eval("ID") %>" onclick="return confirm('确定删除该分类?');">删除</a></td></tr>
+<a href="<%# AppUrl %>/Admin/Link/LinkCategoryManage<%# ExtensionName %>?Action=Delete&amp;CategoryID=<%# Eval("ID") %>&amp;Token=<%# DeleteToken %>" onclick="return confirm('确定删除该分类?');">删除</a></td></tr>
 </ItemTemplate></asp:Repeater>
 </table>
 <webdiyer:AspNetPager ID="Pager" runat="server" PageSize="20" OnPageChanged="Pager_PageChanged" />

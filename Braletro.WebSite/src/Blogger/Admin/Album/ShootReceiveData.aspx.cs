@@ -28,7 +28,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             int AlbumID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
             Braletro.Album.BusinessRules.Album brAlbum = new Braletro.Album.BusinessRules.Album();
             Braletro.Album.Entity.Album AlbumData = brAlbum.LoadData(AlbumID);
-            if (AlbumData == null)
+            if (AlbumData == null || AlbumData.BlogID != MyBlogData.ID)
             {
                 Handler.Error(MyTitle, CurrentUrl, MyBloggerUrl + "/Admin/Album/AlbumManage" + ExtensionName, new DataIsNull("相册"));
                 return;

@@ -47,7 +47,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 						//实例化业务逻辑类
 						Braletro.Article.BusinessRules.Article brArticle = new Braletro.Article.BusinessRules.Article();
 						ArticleData = brArticle.LoadData(PostID);
-						if (ArticleData == null)
+						if (ArticleData == null || ArticleData.BlogID != MyBlogData.ID)
 						{
 							Handler.Error("删除日志", CurrentUrl, CurrentUrl, new Exception("日志数据不存在！"));
 						}
@@ -77,6 +77,11 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 			{
 				int PostID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PostID", string.Empty), 1, Int32.MaxValue, 0);
 				Braletro.Article.BusinessRules.Article brArticle = new Braletro.Article.BusinessRules.Article();
+				ArticleData = brArticle.LoadData(PostID);
+				if (ArticleData == null || ArticleData.BlogID != MyBlogData.ID)
+				{
+					throw new Exception("日志数据不存在！");
+				}
 				brArticle.Delete(PostID);
 				string[] ReturnNames = { "返回日志管理", "返回控制面板", "返回博客首页" };
 				string[] ReturnUrls = { MyBloggerUrl + "/Admin/Article/PostManage" + ExtensionName,

@@ -80,7 +80,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
 				Braletro.Article.BusinessRules.Article MyArticle = new Braletro.Article.BusinessRules.Article();
 
 				bgArticle MyPostData = MyArticle.LoadData(PostID);
-				if (MyPostData == null)
+				if (MyPostData == null || MyPostData.BlogID != MyBlogData.ID)
                 {
 					Handler.Error("编辑文章", this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("编辑的文章数据不存在"));
 					return ;
@@ -233,6 +233,9 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                     Excerpted = true;
 
 				Braletro.Article.BusinessRules.Article MyArticle = new Braletro.Article.BusinessRules.Article();
+				bgArticle MyPostData = MyArticle.LoadData(PostID);
+				if (MyPostData == null || MyPostData.BlogID != MyBlogData.ID)
+					throw new Exception("编辑的文章数据不存在");
 				MyArticle.Update(PostID, CategoryID, ChannelID, base.Member, LockTop, PostState, CommentStatus, PingStatus, Convert.ToBoolean(this.cbxAutoPing.Checked), this.tbName.Text, 
                     this.tbTitle.Text, this.tbTag.Text,strPostType,
 					this.tbPassword.Text, this.tbPingTarget.Text, this.tbSourceName.Text, this.tbSourceUrl.Text, 

@@ -48,7 +48,7 @@ namespace Braletro.WebSite.Blogger.Admin.Category
 
                 pbCategory CategoryData = brCategory.LoadData(CategoryID);
 
-                if (CategoryData == null)
+                if (CategoryData == null || CategoryData.ModuleID != MyBlogData.ID)
                 {
                     Handler.Error("编辑日志分类", CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("日志分类数据不存在"));
                     return;
@@ -86,6 +86,9 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
 
                 Braletro.Public.BusinessRules.Category brCategory = new Braletro.Public.BusinessRules.Category();
+                pbCategory CategoryData = brCategory.LoadData(CategoryID);
+                if (CategoryData == null || CategoryData.ModuleID != MyBlogData.ID)
+                    throw new Exception("日志分类数据不存在");
 
                 brCategory.Update(CategoryID, tbName.Text, tbDisplayName.Text, tbDescription.Text, ddlIcon.SelectedValue, cbxVisible.Checked);
 

@@ -78,6 +78,11 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
 				}
 
 				Braletro.Public.BusinessRules.Comment MyComment=new Braletro.Public.BusinessRules.Comment();
+				if (!IsMyBlogComments(CommentIDs))
+				{
+					Handler.Error("评论" + ActionText, this.CurrentUrl, base.Request.UrlReferrer != null ? base.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("评论ID错误！"));
+					return ;
+				}
 
 				this.rpComment.DataSource = MyComment.LoadDataSet(CommentIDs);
 				this.rpComment.DataBind();
@@ -97,6 +102,10 @@ namespace Braletro.WebSite.Blogger.Admin.Comment
 				string CommentAction=Caltenix.Web.Request.ReadParamsString("Action",string.Empty).ToLower();
 
 				Braletro.Public.BusinessRules.Comment MyComment=new Braletro.Public.BusinessRules.Comment();
+				if (!IsMyBlogComments(CommentIDs))
+				{
+					throw new Exception("评论ID错误！");
+				}
 
 				if (CommentAction == "delete")
 				{

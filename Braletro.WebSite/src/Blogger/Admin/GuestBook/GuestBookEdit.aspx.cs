@@ -56,7 +56,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
                 pbGuestBook GuestBookData = brGuestBook.LoadData(GuestBookID);
 
-                if (GuestBookData == null)
+                if (GuestBookData == null || GuestBookData.ModuleID != MyBlogData.ID)
                 {
                     Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Exception("编辑的留言数据，不存在"));
                     return;
@@ -83,6 +83,9 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 if (cbxPrivate.Checked) { State = 2; }
 
                 Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
+                pbGuestBook GuestBookData = brGuestBook.LoadData(GuestBookID);
+                if (GuestBookData == null || GuestBookData.ModuleID != MyBlogData.ID)
+                    throw new Exception("编辑的留言数据，不存在");
                 brGuestBook.Update(GuestBookID, State, tbTitle.Text, tbBody.Text);
 
                 string[] GuideText = new string[3];

@@ -65,6 +65,11 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                         else
                         {
                             Braletro.Public.BusinessRules.GuestBook Bll = new Braletro.Public.BusinessRules.GuestBook();
+                            if (!IsMyBlogGuestBook(GetID))
+                            {
+                                Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("留言ID错误！"));
+                                return;
+                            }
                             rpGuestBook.DataSource = Bll.LoadDataSet(GetID);
                             rpGuestBook.DataBind();
                         }
@@ -82,6 +87,8 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
 
                 string Action = cn.ReadParamsString("Action", string.Empty).ToLower();
                     Braletro.Public.BusinessRules.GuestBook Bll = new Braletro.Public.BusinessRules.GuestBook();
+                    if (!IsMyBlogGuestBook(GetID))
+                        throw new Exception("留言ID错误！");
 
                     switch (Action)
                     {

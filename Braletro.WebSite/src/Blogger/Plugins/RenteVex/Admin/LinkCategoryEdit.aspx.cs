@@ -36,7 +36,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 LinkCategory bc = new LinkCategory();
                 bgLinkCategory bc_Data = bc.LoadData(CategoryID);
-                if (bc_Data == null)
+                if (bc_Data == null || bc_Data.BlogID != MyBlogData.ID)
                 {
                     Handler.Error("编辑链接分类", CurrentUrl, CurrentUrl, new Exception("编辑的链接分类不存在"));
                     return;
@@ -74,6 +74,9 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
             {
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 LinkCategory bc = new LinkCategory();
+                bgLinkCategory bc_Data = bc.LoadData(CategoryID);
+                if (bc_Data == null || bc_Data.BlogID != MyBlogData.ID)
+                    throw new Exception("编辑的链接分类不存在");
                 short ListLimit = Caltenix.DataType.Convert.ToInt16(tbListLimit.Text, 0, short.MaxValue, 0);
                 bc.Update(CategoryID, tbName.Text, cbxShowImages.Checked, cbxShowDescription.Checked, cbxShowRating.Checked, cbxShowUpdated.Checked, cbxSortAsc.Checked, ddlSortOrder.SelectedValue, ddlIcon.SelectedValue, ListLimit);
 

@@ -9,7 +9,7 @@
 <asp:Repeater ID="rpLinkCategory" runat="server"><ItemTemplate>
 <tr><td><%# HttpUtility.HtmlEncode(Eval("Name").ToString()) %></td><td><%# Eval("SortOrder") %></td><td><%# (bool)Eval("SortAsc") ? "是" : "否" %></td><td><%# Eval("ListLimit") %></td>
 <td><a href="<%# MyBloggerUrl %>/Plugins/RenteVex/Admin/LinkCategoryEdit<%# ExtensionName %>?CategoryID=<%# Eval("ID") %>">编辑</a>
-<a href="<%# MyBloggerUrl %>/Plugins/RenteVex/Admin/LinkCategoryManage<%# ExtensionName %>?Action=Delete&amp;CategoryID=<%# Eval("ID") %>">删除</a>
+<a href="<%# MyBloggerUrl %>/Plugins/RenteVex/Admin/LinkCategoryManage<%# ExtensionName %>?Action=Delete&amp;CategoryID=<%# Eval("ID") %>&amp;Token=<%# DeleteToken %>">删除</a>
 <a href="<%# MyBloggerUrl %>/Plugins/RenteVex/Admin/LinkAdd<%# ExtensionName %>?CategoryID=<%# Eval("ID") %>">添加链接</a></td></tr>
 </ItemTemplate></asp:Repeater>
 </table>

@@ -37,6 +37,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 Braletro.Album.BusinessRules.Album album = new Braletro.Album.BusinessRules.Album();
                 int albumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
+                this.AlbumData = album.LoadData(albumID);
+                if (this.AlbumData == null || this.AlbumData.BlogID != this.MyBlogData.ID)
+                {
+                    throw new DataIsNull("相册");
+                }
                 int channelID = Convert.ToInt32(this.ddlChannel.SelectedValue, 0, int.MaxValue, 0);
                 short viewStatus = Convert.ToInt16(this.rblViewStatus.SelectedValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MixValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.MaxValue, Braletro.Album.Common.Dictionary.AlbumViewStatus.DefaultValue);
                 short lockTop = 0;
@@ -68,7 +73,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 int albumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
                 Braletro.Album.BusinessRules.Album album = new Braletro.Album.BusinessRules.Album();
                 this.AlbumData = album.LoadData(albumID);
-                if (this.AlbumData == null)
+                if (this.AlbumData == null || this.AlbumData.BlogID != this.MyBlogData.ID)
                 {
                     Handler.Error(this.MyTitle, this.CurrentUrl, this.MyBloggerUrl + "/Admin/Album/AlbumManage" + this.ExtensionName, new DataIsNull("相册"));
                 }

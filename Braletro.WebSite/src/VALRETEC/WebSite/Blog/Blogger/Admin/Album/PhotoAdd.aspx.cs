@@ -61,7 +61,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             if (AlbumID > 0)
             {
                 AlbumData = (new Braletro.Album.BusinessRules.Album()).LoadData(AlbumID);
-                if (AlbumData == null)
+                if (AlbumData == null || AlbumData.BlogID != MyBlogData.ID)
                 {
                     Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, MyBloggerUrl + "/Admin/Album/AlbumManage" + ExtensionName, new DataIsNull("相册"));
                     return;
