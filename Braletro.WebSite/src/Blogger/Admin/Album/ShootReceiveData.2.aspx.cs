@@ -37,7 +37,7 @@ namespace Braletro.WebSite.Blogger.Admin.Album
             int AlbumID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
             AlbumManage brAlbum = new AlbumManage();
             AlbumEntity Album = brAlbum.LoadData(AlbumID);
-            if (Album == null)
+            if (Album == null || Album.BlogID != MyBlogData.ID)
             {
                 Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, MyBloggerUrl + "/Admin/Album/AlbumManage" + ExtensionName, new DataIsNull("相册"));
                 return;

@@ -70,7 +70,7 @@ namespace Braletro.WebSite.Blogger.Admin.Article
                 //实例化bgPost
                 Braletro.Article.BusinessRules.Article brBgPost = new Braletro.Article.BusinessRules.Article();
                 this.ArticleData = brBgPost.LoadData(MyPostID);
-                if (this.ArticleData == null)
+                if (this.ArticleData == null || this.ArticleData.BlogID != this.MyBlogData.ID)
                 {
                     Handler.Error("删除日志", this.CurrentUrl, this.CurrentUrl, new Exception("日志数据不存在！"));
                     return;
@@ -96,6 +96,11 @@ namespace Braletro.WebSite.Blogger.Admin.Article
             {
                 int MyPostID = Caltenix.Web.Request.ReadParamsString("PostID", string.Empty).ToInt32(1, int.MaxValue, 0);
                 Braletro.Article.BusinessRules.Article brBgPost = new Braletro.Article.BusinessRules.Article();
+                this.ArticleData = brBgPost.LoadData(MyPostID);
+                if (this.ArticleData == null || this.ArticleData.BlogID != this.MyBlogData.ID)
+                {
+                    throw new Exception("日志数据不存在！");
+                }
                 brBgPost.Delete(MyPostID);
 
                 //操作成功

@@ -72,6 +72,10 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 int _MoveToCategoryID = Convert.ToInt32(ddlMoveToCategory.SelectedValue, -1, int.MaxValue, 0);
 
                 Braletro.Public.BusinessRules.Category mybus = new Braletro.Public.BusinessRules.Category();
+                if (!IsMyBlogCategory(mybus, _CategoryID) || (_MoveToCategoryID > 0 && !IsMyBlogCategory(mybus, _MoveToCategoryID)))
+                {
+                    throw new Exception("删除的分类数据不存在");
+                }
                 mybus.Delete(_CategoryID, _MoveToCategoryID);
 
                 Handler.Succeed(
@@ -84,6 +88,19 @@ namespace Braletro.WebSite.Blogger.Admin.Category
             {
                 Handler.Error("删除日志分类", CurrentUrl, CurrentUrl, ex);
             }
+        }
+
+        private bool IsMyBlogCategory(Braletro.Public.BusinessRules.Category mybus, int CategoryID)
+        {
+            System.Data.DataSet MyCategories = mybus.LoadDataSet(MyModuleType.TypeName, MyBlogData.ID, -1, -1, -1);
+            if (MyCategories == null || MyCategories.Tables.Count == 0)
+                return false;
+            foreach (System.Data.DataRow dr in MyCategories.Tables[0].Rows)
+            {
+                if (System.Convert.ToInt32(dr["ID"]) == CategoryID)
+                    return true;
+            }
+            return false;
         }
     }
 }

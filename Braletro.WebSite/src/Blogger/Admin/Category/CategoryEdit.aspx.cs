@@ -80,7 +80,7 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 Braletro.Public.BusinessRules.Category brCategory = new Braletro.Public.BusinessRules.Category();
                 pbCategory DataCategory = brCategory.LoadData(CategoryID);
 
-                if (DataCategory == null)
+                if (DataCategory == null || DataCategory.ModuleID != MyBlogData.ID)
                 {
                     Handler.Error("编辑日志分类", CurrentUrl, BackUrl, new System.Exception("日志分类数据不存在"));
                     return;
@@ -114,6 +114,9 @@ namespace Braletro.WebSite.Blogger.Admin.Category
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
 
                 Braletro.Public.BusinessRules.Category brCategory = new Braletro.Public.BusinessRules.Category();
+                pbCategory DataCategory = brCategory.LoadData(CategoryID);
+                if (DataCategory == null || DataCategory.ModuleID != MyBlogData.ID)
+                    throw new System.Exception("日志分类数据不存在");
                 brCategory.Update(CategoryID, tbName.Text, tbDisplayName.Text, tbDescription.Text, ddlIcon.SelectedValue, cbxVisible.Checked);
                 Handler.Succeed("编辑日志分类成功！",
                     new string[] { "返回日志分类管理", "返回控制面板", "返回博客首页" },

@@ -71,6 +71,10 @@ namespace Braletro.WebSite.Blogger.Admin.Comment {
 
         //读取数据
         Braletro.Public.BusinessRules.Comment brComment = new Braletro.Public.BusinessRules.Comment();
+        if (!IsMyBlogComments(ID)) {
+          Braletro.Common.Web.Handler.Error("评论" + ActionText, CurrentUrl, RedirectUrl, new Exception("评论ID错误！"));
+          return;
+        }
         rpComment.DataSource = brComment.LoadDataSet(ID);
         rpComment.DataBind();
       }
@@ -82,6 +86,9 @@ namespace Braletro.WebSite.Blogger.Admin.Comment {
         string Action = Caltenix.Web.Request.ReadParamsString("Action", string.Empty).ToLower();
 
         Braletro.Public.BusinessRules.Comment brComment = new Braletro.Public.BusinessRules.Comment();
+        if (!IsMyBlogComments(ID)) {
+          throw new Exception("评论ID错误！");
+        }
 
         if (Action == "delete") {
           brComment.Delete(ID);

@@ -59,7 +59,7 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
 
                 Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
                 pbGuestBook gbGuestBook = brGuestBook.LoadData(GuestBookID);
-                if (gbGuestBook == null)
+                if (gbGuestBook == null || gbGuestBook.ModuleID != this.MyBlogData.ID)
                 {
                     Handler.Error("编辑文章", this.CurrentUrl, this.Request.UrlReferrer != null ? this.Request.UrlReferrer.ToString() : this.RedirectUrl, new Exception("编辑的留言数据不存在"));
                     return;
@@ -89,6 +89,9 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                     State = 2;
                 }
                 Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
+                pbGuestBook gbGuestBook = brGuestBook.LoadData(EID);
+                if (gbGuestBook == null || gbGuestBook.ModuleID != this.MyBlogData.ID)
+                    throw new Exception("编辑的留言数据不存在");
                 brGuestBook.Update(EID, State, this.tbTitle.Text, this.tbBody.Text);
                 string[] NameList = new string[3];
                 string[] UrlList = new string[3];

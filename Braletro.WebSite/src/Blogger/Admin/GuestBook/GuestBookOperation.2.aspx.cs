@@ -61,6 +61,11 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                     return;
                 }
                 Braletro.Public.BusinessRules.GuestBook bgGuestBook = new Public.BusinessRules.GuestBook();
+                if (!IsMyBlogGuestBook(IntIDs))
+                {
+                    Common.Web.Handler.Error("留言" + ActionText, CurrentUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("留言ID错误！"));
+                    return;
+                }
                 rpGuestBook.DataSource = bgGuestBook.LoadDataSet(IntIDs);
                 rpGuestBook.DataBind();
             }
@@ -77,6 +82,8 @@ namespace Braletro.WebSite.Blogger.Admin.GuestBook
                 #endregion 获取用户提交的数据
 
                 Braletro.Public.BusinessRules.GuestBook bgGuestBook = new Public.BusinessRules.GuestBook();
+                if (!IsMyBlogGuestBook(IntIDs))
+                    throw new Exception("留言ID错误！");
                 if (strAction == "delete")
                 {
                     bgGuestBook.Delete(IntIDs);

@@ -45,7 +45,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
 
                 Braletro.Blog.Article.BusinessRules.Article postParser = new Braletro.Blog.Article.BusinessRules.Article();
                 ArticleData = postParser.LoadData(postID);
-                if (ArticleData == null)
+                if (ArticleData == null || ArticleData.BlogID != MyBlogData.ID)
                 {
                     Braletro.Common.Web.Handler.Error("删除日志", Request.RawUrl, Request.RawUrl, new Exception("日志数据不存在！"));
                     return;
@@ -70,6 +70,11 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Article
                 //初始化
                 int postID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PostID", string.Empty), 1, int.MaxValue, 0);
                 Braletro.Blog.Article.BusinessRules.Article postParser = new Braletro.Blog.Article.BusinessRules.Article();
+                ArticleData = postParser.LoadData(postID);
+                if (ArticleData == null || ArticleData.BlogID != MyBlogData.ID)
+                {
+                    throw new Exception("日志数据不存在！");
+                }
 
                 //数据写入数据库
                 postParser.Delete(postID);

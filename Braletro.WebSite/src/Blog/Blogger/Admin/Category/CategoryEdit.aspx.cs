@@ -52,7 +52,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
                 }
                 Braletro.Public.BusinessRules.Category arCategory = new Braletro.Public.BusinessRules.Category();
                 pbCategory CategoryData = arCategory.LoadData(CategoryID);
-                if (CategoryData == null)
+                if (CategoryData == null || CategoryData.ModuleID != MyBlogData.ID)
                 {
                     Braletro.Common.Web.Handler.Error("编辑日志分类", Request.RawUrl, this.RedirectUrl, new Exception("日志分类数据不存在"));
                     return;
@@ -83,6 +83,9 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
             {
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
                 Braletro.Public.BusinessRules.Category arCategory = new Braletro.Public.BusinessRules.Category();
+                pbCategory CategoryData = arCategory.LoadData(CategoryID);
+                if (CategoryData == null || CategoryData.ModuleID != MyBlogData.ID)
+                    throw new Exception("日志分类数据不存在");
                 arCategory.Update(CategoryID, tbName.Text, tbDisplayName.Text, tbDescription.Text, ddlIcon.SelectedValue, cbxVisible.Checked);
 
                 string[] ReturnUrlsText = new string[3];

@@ -67,6 +67,11 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
                 }
 
                 Braletro.Public.BusinessRules.Comment oprComment = new Braletro.Public.BusinessRules.Comment();
+                if (!IsMyBlogComments(intIDs))
+                {
+                    Handler.Error("评论" + ActionText, Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("评论ID错误！"));
+                    return;
+                }
                 this.rpComment.DataSource = oprComment.LoadDataSet(intIDs);
                 this.rpComment.DataBind();
             }
@@ -80,6 +85,10 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Comment
                 int[] intIDs = Caltenix.DataType.Convert.ToInt32(commentIDs.Split(','), 1, int.MaxValue, 0);
                 string action = Caltenix.Web.Request.ReadParamsString("Action", string.Empty).ToLower();
                 Braletro.Public.BusinessRules.Comment oprComment = new Braletro.Public.BusinessRules.Comment();
+                if (!IsMyBlogComments(intIDs))
+                {
+                    throw new Exception("评论ID错误！");
+                }
                 if (action == "delete")
                 {
                     oprComment.Delete(intIDs);

@@ -34,7 +34,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook {
 
                 Braletro.Public.BusinessRules.GuestBook gbGuestBook = new Braletro.Public.BusinessRules.GuestBook();
                 pbGuestBook GuestBookData = gbGuestBook.LoadData(guestBookID);
-                if (GuestBookData == null) {
+                if (GuestBookData == null || GuestBookData.ModuleID != MyBlogData.ID) {
                     //留言数据不存在
                     Handler.Error("编辑文章", Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("编辑的留言数据不存在"));
                     return;
@@ -57,6 +57,9 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook {
 
                 //进行更新
                 Braletro.Public.BusinessRules.GuestBook brGuestBook = new Braletro.Public.BusinessRules.GuestBook();
+                pbGuestBook GuestBookData = brGuestBook.LoadData(guestBookID);
+                if (GuestBookData == null || GuestBookData.ModuleID != MyBlogData.ID)
+                    throw new Exception("编辑的留言数据不存在");
                 brGuestBook.Update(guestBookID, stateValue, tbTitle.Text, tbBody.Text);
 
                 string[] linkTitle = { "返回留言管理", "返回控制面板", "返回博客首页" };

@@ -40,6 +40,13 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
 
             base.MyTitle = this.ActionText + "留言";
 
+            bool[] Powers = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(Member.MemberGroupID, 44);
+            if (!Powers[0])
+            {
+                Handler.Error(base.MyTitle, Request.RawUrl, base.RedirectUrl, new Braletro.Common.Exception.PowerCheck(44));
+                return;
+            }
+
             if (!base.IsPostBack)
             {
                 string sGuestBookID = Caltenix.Web.Request.ReadParamsString("GuestBookID", string.Empty);
@@ -51,6 +58,11 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
                 }
 
                 PBD::GuestBook GuestBook = new PBD::GuestBook();
+                if (!IsMyBlogGuestBook(GuestBookID))
+                {
+                    Handler.Error("留言" + this.ActionText, Request.RawUrl, Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : RedirectUrl, new Exception("留言ID错误！"));
+                    return;
+                }
                 this.rpGuestBook.DataSource = GuestBook.LoadDataSet(GuestBookID);
                 this.rpGuestBook.DataBind();
             }
@@ -65,6 +77,8 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.GuestBook
                 string Action = Caltenix.Web.Request.ReadParamsString("Action", string.Empty).ToLower();
 
                 PBD::GuestBook GuestBook = new PBD::GuestBook();
+                if (!IsMyBlogGuestBook(GuestBookID))
+                    throw new Exception("留言ID错误！");
                 switch (Action)
                 {
                     case "delete":

@@ -30,7 +30,7 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID",string.Empty), 1, int.MaxValue,0);//获取要编辑的对象ID
                 LinkCategory bLink = new LinkCategory();
                 Braletro.Blog.Plugins.RenteVex.Entity.bgLinkCategory LinkData = bLink.LoadData(CategoryID);
-                if (LinkData == null)
+                if (LinkData == null || LinkData.BlogID != MyBlogData.ID)
                 {
                     Handler.Error("编辑链接分类", CurrentUrl, CurrentUrl, new Exception("编辑的链接分类不存在"));
                     return;
@@ -72,6 +72,9 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID",string.Empty), 1, int.MaxValue, 0);//获取要编辑的对象ID
 
                 LinkCategory bLink = new LinkCategory();
+                Braletro.Blog.Plugins.RenteVex.Entity.bgLinkCategory LinkData = bLink.LoadData(CategoryID);
+                if (LinkData == null || LinkData.BlogID != MyBlogData.ID)
+                    throw new Exception("编辑的链接分类不存在");
                 short ListLimit = Caltenix.DataType.Convert.ToInt16(tbListLimit.Text, 0, 32767, 0);
                 bLink.Update(CategoryID, tbName.Text, cbxShowImages.Checked, cbxShowDescription.Checked, cbxShowRating.Checked, cbxShowUpdated.Checked, cbxSortAsc.Checked, ddlSortOrder.SelectedValue, ddlIcon.SelectedValue, ListLimit);
                 Handler.Succeed("编辑链接分类成功！", new string[] { "返回链接分类管理", "返回控制面板", "返回博客首页" }, new string[] { MyBloggerUrl + "/Plugins/RenteVex/Admin/LinkCategoryManage" + ExtensionName, MyBloggerUrl + "/Admin/Default" + ExtensionName, MyBloggerUrl + "/Default" + ExtensionName });

@@ -112,6 +112,13 @@ namespace Braletro.WebSite.Blogger.Plugins.RenteVex.Admin {
         Int32 CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
 
         LinkCategory brLinkCategory = new LinkCategory();
+        if (Caltenix.Web.Request.ReadParamsString("Token", string.Empty) != DeleteToken) {
+          throw new Exception("删除链接分类的请求无效");
+        }
+        Braletro.Blog.Plugins.RenteVex.Entity.bgLinkCategory LinkCategoryData = brLinkCategory.LoadData(CategoryID);
+        if (LinkCategoryData == null || LinkCategoryData.BlogID != MyBlogData.ID) {
+          throw new Exception("删除的链接分类不存在");
+        }
 
         brLinkCategory.Delete(CategoryID);
 

@@ -34,7 +34,7 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
                 RBD::LinkCategory Category = new RBD::LinkCategory();
                 RBE::bgLinkCategory Entity = Category.LoadData(CategoryID);
 
-                if (Entity == null)
+                if (Entity == null || Entity.BlogID != MyBlogData.ID)
                 {
                     Handler.Error("编辑链接分类", Request.RawUrl, Request.RawUrl, new Exception("编辑的链接分类不存在"));
                     return;
@@ -78,6 +78,9 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
                 int CategoryID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
 
                 RBD::LinkCategory Category = new RBD::LinkCategory();
+                RBE::bgLinkCategory Entity = Category.LoadData(CategoryID);
+                if (Entity == null || Entity.BlogID != MyBlogData.ID)
+                    throw new Exception("编辑的链接分类不存在");
 
                 short ListLimit = Caltenix.DataType.Convert.ToInt16(this.tbListLimit.Text, 0, 32767, 0);
                 Category.Update(CategoryID, this.tbName.Text, cbxShowImages.Checked, cbxShowDescription.Checked, cbxShowRating.Checked, cbxShowUpdated.Checked, cbxSortAsc.Checked, ddlSortOrder.SelectedValue, ddlIcon.SelectedValue, ListLimit);

@@ -160,6 +160,15 @@ namespace Braletro.WebSite.Blog.Blogger.Plugins.RenteVex.Admin
                 int CategoryID = Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("CategoryID", string.Empty), 1, int.MaxValue, 0);
 
                 LinkCategory brLinkCategory = new LinkCategory();
+                if (Caltenix.Web.Request.ReadParamsString("Token", string.Empty) != DeleteToken)
+                {
+                    throw new Exception("删除链接分类的请求无效");
+                }
+                Braletro.Blog.Plugins.RenteVex.Entity.bgLinkCategory LinkCategoryData = brLinkCategory.LoadData(CategoryID);
+                if (LinkCategoryData == null || LinkCategoryData.BlogID != MyBlogData.ID)
+                {
+                    throw new Exception("删除的链接分类不存在");
+                }
                 brLinkCategory.Delete(CategoryID);
 
                 string[] arrReturnText = new string[] { "返回链接分类管理", "返回控制面板", "返回博客首页" };

@@ -59,7 +59,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 Braletro.Album.BusinessRules.Album bAlbum = new Braletro.Album.BusinessRules.Album();
                 this.AlbumData = bAlbum.LoadData(AlbumID);
 
-                if (this.AlbumData == null)
+                if (this.AlbumData == null || this.AlbumData.BlogID != this.MyBlogData.ID)
                 {
                     Handler.Error(this.MyTitle, this.CurrentUrl, this.MyBloggerUrl + "/Admin/Album/AlbumManage" + ExtensionName, new DataIsNull("相册"));
 
@@ -113,6 +113,11 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                 Braletro.Album.BusinessRules.Album bAlbum = new Braletro.Album.BusinessRules.Album();
 
                 int AlbumID = ConvertType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("AlbumID"), 1, int.MaxValue, 0);
+                this.AlbumData = bAlbum.LoadData(AlbumID);
+                if (this.AlbumData == null || this.AlbumData.BlogID != this.MyBlogData.ID)
+                {
+                    throw new DataIsNull("相册");
+                }
                 int ChannelID = ConvertType.Convert.ToInt32(this.ddlChannel.SelectedValue, 0, int.MaxValue, 0);
                 short ViewStatus = ConvertType.Convert.ToInt16(this.rblViewStatus.SelectedValue, (short)1, (short)5, (short)2);
                 short LockTop = 0;

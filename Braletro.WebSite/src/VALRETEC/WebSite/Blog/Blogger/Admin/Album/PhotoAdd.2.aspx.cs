@@ -62,7 +62,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             {
                 Braletro.Album.BusinessRules.Album brAlbum = new Braletro.Album.BusinessRules.Album();
                 AlbumData = brAlbum.LoadData(AlbumID);
-                if (AlbumData == null)
+                if (AlbumData == null || AlbumData.BlogID != MyBlogData.ID)
                 {
                     Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, MyBloggerUrl + "/Admin/Album/AlbumManage" + ExtensionName, new DataIsNull("相册"));
                     return;
@@ -199,6 +199,10 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
 
                 Braletro.Album.BusinessRules.Album brAlbum = new Braletro.Album.BusinessRules.Album();
                 Braletro.Album.Entity.Album AlbumData = brAlbum.LoadData(albumID);
+                if (AlbumData == null || AlbumData.BlogID != MyBlogData.ID)
+                {
+                    throw new DataIsNull("相册");
+                }
 
                 int filesize = 0;
                 string filename = string.Empty;

@@ -66,7 +66,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             PhotoID = Caltenix.DataType.Convert.ToInt32(Caltenix.Web.Request.ReadParamsString("PhotoID"), 1, int.MaxValue, 0);
             PhotoData = brPhoto.LoadData(PhotoID);
-            if (PhotoData == null)
+            if (PhotoData == null || PhotoData.BlogID != MyBlogData.ID)
             {
                 Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Exception("相片不存在!"));
                 return;
@@ -336,6 +336,10 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
         {
             try
             {
+                if (!(new Braletro.Public.BusinessRules.MemberGroup()).PowerCheck(Member.MemberGroupID, new int[] { 28 })[0])
+                {
+                    throw new Braletro.Common.Exception.PowerCheck(28);
+                }
                 int AlbumID = PhotoData.AlbumID;
                 Braletro.Album.BusinessRules.Photo brPhoto = new Braletro.Album.BusinessRules.Photo();
                 brPhoto.Delete(PhotoID);
