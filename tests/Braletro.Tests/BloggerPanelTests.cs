@@ -152,8 +152,11 @@ namespace Braletro.Tests
 				Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM bgArticle WHERE ID=" + theirs));
 				Assert.Contains("日志数据不存在", b.Get(Admin + "Article/PostDelete.aspx?PostID=" + theirs));
 			});
+			var photoComment = Id("INSERT INTO pbComment (ModuleType, ModuleID, ParentID, Title) VALUES (1204, 1, " + id + ", 'on a photo')");
 			Assert.Contains("成功", b.SubmitPage(path, form, "btDelete"));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM bgArticle WHERE ID=" + id));
+			Assert.Equal("1", Site.Sql("SELECT COUNT(*) FROM pbComment WHERE ID=" + photoComment)); // a photo's comment with the same parent ID stays
+			Site.Sql("DELETE FROM pbComment WHERE ID=" + photoComment);
 			Assert.DoesNotContain(title, new Browser().Get("/Blog/demo/Default.aspx"));
 			b.Get(Admin + "Article/PostDelete.aspx");
 			Assert.Equal("/Error.aspx", b.LastUrl.AbsolutePath);

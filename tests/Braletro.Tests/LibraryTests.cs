@@ -136,6 +136,10 @@ namespace Braletro.Tests
 			blogs.UpdateViewCount(id, "10.1.1.1");
 			blogs.UpdateViewCount(id, "10.1.1.2");
 			Assert.Equal("2", Site.Sql("SELECT ViewCount FROM bgBlog WHERE ID = " + id));
+
+			// the blog list filtered by its member's login name (exact) or nick name (part of it)
+			Assert.Equal(1, blogs.RecordCount(-1, -1, -1, "", true, "", true, ConstValue.MixDateTime, ConstValue.MaxDateTime, name, true, "", false));
+			Assert.Equal(id, (int)blogs.LoadDataSet(-1, -1, -1, "", true, "", true, ConstValue.MixDateTime, ConstValue.MaxDateTime, "", false, name.Substring(1), false, 0, 10).Tables[0].Rows[0]["ID"]);
 		}
 
 		[Fact]

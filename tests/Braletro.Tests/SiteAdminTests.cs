@@ -367,7 +367,15 @@ namespace Braletro.Tests
 			Assert.Contains("ma" + n, html); Assert.Contains("mb" + n, html); Assert.DoesNotContain(">admin<", html);
 			Assert.Contains("移动至会员组：游客", Tick(b, "/Admin/Member/MemberManage.aspx", html, "btEnter", new[] { "ma" + n, "mb" + n }, "ddlMoveToMemberGroupID", "4"));
 			Assert.Contains("Action=MemberGroupMove&MemberID=" + m + "," + (int.Parse(m) + 1) + "&MoveToMemberGroupID=4", b.LastUrl.ToString());
-			Site.Sql("DELETE FROM pbMember WHERE LoginName LIKE '%" + n + "'");
+			// an administrator of a group without the member right (80) posting the list's search gets the error page, not the members
+			var group = Id("INSERT INTO pbMemberGroup (Name, PowerList) SELECT 'nm" + n + "', CONCAT(LEFT(PowerList, 80), '0', SUBSTRING(PowerList, 82)) FROM pbMemberGroup WHERE ID=1");
+			Site.Sql("INSERT INTO pbMember (LoginName, DisplayName, Password, Email, MemberGroupID) VALUES ('nm" + n + "', 'nm', UPPER(MD5('pw')), 'a@example.com', " + group + ")");
+			var other = new Browser();
+			Assert.Contains("登录成功", other.AdminSignIn("nm" + n, "pw"));
+			Assert.Contains("(80)权限", other.Get("/Admin/Member/MemberManage.aspx"));
+			html = other.SubmitPage("/Admin/Member/MemberManage.aspx", b.Get("/Admin/Member/MemberManage.aspx"), "btSelectData", "tbLoginName", n);
+			Assert.Contains("(80)权限", html); Assert.DoesNotContain("ma" + n, html);
+			Site.Sql("DELETE FROM pbMember WHERE LoginName LIKE '%" + n + "'; DELETE FROM pbMemberGroup WHERE ID=" + group);
 		}
 
 		[Fact]

@@ -1369,8 +1369,10 @@ namespace Braletro.Article.BusinessRules
 				BusinessBlogClass.Update(Blog);
 				string TableName = Nht.GetTableName(typeof(Public.Entity.pbComment));
 				string FieldName = Nht.GetColumnName(typeof(Public.Entity.pbComment),"ParentID");
-				Query = DataSession.CreateSQLQuery("DELETE FROM " + TableName + " WHERE " + FieldName + " = :PostID","bgComment",typeof(bgBlog));
+				string ModuleTypeFieldName = Nht.GetColumnName(typeof(Public.Entity.pbComment),"ModuleType");
+				Query = DataSession.CreateSQLQuery("DELETE FROM " + TableName + " WHERE " + FieldName + " = :PostID AND " + ModuleTypeFieldName + " = :ModuleType","bgComment",typeof(bgBlog));
 				Query.SetInt32("PostID",ArticleData.ID);
+				Query.SetInt32("ModuleType",Braletro.Common.ModuleType.Get("Braletro.Article").TypeID);
 				Query.UniqueResult();
 				DataSession.Delete(ArticleData);
 				DataSession.Flush();

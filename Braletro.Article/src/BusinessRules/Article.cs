@@ -1457,9 +1457,11 @@ namespace Braletro.Article.BusinessRules
 
                 string TableName = Nht.GetTableName(typeof(pbComment));
                 string ColumnName = Nht.GetColumnName(typeof(pbComment), "ParentID");
+                string ModuleTypeColumnName = Nht.GetColumnName(typeof(pbComment), "ModuleType");
 
-                NHibernate.IQuery Query = DataSession.CreateSQLQuery("DELETE FROM " + TableName + " WHERE " + ColumnName + " = :PostID", "bgComment", typeof(bgBlog));
+                NHibernate.IQuery Query = DataSession.CreateSQLQuery("DELETE FROM " + TableName + " WHERE " + ColumnName + " = :PostID AND " + ModuleTypeColumnName + " = :ModuleType", "bgComment", typeof(bgBlog));
                 Query.SetInt32("PostID", ArticleData.ID);
+                Query.SetInt32("ModuleType", Braletro.Common.ModuleType.Get("Braletro.Article").TypeID);
                 Query.UniqueResult();
 
 

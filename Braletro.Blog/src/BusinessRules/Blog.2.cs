@@ -191,7 +191,7 @@ namespace Braletro.Blog.BusinessRules
             {
                 if (IsFullTitle)
                 {
-                    if (AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime)
+                    if (AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime && String.IsNullOrEmpty(MemberLoginName) && String.IsNullOrEmpty(MemberNickName))
                     {
                         IsCached = true;
                     }
@@ -363,7 +363,7 @@ namespace Braletro.Blog.BusinessRules
             {
                 if (IsFullTitle)
                 {
-                    if (AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime)
+                    if (AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime && String.IsNullOrEmpty(MemberLoginName) && String.IsNullOrEmpty(MemberNickName))
                     {
                         IsCached = true;
                     }
@@ -465,6 +465,8 @@ namespace Braletro.Blog.BusinessRules
                 }
             }
 
+            if (!String.IsNullOrEmpty(MemberLoginName)) hql.WhereExpressionSet("bgBlog.MemberID IN (SELECT pbMember.ID FROM Braletro.Public.Entity.pbMember as pbMember WHERE pbMember.LoginName " + (IsFullMemberLoginName ? "=" : "Like") + " :MemberLoginName)", "AND");
+            if (!String.IsNullOrEmpty(MemberNickName)) hql.WhereExpressionSet("bgBlog.MemberID IN (SELECT pbMember.ID FROM Braletro.Public.Entity.pbMember as pbMember WHERE pbMember.DisplayName " + (IsFullMemberNickName ? "=" : "Like") + " :MemberNickName)", "AND");
             if (AddTimeMix > ConstValue.MixDateTime) hql.WhereExpressionSet("AddTime >= :AddTimeMix", "AND");
             if (AddTimeMax < ConstValue.MaxDateTime) hql.WhereExpressionSet("AddTime <= :AddTimeMax", "AND");
 
@@ -494,6 +496,8 @@ namespace Braletro.Blog.BusinessRules
                 else query.SetString("Title", "%" + Title + "%");
             }
 
+            if (!String.IsNullOrEmpty(MemberLoginName)) query.SetString("MemberLoginName", IsFullMemberLoginName ? MemberLoginName : "%" + MemberLoginName + "%");
+            if (!String.IsNullOrEmpty(MemberNickName)) query.SetString("MemberNickName", IsFullMemberNickName ? MemberNickName : "%" + MemberNickName + "%");
             if (AddTimeMix > ConstValue.MixDateTime) query.SetDateTime("AddTimeMix", AddTimeMix);
             if (AddTimeMax < ConstValue.MaxDateTime) query.SetDateTime("AddTimeMax", AddTimeMax);
             if (FirstResult > -1) query.SetFirstResult(FirstResult);

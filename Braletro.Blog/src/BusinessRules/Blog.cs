@@ -3,9 +3,9 @@
  * paged listings with counts, activation, edits, deletion and unique-visit counting. Single
  * lookups try the bgBlog entity cache first, fall back to an NHibernate query through DataSession,
  * and put any hit back into the cache. Listings build HQL in QueryBuild. When the filters are
- * exact and the date range is open, GetIDList keeps the full ordered ID list in an index cache,
- * under a key built from the filters plus the SortOrder and SortAsc fields, so callers set those
- * two fields before listing. Every write goes through Add, Update or Delete, which wrap one
+ * exact, no member name is given and the date range is open, GetIDList keeps the full ordered ID
+ * list in an index cache, under a key built from the filters plus the SortOrder and SortAsc
+ * fields, so callers set those two fields before listing. Every write goes through Add, Update or Delete, which wrap one
  * flushed session call and then refresh the entity cache and run CleanIndexCache, which rebuilds
  * and deletes those same index keys.
  */
@@ -302,15 +302,18 @@ namespace Braletro.Blog.BusinessRules
 			{
 				Title = TextCheck.SafeFilter(Title,string.Empty,0,255,"1000000",true,false,out ErrorUBB);
 			}
-            // The index cache only serves exact Name and Title with an unbounded date range,
-            // because its key holds Name and Title but no dates or match mode. For example,
-            // IsFullTitle false with Title "abc" takes the COUNT(*) path below.
+            // The index cache only serves exact Name and Title with an unbounded date range and no
+            // member names, because its key holds Name and Title but no dates, member names or
+            // match mode. For example, IsFullTitle false with Title "abc" takes the COUNT(*) path
+            // below.
             bool IsIndexCache = false;
             #region 判断缓存策略
             if (IsFullName
                 && IsFullTitle
                 && AddTimeMix <= ConstValue.MixDateTime
-                && AddTimeMax >= ConstValue.MaxDateTime)
+                && AddTimeMax >= ConstValue.MaxDateTime
+                && string.IsNullOrEmpty(MemberLoginName)
+                && string.IsNullOrEmpty(MemberNickName))
             {
                 IsIndexCache = true;
             }
@@ -518,7 +521,9 @@ namespace Braletro.Blog.BusinessRules
             if (IsFullName
                 && IsFullTitle
                 && AddTimeMix <= ConstValue.MixDateTime
-                && AddTimeMax >= ConstValue.MaxDateTime)
+                && AddTimeMax >= ConstValue.MaxDateTime
+                && string.IsNullOrEmpty(MemberLoginName)
+                && string.IsNullOrEmpty(MemberNickName))
             {
                 IsIndexCache = true;
             }
@@ -650,6 +655,15 @@ namespace Braletro.Blog.BusinessRules
 					MyHQL.WhereExpressionSet("Title Like :Title","AND");
 				}
 			}
+			// The member's login and nick names match the same way, through the blog's MemberID.
+			if(!string.IsNullOrEmpty(MemberLoginName))
+			{
+				MyHQL.WhereExpressionSet("bgBlog.MemberID IN (SELECT pbMember.ID FROM Braletro.Public.Entity.pbMember as pbMember WHERE pbMember.LoginName " + (IsFullMemberLoginName ? "=" : "Like") + " :MemberLoginName)","AND");
+			}
+			if(!string.IsNullOrEmpty(MemberNickName))
+			{
+				MyHQL.WhereExpressionSet("bgBlog.MemberID IN (SELECT pbMember.ID FROM Braletro.Public.Entity.pbMember as pbMember WHERE pbMember.DisplayName " + (IsFullMemberNickName ? "=" : "Like") + " :MemberNickName)","AND");
+			}
 			// A date condition is added only when a bound lies strictly inside the ConstValue
 			// range, so passing the ConstValue bounds means no date filter.
 			if(AddTimeMix> ConstValue.MixDateTime)
@@ -698,6 +712,14 @@ namespace Braletro.Blog.BusinessRules
 				{
 					Q.SetString("Title","%" + Title + "%");
 				}
+			}
+			if(!string.IsNullOrEmpty(MemberLoginName))
+			{
+				Q.SetString("MemberLoginName",IsFullMemberLoginName ? MemberLoginName : "%" + MemberLoginName + "%");
+			}
+			if(!string.IsNullOrEmpty(MemberNickName))
+			{
+				Q.SetString("MemberNickName",IsFullMemberNickName ? MemberNickName : "%" + MemberNickName + "%");
 			}
 			if(AddTimeMix> ConstValue.MixDateTime)
 			{

@@ -341,10 +341,13 @@ namespace Braletro.Public.BusinessRules
 		/// </summary>
 		public void Update(pbArea AreaData)
 		{
+			object OldParentID = null;
 			try
 			{
 				// 初始化Session
 				DataSession.Open();
+				// 先读出原父级地区, 地区移到别的父级下时也清空原父级的索引
+				OldParentID = DataSession.CreateSQLQuery("SELECT " + Nht.GetColumnName(typeof(pbArea), "ParentID") + " FROM " + Nht.GetTableName(typeof(pbArea)) + " WHERE " + Nht.GetPKColumnName(typeof(pbArea)) + " = :ID").SetInt32("ID", AreaData.ID).UniqueResult();
 				DataSession.Update(AreaData);
 				DataSession.Flush();
 			}
@@ -360,6 +363,7 @@ namespace Braletro.Public.BusinessRules
 			Cache.pbArea.Update(AreaData);
 
 			CleanIndexCache(AreaData);
+			Cache<IList>.Delete(AppSetting.CacheName + "_pbArea_IDList_ParentID_" + OldParentID);
 		}
 		#endregion
 

@@ -422,9 +422,13 @@ namespace Braletro.Public.BusinessRules
 		/// </id>
 		public void Update(Braletro.Public.Entity.pbArea AreaData)
 		{
+			object OldParentID = null;
 			try
 			{
 				DataSession.Open();
+				// The stored parent is read before the write, so that a region moved to another
+				// parent also leaves its old parent's cached list.
+				OldParentID = DataSession.CreateSQLQuery("SELECT " + Nht.GetColumnName(typeof(Braletro.Public.Entity.pbArea), "ParentID") + " FROM " + Nht.GetTableName(typeof(Braletro.Public.Entity.pbArea)) + " WHERE " + Nht.GetPKColumnName(typeof(Braletro.Public.Entity.pbArea)) + " = :ID").SetInt32("ID", AreaData.ID).UniqueResult();
 				//数据库操作......................
 				DataSession.Update(AreaData);
 				//确认执行.
@@ -445,6 +449,7 @@ namespace Braletro.Public.BusinessRules
 			Braletro.Public.Cache.pbArea.Update(AreaData);
 			#region "清空索引缓存"
 			CleanIndexCache(AreaData);
+			Braletro.Common.Helper.Caching.Cache<IList>.Delete(AppSetting.CacheName + "_pbArea_IDList_ParentID_" + OldParentID);
 			#endregion
 			#endregion
 		}

@@ -417,6 +417,7 @@ namespace Braletro.Public.BusinessRules
 				throw new DataIsNull("目标频道");
 			}
 
+			DataSession.Open();
 			try
 			{
                 System.Reflection.AssemblyName AssemblyName = new System.Reflection.AssemblyName("Braletro.Blog");
@@ -433,6 +434,11 @@ namespace Braletro.Public.BusinessRules
                     Q.UniqueResult();
                 }
             }
+			catch (HibernateException E)
+			{
+				DataSession.Close();
+				throw new UpdateData(E);
+			}
 			catch
 			{
 			}
@@ -454,9 +460,15 @@ namespace Braletro.Public.BusinessRules
                     Q = null;
                 }
             }
+			catch (HibernateException E)
+			{
+				DataSession.Close();
+				throw new UpdateData(E);
+			}
 			catch
 			{
             }
+			DataSession.Close();
 
 			this.Delete(ChannelData);
 		}

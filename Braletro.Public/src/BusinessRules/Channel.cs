@@ -562,9 +562,11 @@ namespace Braletro.Public.BusinessRules
             }
 
 
-            // Any exception here, including Braletro.Blog not loading or the type or field not
-            // being found, is swallowed, and the method goes on to the article move and the
-            // delete.
+            // An exception here from Braletro.Blog not loading or the type or field not being
+            // found is swallowed, and the method goes on to the article move and the delete; a
+            // failed UPDATE throws UpdateData, and the channel is kept. Both moves run in one
+            // open session.
+            DataSession.Open();
             try
             {
                 // The blog entity is reached by name through reflection. Its static __ChannelID
@@ -589,6 +591,11 @@ namespace Braletro.Public.BusinessRules
                     // UniqueResult is what runs the UPDATE statement.
                     q.UniqueResult();
                 }
+            }
+            catch (NHibernate.HibernateException e)
+            {
+                DataSession.Close();
+                throw new Braletro.Common.Exception.UpdateData(e);
             }
             catch
             {
@@ -615,9 +622,15 @@ namespace Braletro.Public.BusinessRules
                     q.UniqueResult();
                 }
             }
+            catch (NHibernate.HibernateException e)
+            {
+                DataSession.Close();
+                throw new Braletro.Common.Exception.UpdateData(e);
+            }
             catch
             {
             }
+            DataSession.Close();
             //执行删除操作
             Delete(pbChannelData);
             return;

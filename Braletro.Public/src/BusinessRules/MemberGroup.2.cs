@@ -731,11 +731,11 @@ namespace Braletro.Public.BusinessRules
 			// 清除在线显示索引
 			if (MemberGroupData.OnlineShow == true)
 			{
-				OnlineShow = new string[2] { "-1", "0" };
+				OnlineShow = new string[2] { "-1", "1" };
 			}
 			else
 			{
-				OnlineShow = new string[2] { "-1", "1" };
+				OnlineShow = new string[2] { "-1", "0" };
 			}
 
 			for (i = 0; i < OnlineShow.Length; i++)

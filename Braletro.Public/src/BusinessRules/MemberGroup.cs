@@ -714,11 +714,11 @@ namespace Braletro.Public.BusinessRules
             // list chosen by this group's OnlineShow flag.
             if (MemberGroupData.OnlineShow == true)
             {
-                OnlineShow = new string[] { "-1", "0" };
+                OnlineShow = new string[] { "-1", "1" };
             }
             else
             {
-                OnlineShow = new string[] { "-1", "1" };
+                OnlineShow = new string[] { "-1", "0" };
             }
             for (int j = 0; j < OnlineShow.Length; j++)
             {

@@ -128,7 +128,7 @@ namespace Caltenix.Cache
           try{
             object o = ht[key];
             if(o == null) ht[key] = CreateEntry(key, value, ts, autoReset );
-            else SetEntryValue((Entry)o,value);
+            else { Entry e = (Entry)o; e.eachticks = ts.Ticks; e.reset = autoReset; SetEntryValue(e,value); }
           }finally{
             rwl.ReleaseWriterLock();
           }

@@ -48,11 +48,11 @@ namespace Braletro.WebSite.Public.Admin
             bool[] PowerCheckResult;
             string SelectedValueStr, LastLoginTimeType, AddTimeType;
 
+            PowerCheckResult = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(base.AdminMember.MemberGroupID, new int[] { 80 });
+            if (!PowerCheckResult[0])
+            { Handler.Error(this.MyTitle, base.CurrentUrl, base.RedirectUrl, new Braletro.Common.Exception.PowerCheck(80)); return; }
             if (!base.IsPostBack)
             {
-                PowerCheckResult = new Braletro.Public.BusinessRules.MemberGroup().PowerCheck(base.AdminMember.MemberGroupID, new int[] { 80 });
-                if (!PowerCheckResult[0])
-                { Handler.Error(this.MyTitle, base.CurrentUrl, base.RedirectUrl, new Braletro.Common.Exception.PowerCheck(80)); return; }
 
                 this.Pager.PageSize = AppSetting.AdminDataPageSize;
 

@@ -42,17 +42,17 @@ namespace Braletro.WebSite.Public.Admin
             MyTitle = "会员管理";
 
             #region pageload
+            #region 操作权限判断
+            Braletro.Public.BusinessRules.MemberGroup brMemberGroup = new Braletro.Public.BusinessRules.MemberGroup();
+            bool[] MyPower = brMemberGroup.PowerCheck(AdminMember.MemberGroupID, new int[] { (int)Braletro.Public.MemberGroup.Power.Public_Member });
+            if (MyPower[0] == false)
+            {
+                Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Braletro.Common.Exception.PowerCheck((int)Braletro.Public.MemberGroup.Power.Public_Member));
+                return;
+            }
+            #endregion
             if (!IsPostBack)
             {
-                #region 操作权限判断
-                Braletro.Public.BusinessRules.MemberGroup brMemberGroup = new Braletro.Public.BusinessRules.MemberGroup();
-                bool[] MyPower = brMemberGroup.PowerCheck(AdminMember.MemberGroupID, new int[] { (int)Braletro.Public.MemberGroup.Power.Public_Member });
-                if (MyPower[0] == false)
-                {
-                    Braletro.Common.Web.Handler.Error(MyTitle, CurrentUrl, RedirectUrl, new Braletro.Common.Exception.PowerCheck((int)Braletro.Public.MemberGroup.Power.Public_Member));
-                    return;
-                }
-                #endregion
 
                 Pager.PageSize = Braletro.Common.AppSetting.AdminDataPageSize;
 

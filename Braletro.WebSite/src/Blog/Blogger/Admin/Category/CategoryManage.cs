@@ -54,7 +54,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
             bool[] PowerResult = brMemberGroup.PowerCheck(
                 AppSetting.SysType_Blog,
                 Member.MemberGroupID,
-                (int)MemberGroupPowerCheckList.BlogPostManage
+                MyModuleType.Category_PowerBit
                 );
             if (!(bool)PowerResult[0])
             {
@@ -62,7 +62,7 @@ namespace Braletro.WebSite.Blog.Blogger.Admin.Category
                     MyTitle,
                     Request.RawUrl,
                     RedirectUrl,
-                    new PowerCheck(AppSetting.SysType_Blog, (int)MemberGroupPowerCheckList.BlogPostList)
+                    new PowerCheck(AppSetting.SysType_Blog, MyModuleType.Category_PowerBit)
                     );
                 return;
             }
