@@ -411,7 +411,7 @@ namespace Braletro.Blog.BusinessRules
 				// A list from the index cache (GetIDList's own rule) is the unpaged list, so
 				// positions FirstResult to FirstResult+MaxResults-1 are taken. For example, 95
 				// cached IDs with FirstResult 20 and MaxResults 10 take indexes 20 to 29.
-				if(AppSetting.IndexCacheLevel > 1 && IsFullName && IsFullTitle && AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime)
+				if(AppSetting.IndexCacheLevel > 1 && IsFullName && IsFullTitle && AddTimeMix <= ConstValue.MixDateTime && AddTimeMax >= ConstValue.MaxDateTime && string.IsNullOrEmpty(MemberLoginName) && string.IsNullOrEmpty(MemberNickName))
 				{		
 					for(int i=FirstResult;(i<IDList.Count) && i < FirstResult + MaxResults ;i++)
 					{
