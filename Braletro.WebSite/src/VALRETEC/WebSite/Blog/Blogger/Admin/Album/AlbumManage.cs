@@ -93,30 +93,6 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             return false;
         }
 
-        /// <summary>
-        /// Encodes text for use inside a single-quoted JavaScript string literal.
-        /// </summary>
-        internal static string ToJsString(string text)
-        {
-            if (text == null)
-            {
-                return string.Empty;
-            }
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length);
-            foreach (char c in text)
-            {
-                if (c < 0x20 || c == '\'' || c == '"' || c == '\\' || c == '<' || c == '>' || c == '&' || c == '\u2028' || c == '\u2029')
-                {
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                }
-                else
-                {
-                    sb.Append(c);
-                }
-            }
-            return sb.ToString();
-        }
-
         protected void rpAlbum_ItemCreated(object sender, RepeaterItemEventArgs e)
         {
             if (e.Item.DataItem != null)
@@ -225,7 +201,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     {
                         // Registering on the UpdatePanel makes the alert run after the partial
                         // postback, with the exception message as its text.
-                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + ToJsString(exception.Message) + "');", true);
+                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(exception.Message) + "');", true);
                     }
                     break;
                 case "updatedescription":
@@ -252,7 +228,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     }
                     catch (Exception exception)
                     {
-                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + ToJsString(exception.Message) + "');", true);
+                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(exception.Message) + "');", true);
                     }
                     break;
                 case "deletealbum":
@@ -270,7 +246,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     }
                     catch (Exception exception)
                     {
-                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "DeleteAlbumError", "alert('" + ToJsString(exception.Message) + "');", true);
+                        ScriptManager.RegisterClientScriptBlock(this.AlbumListUpdatePanel, typeof(UpdatePanel), "DeleteAlbumError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(exception.Message) + "');", true);
                     }
                     break;
                 default:

@@ -180,11 +180,6 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
         }
 
-        private static string EscapeScript(string s)
-        {
-            return (s ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("<", "\\x3c").Replace(">", "\\x3e");
-        }
-
         /// <summary>
         /// 更新所属相册
         /// </summary>
@@ -198,7 +193,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + EscapeScript(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
             BuildAlbumSelect(false);
         }
@@ -216,7 +211,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + EscapeScript(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
             BuildChannelSelect(false);
         }
@@ -233,7 +228,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             catch (Exception ex)
             {
                 tbTitle.Text = PhotoData.Title;
-                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + EscapeScript(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 
@@ -250,7 +245,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + EscapeScript(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 
@@ -267,7 +262,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + EscapeScript(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
             BuildViewStatus(false);
             ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "ResetShowViewStatus", "ShowViewStatus()", true);
@@ -325,7 +320,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + EscapeScript(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 

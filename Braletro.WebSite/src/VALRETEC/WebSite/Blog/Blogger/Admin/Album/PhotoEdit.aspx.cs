@@ -198,7 +198,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(AlbumIDUpdatePanel, typeof(UpdatePanel), "UpdateAlbumIDError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
             BuildAlbumSelect(false);
         }
@@ -213,7 +213,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ChannelIDUpdatePanel, typeof(UpdatePanel), "UpdateChannelIDError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
             BuildChannelSelect(false);
         }
@@ -227,7 +227,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             catch (Exception ex)
             {
                 tbTitle.Text = PhotoData.Title;
-                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(TitleUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 
@@ -241,7 +241,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(DescriptionUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 
@@ -255,7 +255,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "UpdateViewStatusError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
             BuildViewStatus(false);
             ScriptManager.RegisterClientScriptBlock(ViewStatusUpdatePanel, typeof(UpdatePanel), "ResetShowViewStatus", "ShowViewStatus()", true);
@@ -302,7 +302,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                ScriptManager.RegisterClientScriptBlock(OtherInfoUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 

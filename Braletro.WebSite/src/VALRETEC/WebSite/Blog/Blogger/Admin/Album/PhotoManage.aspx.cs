@@ -164,7 +164,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     catch (Exception ex)
                     {
                         ScriptManager.RegisterClientScriptBlock
-                               (PhotoListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                               (PhotoListUpdatePanel, typeof(UpdatePanel), "UpdateTitleError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
                     }
                     break;
 
@@ -195,7 +195,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     catch (Exception ex)
                     {
                         ScriptManager.RegisterClientScriptBlock
-                            (PhotoListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                            (PhotoListUpdatePanel, typeof(UpdatePanel), "UpdateDescriptionError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
                     }
                     break;
 
@@ -217,7 +217,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     catch (Exception ex)
                     {
                         ScriptManager.RegisterClientScriptBlock
-                            (PhotoListUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                            (PhotoListUpdatePanel, typeof(UpdatePanel), "SetCoverError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
                     }
                     break;
 
@@ -237,7 +237,7 @@ namespace VALRETEC.WebSite.Blog.Blogger.Admin.Album
                     catch (Exception ex)
                     {
                         ScriptManager.RegisterClientScriptBlock
-                              (PhotoListUpdatePanel, typeof(UpdatePanel), "DeletePhotoError", "alert('" + AlbumManage.ToJsString(ex.Message) + "');", true);
+                              (PhotoListUpdatePanel, typeof(UpdatePanel), "DeletePhotoError", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
                     }
                     break;
 
