@@ -129,34 +129,16 @@ namespace Braletro.Public.BusinessRules
                 if (MaxResults < 0) MaxResults = int.MaxValue;
 
                 //IDArrayData中如果还有数据则读取
-                if (IDArrayData.Count > MaxResults)
+                for (int i = FirstResult; (i < IDArrayData.Count) && (i < FirstResult + MaxResults); i++)
                 {
-                    for (int i = FirstResult; (i < IDArrayData.Count) && (i < FirstResult + MaxResults); i++)
-                    {
-                        //读取缓存中的数据
-                        FilesData = Cache.pbFiles.Load((int)IDArrayData[i]);
+                    //读取缓存中的数据
+                    FilesData = Cache.pbFiles.Load((int)IDArrayData[i]);
 
-                        CacheArrayData.Add(IDArrayData[i]);
-                        if (FilesData == null)
-                        {
-                            //应该去数据库中读的信息ID号
-                            QueryArrayData.Add(IDArrayData[i]);
-                        }
-                    }
-                }
-                else
-                {
-                    for (int i = FirstResult; (i < IDArrayData.Count) && (i < FirstResult + MaxResults); i++)
+                    CacheArrayData.Add(IDArrayData[i]);
+                    if (FilesData == null)
                     {
-                        //读取缓存中的数据
-                        FilesData = Cache.pbFiles.Load((int)IDArrayData[i]);
-
-                        CacheArrayData.Add(IDArrayData[i]);
-                        if (FilesData == null)
-                        {
-                            //应该去数据库中读的信息ID号
-                            QueryArrayData.Add(IDArrayData[i]);
-                        }
+                        //应该去数据库中读的信息ID号
+                        QueryArrayData.Add(IDArrayData[i]);
                     }
                 }
 
