@@ -201,11 +201,13 @@ namespace Braletro.Tests
 			var dir = Path.Combine(Site.Root, "Braletro.WebSite/web/Upload/2");
 			Directory.CreateDirectory(dir); File.WriteAllText(Path.Combine(dir, n), "x");
 			var id = Id("INSERT INTO pbFiles (ParentID, MemberID, FileName, FilePath, FileSize) VALUES (4343, 2, '" + n + "', '" + n + "', 1)");
+			Site.Sql("UPDATE pbMember SET UploadSize=5 WHERE ID=2");
 			var html = b.Get("/Admin/Files/FilesOperation.aspx?Action=Delete&FilesID=" + id);
 			Assert.Contains(n, html);
 			Assert.Contains("删除文件成功", Tick(b, "/Admin/Files/FilesOperation.aspx?Action=Delete&FilesID=" + id, html, "btEnter", new[] { n }));
 			Assert.Equal("0", Site.Sql("SELECT COUNT(*) FROM pbFiles WHERE ID=" + id));
 			Assert.False(File.Exists(Path.Combine(dir, n)));
+			Assert.Equal("4", Site.Sql("SELECT UploadSize FROM pbMember WHERE ID=2"));   // the file's 1KB is released
 		}
 
 		[Fact]
@@ -265,10 +267,14 @@ namespace Braletro.Tests
 				var b = Admin();
 				Assert.Contains("IP访问限制管理成功", b.Submit("/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "0.0.0.0\n10.9.8.7"));
 				Assert.Contains("10.9.8.7", ConfigValue("IPBlock"));
-				var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
-				req.Headers.Add("X-Forwarded-For", "10.9.8.7");
-				using (var c = new System.Net.Http.HttpClient())
-					Assert.Contains("您的IP已被禁止访问", c.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
+				System.Net.Http.HttpRequestMessage req;
+				foreach (var ip in new[] { "10.9.8.7", "2001:db8::5" })   // an IPv6 client is in no IPv4 range, 0.0.0.0 included
+				{
+					req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
+					req.Headers.Add("X-Forwarded-For", ip);
+					using (var c = new System.Net.Http.HttpClient())
+						Assert.Equal(ip == "10.9.8.7", c.SendAsync(req).Result.Content.ReadAsStringAsync().Result.Contains("您的IP已被禁止访问"));
+				}
 				Assert.DoesNotContain("您的IP已被禁止访问", new Browser().Get("/Default.aspx"));
 				b.Submit("/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "10.9.8.*");
 				foreach (var ip in new[] { "10.9.8.7", "10.9.80.1" })

@@ -8,9 +8,9 @@ namespace Caltenix.Net
     public class IPAddress
     {
         /// <summary>
-        /// "a.b.c.d" gives a*2^24 + b*2^16 + c*2^8 + d, so 10.0.0.2 &lt; 10.0.1.1. Missing parts
-        /// and parts that are not numbers (an empty line of a block list, an IPv6 address) count as 0,
-        /// so "192.168" is 192.168.0.0 and "" is 0.
+        /// "a.b.c.d" gives a*2^24 + b*2^16 + c*2^8 + d, so 10.0.0.2 &lt; 10.0.1.1. Missing and empty
+        /// parts count as 0, so "192.168" is 192.168.0.0 and "" is 0. A part that is not a number
+        /// (an IPv6 address, "unknown") gives -1, below every IPv4 address, so it is in no range.
         /// </summary>
         public static long EncodeIP(string IP)
         {
@@ -21,7 +21,7 @@ namespace Caltenix.Net
                 long Part = 0;
                 if (i < Parts.Length)
                 {
-                    long.TryParse(Parts[i], out Part);
+                    if (!long.TryParse(Parts[i], out Part) && Parts[i].Length > 0) return -1;
                 }
                 Value = Value * 256 + Part;
             }
