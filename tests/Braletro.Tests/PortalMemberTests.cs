@@ -306,11 +306,13 @@ namespace Braletro.Tests
 			var b = Member();
 			var gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
 			var desc = Unique();
+			Site.Sql("UPDATE pbMember SET UploadOnToday=0 WHERE ID=3");
 			var answer = Upload(b, "?SysType=blog&ParentID=3&CategoryID=0", "dot.gif", gif, desc);
 			Assert.Contains("上传成功", answer);
 			var path = Site.Sql("SELECT FilePath FROM pbFiles WHERE MemberID=3 AND Description='" + desc + "'");
 			Assert.Equal(gif, new Browser().Bytes("/Upload/3/" + path));
 			Assert.Contains("类型的文件", Said(Upload(b, "", "x.exe", new byte[] { 77, 90 }, "exe")));
+			Assert.Equal("1", Site.Sql("SELECT UploadOnToday FROM pbMember WHERE ID=3"));   // the stored file counts toward the daily limit
 		}
 
 		[Fact]

@@ -487,8 +487,13 @@ namespace Braletro.Public.BusinessRules
                 throw new CreateEntity(err);
             }
 
+            FilesData = Add(FilesData);
+
+            //上传者的已用空间与当日上传数随之增加,Delete时释放空间
+            new Member().UpdateUploadInfo(MemberID, FileSize, false);
+
             //返回ID
-            return Add(FilesData).ID;
+            return FilesData.ID;
         }
 
         ///<summary>
@@ -623,6 +628,9 @@ namespace Braletro.Public.BusinessRules
 
             //删除无效缓存
             CleanIndexCache(FilesData);
+
+            //释放上传者的已用空间
+            new Member().UpdateUploadInfo(FilesData.MemberID, FilesData.FileSize, true);
         }
 
         /// <summary>
