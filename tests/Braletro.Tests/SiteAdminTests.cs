@@ -267,23 +267,19 @@ namespace Braletro.Tests
 				var b = Admin();
 				Assert.Contains("IP访问限制管理成功", b.Submit("/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "0.0.0.0\n10.9.8.7"));
 				Assert.Contains("10.9.8.7", ConfigValue("IPBlock"));
-				System.Net.Http.HttpRequestMessage req;
-				foreach (var ip in new[] { "10.9.8.7", "2001:db8::5" })   // an IPv6 client is in no IPv4 range, 0.0.0.0 included
+				Func<string, bool> blocked = ip =>
 				{
-					req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
+					var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
 					req.Headers.Add("X-Forwarded-For", ip);
 					using (var c = new System.Net.Http.HttpClient())
-						Assert.Equal(ip == "10.9.8.7", c.SendAsync(req).Result.Content.ReadAsStringAsync().Result.Contains("您的IP已被禁止访问"));
-				}
+						return c.SendAsync(req).Result.Content.ReadAsStringAsync().Result.Contains("您的IP已被禁止访问");
+				};
+				Assert.True(blocked("10.9.8.7"));
+				Assert.False(blocked("2001:db8::5"));   // an IPv6 client is in no IPv4 range, 0.0.0.0 included
 				Assert.DoesNotContain("您的IP已被禁止访问", new Browser().Get("/Default.aspx"));
 				b.Submit("/Admin/IPBlock.aspx", "btSave", "MyHtmlEditor", "10.9.8.*");
-				foreach (var ip in new[] { "10.9.8.7", "10.9.80.1" })
-				{
-					req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, Site.Url + "Default.aspx");
-					req.Headers.Add("X-Forwarded-For", ip);
-					using (var c = new System.Net.Http.HttpClient())
-						Assert.Equal(ip == "10.9.8.7", c.SendAsync(req).Result.Content.ReadAsStringAsync().Result.Contains("您的IP已被禁止访问"));
-				}
+				Assert.True(blocked("10.9.8.7"));
+				Assert.False(blocked("10.9.80.1"));
 			});
 		}
 
